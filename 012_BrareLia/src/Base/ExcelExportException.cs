@@ -1,0 +1,20 @@
+using System;
+
+namespace BrareLia.Base {
+     /// <summary>
+     /// Excel导出异常
+     /// </summary>
+     public class ExcelExportException : Exception {
+          /// <summary>
+          /// This is a plain marker type. Only the message is passed on to the base exception.
+          /// </summary>
+          public ExcelExportException(string msg):base(msg) {
+          }
+
+          public override string ToString() {
+               // Returns only the type name, so the message and stack trace do not appear when the
+               // exception is turned into text.
+               return "ExcelExportException";
+          }
+     }
+}

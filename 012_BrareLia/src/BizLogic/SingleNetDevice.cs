@@ -1,0 +1,24 @@
+namespace BrareLia.BizLogic
+{
+    public class SingleNetDevice
+    {
+        /// <summary>
+        /// Handle is static, so each new device replaces the handler shared by all instances.
+        /// </summary>
+        public static BrareLia.NetConn.NetDeviceHelper.CreatInstanceAndGetTypeHandler Handle { get; set; }
+
+        public string IP { get; set; }
+
+        public int Port { get; set; }
+
+        public bool IsAdd { get; set; }
+
+        public SingleNetDevice(string ip, int port, BrareLia.NetConn.NetDeviceHelper.CreatInstanceAndGetTypeHandler handle, bool isAdd)
+        {
+            IP = ip;
+            Port = port;
+            Handle = handle;
+            IsAdd = isAdd;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using BrareLia.DataAccess.BrareLiaDataSetTableAdapters;
+using SystemEx.Devices.ADT.ADT760;
+using SystemEx.Devices.ADT.ADT760.PipeValue;
+using System.Data.SQLite;
+
+namespace BrareLia.DataAccess
+{
+    /// <summary>
+    /// ExistChannelNames is static and shared by every instance.
+    /// </summary>
+    public class ADT760DataLogger
+    {
+        static List<string> ExistChannelNames = new List<string>();
+
+        static readonly object locker = new object();
+
+        private ADT760DataLogger instance;
+        /// <summary>
+        /// The Instance property is not static, so it can only be reached from an existing
+        /// instance.
+        /// </summary>
+        public ADT760DataLogger Instance
+        {
+            get
+            {
+                lock (locker)
+                {
+                    if (instance == null)
+                    {
+                        instance = new ADT760DataLogger();
+                    }
+                }
+                return instance;
+            }
+        }
+        private ADT760DataLogger() { }
+
+    }
+}

@@ -1,0 +1,265 @@
+namespace BrareLia.Forms {
+    partial class frmData {
+        /// <summary>
+        /// 必需的设计器变量。
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// 清理所有正在使用的资源。
+        /// </summary>
+        /// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
+        protected override void Dispose(bool disposing) {
+            if (disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows 窗体设计器生成的代码
+
+        /// <summary>
+        /// 设计器支持所需的方法 - 不要
+        /// 使用代码编辑器修改此方法的内容。
+        /// </summary>
+        private void InitializeComponent() {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmData));
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle5 = new System.Windows.Forms.DataGridViewCellStyle();
+            this.statusStrip1 = new System.Windows.Forms.StatusStrip();
+            this.tsslTotalRecord = new System.Windows.Forms.ToolStripStatusLabel();
+            this.dgvMeasureData = new System.Windows.Forms.DataGridView();
+            this.MeasureID = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.Pressure = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.Unit = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.Temperature = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.CollectTime = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.splitter1 = new System.Windows.Forms.Splitter();
+            this.chartMeasureData = new ConstKit.Windows.Drawing.Chart();
+            this.toolStrip1 = new System.Windows.Forms.ToolStrip();
+            this.tbExport = new System.Windows.Forms.ToolStripButton();
+            this.tbCancel = new System.Windows.Forms.ToolStripButton();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.statusStrip1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvMeasureData)).BeginInit();
+            this.toolStrip1.SuspendLayout();
+            this.panel1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // statusStrip1
+            // 
+            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.tsslTotalRecord});
+            resources.ApplyResources(this.statusStrip1, "statusStrip1");
+            this.statusStrip1.Name = "statusStrip1";
+            // 
+            // tsslTotalRecord
+            // 
+            this.tsslTotalRecord.Name = "tsslTotalRecord";
+            resources.ApplyResources(this.tsslTotalRecord, "tsslTotalRecord");
+            // 
+            // dgvMeasureData
+            // 
+            this.dgvMeasureData.AllowUserToAddRows = false;
+            this.dgvMeasureData.AllowUserToDeleteRows = false;
+            dataGridViewCellStyle1.BackColor = System.Drawing.Color.AliceBlue;
+            dataGridViewCellStyle1.Font = new System.Drawing.Font("Calibri", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.dgvMeasureData.AlternatingRowsDefaultCellStyle = dataGridViewCellStyle1;
+            this.dgvMeasureData.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.dgvMeasureData.BackgroundColor = System.Drawing.SystemColors.Control;
+            dataGridViewCellStyle2.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle2.BackColor = System.Drawing.SystemColors.Control;
+            dataGridViewCellStyle2.Font = new System.Drawing.Font("Calibri", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            dataGridViewCellStyle2.ForeColor = System.Drawing.SystemColors.WindowText;
+            dataGridViewCellStyle2.SelectionBackColor = System.Drawing.SystemColors.Highlight;
+            dataGridViewCellStyle2.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
+            this.dgvMeasureData.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle2;
+            this.dgvMeasureData.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dgvMeasureData.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.MeasureID,
+            this.Pressure,
+            this.Unit,
+            this.Temperature,
+            this.CollectTime});
+            dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
+            dataGridViewCellStyle3.BackColor = System.Drawing.SystemColors.Window;
+            dataGridViewCellStyle3.Font = new System.Drawing.Font("Calibri", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            dataGridViewCellStyle3.ForeColor = System.Drawing.SystemColors.ControlText;
+            dataGridViewCellStyle3.SelectionBackColor = System.Drawing.SystemColors.Highlight;
+            dataGridViewCellStyle3.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+            dataGridViewCellStyle3.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
+            this.dgvMeasureData.DefaultCellStyle = dataGridViewCellStyle3;
+            resources.ApplyResources(this.dgvMeasureData, "dgvMeasureData");
+            this.dgvMeasureData.Name = "dgvMeasureData";
+            this.dgvMeasureData.RowTemplate.Height = 23;
+            this.dgvMeasureData.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            // 
+            // MeasureID
+            // 
+            this.MeasureID.DataPropertyName = "MeasureID";
+            this.MeasureID.FillWeight = 60.19601F;
+            resources.ApplyResources(this.MeasureID, "MeasureID");
+            this.MeasureID.Name = "MeasureID";
+            this.MeasureID.ReadOnly = true;
+            this.MeasureID.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // Pressure
+            // 
+            this.Pressure.DataPropertyName = "Pressure";
+            this.Pressure.FillWeight = 92.36591F;
+            resources.ApplyResources(this.Pressure, "Pressure");
+            this.Pressure.Name = "Pressure";
+            this.Pressure.ReadOnly = true;
+            this.Pressure.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // Unit
+            // 
+            this.Unit.DataPropertyName = "Unit";
+            this.Unit.FillWeight = 65.30701F;
+            resources.ApplyResources(this.Unit, "Unit");
+            this.Unit.Name = "Unit";
+            this.Unit.ReadOnly = true;
+            this.Unit.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // Temperature
+            // 
+            this.Temperature.DataPropertyName = "Temperature";
+            dataGridViewCellStyle4.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
+            this.Temperature.DefaultCellStyle = dataGridViewCellStyle4;
+            this.Temperature.FillWeight = 152.2843F;
+            resources.ApplyResources(this.Temperature, "Temperature");
+            this.Temperature.Name = "Temperature";
+            this.Temperature.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // CollectTime
+            // 
+            this.CollectTime.DataPropertyName = "CollectTime";
+            dataGridViewCellStyle5.Format = "G";
+            this.CollectTime.DefaultCellStyle = dataGridViewCellStyle5;
+            this.CollectTime.FillWeight = 129.8469F;
+            resources.ApplyResources(this.CollectTime, "CollectTime");
+            this.CollectTime.Name = "CollectTime";
+            this.CollectTime.ReadOnly = true;
+            this.CollectTime.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
+            // 
+            // splitter1
+            // 
+            resources.ApplyResources(this.splitter1, "splitter1");
+            this.splitter1.Name = "splitter1";
+            this.splitter1.TabStop = false;
+            // 
+            // chartMeasureData
+            // 
+            this.chartMeasureData.AutoTraceLineTimerEnabled = true;
+            this.chartMeasureData.AutoTraceLineTimerInterval = 15;
+            this.chartMeasureData.AxisColor = System.Drawing.Color.RoyalBlue;
+            this.chartMeasureData.AxisFont = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.chartMeasureData.AxisWidth = 1F;
+            this.chartMeasureData.BackColor = System.Drawing.Color.White;
+            resources.ApplyResources(this.chartMeasureData, "chartMeasureData");
+            this.chartMeasureData.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            this.chartMeasureData.CaptionFont = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.chartMeasureData.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
+            this.chartMeasureData.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.Default;
+            this.chartMeasureData.GridCellHeight = 30;
+            this.chartMeasureData.GridCellWidth = 30;
+            this.chartMeasureData.GridLineColor = System.Drawing.Color.Gainsboro;
+            this.chartMeasureData.GridLineVisible = true;
+            this.chartMeasureData.GridLineWidth = 1F;
+            this.chartMeasureData.ImportButtonVisible = false;
+            this.chartMeasureData.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Bilinear;
+            this.chartMeasureData.Language = ConstKit.Windows.Drawing.Language.en_us;
+            this.chartMeasureData.MapEnabled = true;
+            this.chartMeasureData.MapSize = new System.Drawing.Size(150, 100);
+            this.chartMeasureData.MapVisible = false;
+            this.chartMeasureData.MouseCrossLineVisible = true;
+            this.chartMeasureData.Name = "chartMeasureData";
+            this.chartMeasureData.PaletteMovingSpeed = 1;
+            this.chartMeasureData.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.Default;
+            this.chartMeasureData.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+            this.chartMeasureData.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SystemDefault;
+            this.chartMeasureData.XCaption = "Time(min)";
+            this.chartMeasureData.XCoordinateDirectionVertical = false;
+            this.chartMeasureData.XDecimalPalces = 2;
+            this.chartMeasureData.XOriginValue = 0;
+            this.chartMeasureData.XScale = 0.5;
+            this.chartMeasureData.XZoomScale = 10;
+            this.chartMeasureData.YCaption = "Pressure";
+            this.chartMeasureData.YDecimalPalces = 2;
+            this.chartMeasureData.YOriginValue = 0;
+            this.chartMeasureData.YScale = 0.5;
+            this.chartMeasureData.YZoomScale = 10;
+            // 
+            // toolStrip1
+            // 
+            this.toolStrip1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(201)))), ((int)(((byte)(218)))), ((int)(((byte)(241)))));
+            this.toolStrip1.BackgroundImage = global::BrareLia.Properties.Resources.bgBule;
+            resources.ApplyResources(this.toolStrip1, "toolStrip1");
+            this.toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.tbExport,
+            this.tbCancel});
+            this.toolStrip1.Name = "toolStrip1";
+            this.toolStrip1.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.toolStrip1_ItemClicked);
+            // 
+            // tbExport
+            // 
+            this.tbExport.Image = global::BrareLia.Properties.Resources.export32;
+            resources.ApplyResources(this.tbExport, "tbExport");
+            this.tbExport.Name = "tbExport";
+            // 
+            // tbCancel
+            // 
+            this.tbCancel.Image = global::BrareLia.Properties.Resources.cancel;
+            resources.ApplyResources(this.tbCancel, "tbCancel");
+            this.tbCancel.Name = "tbCancel";
+            // 
+            // panel1
+            // 
+            this.panel1.Controls.Add(this.chartMeasureData);
+            this.panel1.Controls.Add(this.dgvMeasureData);
+            resources.ApplyResources(this.panel1, "panel1");
+            this.panel1.Name = "panel1";
+            // 
+            // frmData
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.toolStrip1);
+            this.Controls.Add(this.splitter1);
+            this.Controls.Add(this.statusStrip1);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+            this.Name = "frmData";
+            this.ShowInTaskbar = false;
+            this.statusStrip1.ResumeLayout(false);
+            this.statusStrip1.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.dgvMeasureData)).EndInit();
+            this.toolStrip1.ResumeLayout(false);
+            this.toolStrip1.PerformLayout();
+            this.panel1.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+        private System.Windows.Forms.DataGridViewTextBoxColumn MeasureID;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Pressure;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Unit;
+        private System.Windows.Forms.DataGridViewTextBoxColumn Temperature;
+        private System.Windows.Forms.DataGridViewTextBoxColumn CollectTime;
+
+        #endregion
+        private System.Windows.Forms.StatusStrip statusStrip1;
+        private System.Windows.Forms.ToolStripStatusLabel tsslTotalRecord;
+        private System.Windows.Forms.DataGridView dgvMeasureData;
+        private System.Windows.Forms.Splitter splitter1;
+        private ConstKit.Windows.Drawing.Chart chartMeasureData;
+        private System.Windows.Forms.ToolStrip toolStrip1;
+        private System.Windows.Forms.ToolStripButton tbExport;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.ToolStripButton tbCancel;
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using BrareLia.Extend;
+using BrareLia.BizLogic;
+using SP.Lib.DataCenter;
+using BrareLia;
+
+namespace BrareLia
+{
+    public class RecordUpdateData
+    {
+        public string RecordID { get; set; }
+        public string MaxValue { get; set; }
+        public string MinValue { get; set; }
+        public string AvgValue { get; set; }
+        public int Count { get; set; }
+        public DateTime LastestUpdateTime { get; set; }
+        public string Unit { get; set; }
+    }
+}
