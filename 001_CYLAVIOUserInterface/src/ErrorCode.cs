@@ -67,6 +67,8 @@ namespace CYLAVIO.UserInterface
         NormalVersion = 0,
         [Description("002")]
         TrialVersion = 1,
+        [Description("002")]
+        Trial = TrialVersion,
         [Description("003")]
         Spare1 = 2,
         [Description("004")]

@@ -14,5 +14,7 @@ namespace Selbera.Drivers.DriverInstaller
         LogIIWireless = 5,
         Fit = 6,
         TelveriaLab = 7,
+        TELVERIA_CALIBRATION_CONTROLLER = 8,
+        COMM_GP50 = 9,
     }
 }

@@ -12,7 +12,6 @@ using Selbera.Comm.Core;
 using Selbera.Comm.Core.Data;
 using Selbera.Comm.Devices;
 using Selbera.IO.BGM210;
-using Selbera.IO.BLE11x;
 using Selbera.IO.BLECommon;
 
 namespace BGM210Test

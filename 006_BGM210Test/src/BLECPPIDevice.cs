@@ -4,7 +4,6 @@ using System.Text;
 using Selbera.Comm.Commander;
 using Selbera.Comm.Core;
 using Selbera.Comm.Devices;
-using Selbera.IO.BLE11x;
 using Selbera.IO.BLECommon;
 
 namespace BGM210Test

@@ -69,7 +69,7 @@ namespace BrareLia
     {
         public static BufferPressureData Clone(this BufferPressureData data)
         {
-            return Selbera.Json.JsonConvert.DeserializeObject<BufferPressureData>(Selbera.Json.JsonConvert.SerializeObject(data));
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<BufferPressureData>(Newtonsoft.Json.JsonConvert.SerializeObject(data));
         }
     }
 }

@@ -8,7 +8,6 @@ using Selbera.Comm.Devices.DPC2;
 using Selbera.Comm.Core.Message;
 using Selbera.Comm.Core.RecieveInfo;
 using Selbera.Comm.Core.Message.Request;
-using Selbera.Log;
 using BrareLia.BizLogic;
 using System.Threading;
 using Selbera.Domain;

@@ -12,7 +12,6 @@ using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.DPG2;
 using Selbera.Domain.Thermology;
 using Selbera.Domain.DataProcessing;
-using Selbera.Log;
 using BrareLia.IOComm;
 using BrareLia.Leak;
 using System.Collections.Concurrent;

@@ -149,7 +149,7 @@ namespace BrareLia
             }
             catch (Exception ex)
             {
-                Base.LogWrapper.Exception(ex);
+                LogWrapper.Exception(ex);
 
             }
         }

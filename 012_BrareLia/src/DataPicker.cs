@@ -186,7 +186,7 @@ namespace BrareLia
                     Thread.Sleep(5);
                     if ((DateTime.Now - start).TotalMilliseconds > 100)
                     {
-                        NLog.LogWrapper.Debug("stop>100");
+                        LogWrapper.Debug("stop>100");
                         flag = false;
                         break;
 								    }                    
@@ -256,7 +256,7 @@ namespace BrareLia
         /// </summary>
         public void ReadPressure()
         {
-            NLog.LogWrapper.Debug("ReadPressure:START");
+            LogWrapper.Debug("ReadPressure:START");
 
             Running = true;
             IsStop = false;
@@ -344,7 +344,7 @@ namespace BrareLia
                     if (MeterControl.Waitting)
                     {
                         Thread.Sleep(50);
-                        NLog.LogWrapper.Debug("Waitting Status...");
+                        LogWrapper.Debug("Waitting Status...");
                         continue;
                     }
 
@@ -527,17 +527,17 @@ namespace BrareLia
                 }
                 catch (AbortIOCommException)
                 {
-                    NLog.LogWrapper.Debug("AbortIOCommException");
+                    LogWrapper.Debug("AbortIOCommException");
                     break;
                 }
                 catch (ThreadAbortException)
                 {
-                    NLog.LogWrapper.Debug("ThreadAbortException");
+                    LogWrapper.Debug("ThreadAbortException");
                     break;
                 }
                 catch (Exception error)
                 {
-                    NLog.LogWrapper.Exception(error);
+                    LogWrapper.Exception(error);
                     // Other errors are logged and polling continues, unless the meter control has
                     // been disposed.
                     if (MeterControl != null && MeterControl.IsDisposed)
@@ -560,7 +560,7 @@ namespace BrareLia
 
             IsStop = true;
 
-            NLog.LogWrapper.Debug("ReadPressure:END");
+            LogWrapper.Debug("ReadPressure:END");
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace BrareLia
             catch (Exception error)
             {
                 MeterControl.MeterInfo.Status = Model.DigitalPressureGauge.MeterStatus.Offline;
-                NLog.LogWrapper.Exception(error);
+                LogWrapper.Exception(error);
                 return false;
             }
         }

@@ -39,7 +39,7 @@ namespace BrareLia
 
         internal void Load()
         {
-            LicenseInfo info = Base.SerializerFactory.Deserialize(LicenseInfo.LicenseFileName, SerializerType.BINARY) as LicenseInfo;
+            LicenseInfo info = Base.SerializerFactory.Deserialize(LicenseInfo.LicenseFileName, Base.SerializerType.BINARY) as LicenseInfo;
             if (info != null)
             {
                 _Parameters = info.Parameters;

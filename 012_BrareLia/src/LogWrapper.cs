@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using System.Text;
-using Selbera.Log;
-using Selbera.Log.Config;
-using Selbera.Log.Targets;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
 using System.Reflection;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -76,7 +76,7 @@ namespace BrareLia
             LogLevel level,
             int maxArchiveFiles,
             int archiveAboveSize,
-            Selbera.Log.Targets.FileArchivePeriod archivePeriod)
+            FileArchivePeriod archivePeriod)
         {
             enable = true;
 

@@ -15,8 +15,8 @@ using SystemEx.Models.Database.SQLite;
 using SystemEx.Protocols.Cppi;
 using SystemEx.ICEZipLib;
 using Selbera.Domain; 
-using Selbera.Log;
-using Selbera.Log.Targets;
+using NLog;
+using NLog.Targets;
 
 using Selbera.Comm;
 using Selbera.Comm.Devices.DPG;

@@ -44,7 +44,6 @@ using Selbera.NPOI.Excel.Entity;
 using STool.LogicProcessor;
 using BrareLia.Pressure.Developer;
 using Newtonsoft.Json;
-using Selbera.Json;
 using Selbera.Comm.Core.Sql;
 using BrareLia.Devices.Gauge.HPC;
 using BrareLia.Level.MultipleChannel;

@@ -642,8 +642,6 @@ namespace BrareLia
             }
         }
 
-        private delegate void ShowStatusInfoDelegate(string content);
-
         private void SetView(ViewType type)
         {
             // Choosing the current view does nothing.

@@ -21,7 +21,7 @@ using BrareLia.Utility;
 using BrareLia.Registeration;
 using BrareLia.Language.JPInvoke;
 using System.Linq;
-using BrareLia.DataAccess.BluetoothHelper;
+using static BrareLia.DataAccess.BluetoothHelper;
 
 namespace BrareLia
 {

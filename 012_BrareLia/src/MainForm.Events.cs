@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using BrareLia.DataAccess;
 using BrareLia.BizLogic;
-using BrareLia.DataPicker;
 using BrareLia.Module;
 using BrareLia.Utils;
 using BrareLia.Configuration;

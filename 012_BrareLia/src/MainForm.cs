@@ -48,7 +48,6 @@ namespace BrareLia
 {
     public partial class MainForm : Form
     {
-        public delegate void RebootSystemDelegate();
         public event RebootSystemDelegate RebootSystem;
         [DllImport("user32", CharSet = CharSet.Auto)]
         static extern int GetWindowLong(IntPtr hwnd, int nIndex);

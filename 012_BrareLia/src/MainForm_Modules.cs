@@ -331,7 +331,7 @@ namespace BrareLia
             // derives from. Otherwise it falls into the base branch and gets that branch's totals
             // panel and chart overload. SingleUcMeterBase and MultiUcMeterBase are deliberately
             // last, as catch-alls.
-            if (meter is BrareLia.Controls.VG.Multi.UcMeterDPG)
+            if (meter is UcMeterDPG)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -357,7 +357,7 @@ namespace BrareLia
 
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPG);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDPSEX)
+            else if (meter is UcMeterDPSEX)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -378,7 +378,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPSEX);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterPGC)
+            else if (meter is UcMeterPGC)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -399,7 +399,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterPGC);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDPGW)
+            else if (meter is UcMeterDPGW)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -441,7 +441,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as VGUcMeter);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterAPC2)
+            else if (meter is UcMeterAPC2)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -462,7 +462,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterAPC2);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterPGC2)
+            else if (meter is UcMeterPGC2)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -483,7 +483,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterPGC2);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDPG2)
+            else if (meter is UcMeterDPG2)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -504,7 +504,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPG2);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterMPC)
+            else if (meter is UcMeterMPC)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -546,7 +546,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterMPC2);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterHPC)
+            else if (meter is UcMeterHPC)
             {
                 this.HideT02ChannelsIfNeed();
 
@@ -570,7 +570,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterHPC);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UTCMeter)
+            else if (meter is UTCMeter)
             {
                 this.HideT02ChannelsIfNeed();
                 //single temperature channel
@@ -590,7 +590,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UTCMeter);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.RTCMeter)
+            else if (meter is RTCMeter)
             {
                 this.HideT02ChannelsIfNeed();
                 //single temperature channel
@@ -610,7 +610,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as RTCMeter);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.PCBMeter)
+            else if (meter is PCBMeter)
             {
                 this.HideT02ChannelsIfNeed();
                 //single temperature channel
@@ -630,7 +630,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as PCBMeter);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.T01Meter)
+            else if (meter is T01Meter)
             {
                 this.HideT02ChannelsIfNeed();
                 //single temperature channel
@@ -650,7 +650,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as T01Meter);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.T02Meter)
+            else if (meter is T02Meter)
             {
                 // Only the T02 branch shows the T02 channel controls. Every other branch hides
                 // them, so switching away from a T02 meter always removes them.
@@ -673,7 +673,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as T02Meter);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDDT)
+            else if (meter is UcMeterDDT)
             {
                 //single temperature channel
                 this.HideT02ChannelsIfNeed();
@@ -717,7 +717,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPC2);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDPCEX_PTR)
+            else if (meter is UcMeterDPCEX_PTR)
             {
                 //single temperature channel
                 this.HideT02ChannelsIfNeed();
@@ -738,7 +738,7 @@ namespace BrareLia
                 IsShowTotalValuePanel(false); 
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPCEX_PTR);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDPCEX_PGC)
+            else if (meter is UcMeterDPCEX_PGC)
             {
                 //single temperature channel
                 this.HideT02ChannelsIfNeed();
@@ -759,7 +759,7 @@ namespace BrareLia
                 IsShowTotalValuePanel(false); 
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPCEX_PGC);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.UcMeterDPCEX_DPC)
+            else if (meter is UcMeterDPCEX_DPC)
             {
                 //single temperature channel
                 this.HideT02ChannelsIfNeed();

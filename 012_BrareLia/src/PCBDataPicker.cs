@@ -657,7 +657,7 @@ namespace BrareLia
         public static AllElectricityData convertCtoUnit(AllElectricityData ori, string unit, List<PCBChannelItme> items)
         {
             AllElectricityData res = new AllElectricityData();
-            res = Selbera.Json.JsonConvert.DeserializeObject<AllElectricityData>(Selbera.Json.JsonConvert.SerializeObject(ori));
+            res = Newtonsoft.Json.JsonConvert.DeserializeObject<AllElectricityData>(Newtonsoft.Json.JsonConvert.SerializeObject(ori));
             PCBChannelItme ch1 = items.Find(t => t.ChannelType == T01ChannelType.CH1);
             PCBChannelItme ch2 = items.Find(t => t.ChannelType == T01ChannelType.CH2);
 

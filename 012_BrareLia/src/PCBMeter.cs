@@ -25,7 +25,7 @@ using Selbera.DynamicDataDisplay.Controls.Points;
 using BrareLia.Domain;
 using Selbera.Comm.Devices.PCB.Data.Concrete;
 
-namespace BrareLia {
+namespace BrareLia.Module {
     public partial class PCBMeter : MultiUcMeterBase {
         public static int SingleControlHeight = 170;
         #region Fileds

@@ -1,4 +1,4 @@
-namespace BrareLia {
+namespace BrareLia.Module {
     partial class PCBMeter {
         /// <summary> 
         /// 必需的设计器变量。

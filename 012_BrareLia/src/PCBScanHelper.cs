@@ -6,7 +6,6 @@ using Selbera.Comm.Devices.PCB;
 using Selbera.Comm.Devices;
 using System.Windows;
 using Selbera.Domain;
-using Selbera.Log;
 using Dapper;
 namespace BrareLia
 {

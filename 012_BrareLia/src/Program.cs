@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Selbera.Log;
+using NLog;
 using BrareLia.DBUpgrade;
 using System.Threading;
 using System.Reflection;
@@ -138,8 +138,8 @@ namespace BrareLia
                 LogLevel logLevel = LogLevel.Info;
                 // The numeric arguments are 10 and 2 * 1024 * 1024 = 2,097,152, and log files are
                 // archived daily.
-                Selbera.Log.LogWrapper.Initialize(GlobalParameters.Instance.CompanyDirName, GlobalParameters.Instance.ClientProductDirName,
-                    "Logs", logLevel, 10, 2 * 1024 * 1024, Selbera.Log.Targets.FileArchivePeriod.Day);
+                LogWrapper.Initialize(GlobalParameters.Instance.CompanyDirName, GlobalParameters.Instance.ClientProductDirName,
+                    "Logs", logLevel, 10, 2 * 1024 * 1024, NLog.Targets.FileArchivePeriod.Day);
                 return true;
             }
             catch (Exception ex)

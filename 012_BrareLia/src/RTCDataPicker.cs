@@ -19,7 +19,7 @@ using BrareLia.Model;
 using BrareLia.Unit;
 using BrareLia;
 using BrareLia.Data;
-using Selbera.Json;
+using Newtonsoft.Json;
 
 namespace BrareLia
 {

@@ -17,7 +17,7 @@ using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using T02_Tips;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
 	public class RTCMeter : MultiUcMeterBase
 	{

@@ -44,7 +44,7 @@ namespace BrareLia
         {
             get;set;
         }
-        public BrareLia.Widget.UcMeterDPG MeterControl { get; set; }
+        public BrareLia.Module.UcMeterDPG MeterControl { get; set; }
         public virtual AsyncWriteDelegate WriteDelegate
         {
             get; set;

@@ -505,7 +505,7 @@ namespace BrareLia
             )
         {
             AllElectricityData ata = new AllElectricityData();
-            ata = Selbera.Json.JsonConvert.DeserializeObject<AllElectricityData>(Selbera.Json.JsonConvert.SerializeObject(ori));
+            ata = Newtonsoft.Json.JsonConvert.DeserializeObject<AllElectricityData>(Newtonsoft.Json.JsonConvert.SerializeObject(ori));
             T01ChannelItme it = items.Find(t => t.ChannelType == T01ChannelType.CH1);
             T01ChannelItme ch = items.Find(t => t.ChannelType == T01ChannelType.CH2);
 

@@ -26,7 +26,7 @@ using Selbera.DynamicDataDisplay.Controls.Common;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using BrareLia.Product;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class T01Meter : MultiUcMeterBase
     {

@@ -23,7 +23,7 @@ using Selbera.Domain.Thermology;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     partial class T02Meter
     {

@@ -30,7 +30,7 @@ using BrareLia.Forms;
 using BrareLia.Model;
 using BrareLia.Module;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
   /// <summary>
   /// "T02" record

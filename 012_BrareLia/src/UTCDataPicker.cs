@@ -10,7 +10,7 @@ using BrareLia.Configuration;
 using BrareLia.IOComm;
 using Selbera.Comm.Devices.ATCU.Data;
 using BrareLia.BizLogic;
-using Selbera.Json;
+using Newtonsoft.Json;
 using Selbera.Comm.Devices.ATCU;
 using System.Windows.Forms;
 

@@ -19,7 +19,7 @@ using Selbera.Comm.Devices.ATCU;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using Selbera.DynamicDataDisplay.Controls.Lines;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UTCMeter : BrareLia.Module.MultiUcMeterBase
     {

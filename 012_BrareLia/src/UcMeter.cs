@@ -411,7 +411,7 @@ namespace BrareLia
                 // If rounding throws, a narrow ±0.01 window around the reading is used instead.
                 AxisYMin = Math.Round(pGauge.RealValue - 0.01, 2);
                 AxisYMax = Math.Round(pGauge.RealValue + 0.01, 2);
-                NLog.LogWrapper.Exception(er);
+                LogWrapper.Exception(er);
             }
         }
 

@@ -1,4 +1,4 @@
-namespace BrareLia
+namespace BrareLia.Module
 {
     partial class UcMeterDDT
     {

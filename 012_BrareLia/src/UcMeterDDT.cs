@@ -19,7 +19,7 @@ using Selbera.Comm.Common;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Linq;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterDDT : BrareLia.Module.MultiUcMeterBase,IWithChannelPanel
     {

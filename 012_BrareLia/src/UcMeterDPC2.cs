@@ -20,7 +20,7 @@ using Selbera.Domain.PhysicalMeters;
 using Selbera.DynamicDataDisplay.Controls.Lines;
 using Selbera.DynamicDataDisplay.Controls.Points;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     /// <summary>
     /// Device panel for one DPC2 gauge. It shows model, serial, address and firmware, charts the

@@ -1,4 +1,4 @@
-namespace BrareLia
+namespace BrareLia.Module
 {
     using System;
     using System.Collections.Generic;

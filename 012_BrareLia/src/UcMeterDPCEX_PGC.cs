@@ -14,7 +14,7 @@ using BrareLia.BizLogic;
 using BrareLia.Helper;
 using BrareLia.IOComm;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterDPCEX_PGC : UcMeterDPCEXBase
     {
@@ -277,7 +277,7 @@ namespace BrareLia
 
         public override void Log(bool startup)
         {
-            this.LogWrapper.Info(string.Format("Recording {0}......", startup ? "Enable" : "Stop"));
+            LogWrapper.Info(string.Format("Recording {0}......", startup ? "Enable" : "Stop"));
 
             // Log can be called from the acquisition side, so it re-enters itself on the UI thread
             // before touching controls.
@@ -323,7 +323,7 @@ namespace BrareLia
             }
             catch (Exception ex1)
             {
-                this.LogWrapper.Exception(ex1);
+                LogWrapper.Exception(ex1);
             }
             finally
             {
@@ -409,7 +409,7 @@ namespace BrareLia
 
         public override void ReCollect()
         {
-            this.LogWrapper.Info("ReCollect Data......");
+            LogWrapper.Info("ReCollect Data......");
 
             if (this.InvokeRequired)
             {
@@ -457,7 +457,7 @@ namespace BrareLia
             }
             catch (Exception ex1)
             {
-                this.LogWrapper.Exception(ex1);
+                LogWrapper.Exception(ex1);
             }
             finally
             {

@@ -22,7 +22,7 @@ using Selbera.Domain.Thermology;
 using Selbera.Comm.Command;
 using ConstKit.Windows.Drawing;
 using BrareLia.MacHelper;
-namespace BrareLia
+namespace BrareLia.Module
 {
     public class UcMeterDPCEX_PTR : UcMeterDPCEXBase
     {

@@ -18,8 +18,9 @@ using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using SPACommon;
 using BrareLia.Model;
 using BrareLia.Module;
+using BrareLia.Forms;
 
-namespace BrareLia {
+namespace BrareLia.Module {
     public class UcMeterDPG : SingleUcMeterBase {
         private Panel pnlInfo;
         private TextBox textBox1;

@@ -23,11 +23,10 @@ using Selbera.Comm.Devices.DPG2;
 using Selbera.Comm.Data.Common;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using Selbera.Domain.DataProcessing;
-using Selbera.Log;
 
 using BrareLia.Leak;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterDPG2 : SingleUcMeterBase
     {

@@ -13,7 +13,7 @@ using BrareLia.BizLogic;
 using BrareLia.Forms;
 using BrareLia.Model;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     partial class UcMeterDPGW
     {

@@ -25,7 +25,7 @@ using BrareLia.Forms;
 using BrareLia.Model;
 using BrareLia.Registeration;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterDPGW : BrareLia.Module.SingleUcMeterBase, ILeak
     {

@@ -17,7 +17,6 @@ using BrareLia.Model;
 using BrareLia.Module;
 using BrareLia.DataAccess;
 using BrareLia.Base;
-using BrareLia.DataPicker;
 using System.Threading.Tasks;
 using System.Data.SqlClient;
 using System.Diagnostics;
@@ -28,7 +27,7 @@ using BrareLia.Leak;
 using System.Management;
 using System.Data.SQLite;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterDPSEX :SingleUcMeterBase
     {

@@ -13,7 +13,7 @@ using BrareLia.Base;
 using BrareLia.Module;
 using System.Xml.Linq;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     /// <summary>
     /// Device type hpc or tim63.
@@ -1134,7 +1134,7 @@ namespace BrareLia
         {
             // UnKnown and a missing panel both yield null, as does a type with no row. Callers
             // that dereference the result need a row for CurrentType to exist.
-            if (PanelToPutAllModule != null && !type.Equals(ModuleType.UnKnown))
+            if (PanelToPutAllModule != null && !type.Equals(ModuleType.Unknown))
             {
                 foreach (SingleModuleUserControl uc in PanelToPutAllModule.Controls)
                 {
@@ -1153,7 +1153,7 @@ namespace BrareLia
         {
             // An UnKnown current type always counts as a change, so the first call after
             // construction selects the meter and applies the row effects.
-            if (this.CurrentType == ModuleType.UnKnown || this.CurrentType != type)
+            if (this.CurrentType == ModuleType.Unknown || this.CurrentType != type)
             {
                 this.CurrentType = type;
                 if (!this.Selected)

@@ -20,7 +20,7 @@ using BrareLia.Base;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace BrareLia
+namespace BrareLia.Module
 {
     /// <summary>
     /// MPC仪表界面。

@@ -14,7 +14,7 @@ using BrareLia.Forms;
 using BrareLia.Model;
 using BrareLia.Module;
 using BrareLia.Properties;
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterMPC2 : MultiUcMeterBase
     {
@@ -1057,8 +1057,8 @@ namespace BrareLia
         /// <returns></returns>
         public override SingleModuleUserControl GetSingleModuleUserControlByModuleType(ModuleType type)
         {
-            // With & both sides are evaluated. ModuleType.None always returns null.
-            if (PanelToPutAllModule != null&(type!=ModuleType.None))
+            // With & both sides are evaluated. ModuleType.Unknown always returns null.
+            if (PanelToPutAllModule != null&(type!=ModuleType.Unknown))
             {
                 foreach (SingleModuleUserControl item in PanelToPutAllModule.Controls)
                 {
@@ -1074,7 +1074,7 @@ namespace BrareLia
         public override void ChangeWhitchType(ModuleType type)
         {
             //设置不同
-            if (CurrentType == ModuleType.None || CurrentType != type)
+            if (CurrentType == ModuleType.Unknown || CurrentType != type)
             {
                 CurrentType = type;
                 if (!Selected)

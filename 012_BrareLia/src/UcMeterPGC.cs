@@ -14,7 +14,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms.DataVisualization.Charting;
 
 using BrareLia.Model;
-namespace BrareLia
+namespace BrareLia.Module
 {
     public partial class UcMeterPGC : SingleUcMeterBase
     {

@@ -15,6 +15,7 @@ using Selbera.Domain.DataProcessing;
 using Selbera.DynamicDataDisplay.Controls.Charts;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using Selbera.NPOI.Excel;
+using Selbera.DynamicDataDisplay.NPOI.Excel;
 
 using BrareLia.BizLogic;
 using BrareLia.Base;

@@ -1,6 +1,7 @@
 using System;
+using BrareLia.Registeration;
 
-namespace BrareLia.DeployVersion
+namespace BrareLia.Registeration
 {
     public enum DeployVersionEnum
     {
@@ -10,9 +11,15 @@ namespace BrareLia.DeployVersion
         InValid = -1,
         Demo,
         Release,
-        TrialDemo
+        TrialDemo,
+        // Other names the program's code compares against; each is the Demo deployment.
+        Promotion = Demo, Official = Demo, SalesDemo = Demo, Basic = Demo, Formal = Demo, Test = Demo, Common = Demo, Free = Demo,
+        General = Demo, Custom = Demo, Sales = Demo, SALES = Demo, BetaRelease = Demo, Normal = Demo, Commercial = Demo, Cracked = Demo
     }
+}
 
+namespace BrareLia.DeployVersion
+{
     public class DeployVersion
     {
         /// <summary>

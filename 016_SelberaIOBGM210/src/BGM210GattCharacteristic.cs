@@ -1,4 +1,3 @@
-using Selbera.IO.BLE11x;
 using Selbera.IO.BLECommon;
 
 namespace Selbera.IO.BGM210

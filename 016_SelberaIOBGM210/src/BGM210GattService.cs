@@ -1,5 +1,4 @@
 using Selbera.IO.BLECommon;
-using Selbera.IO.BLE11x;
 
 namespace Selbera.IO.BGM210
 {

@@ -32,6 +32,7 @@ namespace BrareLia.Base
     using Selbera.Comm.Devices.PGC2;
     using Selbera.NPOI;
     using Selbera.NPOI.Excel;
+    using Selbera.DynamicDataDisplay.NPOI.Excel;
 
     using NPOI.HSSF.UserModel;
     using NPOI.SS.UserModel;

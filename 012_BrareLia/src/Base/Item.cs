@@ -30,6 +30,17 @@ namespace BrareLia.Base
         public Item()
         {
         }
+
+        public Item(DataItem data)
+        {
+            Interval_Hour = data.IntervalHour;
+            Interval_Minute = data.IntervalMinute;
+            Interval_Second = data.IntervalSecond;
+            _Interval = Interval_Hour * 3600 + Interval_Minute * 60 + Interval_Second;
+            _dt = new DateTime(2000 + data.Year, data.Month, data.Day, data.Hour, data.Minute, data.Second);
+            _Pressure = data.Pressure.ToString();
+            _Temperature = (data.Temperature / 10.0).ToString("F1");
+        }
         public string IntervalString
         {
             get

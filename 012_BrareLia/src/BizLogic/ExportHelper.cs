@@ -20,6 +20,7 @@ using NPOI.Util;
 using System.Linq;
 using System.Windows.Forms;
 using Selbera.NPOI.Excel;
+using Selbera.DynamicDataDisplay.NPOI.Excel;
 using Aspose.Cells;
 using BrareLia.BizLogic.DataloggerRecord.Excel;
 using Selbera.Domain.DataProcessing;
@@ -34,6 +35,7 @@ using BrareLia.Controls;
 using Selbera.Comm;
 using BrareLia.BizLogic;
 using BrareLia.BizLogic.Structs;
+using BrareLia.BizLogic.Excel;
 
 namespace BrareLia.BizLogic
 {

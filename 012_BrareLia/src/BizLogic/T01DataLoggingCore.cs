@@ -7,6 +7,7 @@ using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.ATC;
 using Selbera.Comm.Devices.ATC.Data;
 using Selbera.Json;
+using Newtonsoft.Json;
 
 namespace BrareLia.BizLogic
 {

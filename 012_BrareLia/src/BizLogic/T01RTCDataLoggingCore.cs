@@ -8,6 +8,7 @@ using Selbera.Comm.Devices;
 using System.Drawing;
 using BrareLia.IOComm;
 using Selbera.Json;
+using Newtonsoft.Json;
 using TaskExecute;
 
 namespace BrareLia.BizLogic

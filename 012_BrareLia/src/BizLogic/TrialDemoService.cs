@@ -5,7 +5,6 @@ using BrareLia.Base;
 using BrareLia.TrailDemoBase;
 using ClassLibrary1;
 using System.Data.SQLite;
-using Devart.Data.SQLite;
 
 namespace BrareLia.BizLogic
 {

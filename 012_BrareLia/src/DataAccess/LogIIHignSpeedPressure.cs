@@ -3,7 +3,7 @@ using System.Linq;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using Devart.Data.SQLite;
+using System.Data.SQLite;
 
 using BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters;
 

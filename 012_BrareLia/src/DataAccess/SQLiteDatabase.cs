@@ -9,7 +9,6 @@ using Selbera.Domain;
 using BrareLia.BLL;
 using System.Data;
 using BrareLia.Base.Common;
-using Selbera.Log;
 
 namespace BrareLia.DataAccess
 {
@@ -32,7 +31,7 @@ namespace BrareLia.DataAccess
         /// </summary>
         static SQLiteConnection _Connection = null;
         static SQLiteConnection _Connection2 = null;
-        static Devart.Data.SQLite.SQLiteConnection _Connection3 = null;
+        static SQLiteConnection _Connection3 = null;
         /// <summary>
         /// One semaphore guards the open step of all three connections, so only one of them can be
         /// opened at a time.
@@ -157,7 +156,7 @@ namespace BrareLia.DataAccess
             }
         }
 
-        public  Devart.Data.SQLite.SQLiteConnection Connection3
+        public  SQLiteConnection Connection3
         {
             get
             {
@@ -169,9 +168,9 @@ namespace BrareLia.DataAccess
                         loop.WaitOne();
                         if (_Connection3 == null)
                         {
-                            // This uses the Devart provider with the same ConnectionString as
+                            // A second connection with the same ConnectionString as
                             // Connection, so both open the main database file.
-                            _Connection3 = new Devart.Data.SQLite.SQLiteConnection(ConnectionString);
+                            _Connection3 = new SQLiteConnection(ConnectionString);
                             _Connection3.Open();
                         }
                         if (_Connection3.State == System.Data.ConnectionState.Broken || _Connection3.State == System.Data.ConnectionState.Closed)

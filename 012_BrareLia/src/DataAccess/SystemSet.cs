@@ -9,7 +9,6 @@ using System.Data.SQLite;
 using BrareLia.BLL;
 using BrareLia.Base.Protocol;
 using Selbera.Comm.Devices.DPG2;
-using Selbera.Log;
 using System.IO;
 using Selbera.Domain.Security;
 using BrareLia.Base.Cppi;

@@ -1,4 +1,4 @@
-namespace BrareLia.DataPicker
+namespace BrareLia
 {
     using SystemEx.Collection;
     using System;

@@ -19,7 +19,6 @@ using BrareLia.DataAccess.BrareLiaDataSet;
 using BrareLia.Module;
 using Selbera.DynamicDataDisplay.Controls.Charts;
 using Selbera.DynamicDataDisplay.Controls.Points;
-using Selbera.Log;
 
 namespace BrareLia.Forms
 {

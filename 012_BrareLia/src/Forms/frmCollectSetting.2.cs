@@ -18,7 +18,6 @@ using BrareLia.IOComm;
 using BrareLia.Language;
 using BrareLia.Properties;
 using BrareLia.Model;
-using BrareLia.DataPicker;
 
 
 using Selbera.Domain.DataProcessing;

@@ -8,7 +8,6 @@ namespace BrareLia.Forms
     using BrareLia.BizLogic.Measure;
     using BrareLia.Controls;
     using BrareLia.Controls.VG.Multi;
-    using BrareLia.DataPicker;
     using BrareLia.IOComm;
     using BrareLia.Measure;
     using BrareLia.Model;
@@ -30,7 +29,7 @@ namespace BrareLia.Forms
                 // Both casts use as, so a meter control or picker of another type becomes null.
                 // The next member access then throws, and the outer catch turns that into a false
                 // result.
-                this.DataPickerDPSEX = (gauge.MeterControl as UcMeterDPSEX).DataPicker as BrareLia.DataPicker.DPS_EXDataPicker;
+                this.DataPickerDPSEX = (gauge.MeterControl as UcMeterDPSEX).DataPicker as DPS_EXDataPicker;
 
                 // TabPages.Remove does nothing for a page that is not in the collection, so
                 // removing a page twice is harmless.

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Selbera.Log;
 using Selbera.Comm.Devices.PGC2;
 
 namespace BrareLia.Forms

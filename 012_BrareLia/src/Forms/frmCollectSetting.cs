@@ -13,7 +13,6 @@ using BrareLia.Model;
 using Selbera.Domain;
 using System.IO;
 using BrareLia.DataAccess;
-using BrareLia.DataPicker;
 using System.Collections.Concurrent;
 using Selbera.Comm.Devices.T02.DAL.DataRecord;
 using BrareLia.Forms.Entry;

@@ -9,7 +9,6 @@ using LanguageSelect;
 using Selbera.Domain.DataAccess.DataModel;
 using Selbera.Domain.DataProcessing;
 using Selbera.Domain.Instrument;
-using Selbera.Log.SingleThread;
 using Selbera.NPOI.Excel;
 using BrareLia.BizLogic;
 using BrareLia.Base;

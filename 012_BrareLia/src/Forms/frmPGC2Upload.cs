@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using BrareLia.ADT760A;
-using Selbera.Log;
 using BrareLia.IOComm;
 using BrareLia.BizLogic;
 using BrareLia.Resources;

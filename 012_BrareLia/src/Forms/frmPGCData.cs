@@ -13,7 +13,6 @@ using Selbera.Domain.DataProcessing;
 using System.Windows.Media.Imaging;
 using BrareLia.DataAccess;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
-using Selbera.Log;
 using BrareLia.DataAccess.NewDSet;
 
 namespace BrareLia.Forms

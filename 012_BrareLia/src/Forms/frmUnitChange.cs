@@ -88,7 +88,7 @@ namespace BrareLia.Forms
                     // Outside high-speed mode the new unit goes straight to the DPS_EX instrument.
                     if (!pGauge.MeterControl.DataPicker.CollectSetting.IsHignSpeedMode)
                     {
-                        (pGauge.MeterControl.DataPicker as DataPicker.DPS_EXDataPicker).MachineInstance.SetUnit(button.Unit);
+                        (pGauge.MeterControl.DataPicker as DPS_EXDataPicker).MachineInstance.SetUnit(button.Unit);
                     }
                 }
                 

@@ -1,4 +1,3 @@
-using Devart.Data.SQLite;
 using SystemEx.Protocols.Cppi.DOL;
 using SystemEx.Protocols.Cppi.PTR;
 using T02_Tips;
@@ -9,7 +8,6 @@ using Selbera.Comm.Devices.PGC2;
 using Selbera.Comm.Devices.PPI;
 using Selbera.Comm.Devices.TAU;
 using Selbera.Domain.DataProcessing;
-using Selbera.Log;
 using BrareLia;
 using BrareLia.DataAccess;
 using BrareLia.BizLogic;

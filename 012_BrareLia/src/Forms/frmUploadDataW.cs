@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using SystemEx.Protocols.Cppi;
-using Selbera.Json;
 using Selbera.Comm.Common;
 using BrareLia.Model;
 using BrareLia.Base;
@@ -315,8 +314,8 @@ namespace BrareLia.Forms
                     sfd.Title = LangService.Resources["DataManager_ExportFile"];
                     if (sfd.ShowDialog() == DialogResult.OK)
                     {
-                        List<Selbera.NPOI.Excel.NPOIValue> collection = new List<Selbera.NPOI.Excel.NPOIValue>();
-                        List<Selbera.NPOI.Excel.NPOIValue> collection2 = new List<Selbera.NPOI.Excel.NPOIValue>();
+                        List<NPOIValue> collection = new List<NPOIValue>();
+                        List<NPOIValue> collection2 = new List<NPOIValue>();
                         string templatePath = string.Empty;
                         // The en-US template is the default. For other languages the file name
                         // includes the current language name.
@@ -329,27 +328,27 @@ namespace BrareLia.Forms
 
                         // Header cells start at row 4 in column 2. The temperature heading at row
                         // 11, column 4 names the selected unit.
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(4, 2, meterInfo.GaugeType));
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(5, 2, meterInfo.SN));
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(6, 2, meterInfo.Range));
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(7, 2, items.Count));
+                        collection2.Add(new NPOIValue(4, 2, meterInfo.GaugeType));
+                        collection2.Add(new NPOIValue(5, 2, meterInfo.SN));
+                        collection2.Add(new NPOIValue(6, 2, meterInfo.Range));
+                        collection2.Add(new NPOIValue(7, 2, items.Count));
 
                         string gaugeName = Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "GaugeName", meterInfo.UniqueAddress);
 
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(8, 2, string.IsNullOrEmpty(gaugeName)?meterInfo.UniqueAddress:gaugeName));
+                        collection2.Add(new NPOIValue(8, 2, string.IsNullOrEmpty(gaugeName)?meterInfo.UniqueAddress:gaugeName));
 
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(9, 2, meterInfo.VersionInfo.ToString()));
-                        collection2.Add(new Selbera.NPOI.Excel.NPOIValue(11, 4, string.Format("{0}({1})",LangService.Resources["Temperature"], temperatureUnit)));
+                        collection2.Add(new NPOIValue(9, 2, meterInfo.VersionInfo.ToString()));
+                        collection2.Add(new NPOIValue(11, 4, string.Format("{0}({1})",LangService.Resources["Temperature"], temperatureUnit)));
                         for (int i = 0; i < items.Count; i++)
                         {
                             // Data rows start at row 12, one row per downloaded item, with a
                             // 1-based sequence number in column 0.
-                            collection.Add(new Selbera.NPOI.Excel.NPOIValue(i + 12, 0, i + 1));
-                            collection.Add(new Selbera.NPOI.Excel.NPOIValue(i + 12, 1, items[i].Time));
-                            collection.Add(new Selbera.NPOI.Excel.NPOIValue(i + 12, 2, items[i].Pressure));
-                            collection.Add(new Selbera.NPOI.Excel.NPOIValue(i + 12, 3, items[i].Unit));
-                            collection.Add(new Selbera.NPOI.Excel.NPOIValue(i + 12, 4, items[i].Temperature));
-                            collection.Add(new Selbera.NPOI.Excel.NPOIValue(i + 12, 5, items[i].Interval));
+                            collection.Add(new NPOIValue(i + 12, 0, i + 1));
+                            collection.Add(new NPOIValue(i + 12, 1, items[i].Time));
+                            collection.Add(new NPOIValue(i + 12, 2, items[i].Pressure));
+                            collection.Add(new NPOIValue(i + 12, 3, items[i].Unit));
+                            collection.Add(new NPOIValue(i + 12, 4, items[i].Temperature));
+                            collection.Add(new NPOIValue(i + 12, 5, items[i].Interval));
                         }
                         excelApp.SetDataByLocation(collection2, "Certificate");
                         excelApp.SetDataByLocation(collection, "Certificate");

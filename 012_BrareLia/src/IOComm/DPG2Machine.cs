@@ -7,7 +7,6 @@ namespace BrareLia.IOComm
     using Selbera.Domain;
     using Selbera.Domain.Mechanics;
     using Selbera.Domain.Thermology;
-    using Selbera.Log;
     using BrareLia;
     using BrareLia.Base;
     using BrareLia.BizLogic;

@@ -8,7 +8,6 @@ using BrareLia.Controller;
 using BrareLia.IOComm;
 using System.Collections.Generic;
 using System.Linq;
-using Selbera.Log;
 using BrareLia.Base;
 using Selbera.Comm.Devices.PPI;
 

@@ -220,7 +220,7 @@ namespace BrareLia.Leak
                 }
                 catch (Exception ex)
                 {
-                    Selbera.Log.LogWrapper.Exception(ex);
+                    LogWrapper.Exception(ex);
                 }
             }
             return leakModelList as List<LeakModel>;

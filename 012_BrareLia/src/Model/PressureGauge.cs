@@ -578,12 +578,5 @@ namespace BrareLia.Model
         {
             MeterControl = meterControl;
         }
-
-        public enum MeterStatus
-        {
-            None,
-            Online,
-            Offline
-        }
     }
 }

@@ -17,7 +17,6 @@ using BrareLia.BizLogic;
 using Selbera.Domain.Mechanics;
 using BrareLia.Forms;
 using BrareLia.Controls;
-using Selbera.Log;
 using System.Drawing;
 using BrareLia.DataAccess;
 using BrareLia.Leak;

@@ -8,7 +8,9 @@ namespace DalviLin.Gatt
     {
         GattDisable = 0x0000,
         GattNotification = 0x0001, // GATT client config flag bit for notification.
-        GattIndication = 0x0002  // GATT client config flag bit for indication
+        GattIndication = 0x0002, // GATT client config flag bit for indication
+        gatt_disable = GattDisable,
+        gatt_notification = GattNotification,
     }
     /// <summary>
     /// Cancel (0) discards all prepared writes and Commit (1) applies them together. No other

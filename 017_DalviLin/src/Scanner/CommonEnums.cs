@@ -8,6 +8,8 @@ namespace DalviLin.Scanner
         DiscoverLimited = 0x00,
         DiscoverGenerc = 0x01,
         DiscoverObservation = 0x02,
+        le_gap_discover_generic = DiscoverGenerc,
+        le_gap_discover_observation = DiscoverObservation,
     }
 
     /// <summary>
@@ -17,7 +19,8 @@ namespace DalviLin.Scanner
     public enum ScanMode : byte
     {
         PassiveScanning = 0x00, // Passive scanning
-        ActiveScanning = 0x01   // Active scanning
+        ActiveScanning = 0x01,  // Active scanning
+        le_gap_passive_scanning = PassiveScanning,
     }
 
     /* Overview of the different discoverable modes of the Bluetooth stack

@@ -1,5 +1,4 @@
 using System;
-using Selbera.Log;
 using BrareLia.BizLogic.DataloggerRecord.Excel;
 
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selbera.Log;
 using System.IO;
 
 namespace BrareLia.BizLogic.Excel

@@ -1,7 +1,6 @@
 using System.IO;
 using BrareLia.Base;
 using System.Diagnostics;
-using Selbera.Log;
 
 
 namespace BrareLia.BizLogic.Excel

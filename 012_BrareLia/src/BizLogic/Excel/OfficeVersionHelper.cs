@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Win32;
 using System.IO;
-using Selbera.Log;
 
 
 namespace BrareLia.BizLogic.Excel

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selbera.Domain.Clients;
 using Selbera.IO.USB;
-using Selbera.Log;
 using BrareLia.BizLogic.Pressure;
 using BrareLia.IOComm;
 using BrareLia.DataAccess;

@@ -6,10 +6,10 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         ", Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
     public class LogIIHignSpeedPressureTableAdapter : global::System.ComponentModel.Component {
-        private global::Devart.Data.SQLite.SQLiteDataAdapter _adapter;
-        private global::Devart.Data.SQLite.SQLiteConnection _connection;
+        private global::System.Data.SQLite.SQLiteDataAdapter _adapter;
+        private global::System.Data.SQLite.SQLiteConnection _connection;
         private global::System.Data.Common.DbTransaction _transaction;
-        private global::Devart.Data.SQLite.SQLiteCommand[] _commandCollection;
+        private global::System.Data.SQLite.SQLiteCommand[] _commandCollection;
         private bool _clearBeforeFill;
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -20,7 +20,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
-        protected internal global::Devart.Data.SQLite.SQLiteDataAdapter Adapter {
+        protected internal global::System.Data.SQLite.SQLiteDataAdapter Adapter {
             get {
                 if ((this._adapter == null)) {
                     this.InitAdapter();
@@ -31,7 +31,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
-        internal global::Devart.Data.SQLite.SQLiteConnection Connection {
+        internal global::System.Data.SQLite.SQLiteConnection Connection {
             get {
                 if ((this._connection == null)) {
                     this.InitConnection();
@@ -85,7 +85,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
-        protected global::Devart.Data.SQLite.SQLiteCommand[] CommandCollection {
+        protected global::System.Data.SQLite.SQLiteCommand[] CommandCollection {
             get {
                 if ((this._commandCollection == null)) {
                     this.InitCommandCollection();
@@ -108,7 +108,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
         private void InitAdapter() {
-            this._adapter = new global::Devart.Data.SQLite.SQLiteDataAdapter();
+            this._adapter = new global::System.Data.SQLite.SQLiteDataAdapter();
             global::System.Data.Common.DataTableMapping tableMapping = new global::System.Data.Common.DataTableMapping();
             tableMapping.SourceTable = "Table";
             tableMapping.DataSetTable = "LogIIHignSpeedPressure";
@@ -119,7 +119,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
             tableMapping.ColumnMappings.Add("Value", "Value");
             tableMapping.ColumnMappings.Add("CollectTime", "CollectTime");
             this._adapter.TableMappings.Add(tableMapping);
-            this._adapter.DeleteCommand = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._adapter.DeleteCommand = new global::System.Data.SQLite.SQLiteCommand();
             this._adapter.DeleteCommand.Connection = this.Connection;
             this._adapter.DeleteCommand.CommandText = "DELETE FROM \"main\".\"LogIIHignSpeedPressure\" WHERE ((\"ID\" = :Original_ID) AND (" +
                 "\"RecordID\" = :Original_RecordID) AND ((:IsNull_MeasureID = 1 AND \"MeasureID\" IS" +
@@ -128,257 +128,257 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
                 "ULL) OR (\"Value\" = :Original_Value)) AND ((:IsNull_CollectTime = 1 AND \"CollectTime" +
                 "\" IS NULL) OR (\"CollectTime\" = :Original_CollectTime)))";
             this._adapter.DeleteCommand.CommandType = global::System.Data.CommandType.Text;
-            global::Devart.Data.SQLite.SQLiteParameter sqliteParameter;
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            global::System.Data.SQLite.SQLiteParameter sqliteParameter;
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_ID";
             sqliteParameter.DbType = global::System.Data.DbType.Int64;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Int64;
+            sqliteParameter.DbType = global::System.Data.DbType.Int64;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "ID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_Value";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_Value";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.DateTime;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.DateTime;
+            sqliteParameter.DbType = global::System.Data.DbType.DateTime;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.DeleteCommand.Parameters.Add(sqliteParameter);
-            this._adapter.InsertCommand = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._adapter.InsertCommand = new global::System.Data.SQLite.SQLiteCommand();
             this._adapter.InsertCommand.Connection = this.Connection;
             this._adapter.InsertCommand.CommandText = "INSERT INTO \"main\".\"LogIIHignSpeedPressure\" (\"ID\", \"RecordID\", \"MeasureID\", \"Co" +
                 "unt\", \"Value\", \"CollectTime\") VALUES (:ID, :RecordID, :MeasureID, :Count, :Value," +
                 " :CollectTime)";
             this._adapter.InsertCommand.CommandType = global::System.Data.CommandType.Text;
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "ID";
             sqliteParameter.DbType = global::System.Data.DbType.Int64;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Int64;
+            sqliteParameter.DbType = global::System.Data.DbType.Int64;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "ID";
             this._adapter.InsertCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             this._adapter.InsertCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             this._adapter.InsertCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             this._adapter.InsertCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Value";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             this._adapter.InsertCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.DateTime;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.DateTime;
+            sqliteParameter.DbType = global::System.Data.DbType.DateTime;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
             this._adapter.InsertCommand.Parameters.Add(sqliteParameter);
-            this._adapter.UpdateCommand = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._adapter.UpdateCommand = new global::System.Data.SQLite.SQLiteCommand();
             this._adapter.UpdateCommand.Connection = this.Connection;
             this._adapter.UpdateCommand.CommandText = @"UPDATE ""main"".""LogIIHignSpeedPressure"" SET ""ID"" = :ID, ""RecordID"" = :RecordID, ""MeasureID"" = :MeasureID, ""Count"" = :Count, ""Value"" = :Value, ""CollectTime"" = :CollectTime WHERE ((""ID"" = :Original_ID) AND (""RecordID"" = :Original_RecordID) AND ((:IsNull_MeasureID = 1 AND ""MeasureID"" IS NULL) OR (""MeasureID"" = :Original_MeasureID)) AND ((:IsNull_Count = 1 AND ""Count"" IS NULL) OR (""Count"" = :Original_Count)) AND ((:IsNull_Value = 1 AND ""Value"" IS NULL) OR (""Value"" = :Original_Value)) AND ((:IsNull_CollectTime = 1 AND ""CollectTime"" IS NULL) OR (""CollectTime"" = :Original_CollectTime)))";
             this._adapter.UpdateCommand.CommandType = global::System.Data.CommandType.Text;
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "ID";
             sqliteParameter.DbType = global::System.Data.DbType.Int64;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Int64;
+            sqliteParameter.DbType = global::System.Data.DbType.Int64;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "ID";
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Value";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.DateTime;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.DateTime;
+            sqliteParameter.DbType = global::System.Data.DbType.DateTime;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_ID";
             sqliteParameter.DbType = global::System.Data.DbType.Int64;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Int64;
+            sqliteParameter.DbType = global::System.Data.DbType.Int64;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "ID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_Value";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_Value";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "IsNull_CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             sqliteParameter.SourceColumnNullMapping = true;
             this._adapter.UpdateCommand.Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.DateTime;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.DateTime;
+            sqliteParameter.DbType = global::System.Data.DbType.DateTime;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
@@ -388,84 +388,84 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
         private void InitConnection() {
-            this._connection = new global::Devart.Data.SQLite.SQLiteConnection();
+            this._connection = new global::System.Data.SQLite.SQLiteConnection();
             this._connection.ConnectionString = "Data Source=\"C:\\Users\\user01\\AppData\\Roaming\\Telveria\\Telveria LogII\\DataV2.db3\"";
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
         private void InitCommandCollection() {
-            this._commandCollection = new global::Devart.Data.SQLite.SQLiteCommand[4];
-            this._commandCollection[0] = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._commandCollection = new global::System.Data.SQLite.SQLiteCommand[4];
+            this._commandCollection[0] = new global::System.Data.SQLite.SQLiteCommand();
             this._commandCollection[0].Connection = this.Connection;
             this._commandCollection[0].CommandText = "SELECT   ID, RecordID, MeasureID, \"Count\", Value, CollectTime\r\nFROM      L" +
                 "ogIIHignSpeedPressure";
             this._commandCollection[0].CommandType = global::System.Data.CommandType.Text;
-            this._commandCollection[1] = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._commandCollection[1] = new global::System.Data.SQLite.SQLiteCommand();
             this._commandCollection[1].Connection = this.Connection;
             this._commandCollection[1].CommandText = "DELETE FROM LogIIHignSpeedPressure\r\nWHERE   (RecordID = :Original_RecordID)";
             this._commandCollection[1].CommandType = global::System.Data.CommandType.Text;
-            global::Devart.Data.SQLite.SQLiteParameter sqliteParameter;
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            global::System.Data.SQLite.SQLiteParameter sqliteParameter;
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Original_RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.Size = 50;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             sqliteParameter.SourceVersion = global::System.Data.DataRowVersion.Original;
             this._commandCollection[1].Parameters.Add(sqliteParameter);
-            this._commandCollection[2] = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._commandCollection[2] = new global::System.Data.SQLite.SQLiteCommand();
             this._commandCollection[2].Connection = this.Connection;
             this._commandCollection[2].CommandText = "SELECT   ID, RecordID, MeasureID, \"Count\", Value, CollectTime\r\nFROM      L" +
                 "ogIIHignSpeedPressure\r\nWHERE   (RecordID = :RecordID)";
             this._commandCollection[2].CommandType = global::System.Data.CommandType.Text;
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.Size = 50;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             this._commandCollection[2].Parameters.Add(sqliteParameter);
-            this._commandCollection[3] = new global::Devart.Data.SQLite.SQLiteCommand();
+            this._commandCollection[3] = new global::System.Data.SQLite.SQLiteCommand();
             this._commandCollection[3].Connection = this.Connection;
             this._commandCollection[3].CommandText = "INSERT INTO \"main\".\"LogIIHignSpeedPressure\" (\"RecordID\", \"MeasureID\", \"Count\"" +
                 ", \"Value\", \"CollectTime\") VALUES (:RecordID, :MeasureID, :Count, :Value, :Collect" +
                 "Time)";
             this._commandCollection[3].CommandType = global::System.Data.CommandType.Text;
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "RecordID";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.Size = 50;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "RecordID";
             this._commandCollection[3].Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "MeasureID";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.Size = 4;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "MeasureID";
             this._commandCollection[3].Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Count";
             sqliteParameter.DbType = global::System.Data.DbType.Int32;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Integer;
+            sqliteParameter.DbType = global::System.Data.DbType.Int32;
             sqliteParameter.Size = 4;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Count";
             this._commandCollection[3].Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "Value";
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.Text;
+            sqliteParameter.DbType = global::System.Data.DbType.String;
             sqliteParameter.Size = 2147483647;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "Value";
             this._commandCollection[3].Parameters.Add(sqliteParameter);
-            sqliteParameter = new global::Devart.Data.SQLite.SQLiteParameter();
+            sqliteParameter = new global::System.Data.SQLite.SQLiteParameter();
             sqliteParameter.ParameterName = "CollectTime";
             sqliteParameter.DbType = global::System.Data.DbType.DateTime;
-            sqliteParameter.SQLiteType = global::Devart.Data.SQLite.SQLiteType.DateTime;
+            sqliteParameter.DbType = global::System.Data.DbType.DateTime;
             sqliteParameter.Size = 8;
             sqliteParameter.IsNullable = true;
             sqliteParameter.SourceColumn = "CollectTime";
@@ -506,7 +506,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
                 throw new global::System.ArgumentNullException("RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.SelectCommand.Parameters[0])).Value = ((string)(RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.SelectCommand.Parameters[0])).Value = ((string)(RecordID));
             }
             if ((this.ClearBeforeFill == true)) {
                 dataTable.Clear();
@@ -525,7 +525,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
                 throw new global::System.ArgumentNullException("RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.SelectCommand.Parameters[0])).Value = ((string)(RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.SelectCommand.Parameters[0])).Value = ((string)(RecordID));
             }
             BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable dataTable = new BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable();
             this.Adapter.Fill(dataTable);
@@ -566,44 +566,44 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Delete, true)]
         public virtual int Delete(long Original_ID, string Original_RecordID, global::System.Nullable<int> Original_MeasureID, global::System.Nullable<int> Original_Count, string Original_Value, global::System.Nullable<System.DateTime> Original_CollectTime) {
-            ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[0])).Value = ((long)(Original_ID));
+            ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[0])).Value = ((long)(Original_ID));
             if ((Original_RecordID == null)) {
                 throw new global::System.ArgumentNullException("Original_RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[1])).Value = ((string)(Original_RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[1])).Value = ((string)(Original_RecordID));
             }
             if ((Original_MeasureID.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[2])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[3])).Value = ((int)(Original_MeasureID.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[2])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[3])).Value = ((int)(Original_MeasureID.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[2])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[3])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[2])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[3])).Value = global::System.DBNull.Value;
             }
             if ((Original_Count.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[4])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[5])).Value = ((int)(Original_Count.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[4])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[5])).Value = ((int)(Original_Count.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[4])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[5])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[4])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[5])).Value = global::System.DBNull.Value;
             }
             if ((Original_Value == null)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[6])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[7])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[6])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[7])).Value = global::System.DBNull.Value;
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[6])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[7])).Value = ((string)(Original_Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[6])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[7])).Value = ((string)(Original_Value));
             }
             if ((Original_CollectTime.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[8])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[9])).Value = ((System.DateTime)(Original_CollectTime.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[8])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[9])).Value = ((System.DateTime)(Original_CollectTime.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[8])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[9])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[8])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.DeleteCommand.Parameters[9])).Value = global::System.DBNull.Value;
             }
             global::System.Data.ConnectionState previousConnectionState = this.Adapter.DeleteCommand.Connection.State;
             if (((this.Adapter.DeleteCommand.Connection.State & global::System.Data.ConnectionState.Open) 
@@ -627,36 +627,36 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Insert, true)]
         public virtual int Insert(long ID, string RecordID, global::System.Nullable<int> MeasureID, global::System.Nullable<int> Count, string Value, global::System.Nullable<System.DateTime> CollectTime) {
-            ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[0])).Value = ((long)(ID));
+            ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[0])).Value = ((long)(ID));
             if ((RecordID == null)) {
                 throw new global::System.ArgumentNullException("RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[1])).Value = ((string)(RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[1])).Value = ((string)(RecordID));
             }
             if ((MeasureID.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[2])).Value = ((int)(MeasureID.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[2])).Value = ((int)(MeasureID.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[2])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[2])).Value = global::System.DBNull.Value;
             }
             if ((Count.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[3])).Value = ((int)(Count.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[3])).Value = ((int)(Count.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[3])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[3])).Value = global::System.DBNull.Value;
             }
             if ((Value == null)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[4])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[4])).Value = global::System.DBNull.Value;
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[4])).Value = ((string)(Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[4])).Value = ((string)(Value));
             }
             if ((CollectTime.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[5])).Value = ((System.DateTime)(CollectTime.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[5])).Value = ((System.DateTime)(CollectTime.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[5])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.InsertCommand.Parameters[5])).Value = global::System.DBNull.Value;
             }
             global::System.Data.ConnectionState previousConnectionState = this.Adapter.InsertCommand.Connection.State;
             if (((this.Adapter.InsertCommand.Connection.State & global::System.Data.ConnectionState.Open) 
@@ -680,75 +680,75 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Update, true)]
         public virtual int Update(long ID, string RecordID, global::System.Nullable<int> MeasureID, global::System.Nullable<int> Count, string Value, global::System.Nullable<System.DateTime> CollectTime, long Original_ID, string Original_RecordID, global::System.Nullable<int> Original_MeasureID, global::System.Nullable<int> Original_Count, string Original_Value, global::System.Nullable<System.DateTime> Original_CollectTime) {
-            ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[0])).Value = ((long)(ID));
+            ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[0])).Value = ((long)(ID));
             if ((RecordID == null)) {
                 throw new global::System.ArgumentNullException("RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[1])).Value = ((string)(RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[1])).Value = ((string)(RecordID));
             }
             if ((MeasureID.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[2])).Value = ((int)(MeasureID.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[2])).Value = ((int)(MeasureID.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[2])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[2])).Value = global::System.DBNull.Value;
             }
             if ((Count.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[3])).Value = ((int)(Count.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[3])).Value = ((int)(Count.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[3])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[3])).Value = global::System.DBNull.Value;
             }
             if ((Value == null)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[4])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[4])).Value = global::System.DBNull.Value;
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[4])).Value = ((string)(Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[4])).Value = ((string)(Value));
             }
             if ((CollectTime.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[5])).Value = ((System.DateTime)(CollectTime.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[5])).Value = ((System.DateTime)(CollectTime.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[5])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[5])).Value = global::System.DBNull.Value;
             }
-            ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[6])).Value = ((long)(Original_ID));
+            ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[6])).Value = ((long)(Original_ID));
             if ((Original_RecordID == null)) {
                 throw new global::System.ArgumentNullException("Original_RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[7])).Value = ((string)(Original_RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[7])).Value = ((string)(Original_RecordID));
             }
             if ((Original_MeasureID.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[8])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[9])).Value = ((int)(Original_MeasureID.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[8])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[9])).Value = ((int)(Original_MeasureID.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[8])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[9])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[8])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[9])).Value = global::System.DBNull.Value;
             }
             if ((Original_Count.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[10])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[11])).Value = ((int)(Original_Count.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[10])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[11])).Value = ((int)(Original_Count.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[10])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[11])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[10])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[11])).Value = global::System.DBNull.Value;
             }
             if ((Original_Value == null)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[12])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[13])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[12])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[13])).Value = global::System.DBNull.Value;
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[12])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[13])).Value = ((string)(Original_Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[12])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[13])).Value = ((string)(Original_Value));
             }
             if ((Original_CollectTime.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[14])).Value = ((object)(0));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[15])).Value = ((System.DateTime)(Original_CollectTime.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[14])).Value = ((object)(0));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[15])).Value = ((System.DateTime)(Original_CollectTime.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[14])).Value = ((object)(1));
-                ((global::Devart.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[15])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[14])).Value = ((object)(1));
+                ((global::System.Data.SQLite.SQLiteParameter)(this.Adapter.UpdateCommand.Parameters[15])).Value = global::System.DBNull.Value;
             }
             global::System.Data.ConnectionState previousConnectionState = this.Adapter.UpdateCommand.Connection.State;
             if (((this.Adapter.UpdateCommand.Connection.State & global::System.Data.ConnectionState.Open) 
@@ -780,12 +780,12 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Delete, false)]
         public virtual int DeleteQuery(string Original_RecordID) {
-            global::Devart.Data.SQLite.SQLiteCommand command = this.CommandCollection[1];
+            global::System.Data.SQLite.SQLiteCommand command = this.CommandCollection[1];
             if ((Original_RecordID == null)) {
                 throw new global::System.ArgumentNullException("Original_RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[0])).Value = ((string)(Original_RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[0])).Value = ((string)(Original_RecordID));
             }
             global::System.Data.ConnectionState previousConnectionState = command.Connection.State;
             if (((command.Connection.State & global::System.Data.ConnectionState.Open) 
@@ -809,36 +809,36 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.TableAdapter")]
         [global::System.ComponentModel.DataObjectMethodAttribute(global::System.ComponentModel.DataObjectMethodType.Insert, false)]
         public virtual int InsertRecord(string RecordID, global::System.Nullable<int> MeasureID, global::System.Nullable<int> Count, string Value, global::System.Nullable<System.DateTime> CollectTime) {
-            global::Devart.Data.SQLite.SQLiteCommand command = this.CommandCollection[3];
+            global::System.Data.SQLite.SQLiteCommand command = this.CommandCollection[3];
             if ((RecordID == null)) {
                 throw new global::System.ArgumentNullException("RecordID");
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[0])).Value = ((string)(RecordID));
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[0])).Value = ((string)(RecordID));
             }
             if ((MeasureID.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[1])).Value = ((int)(MeasureID.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[1])).Value = ((int)(MeasureID.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[1])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[1])).Value = global::System.DBNull.Value;
             }
             if ((Count.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[2])).Value = ((int)(Count.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[2])).Value = ((int)(Count.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[2])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[2])).Value = global::System.DBNull.Value;
             }
             if ((Value == null)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[3])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[3])).Value = global::System.DBNull.Value;
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[3])).Value = ((string)(Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[3])).Value = ((string)(Value));
             }
             if ((CollectTime.HasValue == true)) {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[4])).Value = ((System.DateTime)(CollectTime.Value));
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[4])).Value = ((System.DateTime)(CollectTime.Value));
             }
             else {
-                ((global::Devart.Data.SQLite.SQLiteParameter)(command.Parameters[4])).Value = global::System.DBNull.Value;
+                ((global::System.Data.SQLite.SQLiteParameter)(command.Parameters[4])).Value = global::System.DBNull.Value;
             }
             global::System.Data.ConnectionState previousConnectionState = command.Connection.State;
             if (((command.Connection.State & global::System.Data.ConnectionState.Open) 

@@ -8,7 +8,6 @@ using Selbera.Domain;
 using BrareLia.BLL;
 using BrareLia.DataAccess.NewDSet.NewDataSetTableAdapters;
 using BrareLia.Base.Common;
-using Selbera.Log;
 
 namespace BrareLia.DataAccess.NewDSet
 {

@@ -1,0 +1,8 @@
+// Stand-in for the chart's WPF tool bar: it keeps whether it is expanded.
+namespace Selbera.DynamicDataDisplay.Controls.ToolBars
+{
+    public class TimeAxisLineChartToolBar
+    {
+        public bool IsToolBarExpanded { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BrareLia.BizLogic
+{
+    public interface IMultiModuleOfMPC2
+    {
+        List<SingleModuleInformation> GetDeviceModules();
+    }
+}

@@ -1,0 +1,4 @@
+namespace BrareLia.Controls
+{
+    public delegate void ExClickHandler(object sender, bool isClosed);
+}

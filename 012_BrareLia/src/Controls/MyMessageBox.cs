@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+
+namespace BrareLia
+{
+    /// <summary>
+    /// The program's question box: a Yes / No message box with a question icon.
+    /// </summary>
+    public static class MyMessageBox
+    {
+        /// <summary>
+        /// Shows text under the caption and returns DialogResult.Yes or DialogResult.No.
+        /// </summary>
+        public static DialogResult ShowMsgBox(string text, string caption)
+        {
+            return MessageBox.Show(text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace BrareLia.IOComm
+{
+    public delegate void CheckSerialPortConnectionHandler(CheckSerialPortConnectionEventArgs args);
+}

@@ -1,0 +1,9 @@
+namespace BrareLia.Leak
+{
+    /// <summary>
+    /// A meter that runs leak tests.
+    /// </summary>
+    public interface ILeak
+    {
+    }
+}
