@@ -7,12 +7,11 @@ namespace Selbera.Comm.Devices
     using System.Threading;
     using Selbera.Comm.Commander;
     using Selbera.Comm.Data.Common;
-    using Selbera.Comm.Data.Log;
     using System.Diagnostics.Contracts;
     using Selbera.Comm.Data.MPC;
     using Selbera.Comm.Devices.Interface;
     using Selbera.Domain.Electricity;
-    using Selbera.Domain.Mathematics;
+    using Selbera.Domain;
     using Selbera.Domain.Mechanics;
     using Selbera.Domain.Thermology;
     using System.IO;

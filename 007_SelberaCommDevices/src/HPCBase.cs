@@ -4,19 +4,15 @@ using System.Linq;
 using System.Threading;
 using Selbera.Comm.Commander;
 using Selbera.Comm.Data.Common;
-using Selbera.Comm.Data.HPC;
 using Selbera.Comm.Devices.Data;
+using Selbera.Comm.Devices.APC2.Data;
 using Selbera.Comm.Devices.DataLogger;
 using Selbera.Comm.Devices.HPCTask;
 using Selbera.Comm.Devices.Moduel;
-using Selbera.Comm.Devices.DPS.DPSTask;
-using Selbera.Comm.Devices.DPSEX.DPSEXTask;
 using Selbera.Comm.Devices.Interface;
 using Selbera.Domain;
 using Selbera.Domain.Electricity;
-using Selbera.Domain.Hart.Enum;
 using Selbera.Domain.Mechanics;
-using Selbera.Domain.Tasks.HPC;
 
 namespace Selbera.Comm.Devices
 {

@@ -1,29 +1,14 @@
 using Selbera.Comm.Commander.CPPI;
-using Selbera.Comm.Commander.SCPI;
-using Selbera.Comm.Commander.SCPI.Core;
-using Selbera.Comm.Commander.SCPI.DataType;
 using Selbera.Comm.Core;
-using Selbera.Comm.Commander.SCPI.Pool;
 using Selbera.Comm.Data.Common;
-using Selbera.Comm.Data.Device;
-using Selbera.Comm.Data.ATCU;
-using Selbera.Comm.Data.Response.ATCU;
 using Selbera.Comm.Devices.ATCU.Data;
-using Selbera.Comm.Devices.Exceptions;
 using Selbera.Comm.Devices.Interface;
-using Selbera.Comm.Devices.ATCU;
-using Selbera.Comm.Response.ATCU;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Selbera.Json;
-using Selbera.Domain.Entity;
-using Selbera.Json.CustomType.Data;
 using Microsoft.Win32.SafeHandles;
-using Selbera.Comm.Data.Command;
 using Selbera.Domain;
-using Selbera.Comm.Core.JsonRPC;
 
 namespace Selbera.Comm.Devices
 {

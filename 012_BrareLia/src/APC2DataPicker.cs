@@ -501,10 +501,10 @@ namespace BrareLia
                 }
                 else if (LastLogData != null || LastPickData != null)
                 {
-                    var NeedLogTime = LastLogData.Date.AddSeconds((CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor));
+                    var NeedLogTime = LastLogData.Date.AddSeconds(((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor));
                     if (current > NeedLogTime)
                     {
-                        if (current > NeedLogTime.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
+                        if (current > NeedLogTime.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
                         {
                             NeedLogTime = current;
                             MeasureID++;

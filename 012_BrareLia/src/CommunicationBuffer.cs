@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
-using SP.Lib.CommunicationProtocol;
-using BrareLia.Extend;
 using BrareLia.BizLogic;
 using BrareLia.Properties;
 

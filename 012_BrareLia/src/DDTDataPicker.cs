@@ -16,8 +16,8 @@ using Selbera.Domain;
 
 using Selbera.Comm.Devices.DPC2;
 using static BrareLia.Model.Gauge;
-using ATCU_1.Model;
 using BrareLia.Leak;
+using BrareLia.Module;
 
 namespace BrareLia
 {

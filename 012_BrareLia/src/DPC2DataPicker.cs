@@ -5,15 +5,13 @@ using BrareLia;
 using BrareLia.Base;
 using Selbera.Comm.Core;
 using Selbera.Comm.Devices.DPC2;
-using Selbera.Comm.Core.Message;
-using Selbera.Comm.Core.RecieveInfo;
-using Selbera.Comm.Core.Message.Request;
 using BrareLia.BizLogic;
 using System.Threading;
 using Selbera.Domain;
 using Selbera.Domain.Mechanics;
 using BrareLia.Model;
 using Selbera.Comm.Devices;
+using BrareLia.Module;
 
 namespace BrareLia
 {

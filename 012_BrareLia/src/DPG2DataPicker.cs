@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using BrareLia.Model;
-using BrareLia.UI;
 using Selbera.Comm.Core;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.DPG2;
@@ -15,6 +14,7 @@ using Selbera.Domain.DataProcessing;
 using BrareLia.IOComm;
 using BrareLia.Leak;
 using System.Collections.Concurrent;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -633,7 +633,7 @@ namespace BrareLia
                     // On DPG4 machines, the Inner_Atm channel info is not stored, though its alarm
                     // row below is still inserted.
                     if (!this.MeterControl.IsDPG4Machine || item.ChannelName != "Inner_Atm")
-                        channelInfoRecorded = channelInfoRecorded && ADT760ChannelInfo.Instance.Add(item.ChannelName, this.RecordID, item.Unit, item.ID, item.Down, item.SN, item.Up);
+                        channelInfoRecorded = channelInfoRecorded && DataAccess.ADT760ChannelInfo.Instance.Add(item.ChannelName, this.RecordID, item.Unit, item.ID, item.Down, item.SN, item.Up);
 
 
                     try

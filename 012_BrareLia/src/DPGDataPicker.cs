@@ -13,7 +13,7 @@ using BrareLia.DataAccess;
 using Selbera.Comm.Core;
 using Selbera.Comm.Devices;
 using BrareLia.Leak;
-using BrareLia.DataAccess.Leak;
+using BrareLia.Module;
 
 
 namespace BrareLia
@@ -364,7 +364,7 @@ namespace BrareLia
             }
             else
             {
-                LogIIRecord.Instance.Add(this.RecordID, this.RecordName, StartLogDateTime, logInterval, MeterControl.MeterInfo, null, "", commentInfo, createTime);
+                DataAccess.LogIIRecord.Instance.Add(this.RecordID, this.RecordName, StartLogDateTime, logInterval, MeterControl.MeterInfo, null, "", commentInfo, createTime);
                 try
                 {
                     bool IsShowAlarmInDataShow = true;
@@ -574,7 +574,7 @@ namespace BrareLia
                     // array[0] must parse as the pressure and array[1] holds the unit alias. This
                     // depends on the check above, which guarantees at least one ':' and hence two
                     // elements.
-                    if (array[0].Length == 0 || array[1].Length == 0 || !DataConverter.StringToChinaDouble(array[0], out newValue))//高位用第一个值否异常
+                    if (array[0].Length == 0 || array[1].Length == 0 || !DataConverter.StringToChinaDouble(array[0], ref newValue))//高位用第一个值否异常
                     {
                         ErrorCount++;
                         MeterControl.SetNoValueShow();

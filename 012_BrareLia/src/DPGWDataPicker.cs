@@ -5,7 +5,6 @@ namespace BrareLia
     using System.Threading;
     using System.Windows.Forms;
     using BrareLia.BizLogic;
-    using BrareLia.Drivers.ToStao.Machines;
     using Leak;
     using Selbera.Domain.DataProcessing;
     using System.Linq;
@@ -13,6 +12,7 @@ namespace BrareLia
     using DataAccess;
     using DataAccess.NewDSet;
     using Model;
+    using BrareLia.Module;
 
     public class DPGWDataPicker : SingleDataPickerBase
     {
@@ -203,7 +203,7 @@ namespace BrareLia
                     #region
                     // An empty or malformed reading is acted on at most once per
                     // TotalIntervalSeconds, which limits offline UI updates and log lines.
-                    if ((DateTime.Now - lastUpdateExceptionTextDateTime).TotalSeconds < CollectSetting.TotalIntervalSeconds)
+                    if ((DateTime.Now - lastUpdateExceptionTextDateTime).TotalSeconds < (double)CollectSetting.TotalIntervalSeconds)
                     {
                         return false;
                     }
@@ -235,7 +235,7 @@ namespace BrareLia
                 // number, otherwise the gauge is treated as offline while its raw text stays on
                 // display.
                 if (pressureData[0].Length == 0 || pressureData[1].Length == 0 ||
-                    DataConverter.StringToChinaDouble(pressureData[0], out pressureDouble) == false)
+                    DataConverter.StringToChinaDouble(pressureData[0], ref pressureDouble) == false)
                 {
                     #region
                     GaugeInstance.RealPressure = pressure;
@@ -289,7 +289,7 @@ namespace BrareLia
                 {
                     #region
                     if ((DateTime.Now - lastUpdateExceptionTextDateTime).TotalSeconds <
-                       CollectSetting.TotalIntervalSeconds)
+                       (double)CollectSetting.TotalIntervalSeconds)
                     {
                         return false;
                     }
@@ -323,7 +323,7 @@ namespace BrareLia
                 var split = pressure.Split(':');
                 var pressureDouble = double.NaN;
                 if (split[0].Length == 0 || split[1].Length == 0 ||
-                    DataConverter.StringToChinaDouble(split[0], out pressureDouble) == false)
+                    DataConverter.StringToChinaDouble(split[0], ref pressureDouble) == false)
                 {
                     #region
                     GaugeInstance.RealPressure = pressure;
@@ -430,7 +430,7 @@ namespace BrareLia
                     // Snap the next log point to one interval (TotalIntervalSeconds times
                     // LoggingIntervalFactor) after the last logged point. Example: last logged at
                     // 10:00:00, interval 2 s, factor 1 gives logTime 10:00:02.
-                    var logTime = LastLogData.Date.AddSeconds(CollectSetting.TotalIntervalSeconds *
+                    var logTime = LastLogData.Date.AddSeconds((double)CollectSetting.TotalIntervalSeconds *
                                                               MainForm.LoggingIntervalFactor);
                     if (currentDateTime > logTime)
                     {
@@ -438,7 +438,7 @@ namespace BrareLia
                         // point is stamped with the current time and no slots are filled in.
                         // Example: last 10:00:00, interval 2 s, now 10:00:05 is past 10:00:04.
                         if (currentDateTime >
-                            logTime.AddSeconds(CollectSetting.TotalIntervalSeconds *
+                            logTime.AddSeconds((double)CollectSetting.TotalIntervalSeconds *
                                                MainForm.LoggingIntervalFactor))
                         {
                             logTime = currentDateTime;
@@ -626,7 +626,7 @@ namespace BrareLia
             }
             else
             {
-                LogIIRecord.Instance.Add(RecordID, RecordName,
+                DataAccess.LogIIRecord.Instance.Add(RecordID, RecordName,
                                        StartLogDateTime, intervalSeconds,
                                        MeterControl.MeterInfo, null, "",
                                        recordTag, recordDescription);

@@ -457,7 +457,7 @@ namespace BrareLia
                         // A row is logged when the scaled interval has passed, or when fewer than
                         // 1 s is set and enough polls have passed (0.5 s gives 5 polls). mID == 0
                         // forces the first row straight away.
-                        if ((DateTime.Now - LastLogDateTime).TotalSeconds > CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor
+                        if ((DateTime.Now - LastLogDateTime).TotalSeconds > (double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor
                             || (CollectSetting.TotalIntervalSeconds < 1 && needCollectCount >= CollectSetting.TotalIntervalSeconds * 10) || mID == 0)
                         {
                             LastLogDateTime = DateTime.Now;

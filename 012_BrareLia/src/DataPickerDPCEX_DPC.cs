@@ -10,6 +10,7 @@ using BrareLia.BizLogic;
 using BrareLia.IOComm;
 using BrareLia.Model;
 using BrareLia.Base;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -580,7 +581,7 @@ namespace BrareLia
                     if (LastLogData != null || LastPickData != null)
                     {
                         // ldt is the next due time on the grid.
-                        DateTime ldt = LastLogData.Date.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
+                        DateTime ldt = LastLogData.Date.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
                         if (MachineInstance.IsBLEConnect)
                         {
                             //意外情况，比标准log时间还长，取接口采集到的时间为标准log时间
@@ -594,7 +595,7 @@ namespace BrareLia
                         {
                             // More than one step late, the grid restarts at the current time
                             // instead of filling gaps.
-                            if (current > ldt.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
+                            if (current > ldt.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
                             {
                                 ldt = current;
                                 MeasureID++;

@@ -16,6 +16,7 @@ using Selbera.Comm.Devices.DPG2;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.DPC2;
 using Selbera.Comm.Devices.MPC;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -546,7 +547,7 @@ namespace BrareLia
                 else if (LastLogData != null || LastPickData != null)
                 {
                     //回溯周期点
-                    DateTime backDate = LastLogData.Date.AddSeconds((CollectSetting.TotalIntervalSeconds* MainForm.LoggingIntervalFactor));
+                    DateTime backDate = LastLogData.Date.AddSeconds(((double)CollectSetting.TotalIntervalSeconds* MainForm.LoggingIntervalFactor));
                     //BLE环境下，此处容易造成一直等不到数据。
                     if (MachineInstance.IsBLEConnect) {
                         // Over BLE, wait for the due point only when it is under 2 seconds away.
@@ -561,7 +562,7 @@ namespace BrareLia
                     if (dt > backDate)
                     {
                         //is a point which is in the range of CollectSetting.TotalIntervalSeconds
-                        if (dt > backDate.AddSeconds((CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor)))
+                        if (dt > backDate.AddSeconds(((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor)))
                         {
                             backDate = dt;
                             MeasureID++;

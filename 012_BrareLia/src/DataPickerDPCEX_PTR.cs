@@ -14,9 +14,7 @@ using BrareLia.DataAccess;
 using BrareLia.IOComm;
 using BrareLia.Leak;
 using BrareLia.Model;
-using BrareLia.Base.Common;
-using TiPSControl.Base;
-using BrareLia.Calibration;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -544,7 +542,7 @@ namespace BrareLia
                         if (LastLogData != null || LastPickData != null)
                         {
                             // 最新预期的理论的时间
-                            DateTime expectedTime = LastLogData.Date.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
+                            DateTime expectedTime = LastLogData.Date.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
 
                             // When the device is on the BLE link, wait in 20 ms steps for the
                             // expected time if it is less than 2 s away, so points land close to
@@ -567,7 +565,7 @@ namespace BrareLia
                                 // schedule is reset to now instead of filling in the gap. With a 5
                                 // s interval and an expected time of 10:00:05, a pass at 10:00:11
                                 // restarts the schedule at 10:00:11.
-                                if (currentDateTime > expectedTime.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
+                                if (currentDateTime > expectedTime.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
                                 {
                                     expectedTime = currentDateTime;
                                     MeasureID++;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Linq;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -503,7 +504,7 @@ namespace BrareLia
                     if (this.MeterControl.LogFlag)
                     {
                         //wait until the interval since the last log has passed
-                        while (((System.DateTime.Now - this.LastLogDateTime).TotalSeconds) < this.CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor && localMeasureId != 0)
+                        while (((System.DateTime.Now - this.LastLogDateTime).TotalSeconds) < (double)this.CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor && localMeasureId != 0)
                         {
                             System.Threading.Thread.Sleep(10);
                         }
@@ -512,7 +513,7 @@ namespace BrareLia
                         // set to now, so time lost in the loop is not added to the schedule. After
                         // a long stall several samples can be written back to back until it
                         // catches up.
-                        LastLogDateTime = LastLogDateTime.AddSeconds(this.CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
+                        LastLogDateTime = LastLogDateTime.AddSeconds((double)this.CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
                         elapsedSeconds = 0;
                         this.measureID++;
                         string usbRow = "";

@@ -5,17 +5,13 @@ using System.Linq;
 using System.Threading;
 using BrareLia.Base;
 using BrareLia.BizLogic;
-using BrareLia.BizLogic.Collection;
-using BrareLia.BizLogic.DPG;
 using CaculationEngine;
 using DMSkin;
 using BrareLia.Configuration;
-using BrareLia.DAO;
-using BrareLia.Drivers;
 using BrareLia.IOComm;
 using BrareLia.Model;
 using BrareLia.DataAccess.NewDSet;
-using DMSkin.Metro;
+using BrareLia.Module;
 
 
 namespace BrareLia
@@ -587,7 +583,7 @@ namespace BrareLia
                     // pass after NewLog always writes. Example: TotalIntervalSeconds 0.5 gives a
                     // pass threshold of 0.5 * 10 = 5.
                     if (MeterControl.LogFlag
-                        && ((DateTime.Now - LastLogDateTime).TotalSeconds > CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor
+                        && ((DateTime.Now - LastLogDateTime).TotalSeconds > (double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor
                         || (CollectSetting.TotalIntervalSeconds < 1 && collectCount >= CollectSetting.TotalIntervalSeconds * 10) || ls_measureID == 0))
                     {
                         LastLogDateTime = DateTime.Now;

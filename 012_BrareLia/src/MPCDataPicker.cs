@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using MRF.ComponentModel.Extensions;
 using BrareLia.BizLogic;
 using BrareLia.Configuration;
 using BrareLia.DataAccess;
@@ -11,9 +10,6 @@ using BrareLia.DataAccess.NewDSet;
 using BrareLia.Model;
 using BrareLia.Module;
 using BrareLia.Base;
-using BrareLia.Threading;
-using Selbera.Comm.Devices.ATC.Models;
-using Selbera.Comm.Devices.Cmd;
 using BrareLia.IOComm;
 using Selbera.Comm.Devices;
 
@@ -572,7 +568,7 @@ namespace BrareLia
                     // non-empty. Garbled replies count toward the same four-strike offline rule,
                     // but here the raw text is kept as RealPressure.
                     if (parms[0].Length == 0 || parms[1].Length == 0 ||
-                        !Selbera.Domain.DataProcessing.DataConverter.StringToChinaDouble(parms[0], out parm1))
+                        !Selbera.Domain.DataProcessing.DataConverter.StringToChinaDouble(parms[0], ref parm1))
                     {
                         NoValueTimes++;
                         MeterControl.SetNoValueShow();
@@ -906,7 +902,7 @@ namespace BrareLia
             string strCondenserTemperature = string.Empty;
             string strCondenserHumidity = string.Empty;
 
-            LogIIRecord.Instance.Add(RecordID, RecordName, StartLogDateTime, intervalSeconds, MeterControl.MeterInfo, null
+            DataAccess.LogIIRecord.Instance.Add(RecordID, RecordName, StartLogDateTime, intervalSeconds, MeterControl.MeterInfo, null
                 , "", strCondenserTemperature, strCondenserHumidity);
             try
             {

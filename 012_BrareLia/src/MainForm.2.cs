@@ -9,10 +9,7 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using Selbera.NPOI;
-using Selbera.Protocol;
 
-using SystemEx.Models.Database.SQLite;
-using SystemEx.Protocols.Cppi;
 using SystemEx.ICEZipLib;
 using Selbera.Domain; 
 using NLog;
@@ -20,7 +17,6 @@ using NLog.Targets;
 
 using Selbera.Comm;
 using Selbera.Comm.Devices.DPG;
-using Selbera.Comm.Devices.DPC;
 using BrareLia.Forms;
 using BrareLia.Module;
 using BrareLia.Base;
@@ -224,7 +220,7 @@ namespace BrareLia
                     // ExistedDeviceUuids during the loop.
                     MeterScanner.ExistedDeviceUuids.ToList().ForEach(existedDevice =>
                     {
-                        if (bleList.ContainsKey(existedDevice.Key))
+                        if (bleList.Exists(t => t.MAC == existedDevice.Key))
                         {
                             BluetoothHelper.Delete(existedDevice.Key);
                         }

@@ -10,50 +10,20 @@ using BrareLia.Model;
 using Selbera.DynamicDataDisplay.Controls.Lines;
 using Selbera.DynamicDataDisplay.Controls;
 using BrareLia.Base;
-using Selbera.Comm.Core.TrivialSerialize;
 using BrareLia.Registeration;
 using Microsoft.Win32;
-using BrareLia.Devices;
 using LanguageSelect;
 using System.Threading;
-using Selbera.Calculation;
 using Selbera.Comm.Core;
 using Selbera.NPOI;
 using Selbera;
 using Selbera.NPOI.Excel;
-using BrareLia.Devices.T02;
-using Selbera.Geomterics;
 using BrareLia.Leak;
-using Selbera.Comm.Common;
-using Selbera.Comm.Common.Communication;
-using Selbera.Height;
-using Selbera.Height.Config;
-using Selbera.Height.Models;
-using BrareLia.Devices.Gauge;
-using BrareLia.Devices.Dpcs;
-using BrareLia.Devices.Hpcs;
-using BrareLia.Devices.Dps;
-using BrareLia.Pressure.Chart;
-using STool;
-using BrareLia.BleHPC;
-using BrareLia.Devices.Atcs;
-using Selbera.Comm.Domain;
-using BrareLia.Pressure.Developer.Meter;
-using BrareLia.Devices.Gauge.BLE;
 using Selbera.NPOI.Excel.Entity;
-using STool.LogicProcessor;
-using BrareLia.Pressure.Developer;
 using Newtonsoft.Json;
-using Selbera.Comm.Core.Sql;
-using BrareLia.Devices.Gauge.HPC;
-using BrareLia.Level.MultipleChannel;
 using Selbera.Comm.Devices.HPC;
 using SPACommon;
-using BrareLia.ConfigurationManage.UserManage;
-using BrareLia.Base.DataInfo;
 using Dapper;
-using BrareLia.LogManage;
-using BrareLia.Pressure.Developer.Meter.Inners;
 
 namespace BrareLia
 {
@@ -484,7 +454,7 @@ namespace BrareLia
             {
                 // Values below 0.5, or text that cannot be parsed, leave LoggingIntervalFactor
                 // unchanged. Accepted values are rounded to two decimals, so 0.756 becomes 0.76.
-                if (factor >= 0.5) this.LoggingIntervalFactor = Math.Round(factor, 2);
+                if (factor >= 0.5) LoggingIntervalFactor = Math.Round(factor, 2);
             }
             //用于选择隐藏初始化界面的提示信息
             if (Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "Welcome", "NoShowDialog").Equals("1")) pnlWelcome.Visible = false;

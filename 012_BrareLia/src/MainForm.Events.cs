@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BrareLia.DataAccess;
 using BrareLia.BizLogic;
 using BrareLia.Module;
-using BrareLia.Utils;
 using BrareLia.Configuration;
 using T02_Tips;
 using BrareLia.Base;
@@ -33,7 +32,7 @@ namespace BrareLia
                 // has run there.
                 if (this.InvokeRequired)
                 {
-                    this.Invoke(new Model.RemoveDeviceDelegate(RemoveDevice), new object[] { portName });
+                    this.Invoke(new Action<string>(RemoveDeviceThoroughly), new object[] { portName });
                 }
                 else
                 {

@@ -8,42 +8,24 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using ColourSliderLibrary;
 using LanguageSelect;
 using SPACommon;
-using TmcWin.Common;
 using BrareLia.Base;
 using BrareLia.BizLogic;
-using BrareLia.Comm;
 using BrareLia.Configuration;
 using BrareLia.Controls;
 using BrareLia.DataAccess;
 using BrareLia.Dpi;
-using BrareLia.Drawing.Dxf;
 using BrareLia.Forms;
-using BrareLia.IO.Serial;
 using BrareLia.Leak;
 using BrareLia.Model;
 using BrareLia.Module;
-using BrareLia.Print;
 using BrareLia.Properties;
-using BrareLia.Pump;
-using BrareLia.Reporting;
-using BrareLia.Secure;
-using BrareLia.SerialPortAssist;
-using BrareLia.Windows.Forms;
 using BrareLia.Registeration;
 using System.Globalization;
-using BrareLia.Charting;
-using SystemEx.Diagnostics;
 using System.Runtime.InteropServices.ComTypes;
 using System.Drawing.Printing;
-using BrareLia.Drivers;
-using BrareLia.AutoTest;
-using BrareLia.Pressure.Modules;
 using System.Reflection;
-using BrareLia.Pressure.Controls;
-using PrintPage;
 namespace BrareLia
 {
     public partial class MainForm : Form
@@ -854,7 +836,7 @@ namespace BrareLia
                 return 1d / collectSetting.HignSpeedInterval;
             }
 
-            return collectSetting.TotalIntervalSeconds;
+            return (double)collectSetting.TotalIntervalSeconds;
         }
 
         /// <summary>

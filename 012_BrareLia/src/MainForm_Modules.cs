@@ -8,16 +8,11 @@ using System.Windows.Forms;
 using BrareLia.Module;
 using BrareLia.Model;
 using Selbera.Comm.Core;
-using Selbera.Comm.Core.Layer.Protocol;
 using BrareLia.Registeration;
-using BrareLia.Common;
 using BrareLia.DataAccess;
-using BrareLia.Language;
-using BrareLia.Common.Utils;
 using BrareLia.BizLogic;
 using Selbera.Comm.Devices.MPC2;
 using BrareLia.Controls.VG.Multi;
-using BrareLia.Test;  
 
 namespace BrareLia
 {
@@ -118,7 +113,7 @@ namespace BrareLia
                     // Serial number, range and status are only refreshed here in the curve view.
                     // In other views they keep whatever meterControl_SelectedItemChanged last
                     // wrote.
-                    if (this.CurrView == ViewType.Curve)
+                    if (CurrView == ViewType.Curve)
                     {
                         txtSN.Text = gauge.SN;
                         txtRange.Text = gauge.Range;

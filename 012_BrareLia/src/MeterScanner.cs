@@ -12,7 +12,6 @@ using BrareLia.Base;
 using BrareLia.DataAccess;
 using BrareLia.IOComm;
 using BrareLia.Model;
-using Protocols;
 using LanguageSelect;
 using Selbera.Comm.Commander;
 using BrareLia.BizLogic.ScanHelpers;

@@ -4,19 +4,12 @@ using System.Linq;
 using System.Threading;
 using BrareLia.DataAccess.BrareLiaDataSetTableAdapters;
 using BrareLia.DataAccess;
-using DataModel;
 using BrareLia.Base;
 using BrareLia.BizLogic;
 using System.Collections.Concurrent;
-using DynamicDataDisplay;
-using DynamicDataDisplay.Markers;
-using Microsoft.DynamicDataDisplay.RemoveThisAfterUpdateVersion;
-using N7.DataAccess.LogEvents;
-using N7.Core;
-using Port;
 using BrareLia.Model;
 using System.Data.SQLite;
-using Microsoft.DynamicDataDisplay.Charts;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -458,7 +451,7 @@ namespace BrareLia
             return new List<ChannelDataStruct>();
         }
 
-        public virtual Dictionary<LogIIChannelType, ChannelInfoStruct> ConvertToChannelInfo(Gauge gauge,LogIIRecord record)
+        public virtual Dictionary<LogIIChannelType, ChannelInfoStruct> ConvertToChannelInfo(Gauge gauge,BizLogic.LogIIRecord record)
         {
             return new Dictionary<LogIIChannelType, ChannelInfoStruct>();
         }
@@ -488,7 +481,7 @@ namespace BrareLia
                     // entries, so an empty log queue with a non-empty pick queue throws here. The
                     // next slot is the last logged time plus one interval, for example 10:00:00
                     // plus 5 s times a factor of 2 gives 10:00:10.
-                    DateTime dateTime = LastLogChannelDatas.Last().CollectTime.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
+                    DateTime dateTime = LastLogChannelDatas.Last().CollectTime.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
                     // Over a BLE link this loop only waits in 20 ms steps once the slot is under 2
                     // s away, and breaks out earlier. The plain 10 ms loop below still waits until
                     // the slot passes, so both paths return after the slot.
@@ -513,7 +506,7 @@ namespace BrareLia
                     // When more than one full interval has been missed, the schedule is rebased on
                     // the current time instead of filling every skipped slot. Logging then
                     // continues from now rather than from the old grid.
-                    if (now > dateTime.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
+                    if (now > dateTime.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
                     {
                         dateTime = now;
                         MeasureID++;

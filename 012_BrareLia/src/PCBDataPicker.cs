@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using Selbera.Comm.Devices.PCB.Data;
 using BrareLia.Model;
 using BrareLia.BizLogic;
-using Selbera.Comm.Core.Interface;
-using Selbera.Comm.Devices.PCB.Unit;
 using Selbera.Comm.Core;
 using Selbera.Comm.Core.Data;
 using System.Data;
@@ -16,9 +14,8 @@ using System.Management;
 using CaculationEngine;
 using BrareLia.IOComm;
 using System.Windows;
-using BrareLia.Config;
 using BrareLia.Configuration;
-using T02_Tips.Common;
+using BrareLia.Module;
 
 namespace BrareLia
 {

@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using T01.Domain.Device.TH500;
 using Selbera.Comm.Devices.PCB.Data;
 using BrareLia.BizLogic;
 using BrareLia.Forms;
@@ -22,8 +21,6 @@ using BrareLia.IOComm;
 using BrareLia.Module;
 using Selbera.DynamicDataDisplay.Controls;
 using Selbera.DynamicDataDisplay.Controls.Points;
-using BrareLia.Domain;
-using Selbera.Comm.Devices.PCB.Data.Concrete;
 
 namespace BrareLia.Module {
     public partial class PCBMeter : MultiUcMeterBase {

@@ -16,7 +16,6 @@ using BrareLia.DataAccess;
 using BrareLia.IOComm;
 using BrareLia.Model;
 using Selbera.Domain.Thermology;
-using Selbera.Domain.Pressure;
 using BrareLia.Base;
 using BrareLia.Leak;
 
@@ -511,13 +510,13 @@ namespace BrareLia
                     // The target time for the next row is one logging interval after the last
                     // logged row. With a 10 s interval and factor 1, a last row at 12:00:00 gives
                     // a target of 12:00:10.
-                    DateTime day = this.LastLogData.Date.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
+                    DateTime day = this.LastLogData.Date.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
                     if (current > day)
                     {
                         // If the current time is more than two intervals past the last logged row,
                         // the gap is treated as a break. The row is stamped with the current time,
                         // so the schedule restarts from now and no missing rows are back-filled.
-                        if (current > day.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
+                        if (current > day.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
                         {
                             day = current;
                             this.MeasureID++;
@@ -882,7 +881,7 @@ namespace BrareLia
                     // A failed channel insert makes channelResult false. Because of
                     // short-circuiting, later channel inserts are then skipped, but the alarm rows
                     // are still attempted.
-                    channelResult = channelResult && ADT760ChannelInfo.Instance.Add(channel.ChannelName, this.RecordID, channel.Unit, channel.ID, channel.Down, channel.SN, channel.Up);
+                    channelResult = channelResult && DataAccess.ADT760ChannelInfo.Instance.Add(channel.ChannelName, this.RecordID, channel.Unit, channel.ID, channel.Down, channel.SN, channel.Up);
                     try
                     {
                         Boolean  showAlarm = true; //实际采集的时候，是否显示，参考F8F11  

@@ -276,7 +276,7 @@ namespace BrareLia
             }
             else
             {
-                LogIIRecord.Instance.Add(RecordID, RecordName, StartLogDateTime,
+                DataAccess.LogIIRecord.Instance.Add(RecordID, RecordName, StartLogDateTime,
                 totalCollectSeconds, MeterControl.MeterInfo, null, "", Mode, Range);
 
                 try
@@ -466,7 +466,7 @@ namespace BrareLia
                     // The reply must have a non-empty value and a non-empty unit around the colon,
                     // and the value must parse as a number. Otherwise it counts as a missed
                     // reading, the same as an empty reply.
-                    if ((strArray[0].Length==0||strArray[1].Length==0||!DataConverter.StringToChinaDouble(strArray[0], out Pressure)))
+                    if ((strArray[0].Length==0||strArray[1].Length==0||!DataConverter.StringToChinaDouble(strArray[0], ref Pressure)))
 					{
                         
 						noValueTimes++;

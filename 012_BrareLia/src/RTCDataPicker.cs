@@ -1,25 +1,20 @@
-using SQLiteSpace;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
-using Selbera.Comm.Common;
 using Selbera.Comm.Devices.ATCU;
 using Selbera.Comm.Devices.ATCU.Data;
 using Selbera.Comm.Devices.DPCEX;
 using Selbera.Comm.Devices.TAU;
 using Selbera.Domain;
 using BrareLia.BizLogic;
-using BrareLia.Comm;
 using BrareLia.Configuration;
-using BrareLia.Data.T02;
 using BrareLia.IOComm;
 using BrareLia.Model;
-using BrareLia.Unit;
 using BrareLia;
-using BrareLia.Data;
 using Newtonsoft.Json;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -532,7 +527,7 @@ namespace BrareLia
                             // interval and a factor of 1, that is about one row every 5 s.
                             if (MeterControl.LogFlag)
                             {
-                                if ((DateTime.Now - LastLogDateTime).TotalSeconds > CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor)
+                                if ((DateTime.Now - LastLogDateTime).TotalSeconds > (double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor)
                                 {
                                     this.LastLogDateTime = this.MeterControl.CurrentLogTime = DateTime.Now;
                                     IsLogged = true;

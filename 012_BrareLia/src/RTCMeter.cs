@@ -1794,7 +1794,7 @@ namespace BrareLia.Module
 	{
 	this.components = new System.ComponentModel.Container();
 	BrareLia.Controls.RoundGlossPainter roundGlossPainter1 = new BrareLia.Controls.RoundGlossPainter();
-	System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BrareLia.RTCMeter));
+	System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BrareLia.Module.RTCMeter));
 	this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
 	this.btnSet = new BrareLia.Controls.ExButton();
 	this.btnClear = new BrareLia.Controls.ExButton();

@@ -1,7 +1,5 @@
 using System;
-using BrareLia.Extend;
 using BrareLia.BizLogic;
-using SP.Lib.DataCenter;
 using BrareLia;
 
 namespace BrareLia

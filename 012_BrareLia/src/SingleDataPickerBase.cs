@@ -6,9 +6,9 @@ using BrareLia.Base;
 using BrareLia.BizLogic;
 using BrareLia.IOComm;
 using BrareLia.Model;
-using BrareLia.Widget;
 using Selbera.Comm.Core;
 using Selbera.Domain.Thermology;
+using BrareLia.Module;
 
 namespace BrareLia
 {

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using BrareLia.DataAccess;
 using System.Threading;
 using System.Windows.Forms.DataVisualization.Charting;
+using BrareLia.Module;
 
 namespace BrareLia
 {

@@ -8,9 +8,6 @@ using System.Drawing.Drawing2D;
 using System.Diagnostics;
 using BrareLia.Base;
 using BrareLia.BizLogic;
-using BrareLia.Comm;
-using BrareLia.Drivers.DriverInstaller;
-using BrareLia.Drivers.USB;
 using BrareLia.Forms;
 using BrareLia.IOComm;
 using BrareLia.Model;
@@ -22,9 +19,7 @@ using Microsoft.Research.DynamicDataDisplay;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Selbera.DynamicDataDisplay.Controls.Lines;
-using Selbera.DynamicDataDisplay.Controls.Common;
 using Microsoft.Research.DynamicDataDisplay.Charts;
-using BrareLia.Product;
 
 namespace BrareLia.Module
 {

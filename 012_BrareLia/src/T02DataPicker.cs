@@ -10,6 +10,7 @@ using Selbera.Comm.Data.TAU;
 using System.Collections.Concurrent;
 using Selbera.Comm.Devices.TAU;
 using BrareLia.BizLogic;
+using BrareLia.Module;
 #endregion
 
 namespace BrareLia

@@ -18,7 +18,6 @@ using System.Windows.Media;
 using System.Media;
 using BrareLia.IOComm;
 using Selbera.Comm.Core;
-using Selbera.Domain.Units.Base;
 using Selbera.Domain.Thermology;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain;

@@ -11,8 +11,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Forms.DataVisualization.Charting;
-using DynamicDataDisplay.Charts;
-using DynamicDataDisplay.Navigation;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using System.Data;

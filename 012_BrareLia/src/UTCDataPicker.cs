@@ -13,6 +13,7 @@ using BrareLia.BizLogic;
 using Newtonsoft.Json;
 using Selbera.Comm.Devices.ATCU;
 using System.Windows.Forms;
+using BrareLia.Module;
 
 namespace BrareLia
 {
@@ -533,7 +534,7 @@ namespace BrareLia
                     if (MeterControl.LogFlag)
                     {
                         TimeDifference = (DateTime.Now - LastLogDateTime).TotalSeconds;
-                        if (TimeDifference > CollectSetting.TotalIntervalSeconds*MainForm.LoggingIntervalFactor)
+                        if (TimeDifference > (double)CollectSetting.TotalIntervalSeconds*MainForm.LoggingIntervalFactor)
                         {
                             MeterControl.CurrentLogTime = LastLogDateTime = tmpUtc = DateTime.Now;
                             islogNow = true;
@@ -760,7 +761,7 @@ namespace BrareLia
 
             // The interval is stored in seconds. For example, 1 h 2 min 3 s gives 3723.
             string interval = (CollectSetting.IntervalHours * 3600 + CollectSetting.IntervalMinutes * 60 + CollectSetting.IntervalSeconds).ToString();
-            var result = LogIIRecord.Instance.Add( RecordID, RecordName, StartLogDateTime, interval, MeterControl.MeterInfo,"3","","","");
+            var result = DataAccess.LogIIRecord.Instance.Add( RecordID, RecordName, StartLogDateTime, interval, MeterControl.MeterInfo,"3","","","");
 
             var list = MeterControl.GetChannelItemWithIDIDic();
             bool AddOk = true;
@@ -768,7 +769,7 @@ namespace BrareLia
             {
                 // Because '&&' short-circuits, no further channel rows are added after the first
                 // failure.
-                AddOk = AddOk && ADT760ChannelInfo.Instance.Add(item.Item1.ChannelType.ToString(), RecordID, item.Item3, item.Item2, item.Item4, item.Item5, item.Item6);
+                AddOk = AddOk && DataAccess.ADT760ChannelInfo.Instance.Add(item.Item1.ChannelType.ToString(), RecordID, item.Item3, item.Item2, item.Item4, item.Item5, item.Item6);
             }
 
             // If the record or any channel row failed to save, logging is switched back off.

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.ATCU;
-using Selbera.Comm.Devices.ATCU.Attribute;
 using Selbera.Comm.Devices.ATCU.Data;
-using Selbera.Comm.Devices.ATCU.Packet;
-using Selbera.Comm.Devices.ATCU.Syntax;
-using Selbera.Comm.Devices.MPC.CmdProtocol;
 
 namespace BrareLia
 {

@@ -3,14 +3,12 @@ namespace BrareLia
     using System;
     using Selbera.Domain.Mechanics;
     using Selbera.DynamicDataDisplay;
-    using Selbera.DynamicDataDisplay.Charts;
     using DisplayPressure = Selbera.Domain.Mechanics.Pressure;
     using DisplayTemperature = Selbera.Domain.Thermology.Temperature;
     using System.ComponentModel;
     using System.Drawing;
     using System.Threading;
     using System.Windows.Forms;
-    using Selbera.Comm.Protocol;
     using BrareLia.Controls;
     using BrareLia.DataAccess;
     using BrareLia.Base;

@@ -9,12 +9,10 @@ namespace BrareLia
     using System.Windows.Forms;
     using System.Windows.Forms.DataVisualization.Charting;
 
-    using Selbera.Comm.Protocol;
     using Selbera.Domain.Mechanics;
     using Selbera.Domain.DataProcessing;
     using Selbera.DynamicDataDisplay;
     using Selbera.DynamicDataDisplay.Controls;
-    using Selbera.DynamicDataDisplay.Charts.Axes;
     using Selbera.DynamicDataDisplay.Controls.Points;
 
     using DisplayPressure = Selbera.Domain.Mechanics.Pressure;
@@ -26,14 +24,9 @@ namespace BrareLia
     using BrareLia.Module;
     using BrareLia.Forms;
     using Selbera.Comm.Devices.PGC2;
-    using Selbera.Comm.Core.DCCUExtentions;
     using Selbera.Domain.Thermology;
     using Microsoft.Research.DynamicDataDisplay.DataSources;
     using Microsoft.Research.DynamicDataDisplay;
-    using BrareLia.Forms.Tools;
-    using Selbera.DynamicDataDisplay.Charts;
-    using Microsoft.Research.DynamicDataDisplay.Navigation;
-    using BrareLia.Controls.ChartHelpers;
 
     public partial class UcMeterAPC2 : SingleUcMeterBase
     {
@@ -103,7 +96,7 @@ namespace BrareLia
             #region 为了兼容，只能赋值给数据基类
             // The base-class picker only gets a 9600 baud rate. The other lines assign each
             // property to itself, and the live picker is DataPickerInstance.
-            this.DataPicker = new BrareLia.BizLogic.SingleDataPickerBase();
+            this.DataPicker = new BrareLia.SingleDataPickerBase();
             this.DataPicker.BaudRate = 9600;            
             this.DataPicker.ChartStyle = this.DataPicker.ChartStyle;
             this.DataPicker.CollectSetting = this.DataPicker.CollectSetting;
@@ -973,11 +966,11 @@ namespace BrareLia
             double clrInterval = 1;
             if (DataPickerInstance.CollectSetting == null)
             {
-                clrInterval = (1F / 60F) * BrareLia.MainForm.CollectSetting.TotalIntervalSeconds ;
+                clrInterval = (1F / 60F) * (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds ;
             }
             else
             {
-                clrInterval = (1F / 60F) * DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                clrInterval = (1F / 60F) * (double)DataPickerInstance.CollectSetting.TotalIntervalSeconds;
             }
 
             // The interval is in minutes (seconds / 60), with a floor of 0.02 and rounded to two

@@ -15,7 +15,6 @@ using BrareLia.BizLogic;
 using BrareLia.Controls;
 using BrareLia.Forms;
 using BrareLia.Model;
-using Selbera.Comm.Common;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Linq;
 
@@ -746,7 +745,7 @@ namespace BrareLia.Module
         {
             if (Selected)
             {
-                Pressure pValue = new Pressure(0, PressureUnit.kPa);
+                Pressure pValue = new Pressure(0, Selbera.Domain.Mechanics.PressureUnit.kPa);
                 // The priority order is ATM, then EPMA, then EPMB, then DPM, skipping any entry
                 // whose unit is unknown. With none available, 0 kPa is shown.
                 if (pGauge.Pressures.ContainsKey(LogIIChannelType.ATM) && pGauge.Pressures[LogIIChannelType.ATM].Unit != Unit.unknown)
@@ -1508,11 +1507,11 @@ namespace BrareLia.Module
             {
                 // The scale is the interval in minutes, with a floor of 0.02, e.g. 30 s gives 0.5.
                 // The result is only computed and not applied.
-                sScale = 1.0 / 60.0 * MainForm.CollectSetting.TotalIntervalSeconds;
+                sScale = 1.0 / 60.0 * (double)MainForm.CollectSetting.TotalIntervalSeconds;
             }
             else
             {
-                sScale = 1.0 / 60.0 * DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                sScale = 1.0 / 60.0 * (double)DataPickerInstance.CollectSetting.TotalIntervalSeconds;
             }
 
             if (sScale < 0.02)

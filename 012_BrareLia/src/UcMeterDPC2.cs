@@ -1,5 +1,4 @@
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using SPACommon.Helper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,7 +15,6 @@ using BrareLia.Model;
 using BrareLia.Module;
 using BrareLia.Properties;
 using Selbera.Domain.Mechanics;
-using Selbera.Domain.PhysicalMeters;
 using Selbera.DynamicDataDisplay.Controls.Lines;
 using Selbera.DynamicDataDisplay.Controls.Points;
 
@@ -776,7 +774,7 @@ namespace BrareLia.Module
         {
             if (this.Selected)
             {
-                Selbera.Domain.Mechanics.Pressure pressure = new Selbera.Domain.Mechanics.Pressure(0, PressureUnit.kPa);
+                Selbera.Domain.Mechanics.Pressure pressure = new Selbera.Domain.Mechanics.Pressure(0, Selbera.Domain.Mechanics.PressureUnit.kPa);
                 if (pGauge.Pressures.ContainsKey(LogIIChannelType.ATM)
                     && pGauge.Pressures[LogIIChannelType.ATM].Unit != Selbera.Domain.Unit.unknown)
                 {
@@ -1367,7 +1365,7 @@ namespace BrareLia.Module
             double num = 1.0;
             if (this.DataPickerInstance.CollectSetting == null)
             {
-                num = 0.01666666753590107 * BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
+                num = 0.01666666753590107 * (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
             }
             else
             {

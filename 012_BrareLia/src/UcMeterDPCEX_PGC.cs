@@ -7,11 +7,9 @@ using System.Windows.Forms;
 
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.Thermology;
-using BrareLia.Comm;
 using BrareLia.Forms;
 using BrareLia.Model;
 using BrareLia.BizLogic;
-using BrareLia.Helper;
 using BrareLia.IOComm;
 
 namespace BrareLia.Module

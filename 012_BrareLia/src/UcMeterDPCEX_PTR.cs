@@ -8,20 +8,13 @@ using System.Windows.Forms;
 using Selbera.Comm;
 using BrareLia.BizLogic;
 using BrareLia.Controls;
-using BrareLia.Controls.DataVisualization.Charting;
-using BrareLia.Factories;
 using BrareLia.Forms;
 using BrareLia.IOComm;
-using BrareLia.IOComm.InputProtocols;
-using BrareLia.Common;
 using BrareLia.Model;
 using System.Threading;
-using Selbera.Linq;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.Thermology;
-using Selbera.Comm.Command;
 using ConstKit.Windows.Drawing;
-using BrareLia.MacHelper;
 namespace BrareLia.Module
 {
     public class UcMeterDPCEX_PTR : UcMeterDPCEXBase
@@ -147,7 +140,7 @@ namespace BrareLia.Module
                 return;
             }
 
-            var frm = new BrareLia.Forms.frmDataManager(MeterInfo.SN);
+            var frm = new BrareLia.frmDataManager(MeterInfo.SN);
             frm.ShowDialog();
         }
 
@@ -766,7 +759,7 @@ namespace BrareLia.Module
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BrareLia.UcMeterDPCEX_PTR));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BrareLia.Module.UcMeterDPCEX_PTR));
             this.panelInfo = new System.Windows.Forms.Panel();
             this.panel1 = new System.Windows.Forms.Panel();
             this.BLETag = new System.Windows.Forms.Panel();

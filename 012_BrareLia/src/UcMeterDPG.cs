@@ -14,7 +14,6 @@ using Selbera.Domain.Thermology;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using SPACommon;
 using BrareLia.Model;
 using BrareLia.Module;
@@ -1394,7 +1393,7 @@ namespace BrareLia.Module {
             roundGlossPainter1.AlphaHigh = 240;
             roundGlossPainter1.AlphaLow = 0;
             roundGlossPainter1.Color = Color.Honeydew;
-            roundGlossPainter1.Style = Controls.GlossStyle.Both;
+            roundGlossPainter1.Style = BrareLia.Controls.GlossStyle.Both;
             roundGlossPainter1.Successor = null;
             roundGlossPainter1.TaperHeight = 4;
             // 
@@ -1629,7 +1628,7 @@ namespace BrareLia.Module {
             this.progressBarEx1.Name = "progressBarEx1";
             this.progressBarEx1.ProgressPadding = 0;
             this.progressBarEx1.ProgressPainter = this.plainProgressPainter1;
-            this.progressBarEx1.ProgressType = Controls.ProgressType.Smooth;
+            this.progressBarEx1.ProgressType = BrareLia.Controls.ProgressType.Smooth;
             this.progressBarEx1.ShowPercentage = false;
             this.toolTip1.SetToolTip(this.progressBarEx1, resources.GetString("progressBarEx1.ToolTip"));
             this.toolTip2.SetToolTip(this.progressBarEx1, resources.GetString("progressBarEx1.ToolTip1"));
@@ -1644,7 +1643,7 @@ namespace BrareLia.Module {
             // 
             this.plainBorderPainter1.Color = SystemColors.ButtonShadow;
             this.plainBorderPainter1.RoundedCorners = true;
-            this.plainBorderPainter1.Style = Controls.PlainBorderPainter.PlainBorderStyle.Flat;
+            this.plainBorderPainter1.Style = BrareLia.Controls.PlainBorderPainter.PlainBorderStyle.Flat;
             // 
             // plainProgressPainter1
             // 

@@ -303,7 +303,7 @@ namespace BrareLia.Module
                                                MessageBoxIcon.Information);
                     return;
                 }
-                BrareLia.Forms.frmDataManager frmDataManager = new frmDataManager(this.MeterInfo.SN);
+                BrareLia.frmDataManager frmDataManager = new frmDataManager(this.MeterInfo.SN);
                 frmDataManager.ShowDialog();
             }
             catch (Exception ex)
@@ -1560,11 +1560,11 @@ namespace BrareLia.Module
             // instead.
             if (DataPickerInstance.CollectSetting == null)
             {
-                value = 1.0 / 60 * BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
+                value = 1.0 / 60 * (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
             }
             else
             {
-                value = 1.0 / 60 * DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                value = 1.0 / 60 * (double)DataPickerInstance.CollectSetting.TotalIntervalSeconds;
             }
 
             // The span in minutes is clamped to at least 0.02 and rounded to 2 decimals. Example:

@@ -1,8 +1,6 @@
 using System.Drawing;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Selbera.Comm.Core.Signals;
 using Selbera.Comm.Devices.DPG;
-using Selbera.Domain.Structure;
 using Selbera.Domain.Thermology;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using BrareLia.Leak;

@@ -1,6 +1,5 @@
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Microsoft.Research.DynamicDataDisplay.Filters;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,7 +21,6 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Windows.Forms.DataVisualization.Charting;
 using Selbera.Comm.Devices.PPI;
-using BrareLia.PDTests;
 using BrareLia.Leak;
 using System.Management;
 using System.Data.SQLite;
@@ -1286,11 +1284,11 @@ namespace BrareLia.Module
             double scale = 1;
             if (DataPicker.CollectSetting == null)
             {
-                scale = (1d / 60) * MainForm.CollectSetting.TotalIntervalSeconds;
+                scale = (1d / 60) * (double)MainForm.CollectSetting.TotalIntervalSeconds;
             }
             else
             {
-                scale = (1d / 60) * DataPicker.CollectSetting.TotalIntervalSeconds;
+                scale = (1d / 60) * (double)DataPicker.CollectSetting.TotalIntervalSeconds;
             }
 
             // The scale is clamped to at least 0.02 min and rounded to 2 decimals. For example, a

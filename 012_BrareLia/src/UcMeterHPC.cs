@@ -1121,7 +1121,7 @@ namespace BrareLia.Module
                 {
                     if (((this.PanelToPutAllModule.Controls[i] as SingleModuleUserControl).SingleModule.Type).Equals(type))
                     {
-                        ((this.PanelToPutAllModule.Controls[i] as SingleModuleUserControl).SetControlShowState(IsWorking));
+                        (this.PanelToPutAllModule.Controls[i] as SingleModuleUserControl).SetControlShowState(IsWorking);
                     }
                 }
             }

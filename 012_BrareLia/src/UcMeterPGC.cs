@@ -9,7 +9,6 @@ using BrareLia.Controls;
 using System.Threading;
 using BrareLia.Module;
 using System.Diagnostics.Eventing;
-using BrareLia.Tools;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms.DataVisualization.Charting;
 
@@ -119,7 +118,7 @@ namespace BrareLia.Module
             this.components = new System.ComponentModel.Container();
             BrareLia.Controls.RoundGlossPainter roundGlossPainter1;
             System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea5 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BrareLia.UcMeterPGC));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BrareLia.Module.UcMeterPGC));
             System.Windows.Forms.DataVisualization.Charting.Series series2 = new System.Windows.Forms.DataVisualization.Charting.Series();
             System.Windows.Forms.DataVisualization.Charting.Title title2 = new System.Windows.Forms.DataVisualization.Charting.Title();
             this.realCurve = new System.Windows.Forms.DataVisualization.Charting.MyChart();

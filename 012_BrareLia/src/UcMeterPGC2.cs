@@ -14,7 +14,6 @@ using System.Windows.Threading;
 using System.Windows.Forms.Integration;
 using BrareLia.Model;
 using BrareLia.Module;
-using BrareLia.RealCurveUserControl;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.Thermology;
 using Selbera.DynamicDataDisplay.Controls.Points;
@@ -25,7 +24,6 @@ using Selbera.Domain.DataProcessing;
 using System.Threading.Tasks;
 using System.Runtime.Remoting.Contexts;
 using BrareLia.Leak;
-using Selbera.Domain.Marketing;
 using static System.Windows.Forms.AxHost;
 using System.Linq.Expressions;
 using System.Collections.Concurrent;
@@ -1416,9 +1414,9 @@ namespace BrareLia
             // For example, a 1 s interval gives 0.0167, which becomes 0.02, and 30 s gives 0.5.
             double _TimeSpan = 1;
             if (this.DataPickerInstance.CollectSetting == null)
-                _TimeSpan = 0.01666666753590107 * BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
+                _TimeSpan = 0.01666666753590107 * (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
             else
-                _TimeSpan = 0.01666666753590107 * this.DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                _TimeSpan = 0.01666666753590107 * (double)this.DataPickerInstance.CollectSetting.TotalIntervalSeconds;
             if (_TimeSpan < 0.02)
                 _TimeSpan = 0.02;
             _TimeSpan = Math.Round(_TimeSpan, 2);

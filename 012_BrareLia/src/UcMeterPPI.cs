@@ -1,6 +1,5 @@
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Selbera.DynamicDataDisplay.Controls.Common;
 using Selbera.DynamicDataDisplay.Controls.Lines;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using System;
@@ -11,16 +10,13 @@ using System.Windows.Forms;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.Thermology;
 using Selbera.Comm.Data.Common;
-using Selbera.Comm.Data.Device;
 using Selbera.Comm.Core;
 using BrareLia.BizLogic;
 using BrareLia.Controls;
 using BrareLia.Forms;
 using BrareLia.IOComm;
-using BrareLia.Log;
 using BrareLia.Model;
 using BrareLia.Module;
-using BrareLia.Printing;
 using BrareLia.Properties;
 
 namespace BrareLia
@@ -520,11 +516,11 @@ namespace BrareLia
             double dScaleSize = 1;
             if (this.DataPickerInstance.CollectSetting == null)
             {
-                dScaleSize = BrareLia.MainForm.CollectSetting.TotalIntervalSeconds / 60.0;
+                dScaleSize = (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds / 60.0;
             }
             else
             {
-                dScaleSize = this.DataPickerInstance.CollectSetting.TotalIntervalSeconds / 60.0;
+                dScaleSize = (double)this.DataPickerInstance.CollectSetting.TotalIntervalSeconds / 60.0;
             }
 
             // The scale is floored at 0.02 minutes (1.2 s) and rounded to two places; for example,
@@ -712,7 +708,7 @@ namespace BrareLia
                 // The checks run in order pressure, temperature, humidity, and a later match
                 // overrides an earlier one; a unit that matches none leaves Pthe at its default
                 // value.
-                if (PressureUnit.IsUnit(item.Value.Unit))
+                if (Selbera.Domain.Mechanics.PressureUnit.IsUnit(item.Value.Unit))
                 {
                     selectChannelType.Pthe = BrareLia.BizLogic.PTEH.P;
                 }

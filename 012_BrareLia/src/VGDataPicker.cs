@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using LogCommunication;
 using BrareLia.Base;
 using BrareLia.Configuration;
 using BrareLia.BizLogic;
@@ -301,7 +300,7 @@ namespace BrareLia
                         // The interval is TotalIntervalSeconds scaled by
                         // MainForm.LoggingIntervalFactor, in milliseconds. For example 2 s with
                         // factor 1 logs when more than 2000 ms have passed since LastLogDateTime.
-                        if ((((DateTime.Now - LastLogDateTime).TotalMilliseconds > this.CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor * 1000)) ||
+                        if ((((DateTime.Now - LastLogDateTime).TotalMilliseconds > (double)this.CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor * 1000)) ||
                             currentMeasureID == 0)
                         {
                             LastLogDateTime = DateTime.Now;
@@ -424,7 +423,7 @@ namespace BrareLia
             string logTime = (this.CollectSetting.IntervalHours * 3600 + this.CollectSetting.IntervalMinutes * 60 + this.CollectSetting.IntervalSeconds).ToString();
             string color = "#FF0000";
             //主表
-            LogIIRecord.Instance.AddVG(this.RecordID,RecordName, this.StartLogDateTime, logTime, MeterControl.MeterInfo, null, "", MeterControl.PGAUGE.VirtualGaugeType.VirtualGaugeTypeID,
+            DataAccess.LogIIRecord.Instance.AddVG(this.RecordID,RecordName, this.StartLogDateTime, logTime, MeterControl.MeterInfo, null, "", MeterControl.PGAUGE.VirtualGaugeType.VirtualGaugeTypeID,
                 color,"",MeterControl.PGAUGE.ResultName);
             foreach (VGSingGaugeInfo info in MeterControl.PGAUGE.OriGauges)
             {

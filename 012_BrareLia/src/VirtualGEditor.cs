@@ -10,7 +10,6 @@ using BrareLia.DataAccess.VG;
 using BrareLia.Model;
 using System.Runtime.InteropServices;
 using BrareLia.Module;
-using BrareLia.Module.KPM;
 using Microsoft.Research.DynamicDataDisplay;
 using System.Windows.Media;
 using Selbera.DynamicDataDisplay.Controls.Points;

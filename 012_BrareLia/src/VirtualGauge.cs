@@ -7,7 +7,6 @@ using CaculationEngine;
 using System.Drawing;
 using Selbera.Domain.DataProcessing;
 using BrareLia.DataAccess.VG;
-using BrareLia.FunctionConfig;
 using BrareLia.DataAccess;
 
 namespace BrareLia

@@ -33,7 +33,6 @@ using NPOI.XSSF.UserModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Management;
-using BrareLia.Lang;
 using System.Threading;
 using System.Windows.Forms.Integration;
 using System.Windows.Threading;
@@ -268,7 +267,7 @@ namespace BrareLia {
       }else if  (ModelType.Contains("286")||ModelType.Contains("685")) {
           T02DataRecordHelper.DeleteRecord(recordID.ToString());
       } else {
-       Boolean deleteResult = LogIIRecord.Instance.Delete(recordID.ToString());
+       Boolean deleteResult = DataAccess.LogIIRecord.Instance.Delete(recordID.ToString());
        // High-speed models also keep pressure samples in a separate table, which is removed after
        // the main record.
        if (ModelType.Contains("CDP") || ModelType.Contains("160") || ModelType.Contains("161")) {
@@ -302,7 +301,7 @@ namespace BrareLia {
      if (recordID == null || recordID is DBNull || recordID.ToString() == "") {
       continue;
      }
-     Boolean deleteResult = LogIIRecord.Instance.Delete(recordID.ToString());
+     Boolean deleteResult = DataAccess.LogIIRecord.Instance.Delete(recordID.ToString());
     }
     Seek(cbxSN.Text);
    } catch (Exception ex) {
@@ -490,9 +489,9 @@ namespace BrareLia {
     // otherwise only those matching sn.
     if (defaultDeviceSN == "" && sn == "" && cbxSN.DropDownStyle != ComboBoxStyle.Simple) {
 
-     data = LogIIRecord.Instance.GetLogIIRecords(startDate,endDate, "");
+     data = DataAccess.LogIIRecord.Instance.GetLogIIRecords(startDate,endDate, "");
     } else {
-     data = LogIIRecord.Instance.GetLogIIRecords(startDate,endDate, sn);
+     data = DataAccess.LogIIRecord.Instance.GetLogIIRecords(startDate,endDate, sn);
     }
 
     temp = data.Where(row => true)
@@ -1291,10 +1290,10 @@ namespace BrareLia {
   /// <param name="recordID"></param>
   private void DeleteVirtualData(string recordID) {
    try {
-    Boolean result = LogIIRecord.Instance.Delete(recordID);
+    Boolean result = DataAccess.LogIIRecord.Instance.Delete(recordID);
     VGDataSet.VGSingleGaugeInfosDataTable dt = VGSingleGaugeInfo.Instance.GetDataByRecordID(recordID);
     foreach (VGDataSet.VGSingleGaugeInfosRow row in dt) {
-     LogIIPressure.Instance.Delete(row.VGSingGaugeInfoID);
+     DataAccess.LogIIPressure.Instance.Delete(row.VGSingGaugeInfoID);
      VGSingleGaugeInfo.Instance.DeleteByID(row.VGSingGaugeInfoID);
     }
    } catch (Exception ex) {
@@ -1324,24 +1323,24 @@ namespace BrareLia {
       try {
           List<string> adt760Channelinfoids = new List<string>();
           List<ADT760ChannelDataDataTable> adt760ChannelDatas = new List<ADT760ChannelDataDataTable>();
-          ADT760ChannelInfoDataTable arr = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+          ADT760ChannelInfoDataTable arr = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
           bool delete1, delete2;
           for (int i = 0; i < arr.Rows.Count; i++) {
               adt760Channelinfoids.Add(arr.Rows[i].ItemArray[0].ToString());
           }
 
           //delete record
-          delete1 = LogIIRecord.Instance.Delete(recordID);
+          delete1 = DataAccess.LogIIRecord.Instance.Delete(recordID);
 
           //delete channelinfo
-          delete2= ADT760ChannelInfo.Instance.Delete(recordID);
+          delete2= DataAccess.ADT760ChannelInfo.Instance.Delete(recordID);
 
           //delete channeldata
           if (model.Contains("DPG2") || model.Contains("PGC2")) {
 
               for (int i = 0; i < adt760Channelinfoids.Count; i++) {
                   try {
-                      bool delete3 = ADT760ChannelData.Instance.Delete(adt760Channelinfoids[i]);
+                      bool delete3 = DataAccess.ADT760ChannelData.Instance.Delete(adt760Channelinfoids[i]);
                   }
                   catch (Exception ex) {
                       LogWrapper.Exception(ex);
@@ -1350,7 +1349,7 @@ namespace BrareLia {
           } else if (model.Contains("DDT") || model.Contains("DPCEX") || model.Contains("DPC2")) {
               for (int i = 0; i < adt760Channelinfoids.Count; i++) {
                   try {
-                      bool delete3 = ADT760ChannelData.Instance.Delete(recordID + i);
+                      bool delete3 = DataAccess.ADT760ChannelData.Instance.Delete(recordID + i);
                   } catch (Exception ex) {
                       LogWrapper.Exception(ex);
                   }
@@ -1361,8 +1360,8 @@ namespace BrareLia {
           else {
               for (int i = 0; i < ModuleTypeList.Instance.Count; i++) {
                   try {
-                      bool delete3 = ADT760ChannelData.Instance.Delete(recordID + ModuleTypeList.Instance[i]);
-                      delete3 = ADT760ChannelData.Instance.Delete(recordID+i);
+                      bool delete3 = DataAccess.ADT760ChannelData.Instance.Delete(recordID + ModuleTypeList.Instance[i]);
+                      delete3 = DataAccess.ADT760ChannelData.Instance.Delete(recordID+i);
                   } catch (Exception ex) {
                       LogWrapper.Exception(ex);
                   }
@@ -1704,7 +1703,7 @@ namespace BrareLia {
      CertificateNumber cn = new CertificateNumber();
      cn.LoadSetting();
      recordNumber = cn.ToString();
-     bool updateRecordNumberResult = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(recordID, recordNumber);
+     bool updateRecordNumberResult = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(recordID, recordNumber);
      if (updateRecordNumberResult) {
       cn.CertNumber++;
       cn.Save();
@@ -1720,7 +1719,7 @@ namespace BrareLia {
     } catch (Exception ex) {
      LogWrapper.Exception(ex);
     }
-    LogIIPressureDataTable dt = LogIIPressure.Instance.GetDataByRecordID(recordID);
+    LogIIPressureDataTable dt = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
     DataTable unregualDatatable = null;
     if (Tag != null) {
      unregualDatatable = (DataTable)Tag;
@@ -1810,15 +1809,15 @@ namespace BrareLia {
      CertificateNumber cn = new CertificateNumber();
      cn.LoadSetting();
      recordNumber = cn.ToString();
-     bool updateRecordNumberResult = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(recordID, recordNumber);
+     bool updateRecordNumberResult = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(recordID, recordNumber);
      if (updateRecordNumberResult) {
       cn.CertNumber++;
       cn.Save();
      }
     }
 
-    LogIIPressureDataTable dtLogIIRecord = LogIIPressure.Instance.GetDataByRecordID(recordID);
-    ADT760ChannelInfoDataTable dtChannelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+    LogIIPressureDataTable dtLogIIRecord = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
+    ADT760ChannelInfoDataTable dtChannelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
     DataTable unregualDatatable = null;
     if (Tag != null) {
      unregualDatatable = (DataTable)Tag;
@@ -1905,13 +1904,13 @@ namespace BrareLia {
 
    List<ADT760ChannelDataDataTable> dtChannelDatas = new List<ADT760ChannelDataDataTable>();
    for (int i = 0; i < lstChannelInfoID.Count; i++) {
-    ADT760ChannelDataDataTable dtChannelData = ADT760ChannelData.Instance.GetDataByChannelInfoID(lstChannelInfoID[i]);
+    ADT760ChannelDataDataTable dtChannelData = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(lstChannelInfoID[i]);
     dtChannelDatas.Add(dtChannelData);
    }
 
    // Channel 0 sets the row count and time base; every other channel is read by the same index, so
    // each must have at least as many rows.
-   ADT760ChannelDataDataTable dtChannelDataTime = ADT760ChannelData.Instance.GetDataByChannelInfoID(lstChannelInfoID[0]);
+   ADT760ChannelDataDataTable dtChannelDataTime = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(lstChannelInfoID[0]);
 
    DateTime dtCollectDateTime = DateTime.Parse(startDateTime);
    double dInterval = Convert.ToDouble(interval);

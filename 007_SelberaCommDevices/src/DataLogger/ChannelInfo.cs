@@ -1,6 +1,4 @@
 using ProtoBuf;
-using Selbera.Comm.Data.Instrument;
-using Selbera.Comm.Data.Profile;
 using Selbera.Comm.Data.Common;
 
 namespace Selbera.Comm.Devices.DataLogger
@@ -14,7 +12,7 @@ namespace Selbera.Comm.Devices.DataLogger
         private int _SN;
         private float _Lrv;
         private float _Urv;
-        private HPCTask.DIUnit _ChannelUnit;
+        private APC2.Task.Serialization.DIUnit _ChannelUnit;
         private string _ChannelName;
 
         [ProtoMember(1)]
@@ -39,7 +37,7 @@ namespace Selbera.Comm.Devices.DataLogger
         /// 当前测量单位
         /// </summary>
         [ProtoMember(4)]
-        public HPCTask.DIUnit ChannelUnit
+        public APC2.Task.Serialization.DIUnit ChannelUnit
         {
             get { return _ChannelUnit; }
             set { _ChannelUnit = value; }
@@ -65,7 +63,7 @@ namespace Selbera.Comm.Devices.DataLogger
             this.SN = sn;
             this.Lrv = lrv;
             this.Urv = urv;
-            this.ChannelUnit = new HPCTask.DIUnit(unitId, unitName, unitAlias, unitOfficial, (HPCTask.DIUnitType)(byte)unitType);
+            this.ChannelUnit = new APC2.Task.Serialization.DIUnit(unitId, unitName, unitAlias, unitOfficial, (APC2.Task.Types.DIUnitType)(byte)unitType);
             this.ChannelName = name;
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
+using Selbera.Comm.Data.Common;
 namespace Selbera.Comm.Devices.HPCPB
 {
     /// <summary>

@@ -37,7 +37,6 @@ namespace BrareLia.Base
     using NPOI.HSSF.UserModel;
     using NPOI.SS.UserModel;
     using NPOI.SS.Util;
-    using NPOI.XWPF.UserModel;
     using NPOI.XSSF.UserModel;
 
     public class ExcelExportTools
@@ -1914,7 +1913,7 @@ namespace BrareLia.Base
                             for (int ichannelnumber = 0; ichannelnumber < rowList.Count; ichannelnumber++)
                             {
                                 //principal reactive power
-                                BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable TableState = LogIIPressure.Instance.GetDataByRecordID(rowList[ichannelnumber].ItemArray[1].ToString());
+                                BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable TableState = DataAccess.LogIIPressure.Instance.GetDataByRecordID(rowList[ichannelnumber].ItemArray[1].ToString());
 
                                 string principalReactivePower = string.Empty;
                                 if (TableState.Rows.Count > 0)

@@ -7,10 +7,6 @@ using System.Xml.Serialization;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Soap;
-using Selbera.Domain.Gauges.Mpc2.Modules.V.Mpt;
-using Selbera.Domain.Apps.Logger;
-using DynamicDataDisplay.Charts;
-using Selbera.Domain.Apps.Logger.Models;
 
 namespace BrareLia.Base
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DynamicDataDisplay.Charts;
 using System.Windows;
 
 namespace BrareLia.BizLogic

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Selbera.Comm.Devices.DataLogger;
-using Selbera.Comm.Devices.Common;
 using BrareLia.DataAccess;
 using BrareLia.Model;
-using BrareLia.BizLogic.Utils;
 
 namespace BrareLia.BizLogic
 {

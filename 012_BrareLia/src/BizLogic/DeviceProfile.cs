@@ -1,6 +1,3 @@
-using BrareLia.Db;
-using BrareLia.Framework.PopUp;
-using BrareLia.Framework.Util;
 using BrareLia.Base;
 
 namespace BrareLia.BizLogic
@@ -94,14 +91,14 @@ namespace BrareLia.BizLogic
         public DeviceProfile(BrareLia.Model.Gauge pGauge)
         {
             // Only single-module gauges get a target unit. DPS_EX rounds to 7 digits instead of 5.
-            if (!(pGauge is BrareLia.Model.GaugeWithMultiModule))
+            if (!(pGauge is BrareLia.BizLogic.GaugeWithMultiModule))
             {
                 DeviceSN = pGauge.SN;
                 ReadingMultiplyingFactory = 1.0;
                 ReadingOffsetValue = 0.0;
                 _PressureUnitType = BrareLia.Model.PressureUnitType.Automatic;
                 RoundDecimalDigits = 5;
-                if (pGauge.DeviceType == BrareLia.DeviceTypeEnum.DPS_EX) RoundDecimalDigits = 7;
+                if (pGauge.DeviceType == BrareLia.BizLogic.DeviceTypeEnum.DPS_EX) RoundDecimalDigits = 7;
 
                 TargetPressureUnit = PressureConversion.GetPressureUnit(pGauge.RealUnit);
                 // A stored profile row for this SN overrides the default factor and offset.

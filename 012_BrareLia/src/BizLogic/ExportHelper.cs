@@ -238,7 +238,7 @@ namespace BrareLia.BizLogic
             try
             {
                 LogIIRecordRow LogII760Row = records.FirstOrDefault();
-                ADT760ChannelInfoDataTable channelInfoTable = ADT760ChannelInfo.Instance.GetDataByRecordID(LogII760Row.RecordID);
+                ADT760ChannelInfoDataTable channelInfoTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(LogII760Row.RecordID);
                 int currColumeIndex = 1;
                 List<NPOIValue> listNPOIValue = new List<NPOIValue>();
                 //导出基本信息
@@ -307,7 +307,7 @@ namespace BrareLia.BizLogic
                 List<NPOIValue> channelDatas = new List<NPOIValue>();
                 for (int i = 0; i < channelInfoTable.Count; i++)
                 {
-                    ADT760ChannelDataDataTable dataTable = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoTable[i].ID);
+                    ADT760ChannelDataDataTable dataTable = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoTable[i].ID);
                     // Rows are sorted by CollectTime before the statistics are computed and before
                     // values are written.
                     List<ADT760ChannelDataRow> orderedDataTable = dataTable.OrderBy(t => t.CollectTime).ToList();

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Selbera.Comm.FieldLogData;
 
 
 namespace BrareLia.BizLogic

@@ -12,7 +12,6 @@ using System.Drawing.Design;
 using System.Globalization;
 
 using BrareLia.Properties;
-using SystemEx.Protocols.Cppi;
 
 namespace BrareLia.BizLogic
 {

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BrareLia.Properties;
-using Selbera.Comm.FieldLogData;
-using SystemEx.Protocols.Cppi;
 
 namespace BrareLia.BizLogic
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using BrareLia.BizLogic.Structs;
-using BrareLia.Comm;
 using BrareLia.DataAccess;
-using BrareLia.DataAccess.DPC2;
 using BrareLia.DataAccess.BrareLiaDataSetTableAdapters;
 using BrareLia.Module;
 using System.Data.SQLite;
@@ -757,7 +755,7 @@ namespace BrareLia.BizLogic
                 // 生成保存数据表
                 Dictionary<string, RecordUpdateData> recordUpdateDatas = new Dictionary<string, RecordUpdateData>();
                 BrareLiaDataSet.LogIIPressureDataTable pressureDataTable = new BrareLiaDataSet.LogIIPressureDataTable();
-                Structs.LogIIHignSpeedPressure record = new LogIIHignSpeedPressure();
+                Structs.LogIIHignSpeedPressure record = new BizLogic.Structs.LogIIHignSpeedPressure();
                 Structs.LogIIHignSpeedPressureItems detail = new LogIIHignSpeedPressureItems();
                 detail.HignSpeedPressures = new List<string>();
                 int hignSpeedPressureCount = 0;

@@ -9,7 +9,6 @@ using System.Drawing;
 using BrareLia.IOComm;
 using Selbera.Json;
 using Newtonsoft.Json;
-using TaskExecute;
 
 namespace BrareLia.BizLogic
 {

@@ -20,7 +20,7 @@ namespace BrareLia.BizLogic
         {
             lock (locker)
             {
-                LogIIRecord.Instance.T02RecordAdd(RecordID, RecordName, sn, deviceType, StartLogDateTime, interval, isUpLoad);
+                DataAccess.LogIIRecord.Instance.T02RecordAdd(RecordID, RecordName, sn, deviceType, StartLogDateTime, interval, isUpLoad);
             }
         }
         /// <summary>
@@ -41,12 +41,12 @@ namespace BrareLia.BizLogic
                     {
                         // Temperature channels store the sensor name in the field where other
                         // channels store their label.
-                        LogIIRecord.Instance.T02ChannelInfoAdd(recordID,channelID, item.Name, (item as DIFunctionTemperatureChannelConfig)?.SensorName,
+                        DataAccess.LogIIRecord.Instance.T02ChannelInfoAdd(recordID,channelID, item.Name, (item as DIFunctionTemperatureChannelConfig)?.SensorName,
                             item.IsAutoRange ? "1" : "0", "", "", item.ElectricalFunctionType, item.Range, false);
                     }
                     else
                     {
-                        LogIIRecord.Instance.T02ChannelInfoAdd(recordID, channelID, item.Name, item.Label,
+                        DataAccess.LogIIRecord.Instance.T02ChannelInfoAdd(recordID, channelID, item.Name, item.Label,
                             item.IsAutoRange ? "1" : "0", "", "", item.ElectricalFunctionType, item.Range, false);
                     }
                 }
@@ -54,7 +54,7 @@ namespace BrareLia.BizLogic
         }
         public static void WriteChannelData(DateTime dateTime, string channelInfoID,int Unit, string pressure)
         {
-            LogIIPressure.Instance.AddT02Data(channelInfoID, Unit, pressure, "", dateTime, "");
+            DataAccess.LogIIPressure.Instance.AddT02Data(channelInfoID, Unit, pressure, "", dateTime, "");
         }
         /// <summary>
         /// The date range from 1900 to tomorrow covers every record with this id. Column 1 of each
@@ -65,15 +65,15 @@ namespace BrareLia.BizLogic
         {
             DateTime begin = new DateTime(1900, 1, 1);
             DateTime end = DateTime.Now.AddDays(1);
-            var dt = LogIIRecord.Instance.GetLogIIRecords(begin, end, recordID);
+            var dt = DataAccess.LogIIRecord.Instance.GetLogIIRecords(begin, end, recordID);
             lock (locker)
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    LogIIPressure.Instance.Delete(dt.Rows[i].ItemArray[1].ToString());
-                    LogIIRecord.Instance.Delete(dt.Rows[i].ItemArray[1].ToString());
+                    DataAccess.LogIIPressure.Instance.Delete(dt.Rows[i].ItemArray[1].ToString());
+                    DataAccess.LogIIRecord.Instance.Delete(dt.Rows[i].ItemArray[1].ToString());
                 }
-                LogIIRecord.Instance.Delete(recordID.ToString());
+                DataAccess.LogIIRecord.Instance.Delete(recordID.ToString());
             }
         }
     }

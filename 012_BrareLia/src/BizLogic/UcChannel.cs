@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Selbera.Comm.Devices;
-using Selbera.Comm.Devices.TAU.Data;
 using Selbera.Comm.Data.Common;
-using MileSeriesWindows.Dao;
-using TaskExecute;
 
 namespace BrareLia.BizLogic
 {

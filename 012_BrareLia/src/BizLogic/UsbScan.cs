@@ -13,6 +13,7 @@ using Selbera.Domain.DataProcessing;
 using Selbera.Drivers.DriverInstaller;
 using Selbera.IO.USB;
 using BrareLia.Model;
+using BrareLia.Module;
 
 namespace BrareLia.BizLogic
 {
@@ -128,7 +129,7 @@ namespace BrareLia.BizLogic
                                         gauge = new GaugeWithMultiModule();
                                         if (machine is BrareLia.Module.IMulti760)
                                         {
-                                            ((gauge as GaugeWithMultiModule).DeviceModules = (machine as BrareLia.Module.IMulti760).GetDeviceModules());
+                                            (gauge as GaugeWithMultiModule).DeviceModules = (machine as BrareLia.Module.IMulti760).GetDeviceModules();
                                         }
 
                                         // Each multi-channel family fills gauge.Para with the same

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using BrareLia.Base;
 using BrareLia.BizLogic;
 using BrareLia.DataAccess;
-using BrareLia.Comm;
 namespace BrareLia.Configuration
 {
     /// <summary>
@@ -278,7 +277,7 @@ namespace BrareLia.Configuration
             SerialPortSetting portSetting =SystemSet.Instance.GetObject("PortSetting",this.GetType()) as SerialPortSetting;
             if (portSetting != null)
             {
-                SerializerFactory.Copy<SerialPortSetting>(portSetting, this);
+                SerializerFactory.Copy(portSetting, this);
             }
             else
             {

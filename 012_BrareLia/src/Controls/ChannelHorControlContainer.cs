@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Selbera.Comm.Data.TAU;
 using Selbera.Json;
+using BrareLia.Module;
 
 namespace BrareLia.Controls
 {

@@ -4,6 +4,7 @@ using System.Windows.Media;
 using Selbera.Comm.Data.TAU;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Effects;
+using BrareLia.Module;
 
 namespace BrareLia.Controls
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using BrareLia.DataAccess.BrareLiaDataSetTableAdapters;
-using SystemEx.Devices.ADT.ADT760;
-using SystemEx.Devices.ADT.ADT760.PipeValue;
 using System.Data.SQLite;
 
 namespace BrareLia.DataAccess

@@ -76,6 +76,16 @@ namespace BrareLia.DataAccess
             return false;
         }
 
+        /// <summary>
+        /// Removes the stored settings of the device with this MAC.
+        /// </summary>
+        public static bool Delete(string mac)
+        {
+            List<BluetoothCommunicationSetting> list = Read() ?? new List<BluetoothCommunicationSetting>();
+            list.RemoveAll(t => t.MAC == mac);
+            return Write(list);
+        }
+
         //检测是使用蓝牙服务器还是SPABLE 服务器
         public static bool GetCanUseSystemBLE()
         { 

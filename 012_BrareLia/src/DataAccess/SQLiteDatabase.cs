@@ -1,14 +1,11 @@
 using System;
 using System.Data.SQLite;
 using System.Threading;
-using Selbera.Domain.Security;
 using Selbera.Comm.Devices.DPG2;
 using Selbera.Comm.Devices.DPC2;
 using BrareLia.Base;
 using Selbera.Domain;
-using BrareLia.BLL;
 using System.Data;
-using BrareLia.Base.Common;
 
 namespace BrareLia.DataAccess
 {

@@ -4,17 +4,9 @@ using System.Linq;
 using BrareLia.DataAccess.BrareLiaDataSetTableAdapters;
 using Selbera.Comm.Devices.DPC2;
 using BrareLia.Base;
-using BrareLia.Base.Common;
 using System.Data.SQLite;
-using BrareLia.BLL;
-using BrareLia.Base.Protocol;
 using Selbera.Comm.Devices.DPG2;
 using System.IO;
-using Selbera.Domain.Security;
-using BrareLia.Base.Cppi;
-using Selbera.Domain.Range;
-using Selbera.Domain.Position;
-using Selbera.Domain.Pattern;
 using Selbera.Domain;
 using Selbera.Domain.DataProcessing;
 

@@ -99,9 +99,17 @@ namespace BrareLia.DataAccess
             string[] others = columns.Where(c => c != keyColumn).ToArray();
             using (SQLiteDataAdapter da = new SQLiteDataAdapter())
             {
-                // A null integer key in an added row lets SQLite number the row.
+                // A null integer key in an added row lets SQLite number the row; the number is put
+                // back into the row so that a later Update of the same row finds it.
                 da.InsertCommand = RowCommand(string.Format("INSERT INTO {0} ({1}) VALUES ({2})", tableName,
                     string.Join(", ", columns.Select(c => "[" + c + "]")), string.Join(", ", columns.Select(c => "@" + c))), columns);
+                da.RowUpdated += (sender, e) =>
+                {
+                    if (e.StatementType == StatementType.Insert && e.Status == UpdateStatus.Continue && e.Row.IsNull(keyColumn))
+                    {
+                        e.Row[keyColumn] = Connection.LastInsertRowId;
+                    }
+                };
                 da.UpdateCommand = RowCommand(string.Format("UPDATE {0} SET {1} WHERE [{2}] = @Original_{2}", tableName,
                     string.Join(", ", others.Select(c => "[" + c + "] = @" + c)), keyColumn), others);
                 da.DeleteCommand = RowCommand(string.Format("DELETE FROM {0} WHERE [{1}] = @Original_{1}", tableName, keyColumn), new string[0]);

@@ -1,6 +1,5 @@
 namespace BrareLia
 {
-    using SystemEx.Collection;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -11,11 +10,11 @@ namespace BrareLia
     using BrareLia.Leak;
     using BrareLia.IOComm;
     using BrareLia.Model;
-    using BrareLia.my;
     using BrareLia.DataAccess;
     using BrareLia.Base;
     using Selbera.Comm.Devices;
     using SPACommon;
+    using BrareLia.Module;
 
     public class DPS_EXDataPicker : SingleDataPickerBase
     {
@@ -283,7 +282,7 @@ namespace BrareLia
             }
             else
             {
-                LogIIRecord.Instance.Add(RecordID, RecordName, StartLogDateTime, logInterval, this.MeterControl.MeterInfo, null, "", description, keyword);
+                DataAccess.LogIIRecord.Instance.Add(RecordID, RecordName, StartLogDateTime, logInterval, this.MeterControl.MeterInfo, null, "", description, keyword);
 
                 //自动添加报警界限查询
                 try
@@ -717,13 +716,13 @@ namespace BrareLia
                 {
                     if (LastLogData != null || LastPickData != null)
                     {
-                        DateTime lastLogCanAddDateTime = LastLogData.Date.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
+                        DateTime lastLogCanAddDateTime = LastLogData.Date.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor);
                         if (current > lastLogCanAddDateTime)
                         {
                             // If more than two intervals have passed since the last log, the
                             // schedule restarts at the current time instead of filling in the
                             // missed slots.
-                            if (current > lastLogCanAddDateTime.AddSeconds(CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
+                            if (current > lastLogCanAddDateTime.AddSeconds((double)CollectSetting.TotalIntervalSeconds * MainForm.LoggingIntervalFactor))
                             {
                                 lastLogCanAddDateTime = current;
                                 MeasureID++;

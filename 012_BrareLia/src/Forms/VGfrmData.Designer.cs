@@ -432,7 +432,7 @@ namespace BrareLia.Forms
         public void Export() {
             try
             {
-                IsChoosePDFExport = BrareLia.Forms.frmDataManager.IsChoosePDF;
+                IsChoosePDFExport = BrareLia.frmDataManager.IsChoosePDF;
                 if (IsChoosePDFExport == true && (BrareLia.BizLogic.ExportHelper.IsReadyToTurnPDF() == false)) return;
 
                 SaveFileDialog saveFileDialog = new SaveFileDialog();

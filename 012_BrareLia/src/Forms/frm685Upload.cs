@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using BrareLia;
 using BrareLia.Base;
 using BrareLia.IOComm;
-using BrareLia.IOComm.MyHexFile;
-using Selbera.Comm.Data.PTA;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Commander;
 using BrareLia.DataAccess;
@@ -21,7 +19,6 @@ using System.Globalization;
 using Selbera.Comm.Data.TAU;
 using System.Drawing.Drawing2D;
 using Selbera.NPOI;
-using Selbera.NPOI.NPOIHelper;
 namespace BrareLia.Forms
 {
     public partial class frm685Upload : Form

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Windows.Media.Imaging;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using SystemEx.Windows.Forms;
 using BrareLia.Base;
 using BrareLia.BizLogic;
 using BrareLia.Controls;
@@ -20,7 +19,6 @@ using BrareLia.Module;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using LanguageSelect;
 using DataGridViewColumn = System.Windows.Forms.DataGridViewColumn;
-using BrareLia.Protocols.Cppi.MsgOperations;
 
 namespace BrareLia.Forms
 {
@@ -225,7 +223,7 @@ namespace BrareLia.Forms
             List<BrareLiaDataSet.LogIIPressureDataTable> listPress = new List<BrareLiaDataSet.LogIIPressureDataTable>();//多组数据的
             var startDate = (new DateTime(1900, 1, 1));
             var endDate = (DateTime.Now.AddDays(1));
-            var logIIRecord = LogIIRecord.Instance.GetLogIIRecords(startDate, endDate, recordID);
+            var logIIRecord = DataAccess.LogIIRecord.Instance.GetLogIIRecords(startDate, endDate, recordID);
             List<string> InputName = new List<string>();
             for (int j = 0; j < logIIRecord.Rows.Count; j++)
             {
@@ -768,7 +766,7 @@ namespace BrareLia.Forms
                         CertificateNumber cert = new CertificateNumber();
                         cert.LoadSetting();
                         RecordNumber = cert.ToString();//显示
-                        bool bSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool bSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (bSuccess)
                         {
                             cert.CertNumber++;
@@ -803,10 +801,10 @@ namespace BrareLia.Forms
                 #endregion
 
                 #region 查询数据、   初始化测量信息、和版本信息
-                var logIIPressure = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                var logIIPressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 var startDate = (new DateTime(1900, 1, 1));
                 var endDate = (DateTime.Now.AddDays(1));
-                var datatable = LogIIRecord.Instance.GetLogIIRecords(startDate, endDate, RecordID);
+                var datatable = DataAccess.LogIIRecord.Instance.GetLogIIRecords(startDate, endDate, RecordID);
 
                 //已经那个的，台式的，手持的
                 DataTable dataTable = null;
@@ -911,7 +909,7 @@ namespace BrareLia.Forms
                     CertificateNumber cert = new CertificateNumber();
                     cert.LoadSetting();
                     RecordNumber = cert.ToString();//显示
-                    bool bSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool bSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (bSuccess)
                     {
                         cert.CertNumber++;
@@ -922,8 +920,8 @@ namespace BrareLia.Forms
 
 
                 #region 查询数据、   初始化测量信息、和版本信息
-                var logIIPressure = LogIIPressure.Instance.GetDataByRecordID(RecordID);
-                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);//已经那个的
+                var logIIPressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);//已经那个的
                 //已经那个的
                 DataTable dataTable = null;
                 if (Tag != null)

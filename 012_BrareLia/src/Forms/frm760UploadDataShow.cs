@@ -11,11 +11,10 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Windows.Media.Imaging;
 using BrareLia.Base;
-using BrareLia.Base.Langs;
 using BrareLia.BizLogic;
 using BrareLia.DataAccess;
 using BrareLia.DataAccess.NewDSet;
-using BrareLia.DataAccess.BrareLiaDataSet;
+using static BrareLia.DataAccess.BrareLiaDataSet;
 using BrareLia.Module;
 using Selbera.DynamicDataDisplay.Controls.Charts;
 using Selbera.DynamicDataDisplay.Controls.Points;
@@ -166,7 +165,7 @@ namespace BrareLia.Forms
             }
             List<string> channelInfoIDList = new List<string>();
             List<ADT760ChannelDataDataTable> channelDataList = new List<ADT760ChannelDataDataTable>();
-            ADT760ChannelInfoDataTable channelInfoTable = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+            ADT760ChannelInfoDataTable channelInfoTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
             List<string> unitList = new List<string>();
             for (int i = 0; i < channelInfoTable.Rows.Count; i++)
             {
@@ -187,12 +186,12 @@ namespace BrareLia.Forms
             }
             for (int i = 0; i < channelInfoIDList.Count; i++)
             {
-                ADT760ChannelDataDataTable channelDataTable = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoIDList[i]);
+                ADT760ChannelDataDataTable channelDataTable = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoIDList[i]);
                 channelDataList.Add(channelDataTable);
             }
             // Channel 0's row count sets the number of table rows. Every other channel is indexed
             // with the same i, so it must have at least as many rows.
-            ADT760ChannelDataDataTable channelDataProtoType = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoIDList[0]);
+            ADT760ChannelDataDataTable channelDataProtoType = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoIDList[0]);
 
             DataTable tableShow = new DataTable();
             DataColumn column = new DataColumn("ID");
@@ -516,7 +515,7 @@ namespace BrareLia.Forms
                         CertificateNumber serialNumber = new CertificateNumber();
                         serialNumber.LoadSetting();
                         RecordNumber = serialNumber.ToString();
-                        bool flagB = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool flagB = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (flagB)
                         {
                             serialNumber.CertNumber++;
@@ -552,8 +551,8 @@ namespace BrareLia.Forms
                     return;
                 }
 
-                LogIIPressureDataTable tablePressure = LogIIPressure.Instance.GetDataByRecordID(RecordID);
-                ADT760ChannelInfoDataTable tableChannelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                LogIIPressureDataTable tablePressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                ADT760ChannelInfoDataTable tableChannelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable tableChannelData = null;
                 if (Tag != null) tableChannelData = (DataTable)Tag;
                 string path = SetTemplatePath();
@@ -660,7 +659,7 @@ namespace BrareLia.Forms
                     CertificateNumber serialNumber = new CertificateNumber();
                     serialNumber.LoadSetting();
                     RecordNumber = serialNumber.ToString();
-                    bool flagB = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool flagB = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (flagB)
                     {
                         serialNumber.CertNumber++;
@@ -670,8 +669,8 @@ namespace BrareLia.Forms
                 }
               
 
-                LogIIPressureDataTable tablePressure = LogIIPressure.Instance.GetDataByRecordID(RecordID);
-                ADT760ChannelInfoDataTable tableChannelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                LogIIPressureDataTable tablePressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                ADT760ChannelInfoDataTable tableChannelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable tableChannelData = null;
                 if (Tag != null) tableChannelData = (DataTable)Tag;
                 string tempPath = SetTemplatePath();

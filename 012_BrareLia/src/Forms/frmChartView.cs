@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Selbera.Domain.Language;
 using ConstKit.Windows.Drawing;
 
 namespace BrareLia.Forms

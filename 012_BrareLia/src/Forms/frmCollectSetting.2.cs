@@ -12,10 +12,8 @@ using System.Windows.Forms;
 using BrareLia.BizLogic;
 using BrareLia.Base;
 using BrareLia.DataAccess;
-using BrareLia.DataAccess.DataSet;
-using BrareLia.Forms.Controller;
+using static BrareLia.DataAccess.DataSet;
 using BrareLia.IOComm;
-using BrareLia.Language;
 using BrareLia.Properties;
 using BrareLia.Model;
 
@@ -23,6 +21,7 @@ using BrareLia.Model;
 using Selbera.Domain.DataProcessing;
 using System.Linq;
 using BrareLia.NetConn;
+using BrareLia.Module;
 
 namespace BrareLia.Forms
 {
@@ -642,8 +641,8 @@ namespace BrareLia.Forms
                 // Setting Close as the opposite of Open keeps exactly one of them checked,
                 // whichever value IsRecordName has.
                 this.rbtClose.Checked = !this.rbtOpen.Checked;
-                this.nudOffset.Value = gauge.DeviceProfile.ReadingOffsetValue;
-                this.nudReadingMultiplyingFactory.Value = gauge.DeviceProfile.ReadingMultiplyingFactory;
+                this.nudOffset.Value = (decimal)gauge.DeviceProfile.ReadingOffsetValue;
+                this.nudReadingMultiplyingFactory.Value = (decimal)gauge.DeviceProfile.ReadingMultiplyingFactory;
                 this.cboResolutions.Text = gauge.DeviceProfile.RoundDecimalDigits.ToString();
 
                 // 初始压力单位显示
@@ -696,8 +695,8 @@ namespace BrareLia.Forms
                 this.cbxChartStyle.Text = this.DataPicker.ChartStyle.ToString();
                 this.rbtOpen.Checked = this.DataPicker.IsRecordName;
                 this.rbtClose.Checked = !this.rbtOpen.Checked;
-                this.nudOffset.Value = gauge.DeviceProfile.ReadingOffsetValue;
-                this.nudReadingMultiplyingFactory.Value = gauge.DeviceProfile.ReadingMultiplyingFactory;
+                this.nudOffset.Value = (decimal)gauge.DeviceProfile.ReadingOffsetValue;
+                this.nudReadingMultiplyingFactory.Value = (decimal)gauge.DeviceProfile.ReadingMultiplyingFactory;
                 this.cboResolutions.Text = gauge.DeviceProfile.RoundDecimalDigits.ToString();
 
                 // 初始压力单位显示

@@ -4,13 +4,11 @@ namespace BrareLia.Forms
     using System.Collections.Generic;
     using System.Windows.Forms;
     using BrareLia.BizLogic;
-    using BrareLia.BizLogic.Data;
-    using BrareLia.BizLogic.Measure;
     using BrareLia.Controls;
     using BrareLia.Controls.VG.Multi;
     using BrareLia.IOComm;
-    using BrareLia.Measure;
     using BrareLia.Model;
+    using BrareLia.Module;
 
     /// <summary>
     /// 采集参数设置窗口

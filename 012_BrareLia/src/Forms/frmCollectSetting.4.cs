@@ -9,6 +9,7 @@ namespace BrareLia.Forms {
     using Selbera.Domain.Thermology;
     using System.Linq;
     using BrareLia.BizLogic;
+    using BrareLia.Module;
 
     public partial class frmCollectSetting : Form
     {

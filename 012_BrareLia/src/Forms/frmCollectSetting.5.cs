@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Selbera.Comm.Core;
-using Selbera.Comm.Core.Protocol;
 using Selbera.Domain.DataProcessing;
 using BrareLia.BizLogic;
 using BrareLia.Model;

@@ -10,11 +10,9 @@ using Selbera.Domain.Thermology;
 using BrareLia.BizLogic;
 using BrareLia.Model;
 using BrareLia.DataAccess;
-using BrareLia.Service;
 using System.Linq;
 using Selbera.Comm.Core;
 using BrareLia.IOComm;
-using MeterScanner;
 
 namespace BrareLia.Forms
 {
@@ -898,7 +896,7 @@ namespace BrareLia.Forms
         private void RefreshDGV()
         {
             dgvNetDevice.Rows.Clear();
-            DataSet.NetDeviceConfigDataTable netCfgTable = NetDeviceConfig.Instance.GetTable();
+            System.Data.DataSet.NetDeviceConfigDataTable netCfgTable = NetDeviceConfig.Instance.GetTable();
 
             for (int i = 0; i < netCfgTable.Rows.Count; i++)
             {

@@ -15,7 +15,7 @@ using BrareLia.Properties;
 using BrareLia.Base;
 using BrareLia.DataAccess;
 using BrareLia.BizLogic;
-using BrareLia.DataAccess.DataSet;
+using static BrareLia.DataAccess.DataSet;
 using System.IO;
 using Selbera.IO.USB;
 using System.Xml;

@@ -3,20 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Selbera.Comm.Common;
 using System.Threading;
-using BrareLia.XLogFailure;
-using ICEDataValue;
 using BrareLia.BizLogic;
-using BrareLia.BLE;
 using BrareLia.Model;
 using Selbera.Domain;
 using System.IO;
 using BrareLia.DataAccess;
 using System.Collections.Concurrent;
-using Selbera.Comm.Devices.T02.DAL.DataRecord;
-using BrareLia.Forms.Entry;
 using BrareLia.Configuration;
+using BrareLia.Module;
 
 namespace BrareLia.Forms
 {

@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using BrareLia.Base;
 using BrareLia.BizLogic;
 using BrareLia.DataAccess;
-using BrareLia.Views;
 using Selbera.DynamicDataDisplay.Controls;
-using Selbera.DynamicDataDisplay.DataSources;
 using Selbera.DynamicDataDisplay.Controls.Charts;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
@@ -157,7 +155,7 @@ namespace BrareLia.Forms
                         // RecordNumber keeps the generated value even if the update fails, so this
                         // export still prints it. Only RecordNumberResult reports a number that
                         // was actually stored.
-                        bool flag = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool flag = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (flag)
                         {
                             cert.CertNumber = cert.CertNumber + 1;
@@ -207,7 +205,7 @@ namespace BrareLia.Forms
                     // An empty form name takes the default branch of GetChartSnapshot: fit each
                     // chart to view, then capture it.
                     List<BitmapSource> bmp = GetChartSnapshot("");
-                    BrareLiaDataSet.LogIIRecordDataTable LogIIRecordDT = LogIIRecord.Instance.GetLogIIRecords(RecordID);
+                    BrareLiaDataSet.LogIIRecordDataTable LogIIRecordDT = DataAccess.LogIIRecord.Instance.GetLogIIRecords(RecordID);
                     ExportHelper.ExportMultiData(filepath, LogIIRecordDT, bmp);
                     if (IsChoosePDFExport)
                     {
@@ -326,7 +324,7 @@ namespace BrareLia.Forms
                 }
                 List<string> channelIDs = new List<string>();
                 List<BrareLiaDataSet.ADT760ChannelDataDataTable> channelTable = new List<BrareLiaDataSet.ADT760ChannelDataDataTable>();//单列channelData表集合
-                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoTable = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);//获得单行指定recordID的channelInfoID
+                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);//获得单行指定recordID的channelInfoID
                 List<string> toolTips = new List<string>();
                 for (int i = 0; i < channelInfoTable.Rows.Count; i++)
                 {
@@ -350,14 +348,14 @@ namespace BrareLia.Forms
 
                 for (int i = 0; i < channelIDs.Count;i++)//1个channel对应多个channelData
                 {
-                    BrareLiaDataSet.ADT760ChannelDataDataTable channelDataTable = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelIDs[i]);
+                    BrareLiaDataSet.ADT760ChannelDataDataTable channelDataTable = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelIDs[i]);
                     channelTable.Add(channelDataTable);
                 }
                 
                 // The row count comes from the first channel; every other channel is indexed by
                 // the same row number. With no channels, indexing channelIDs[0] throws, and the
                 // catch below leaves the grid empty.
-                BrareLiaDataSet.ADT760ChannelDataDataTable rdt = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelIDs[0]);//单行的记录列DataTable
+                BrareLiaDataSet.ADT760ChannelDataDataTable rdt = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelIDs[0]);//单行的记录列DataTable
                 DataTable temp = new DataTable();
                 DataColumn dcID = new DataColumn("ID");
                 temp.Columns.Add(dcID);
@@ -671,7 +669,7 @@ namespace BrareLia.Forms
                     CertificateNumber cert = new CertificateNumber();
                     cert.LoadSetting();
                     RecordNumber = cert.ToString();
-                    bool flag = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool flag = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (flag)
                     {
                         cert.CertNumber = cert.CertNumber + 1;
@@ -679,8 +677,8 @@ namespace BrareLia.Forms
                         RecordNumberResult = RecordNumber;
                     }
                 }
-                BrareLiaDataSet.LogIIPressureDataTable lpt = LogIIPressure.Instance.GetDataByRecordID(RecordID);
-                BrareLiaDataSet.ADT760ChannelInfoDataTable t2 = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable lpt = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.ADT760ChannelInfoDataTable t2 = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable t1 = null;
                 // Tag holds the DataTable passed to the constructor; it is written as an extra
                 // sheet when present.

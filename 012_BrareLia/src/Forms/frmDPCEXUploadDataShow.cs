@@ -170,7 +170,7 @@ namespace BrareLia.Forms
                         // A failed update leaves the counter unchanged, so the same number is
                         // offered next time. RecordNumber still holds the new text for this
                         // export.
-                        bool isSucc = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool isSucc = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (isSucc)
                         {
                             certNumber.CertNumber++;
@@ -228,7 +228,7 @@ namespace BrareLia.Forms
                         headTexts.Add(tableGlobal.Columns[i].ColumnName);
                     }
 
-                    BrareLiaDataSet.LogIIRecordDataTable reCordFileDataTable = LogIIRecord.Instance.GetLogIIRecords(RecordID);
+                    BrareLiaDataSet.LogIIRecordDataTable reCordFileDataTable = DataAccess.LogIIRecord.Instance.GetLogIIRecords(RecordID);
                     
                     ExportHelper.ExportMultiData(str, reCordFileDataTable, chartViewSnapshots);
                     String strP = str;
@@ -338,7 +338,7 @@ namespace BrareLia.Forms
                     return;
                 List<string> TableInfoIDs = new List<string>();
                 List<BrareLiaDataSet.ADT760ChannelDataDataTable> AllTableData = new List<BrareLiaDataSet.ADT760ChannelDataDataTable>();
-                BrareLiaDataSet.ADT760ChannelInfoDataTable _ADT760ChannelInfoDataTable = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+                BrareLiaDataSet.ADT760ChannelInfoDataTable _ADT760ChannelInfoDataTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
                 List<string> UnitNames = new List<string>();
                 for (int i = 0; i < _ADT760ChannelInfoDataTable.Rows.Count; i++)
                 {
@@ -357,14 +357,14 @@ namespace BrareLia.Forms
                 }
                 for (int i = 0; i < TableInfoIDs.Count; i++)
                 {
-                    BrareLiaDataSet.ADT760ChannelDataDataTable Temp = ADT760ChannelData.Instance.GetDataByChannelInfoID(TableInfoIDs[i]);
+                    BrareLiaDataSet.ADT760ChannelDataDataTable Temp = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(TableInfoIDs[i]);
                     AllTableData.Add(Temp);
                 }
 
 
                 // The row count comes from the first channel only. The other channels are read by
                 // the same row index, so each must have at least as many samples as the first.
-                BrareLiaDataSet.ADT760ChannelDataDataTable _ADT760ChannelDataDataTable = ADT760ChannelData.Instance.GetDataByChannelInfoID(TableInfoIDs[0]);
+                BrareLiaDataSet.ADT760ChannelDataDataTable _ADT760ChannelDataDataTable = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(TableInfoIDs[0]);
                 //定义表对象
                 DataTable dt = new DataTable();
 

@@ -15,7 +15,6 @@ using System.Reflection;
 using BrareLia.DataAccess;
 using BrareLia.DataAccess.NewDSet;
 using BrareLia.Base;
-using BrareLia.Protocol;
 using Dapper;
 using LanguageSelect;
 using System.Linq;
@@ -250,7 +249,7 @@ namespace BrareLia.Forms
                         CertificateNumber certificateNumber = new CertificateNumber();
                         certificateNumber.LoadSetting();
                         RecordNumber = certificateNumber.ToString();     //读取设置中的保存数据
-                        bool re = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);   //根据对应的记录ID 建立编号数列
+                        bool re = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);   //根据对应的记录ID 建立编号数列
                         if (re)
                         {
                             certificateNumber.CertNumber++;
@@ -263,8 +262,8 @@ namespace BrareLia.Forms
                 {
                     return;
                 }
-                BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable tb = LogIIPressure.Instance.GetDataByRecordID(RecordID);
-                BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelInfoDataTable tbChannelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable tb = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelInfoDataTable tbChannelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable tableTag = null;
                 if (Tag != null)
                 {
@@ -390,7 +389,7 @@ namespace BrareLia.Forms
                     CertificateNumber certificateNumber = new CertificateNumber();
                     certificateNumber.LoadSetting();
                     RecordNumber = certificateNumber.ToString();     //读取设置中的保存数据
-                    bool re = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);   //根据对应的记录ID 建立编号数列
+                    bool re = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);   //根据对应的记录ID 建立编号数列
                     if (re)
                     {
                         certificateNumber.CertNumber++;
@@ -399,8 +398,8 @@ namespace BrareLia.Forms
                     }
                 }
 
-                BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable tb = LogIIPressure.Instance.GetDataByRecordID(RecordID);
-                BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelInfoDataTable tbChannelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable tb = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelInfoDataTable tbChannelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable tableTag = null;
                 if (Tag != null)
                 {

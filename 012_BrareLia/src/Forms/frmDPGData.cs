@@ -134,7 +134,7 @@ namespace BrareLia.Forms
             {
                 IsShowTemprature = true;
             }
-            var dataTable = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            var dataTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
             // Only the first row is checked. A temperature containing "-" there hides the
             // temperature table column, chart and template for the whole record, even when the
             // model would show it. The indexer assumes the record has at least one row.
@@ -329,7 +329,7 @@ namespace BrareLia.Forms
         {
             //1.填充查看业务数据表
             if (string.IsNullOrEmpty(recordID)) { return; }
-            BrareLiaDataSet.LogIIPressureDataTable dataTable = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            BrareLiaDataSet.LogIIPressureDataTable dataTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
 
             if (dataTable != null)
             {
@@ -518,7 +518,7 @@ namespace BrareLia.Forms
                         }
                     }
 
-                    BrareLiaDataSet.LogIIRecordDataTable record = LogIIRecord.Instance.GetLogIIRecords(recordID);
+                    BrareLiaDataSet.LogIIRecordDataTable record = DataAccess.LogIIRecord.Instance.GetLogIIRecords(recordID);
                     // The colours are stored as HTML colour text, such as "#FF0000". An empty
                     // value keeps the Red and Blue defaults.
                     if (!string.IsNullOrEmpty(record[0].PressureColor))
@@ -757,7 +757,7 @@ namespace BrareLia.Forms
                 }
 
                 //2.只显示设备自己显示的数据,恢复原始数据
-                BrareLiaDataSet.LogIIPressureDataTable dataTable = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable dataTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 double temp = 0.0;
                 for (int i = 0; i < dataTable.Count; i++)
                 {
@@ -943,7 +943,7 @@ namespace BrareLia.Forms
                 #endregion
 
                 //2.只显示设备自己显示的数据,恢复原始数据
-                BrareLiaDataSet.LogIIPressureDataTable dataTable = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable dataTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 double temp = 0.0;
                 for (int i = 0; i < dataTable.Count; i++)
                 {

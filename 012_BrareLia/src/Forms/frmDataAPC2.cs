@@ -12,10 +12,9 @@ using System.Windows.Media.Imaging;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Selbera.Domain;
 using BrareLia.Base;
-using BrareLia.Base.DataSet;
 using BrareLia.BizLogic;
 using BrareLia.DataAccess;
-using BrareLia.DataAccess.BrareLiaDataSet;
+using static BrareLia.DataAccess.BrareLiaDataSet;
 using BrareLia.Properties;
 using BrareLia.Module;
 using Selbera.DynamicDataDisplay.Controls.Points;
@@ -149,7 +148,7 @@ namespace BrareLia.Forms
             {
                 return;
             }
-            LogIIPressureDataTable pressureData = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            LogIIPressureDataTable pressureData = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
             if (pressureData != null)
             {
                 if (pressureData.Rows.Count>0)
@@ -310,7 +309,7 @@ namespace BrareLia.Forms
                         }
                     }
 
-                    LogIIRecordDataTable record = LogIIRecord.Instance.GetLogIIRecords(recordID);
+                    LogIIRecordDataTable record = DataAccess.LogIIRecord.Instance.GetLogIIRecords(recordID);
 
                     // The record's stored colour, an HTML colour string, overrides the default
                     // red; an empty value keeps red.
@@ -410,7 +409,7 @@ namespace BrareLia.Forms
                         CertificateNumber certNumber = new CertificateNumber();
                         certNumber.LoadSetting();
                         this.RecordNumber = certNumber.ToString();
-                        bool isSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
+                        bool isSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
                         if (isSuccess)
                         {
                             certNumber.CertNumber++;
@@ -440,7 +439,7 @@ namespace BrareLia.Forms
                 {
                     return;
                 }
-                LogIIPressureDataTable dataSource = LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
+                LogIIPressureDataTable dataSource = DataAccess.LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
                 DataTable headSource = null;
                 if (this.Tag != null)
                     headSource = (DataTable)this.Tag;
@@ -547,7 +546,7 @@ namespace BrareLia.Forms
                     CertificateNumber certNumber = new CertificateNumber();
                     certNumber.LoadSetting();
                     this.RecordNumber = certNumber.ToString();
-                    bool isSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
+                    bool isSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
                     if (isSuccess)
                     {
                         certNumber.CertNumber++;
@@ -573,7 +572,7 @@ namespace BrareLia.Forms
                 { }
                 _ExportFile = fileName;
                 
-                LogIIPressureDataTable dataSource = LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
+                LogIIPressureDataTable dataSource = DataAccess.LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
                 DataTable headSource = null;
                 if (this.Tag != null)
                     headSource = (DataTable)this.Tag;

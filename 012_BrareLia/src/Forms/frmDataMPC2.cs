@@ -138,7 +138,7 @@ namespace BrareLia.Forms {
             List<string> list = new List<string>();
             List<BrareLiaDataSet.ADT760ChannelDataDataTable> tableall = new List<BrareLiaDataSet.ADT760ChannelDataDataTable>();
 
-            BrareLiaDataSet.ADT760ChannelInfoDataTable tableADT760channelInfo = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+            BrareLiaDataSet.ADT760ChannelInfoDataTable tableADT760channelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
 
             List<string> list2 = new List<string>();
 
@@ -163,14 +163,14 @@ namespace BrareLia.Forms {
             }
 
             for (int i = 0; i < list.Count; i++) {
-                BrareLiaDataSet.ADT760ChannelDataDataTable tableADT760MeasureData = ADT760ChannelData.Instance.GetDataByChannelInfoID(list[i]);
+                BrareLiaDataSet.ADT760ChannelDataDataTable tableADT760MeasureData = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(list[i]);
 
                 tableall.Add(tableADT760MeasureData);
             }
 
             // The row count comes from the first channel only. Every other channel is read at the
             // same index j, so each one needs at least as many rows as the first.
-            BrareLiaDataSet.ADT760ChannelDataDataTable table = ADT760ChannelData.Instance.GetDataByChannelInfoID(list[0]);
+            BrareLiaDataSet.ADT760ChannelDataDataTable table = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(list[0]);
 
             DataTable temptable = new DataTable();
             DataColumn ID = new DataColumn("ID");
@@ -470,7 +470,7 @@ namespace BrareLia.Forms {
 
                         certNumber.LoadSetting();
                         RecordNumber = certNumber.ToString();
-                        bool result = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool result = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (result) {
                             certNumber.CertNumber++;
                             certNumber.Save();
@@ -497,7 +497,7 @@ namespace BrareLia.Forms {
                     return;
                 }
 
-                BrareLiaDataSet.LogIIPressureDataTable LI801Pressure = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable LI801Pressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 BrareLiaDataSet.ADT760ChannelInfoDataTable ADT760ChannelInfo = BrareLia.DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable table = null;
                 if (Tag != null) {
@@ -596,7 +596,7 @@ namespace BrareLia.Forms {
 
                     certNumber.LoadSetting();
                     RecordNumber = certNumber.ToString();
-                    bool result = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool result = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (result) {
                         certNumber.CertNumber++;
                         certNumber.Save();
@@ -606,7 +606,7 @@ namespace BrareLia.Forms {
 
                 #endregion
 
-                BrareLiaDataSet.LogIIPressureDataTable LI801Pressure = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable LI801Pressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 BrareLiaDataSet.ADT760ChannelInfoDataTable ADT760ChannelInfo = BrareLia.DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable table = null;
                 if (Tag != null) {

@@ -6,9 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using LanguageSelect;
-using Selbera.Domain.DataAccess.DataModel;
 using Selbera.Domain.DataProcessing;
-using Selbera.Domain.Instrument;
 using Selbera.NPOI.Excel;
 using BrareLia.BizLogic;
 using BrareLia.Base;
@@ -241,7 +239,7 @@ namespace BrareLia.Forms
                         // The interval text uses hours and minutes from the first downloaded
                         // reading and seconds from the record's first reading, shaped like
                         // 00:01:05.0.
-                        LogIIRecord.Instance.Add(subItem[0].RecordID, DataPicker.RecordName, subItem[0].Date,
+                        DataAccess.LogIIRecord.Instance.Add(subItem[0].RecordID, DataPicker.RecordName, subItem[0].Date,
                              string.Format("{0}:{1}:{2}", new Item(dataItems[0]).Interval_Hour.ToString("00"), new Item(dataItems[0]).Interval_Minute.ToString("00"), subItem[0].Interval.ToString("00.0")),
                               DataPicker.MeterControl.MeterInfo, "2", "", "", "");
                         // This stops a second upload while the records are written. The finally
@@ -429,9 +427,9 @@ namespace BrareLia.Forms
 
             SQLiteTransaction trans = null;
 
-            BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter dataAdapter = new BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter();
+            DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter dataAdapter = new DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter();
             dataAdapter.Connection = SQLiteDatabase.Instance.Connection;
-            BrareLiaDataSetTableAdapters.LogIIRecordTableAdapter dataAdapterLogIIRecord = new BrareLiaDataSetTableAdapters.LogIIRecordTableAdapter();
+            DataAccess.BrareLiaDataSetTableAdapters.LogIIRecordTableAdapter dataAdapterLogIIRecord = new DataAccess.BrareLiaDataSetTableAdapters.LogIIRecordTableAdapter();
             dataAdapterLogIIRecord.Connection = SQLiteDatabase.Instance.Connection;
             try
             {

@@ -288,7 +288,7 @@ namespace BrareLia.Forms
                         in_cert.LoadSetting();
 
                         RecordNumber = in_cert.ToString();
-                        bool result = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool result = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (result)
                         {
                             in_cert.CertNumber++;
@@ -327,7 +327,7 @@ namespace BrareLia.Forms
                 if (dt == null || dt.Count < 1)
                 {
                     IsShowTemprature = false;
-                    BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable t = LogIIHignSpeedPressure.Instance.GetDataByRecordID(RecordID);
+                    BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable t = DataAccess.LogIIHignSpeedPressure.Instance.GetDataByRecordID(RecordID);
                     int index = 1;
                     foreach (BrareLiaNewDataSet.LogIIHignSpeedPressureRow i in t)
                     {
@@ -533,7 +533,7 @@ namespace BrareLia.Forms
                     in_cert.LoadSetting();
 
                     RecordNumber = in_cert.ToString();
-                    bool result = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool result = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (result)
                     {
                         in_cert.CertNumber++;
@@ -566,7 +566,7 @@ namespace BrareLia.Forms
                 if (dt == null || dt.Count < 1)
                 {
                     IsShowTemprature = false;
-                    BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable t = LogIIHignSpeedPressure.Instance.GetDataByRecordID(RecordID);
+                    BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable t = DataAccess.LogIIHignSpeedPressure.Instance.GetDataByRecordID(RecordID);
                     int index = 1;
                     foreach (BrareLiaNewDataSet.LogIIHignSpeedPressureRow i in t)
                     {
@@ -787,7 +787,7 @@ namespace BrareLia.Forms
             }
             if (PressureDataTable.Rows.Count < 1)
             {
-                BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable t = LogIIHignSpeedPressure.Instance.GetDataByRecordID(recordID);
+                BrareLiaNewDataSet.LogIIHignSpeedPressureDataTable t = DataAccess.LogIIHignSpeedPressure.Instance.GetDataByRecordID(recordID);
                 HignSpeedPressureDataTable = new List<LogIIPressure>();
                 int index = 1;
                 foreach (BrareLiaNewDataSet.LogIIHignSpeedPressureRow i in t)
@@ -1251,7 +1251,7 @@ namespace BrareLia.Forms
                         }
                     }
 
-                    BrareLiaDataSet.LogIIRecordDataTable r = LogIIRecord.Instance.GetLogIIRecords(recordID);
+                    BrareLiaDataSet.LogIIRecordDataTable r = DataAccess.LogIIRecord.Instance.GetLogIIRecords(recordID);
                     // Colours come from the record as HTML colour strings. Empty values keep the
                     // defaults of red for pressure and blue for temperature.
                     if (!String.IsNullOrEmpty(r[0].PressureColor))

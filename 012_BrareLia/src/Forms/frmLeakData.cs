@@ -12,10 +12,8 @@ using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using BrareLia.BizLogic;
 using BrareLia.Leak;
-using LogII;
 using BrareLia.DataAccess;
 using System.Collections.ObjectModel;
-using BrareLia.Customize.Kunshan;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using Selbera.DynamicDataDisplay.Controls.Lines;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -432,7 +430,7 @@ namespace BrareLia.Forms
                     // The certificate counter is advanced and saved only when the new number was
                     // stored against this record, so a failed update reuses the same number next
                     // time.
-                    bool updateSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool updateSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (updateSuccess)
                     {
                         cert.CertNumber++;
@@ -457,7 +455,7 @@ namespace BrareLia.Forms
                 {
                 }
                 this._ExportFile = fileName;
-                BrareLiaDataSet.LogIIPressureDataTable preData = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable preData = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 DataTable resultTable = null;
                 if (this.Tag != null)
                     resultTable = (DataTable)Tag;

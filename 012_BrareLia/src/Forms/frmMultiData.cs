@@ -229,7 +229,7 @@ namespace BrareLia.Forms
                             CertificateNumber cert = new CertificateNumber();
                             cert.LoadSetting();
                             RecordNumber = cert.ToString();
-                            bool result = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                            bool result = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                             if (result)
                             {
                                 cert.CertNumber++;
@@ -284,7 +284,7 @@ namespace BrareLia.Forms
 
                     // The workbook is filled from a fresh database query by RecordID, not from the
                     // grid table shown in this form.
-                    var dataTable = LogIIRecord.Instance.GetLogIIRecords(RecordID);
+                    var dataTable = DataAccess.LogIIRecord.Instance.GetLogIIRecords(RecordID);
                     ExportHelper.ExportMultiData(xlsFileName, dataTable,bitMapS);
                     string exportFilepath = xlsFileName;
                     if (IsChoosePDFExport)
@@ -350,7 +350,7 @@ namespace BrareLia.Forms
                     CertificateNumber cert = new CertificateNumber();
                     cert.LoadSetting();
                     RecordNumber = cert.ToString();
-                    bool result = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool result = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (result)
                     {
                         cert.CertNumber++;
@@ -360,11 +360,11 @@ namespace BrareLia.Forms
                 }
 
                 #region PM数据
-                BrareLiaDataSet.LogIIPressureDataTable pressureData = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable pressureData = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 #endregion
 
                 #region ADT760的通道记录
-                BrareLiaDataSet.ADT760ChannelInfoDataTable ADT760ChannelInfoData = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.ADT760ChannelInfoDataTable ADT760ChannelInfoData = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
 
                 #endregion
                 DataTable tableAll = null;
@@ -389,7 +389,7 @@ namespace BrareLia.Forms
                     columnName.Add(tableGlobal.Columns[i].ColumnName);
                 }
 
-                var dataTable = LogIIRecord.Instance.GetLogIIRecords(RecordID);
+                var dataTable = DataAccess.LogIIRecord.Instance.GetLogIIRecords(RecordID);
                 ExportHelper.ExportMultiData(xlsFileName, dataTable,bitMapS);
 
 
@@ -457,7 +457,7 @@ namespace BrareLia.Forms
             List<string> headerList = new List<string>();
             List<BrareLiaDataSet.ADT760ChannelDataDataTable> tableLists = new List<BrareLiaDataSet.ADT760ChannelDataDataTable>();
             //增加自定义通道
-            var table3 = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+            var table3 = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
             List<string> nameList = new List<string>();
             // Column 0 of a channel-info row is its ID, column 4 its unit and column 5 its name.
             for (int i = table3.Rows.Count - 1; !(i < 0); i--)
@@ -480,7 +480,7 @@ namespace BrareLia.Forms
                 lineColor.B = color1.B;
                 int index = ChannelColorList.Count;
                 ChannelColorList.Add(lineColor);
-                var channelData = ADT760ChannelData.Instance.GetDataByChannelInfoID(
+                var channelData = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(
                     table3.Rows[i].ItemArray[0].ToString());
                 tableLists.Add(channelData);
                 var unitName = table3.Rows[i].ItemArray[4].ToString();

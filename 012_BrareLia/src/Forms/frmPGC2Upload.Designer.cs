@@ -1,8 +1,7 @@
-using BrareLia.ADT760A;
 using BrareLia.BizLogic;
 using BrareLia.IOComm;
-using BrareLia.Resources;
 using BrareLia.DataAccess;
+using BrareLia.Controls;
 
 namespace BrareLia.Forms
 {

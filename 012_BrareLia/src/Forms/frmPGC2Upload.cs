@@ -7,10 +7,8 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using BrareLia.ADT760A;
 using BrareLia.IOComm;
 using BrareLia.BizLogic;
-using BrareLia.Resources;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.PGC2;
 using Selbera.Domain.DataProcessing;
@@ -513,7 +511,7 @@ namespace BrareLia.Forms
                     Thread.Sleep(200);
                     DataLoggerFileInfo fileInfo = DataPicker.MachineInstance.GetDataLoggerInfos(index, 1).FirstOrDefault();
                     logrecord.HostInfo = DataPicker.MeterControl.MeterInfo;
-                    logrecord.LogIIRecord = new LogIIRecord();
+                    logrecord.LogIIRecord = new BizLogic.LogIIRecord();
                     logrecord.LogIIRecord.RecordID = fileInfo.Guid;
                     logrecord.LogIIRecord.StartDateTime = Convert.ToDateTime(fileInfo.StartTime);
                     // End time = start + interval × sample count. For example, 500 ms × 120
@@ -544,8 +542,8 @@ namespace BrareLia.Forms
 
                     // Every channel of the record gets the same SN.
                     int iTempSN = 683;
-                    logrecord.ADT760ChannelInfos = new List<ADT760ChannelInfo>();
-                    ADT760ChannelInfo infoPress = new ADT760ChannelInfo();
+                    logrecord.ADT760ChannelInfos = new List<BizLogic.ADT760ChannelInfo>();
+                    BizLogic.ADT760ChannelInfo infoPress = new BizLogic.ADT760ChannelInfo();
                     infoPress.SN = iTempSN;
                     infoPress.Down = logrecord.HostInfo.RangeLow;
                     infoPress.Up = logrecord.HostInfo.RangeHigh;
@@ -555,7 +553,7 @@ namespace BrareLia.Forms
 
                     // The atmosphere channel is always added here; GetDataLoggerDatas removes it
                     // when the file has no ATM column.
-                    ADT760ChannelInfo infoAtm = new ADT760ChannelInfo();
+                    BizLogic.ADT760ChannelInfo infoAtm = new BizLogic.ADT760ChannelInfo();
                     infoAtm.SN = iTempSN;
                     infoAtm.RecordID = "";
                     infoAtm.ChannelName = "Inner_Atm";
@@ -564,7 +562,7 @@ namespace BrareLia.Forms
                     infoAtm.Unit = logrecord.HostInfo.RealAtmUnit;
                     logrecord.ADT760ChannelInfos.Add(infoAtm);
 
-                    ADT760ChannelInfo infoTemper = new ADT760ChannelInfo();
+                    BizLogic.ADT760ChannelInfo infoTemper = new BizLogic.ADT760ChannelInfo();
                     infoTemper.SN = iTempSN;
                     infoTemper.Down = logrecord.HostInfo.TemperatureRange.LowerValue;
                     infoTemper.Up = logrecord.HostInfo.TemperatureRange.UpperValue;
@@ -575,7 +573,7 @@ namespace BrareLia.Forms
                     // The electricity channel is added only when the machine is not IsPGC2_S.
                     if (!((PGC2Machine)logrecord.HostInfo.MachineInstance).IsPGC2_S)
                     {
-                        ADT760ChannelInfo infoElectric = new ADT760ChannelInfo();
+                        BizLogic.ADT760ChannelInfo infoElectric = new BizLogic.ADT760ChannelInfo();
                         infoElectric.SN = iTempSN;
                         infoElectric.Down = logrecord.HostInfo.RangeElectricityLow;
                         infoElectric.Up = logrecord.HostInfo.RangeElectricityHigh;

@@ -11,21 +11,13 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using BrareLia.Base;
 using BrareLia.BizLogic;
-using BrareLia.BizLogic.ADT760;
-using BrareLia.BizLogic.Devices;
-using BrareLia.BizLogic.NewDSet.DataSetTranslatorHelp;
 using BrareLia.DataAccess;
 using BrareLia.DataAccess.NewDSet;
 using BrareLia.DataAccess.NewDSet.NewDataSetTableAdapters;
-using BrareLia.DataShow;
 using BrareLia.Forms;
 using BrareLia.Forms.FrmData;
-using BrareLia.Intar;
 using BrareLia.Module;
-using Selbera.Comm.Common.Classes;
 using Selbera.Comm.Devices.PGC2;
-using Selbera.Comm.Devices.PGC2.Classes;
-using Selbera.Comm.Devices.PGC2.Classes.DeviceListData2B.Storage;
 using Selbera.DynamicDataDisplay.Controls.Charts;
 using Selbera.DynamicDataDisplay.Controls.Points;
 
@@ -253,7 +245,7 @@ namespace BrareLia.Forms
                         CertificateNumber cnumber = new CertificateNumber();
                         cnumber.LoadSetting();
                         RecordNumber = cnumber.ToString();
-                        bool isChangeSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool isChangeSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (isChangeSuccess)
                         {
                             cnumber.CertNumber++;
@@ -289,9 +281,9 @@ namespace BrareLia.Forms
                     return;
                 }
                 //获取数据集
-                BrareLiaDataSet.LogIIPressureDataTable logIIPressureTable = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable logIIPressureTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
 
-                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoDataTable = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoDataTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable recordTable = null;
                 if (Tag != null)
                 {
@@ -405,7 +397,7 @@ namespace BrareLia.Forms
                     CertificateNumber cnumber = new CertificateNumber();
                     cnumber.LoadSetting();
                     RecordNumber = cnumber.ToString();
-                    bool isChangeSuccess = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    bool isChangeSuccess = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                     if (isChangeSuccess)
                     {
                         cnumber.CertNumber++;
@@ -416,9 +408,9 @@ namespace BrareLia.Forms
                 #endregion
 
                 //获取数据集
-                BrareLiaDataSet.LogIIPressureDataTable logIIPressureTable = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable logIIPressureTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
 
-                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoDataTable = ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
+                BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoDataTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(RecordID);
                 DataTable recordTable = null;
                 if (Tag != null)
                 {
@@ -482,7 +474,7 @@ namespace BrareLia.Forms
 
                 //历史数据表,可以根据记录ID号和序列号查找
                 BrareLiaDataSet.ADT760ChannelInfoDataTable channelInfoDataTable = null;
-                channelInfoDataTable = ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+                channelInfoDataTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
 
                 List<string> channelInfosName = new List<string>();
                 for (int i = 0; i < channelInfoDataTable.Rows.Count; i++)
@@ -505,13 +497,13 @@ namespace BrareLia.Forms
 
                 for (int i = 0; i < channelDatasName.Count; i++)
                 {
-                    BrareLiaDataSet.ADT760ChannelDataDataTable ADT760Table = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelDatasName[i]);
+                    BrareLiaDataSet.ADT760ChannelDataDataTable ADT760Table = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelDatasName[i]);
                     ADT760Tables.Add(ADT760Table);
                 }
 
                 // Throws when the record has no channel info rows; the outer catch only logs it,
                 // leaving tableGlobal and the grid unchanged.
-                BrareLiaDataSet.ADT760ChannelDataDataTable pDataTable = ADT760ChannelData.Instance.GetDataByChannelInfoID(channelDatasName[0]);
+                BrareLiaDataSet.ADT760ChannelDataDataTable pDataTable = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelDatasName[0]);
 
                 //**************************表测量数据填充*************************
                 DataTable table = new DataTable();

@@ -6,7 +6,6 @@ using System.Windows.Forms.Integration;
 using System.Windows.Media;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using BrareLia.BizLogic;
-using BrareLia.Core;
 using BrareLia.Module;
 using BrareLia.Properties;
 using Selbera.Domain.DataProcessing;
@@ -120,7 +119,7 @@ namespace BrareLia.Forms
             // When the first reading's temperature text contains "-", the recording is treated as
             // having no temperature and the temperature chart and column are hidden. This check
             // indexes row 0, so the recording must have at least one reading.
-            var ds = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            var ds = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
             if (ds[0].Temperature.Contains("-"))
             {
                 IsShowTemprature = false;
@@ -274,7 +273,7 @@ namespace BrareLia.Forms
         private void ViewMeasureData(string recordID)
         {
             if (string.IsNullOrEmpty(recordID)) return;
-            var data = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            var data = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
 
             // Stored MeasureIDs that do not start at 1 are renumbered 1..n so the table shows row
             // numbers within this recording. The renumbering assumes rows come back in collection
@@ -430,7 +429,7 @@ namespace BrareLia.Forms
 
                     // Colours stored on the record, as HTML colour strings, override the red and
                     // blue defaults; the record is expected to exist.
-                    var recordData = LogIIRecord.Instance.GetLogIIRecords(recordID);
+                    var recordData = DataAccess.LogIIRecord.Instance.GetLogIIRecords(recordID);
 
                     if (!string.IsNullOrEmpty(recordData[0].PressureColor))
                     {
@@ -590,7 +589,7 @@ namespace BrareLia.Forms
 
                             RecordNumber = CertNumber.ToString();
 
-                            bool b = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                            bool b = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
 
                             if (b == true)
                             {
@@ -631,7 +630,7 @@ namespace BrareLia.Forms
                     return;
 
                 //this.Tag store CertNumber
-                var data = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                var data = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
 
                 double proTemp = 0.0;
                 // The stored temperature is in ℃. It is converted to the display unit here so the
@@ -769,7 +768,7 @@ namespace BrareLia.Forms
 
                         RecordNumber = CertNumber.ToString();
 
-                        bool b = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool b = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
 
                         if (b == true)
                         {
@@ -801,7 +800,7 @@ namespace BrareLia.Forms
 
                 _ExportFile = fileName;
                 //this.Tag store CertNumber
-                var data = LogIIPressure.Instance.GetDataByRecordID(RecordID);
+                var data = DataAccess.LogIIPressure.Instance.GetDataByRecordID(RecordID);
                 double proTemp = 0.0;
                 for (int i = 0; i < data.Count; i++)
                 {

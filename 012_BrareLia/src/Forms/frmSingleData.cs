@@ -13,11 +13,8 @@ using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using System.Windows.Media;
-using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Selbera.DynamicDataDisplay.Controls.Points;
-using Microsoft.Research.DynamicDataDisplay.Charts.Axes;
 using System.Data.OleDb;
-using Microsoft.Research.DynamicDataDisplay.ViewportRestrictions;
 using System.Diagnostics;
 using BrareLia.Base;
 
@@ -117,7 +114,7 @@ namespace BrareLia.Forms
                 this.IsShowTemprature = true;
             }
 
-            BrareLiaDataSet.LogIIPressureDataTable logIIPressure = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            BrareLiaDataSet.LogIIPressureDataTable logIIPressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
             double temp;
             // Temperature is hidden when the first sample does not parse and contains "-". Only
             // the first row is checked. An empty table throws here, before the charts are built.
@@ -280,7 +277,7 @@ namespace BrareLia.Forms
                         BrareLia.Base.CertificateNumber certNumber = new BrareLia.Base.CertificateNumber();
                         certNumber.LoadSetting();
                         this.RecordNumber = certNumber.ToString();
-                        bool tbl = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
+                        bool tbl = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
                         if (tbl)
                         {
                             certNumber.CertNumber++;
@@ -320,7 +317,7 @@ namespace BrareLia.Forms
                 // already converted the grid's temperatures. Converting once more here from the
                 // stored values avoids converting twice. Example: 25 stored becomes 77.0 in ℉ or
                 // 298.2 in K.
-                BrareLiaDataSet.LogIIPressureDataTable dt = LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable dt = DataAccess.LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
                 double temp = 0;
                 for (int i = 0; i < dt.Count; i++)
                 {
@@ -457,7 +454,7 @@ namespace BrareLia.Forms
                     BrareLia.Base.CertificateNumber certNumber = new BrareLia.Base.CertificateNumber();
                     certNumber.LoadSetting();
                     this.RecordNumber = certNumber.ToString();
-                    bool tbl = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
+                    bool tbl = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
                     if (tbl)
                     {
                         certNumber.CertNumber++;
@@ -489,7 +486,7 @@ namespace BrareLia.Forms
 
                 // This overload converts the freshly loaded rows in the same way the dialog export
                 // does, and for the same reason.
-                BrareLiaDataSet.LogIIPressureDataTable dt = LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
+                BrareLiaDataSet.LogIIPressureDataTable dt = DataAccess.LogIIPressure.Instance.GetDataByRecordID(this.RecordID);
                 double temp = 0;
                 for (int i = 0; i < dt.Count; i++)
                 {
@@ -659,7 +656,7 @@ namespace BrareLia.Forms
             {
                 return;
             }
-            BrareLiaDataSet.LogIIPressureDataTable dt = LogIIPressure.Instance.GetDataByRecordID(recordID);
+            BrareLiaDataSet.LogIIPressureDataTable dt = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
             if (dt != null && dt.Rows.Count > 0)
             {
                 // MeasureIDs are renumbered from 1 only when the first one is not already 1. A

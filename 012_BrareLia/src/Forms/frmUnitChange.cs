@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using BrareLia.BizLogic;
-using BrareLia.Config;
 using BrareLia.Controls;
 using BrareLia.Model;
 using BrareLia.Module;

@@ -120,11 +120,11 @@ namespace BrareLia.Forms
             // of 10 with kPa allows factors up to 10000.
             if (rbtnKPA.Checked)
             {
-                conversionFactor = PressureConversion.TransferUnit(1, "MPa", "kPa");
+                conversionFactor = PressureConversion.TransferUnit(1m, "MPa", "kPa");
             }
             else if (rbtnPSI.Checked)
             {
-                conversionFactor = PressureConversion.TransferUnit(1, "MPa", "psi");
+                conversionFactor = PressureConversion.TransferUnit(1m, "MPa", "psi");
             }
             // If the INI value is missing, non-numeric or not positive, no multiplier is applied
             // and the bound stays 1 MPa.

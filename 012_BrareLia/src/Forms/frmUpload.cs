@@ -1,5 +1,3 @@
-using SystemEx.Protocols.Cppi.DOL;
-using SystemEx.Protocols.Cppi.PTR;
 using T02_Tips;
 using Selbera.Comm.Devices.DPC2;
 using Selbera.Comm.Devices.DPCEX;
@@ -287,8 +285,8 @@ namespace BrareLia.Forms
                     LogIIRecordData record = new LogIIRecordData()
                     {
                         LogIIRecord = new BrareLia.BizLogic.LogIIRecord(),
-                        ADT760ChannelInfos = new List<ADT760ChannelInfo>(),
-                        ADT760ChannelDatas = new List<ADT760ChannelData>()
+                        ADT760ChannelInfos = new List<BizLogic.ADT760ChannelInfo>(),
+                        ADT760ChannelDatas = new List<BizLogic.ADT760ChannelData>()
                     };
                     if (DeviceType == DeviceTypeEnum.DDT)
                     {
@@ -987,8 +985,8 @@ namespace BrareLia.Forms
                     LogIIRecordData record = new LogIIRecordData()
                     {
                         LogIIRecord = new BrareLia.BizLogic.LogIIRecord(),
-                        ADT760ChannelInfos = new List<ADT760ChannelInfo>(),
-                        ADT760ChannelDatas = new List<ADT760ChannelData>()
+                        ADT760ChannelInfos = new List<BizLogic.ADT760ChannelInfo>(),
+                        ADT760ChannelDatas = new List<BizLogic.ADT760ChannelData>()
                     };
 
                     this.Invoke(new MethodInvoker(() =>
@@ -1228,7 +1226,7 @@ namespace BrareLia.Forms
                 // 通道信息
                 for (int i = 0; i < recordStuct.DataLoggerFileInfo.ChannelConfig.ConfigItems.Count; i++)
                 {
-                    ADT760ChannelInfo adt760ChannelInfo = new ADT760ChannelInfo();
+                    BizLogic.ADT760ChannelInfo adt760ChannelInfo = new BizLogic.ADT760ChannelInfo();
                     var guid = Guid.NewGuid().ToString();
                     // Here each channel gets a fresh Guid plus its index, so converting the same
                     // record twice gives different channel IDs.
@@ -1248,7 +1246,7 @@ namespace BrareLia.Forms
                     // next sample. The DDT and DPC2 conversions add it channel by channel instead.
                     for (int j = 0; j < recordStuct.DataLoggerFileInfo.ChannelConfig.ConfigItems.Count; j++)
                     {
-                        ADT760ChannelData adt760ChannelData = new ADT760ChannelData();
+                        BizLogic.ADT760ChannelData adt760ChannelData = new BizLogic.ADT760ChannelData();
 
                         int decimals = 2;
                         // Each channel's Decimals text sets the rounding applied to its values in
@@ -1314,7 +1312,7 @@ namespace BrareLia.Forms
                 record.LogIIRecord.RealUnit = record.LogIIRecord.RangeUnit;
                 for (int i = 0; i < recordStuct.DataLoggerFileInfo.Channels.Count; i++)
                 {
-                    ADT760ChannelInfo adt760ChannelInfo = new ADT760ChannelInfo();
+                    BizLogic.ADT760ChannelInfo adt760ChannelInfo = new BizLogic.ADT760ChannelInfo();
                     // The channel ID is the record Guid plus the channel index, so converting the
                     // same record again gives the same IDs.
                     adt760ChannelInfo.ID = string.Format("{0}{1}", recordStuct.DataLoggerFileInfo.JsonLoggerInfo.Guid, i);
@@ -1370,7 +1368,7 @@ namespace BrareLia.Forms
                 {
                     for (int j = 0; j < recordStuct.DataLoggerFileData.Count; j++)
                     {
-                        ADT760ChannelData adt760ChannelData = new ADT760ChannelData();
+                        BizLogic.ADT760ChannelData adt760ChannelData = new BizLogic.ADT760ChannelData();
                         adt760ChannelData.ChannelInfoID = record.ADT760ChannelInfos[i].ID;
                         // Each data row must hold at least Channels.Count values. A shorter row
                         // throws, and the method returns false.
@@ -1417,7 +1415,7 @@ namespace BrareLia.Forms
                 record.LogIIRecord.RealUnit = record.LogIIRecord.RangeUnit;
                 for (int i = 0; i < recordStuct.DataLoggerFileInfo.Channels.Count; i++)
                 {
-                    ADT760ChannelInfo adt760ChannelInfo = new ADT760ChannelInfo();
+                    BizLogic.ADT760ChannelInfo adt760ChannelInfo = new BizLogic.ADT760ChannelInfo();
                     adt760ChannelInfo.ID = string.Format("{0}{1}", recordStuct.DataLoggerFileInfo.JsonLoggerInfo.Guid, i);
                     adt760ChannelInfo.RecordID = record.LogIIRecord.RecordID;
                     adt760ChannelInfo.SN = i;
@@ -1434,7 +1432,7 @@ namespace BrareLia.Forms
                 {
                     for (int j = 0; j < recordStuct.DataLoggerFileData.Count; j++)
                     {
-                        ADT760ChannelData adt760ChannelData = new ADT760ChannelData();
+                        BizLogic.ADT760ChannelData adt760ChannelData = new BizLogic.ADT760ChannelData();
                         adt760ChannelData.ChannelInfoID = record.ADT760ChannelInfos[i].ID;
                         // The same row-length rule applies as in the DDT conversion: every row
                         // needs a value for every channel.

@@ -2,22 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using SystemEx.Protocols.Cppi;
-using Selbera.Comm.Common;
 using BrareLia.Model;
 using BrareLia.Base;
 using System.Diagnostics;
 using LanguageSelect;
 using Selbera.NPOI.Excel;
 using Selbera.Domain;
-using BrareLia.Manual;
 using BrareLia.DataAccess;
 using Selbera.Comm.Devices.DPC2;
 using Selbera.Comm.Core;
-using SystemEx.Protocols.Cppi.Extensions;
-using SystemEx.Protocols.Cppi.DPG2;
 using Selbera.IO.USB;
-using Selbera.DynamicDataDisplay.FrameWork;
 
 namespace BrareLia.Forms
 {

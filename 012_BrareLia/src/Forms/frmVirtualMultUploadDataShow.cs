@@ -187,7 +187,7 @@ namespace BrareLia.Forms
                         CertificateNumber certNumber = new CertificateNumber();
                         certNumber.LoadSetting();
                         RecordNumber = certNumber.ToString();
-                        bool success = LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool success = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
                         if (success)
                         {
                             certNumber.CertNumber++;
@@ -233,7 +233,7 @@ namespace BrareLia.Forms
                     {
                         tableCaps.Add(tableGlobal.Columns[i].ColumnName);
                     }
-                    DataAccess.BrareLiaDataSet.LogIIRecordDataTable buildInfo = LogIIRecord.Instance.GetLogIIRecords(RecordID);
+                    DataAccess.BrareLiaDataSet.LogIIRecordDataTable buildInfo = DataAccess.LogIIRecord.Instance.GetLogIIRecords(RecordID);
                     //【2】生成数据
                     ExportHelper.ExportMultiData(xlsPath, buildInfo, charts);
                     if (IsChoosePDFExport)
@@ -367,7 +367,7 @@ namespace BrareLia.Forms
                     new List<DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable>();
                 #region 通道名称
                 BrareLiaDataSet.ADT760ChannelInfoDataTable tabADT760ChannelInfo =
-                    ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+                    DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
 
                 List<string> UnitInfo = new List<string>();
                 for (int i = 0; i < tabADT760ChannelInfo.Rows.Count; i++)

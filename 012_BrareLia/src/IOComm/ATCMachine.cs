@@ -5,6 +5,7 @@ using System.Net;
 using BrareLia.NetConn;
 using BrareLia.Base;
 using System.Windows.Forms;
+using BrareLia.Module;
 
 
 namespace BrareLia.IOComm

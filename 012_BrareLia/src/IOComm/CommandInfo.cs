@@ -20,7 +20,7 @@ namespace BrareLia.IOComm
             : this(1, cmd, 400, 2, "")
         {
         }
-        public CommandInfo(int address, string cmd, int delayTime, int sendCycTime, string judgeValue)
+        public CommandInfo(int address, string cmd, int delayTime, int sendCycTime, string judgeValue = "")
         {
             _address = address;
             _cmd = cmd;

@@ -3,7 +3,6 @@ namespace BrareLia.IOComm
     using Selbera.Comm.Data.Common;
     using Selbera.Comm.Devices;
     using Selbera.Comm.Devices.DPG2;
-    using Selbera.Comm.SCPI;
     using Selbera.Domain;
     using Selbera.Domain.Mechanics;
     using Selbera.Domain.Thermology;

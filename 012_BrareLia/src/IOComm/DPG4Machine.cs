@@ -5,7 +5,6 @@ using BrareLia.BizLogic;
 using Selbera.Comm.Devices;
 using BrareLia.Model;
 using BrareLia.Base;
-using Selbera.Comm.Devices.DPG2.Data.PB;
 
 namespace BrareLia.IOComm {
     public class DPG4Machine : DPG2Machine {

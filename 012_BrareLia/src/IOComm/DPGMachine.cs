@@ -7,16 +7,9 @@ using BrareLia.DataAccess;
 using BrareLia.Model;
 using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices;
-using Selbera.Domain.Measurement;
 using Selbera.Domain.Mechanics;
-using Selbera.Domain.StandardUnits;
 using Selbera.Domain.Thermology;
-using Selbera.Model;
-using Selbera.Utility;
-using CaculationEngine.Common;
 using CaculationEngine.HB04;
-using CaculationEngine.HB04.Common;
-using Selbera.Comm.Data.DPG;
 
 namespace BrareLia.IOComm
 {

@@ -19,7 +19,6 @@ using Selbera.Domain.DataProcessing;
 using Selbera.Domain.Thermology;
 using Selbera.Domain.Mechanics;
 using System.Linq;
-using Selbera.Domain.Test;
 using Selbera.Domain;
 
 

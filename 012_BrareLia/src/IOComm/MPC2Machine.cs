@@ -5,11 +5,11 @@ using BrareLia.Model;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.MPC2;
 using BrareLia.Base;
-using Selbera.Comm.Base.Exceptions;
 using Selbera.Comm.Data.Common;
 using BrareLia.BizLogic;
 using BrareLia.NetConn;
 using Selbera.Domain.Mechanics;
+using Selbera.Domain.DataProcessing;
 using System.Net;
 namespace BrareLia.IOComm
 {

@@ -1,17 +1,13 @@
 using System;
 using System.Windows.Forms;
-using Selbera.LowLevel;
 using Selbera.Comm.Devices;
 using Selbera.Domain.DataProcessing;
 using BrareLia.BizLogic;
 using BrareLia.Configuration;
 using System.Net;
-using Selbera.Comm.Data.FCS;
 using Selbera.Domain.Mechanics;
 using Selbera.Comm.Data.TAU;
-using Selbera.Comm.Data.MPC;
 using Selbera.Domain;
-using Selbera.Base.UI.Forms;
 
 namespace BrareLia.IOComm
 {

@@ -9,14 +9,8 @@ using System.Diagnostics;
 using BrareLia.Base;
 using BrareLia.BizLogic;
 using Selbera;
-using Selbera.Drivers.LocalInstaller;
-using Selbera.Model.Hardware;
-using Selbera.Comm.Basic.Protocol;
-using Selbera.Comm.Basic;
 using Selbera.Comm.Devices.PCB;
-using Selbera.Drivers.Common;
 using Selbera.Drivers.DriverInstaller;
-using Selbera.Model;
 using System.Management;
 
 

@@ -8,6 +8,7 @@ using Selbera.Domain.Thermology;
 using BrareLia.NetConn;
 using Selbera.Comm.Devices;
 using System.Net;
+using BrareLia.Module;
 
 namespace BrareLia.IOComm
 {

@@ -8,9 +8,7 @@ using BrareLia.Model;
 using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices;
 using Selbera.Domain.Mechanics;
-using Selbera.Domain.StandardUnits;
 using Selbera.Domain.Thermology;
-using Selbera.Model;
 namespace BrareLia.IOComm
 {
     /// <summary>

@@ -4,7 +4,6 @@ using Selbera.Domain.Mechanics;
 using BrareLia.BizLogic;
 using BrareLia.Configuration;
 using BrareLia.Model;
-using BrareLia.Controller;
 using BrareLia.IOComm;
 using System.Collections.Generic;
 using System.Linq;
@@ -176,7 +175,7 @@ namespace BrareLia.IOComm
 
                 foreach (var item in mainValue.Result)
                 {
-                    if (PressureUnit.IsUnit(item.MainValue.Unit))
+                    if (Selbera.Domain.Mechanics.PressureUnit.IsUnit(item.MainValue.Unit))
                     {
                         rt = item.MainValue.Value.ToString() + ":" + item.MainValue.Unit.Symbol;
                         break;
@@ -204,7 +203,7 @@ namespace BrareLia.IOComm
 
                 foreach (var item in mainValue.Result)
                 {
-                    if (PressureUnit.IsUnit(item.MainValue.Unit))
+                    if (Selbera.Domain.Mechanics.PressureUnit.IsUnit(item.MainValue.Unit))
                     {
                         result = new Pressure(item.MainValue.Value, item.MainValue.Unit);
                         break;

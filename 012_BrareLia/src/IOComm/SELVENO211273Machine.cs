@@ -8,9 +8,9 @@ using BrareLia.Configuration;
 using BrareLia.Base;
 
 using Selbera.Domain.Mechanics;
+using Selbera.Domain;
 using Selbera.Domain.Thermology;
 using Selbera.Domain.DataProcessing;
-using Selbera.Comm.Data.DPG;
 using BrareLia.DataAccess;
 using BrareLia.Model;
 using System.Text;
@@ -724,10 +724,10 @@ namespace BrareLia.IOComm
         public override List<DataItem> GetLoggingFile()
         {
             //先发送命令判断是否可以读取文件，是否允许使用ISP-aps
-            string result = this.Send(new CommandInfo(this.PortSetting.Address, ":W:OFSAP:0", 600, 3));
-            if (!result.Contains("OK"))
+            string apsResult = this.Send(new CommandInfo(this.PortSetting.Address, ":W:OFSAP:0", 600, 3));
+            if (!apsResult.Contains("OK"))
             {
-                LogWrapper.Debug("Result from \"W:OFRUN:0\" : " + result);
+                LogWrapper.Debug("Result from \"W:OFRUN:0\" : " + apsResult);
                 return null;
             }
 

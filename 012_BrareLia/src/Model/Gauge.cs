@@ -5,7 +5,6 @@ using BrareLia.IOComm;
 using BrareLia.Module;
 using Selbera.Domain;
 using Selbera.Domain.Thermology;
-using Selbera.Domain.IList;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.DataProcessing;
 

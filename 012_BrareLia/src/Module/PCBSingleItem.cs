@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Forms.DataVisualization.Charting;
 using BrareLia.Forms;
 using System.Windows.Forms.Integration;
-using GASDataPicker.Devices.PCB.Helper;
 using Selbera.Comm.Devices.PCB.Data;
 using BrareLia.Controls;
 using BrareLia.Module;

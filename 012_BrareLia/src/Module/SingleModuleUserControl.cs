@@ -398,26 +398,26 @@ namespace BrareLia.Module
             // the same limits.
             if (xSinUserCont.AlarmUp.HasValue)
             {
-                xSinUserCont.SetAlarmLine(BrareLia.Forms.UcMeterBase.upLineName, Convert.ToDouble(xSinUserCont.AlarmUp));
-                BrareLia.Forms.UcMeterBase.SetAlarmLineInMainForm(xSinUserCont.GaintChartAlarmUpPSource, Convert.ToDouble(xSinUserCont.AlarmUp));
+                xSinUserCont.SetAlarmLine(BrareLia.Module.UcMeterBase.upLineName, Convert.ToDouble(xSinUserCont.AlarmUp));
+                MeterControl.SetAlarmLineInMainForm(xSinUserCont.GaintChartAlarmUpPSource, Convert.ToDouble(xSinUserCont.AlarmUp));
                 xSinUserCont.IsNeedRefreshAlarm = false;
             }
             else
             {
-                xSinUserCont.ClearAlarmLine(BrareLia.Forms.UcMeterBase.upLineName);
+                xSinUserCont.ClearAlarmLine(BrareLia.Module.UcMeterBase.upLineName);
                 xSinUserCont.ClearAlarmLineInMainForm(xSinUserCont.GaintChartAlarmUpPSource);
                 xSinUserCont.IsNeedRefreshAlarm = false;
             }
 
             if (xSinUserCont.AlarmDown.HasValue)
             {
-                xSinUserCont.SetAlarmLine(BrareLia.Forms.UcMeterBase.downLineName, Convert.ToDouble(xSinUserCont.AlarmDown));
-                BrareLia.Forms.UcMeterBase.SetAlarmLineInMainForm(xSinUserCont.GaintChartAlarmDownPSource, Convert.ToDouble(xSinUserCont.AlarmDown));
+                xSinUserCont.SetAlarmLine(BrareLia.Module.UcMeterBase.downLineName, Convert.ToDouble(xSinUserCont.AlarmDown));
+                MeterControl.SetAlarmLineInMainForm(xSinUserCont.GaintChartAlarmDownPSource, Convert.ToDouble(xSinUserCont.AlarmDown));
                 xSinUserCont.IsNeedRefreshAlarm = false;
             }
             else
             {
-                xSinUserCont.ClearAlarmLine(BrareLia.Forms.UcMeterBase.downLineName);
+                xSinUserCont.ClearAlarmLine(BrareLia.Module.UcMeterBase.downLineName);
                 xSinUserCont.ClearAlarmLineInMainForm(xSinUserCont.GaintChartAlarmDownPSource);
                 xSinUserCont.IsNeedRefreshAlarm = false;
             }
@@ -475,8 +475,8 @@ namespace BrareLia.Module
             realCurve.Series.Add(s);
 
             // The alarm series are created empty and are filled later by SetAlarmLine.
-            realCurve.Series.Add(BrareLia.Forms.UcMeterBase.IniSeries(BrareLia.Forms.UcMeterBase.upLineName, true));
-            realCurve.Series.Add(BrareLia.Forms.UcMeterBase.IniSeries(BrareLia.Forms.UcMeterBase.downLineName, false));
+            realCurve.Series.Add(BrareLia.Module.UcMeterBase.IniSeries(BrareLia.Module.UcMeterBase.upLineName, true));
+            realCurve.Series.Add(BrareLia.Module.UcMeterBase.IniSeries(BrareLia.Module.UcMeterBase.downLineName, false));
 
             this.InitAbbrChartXScale(false, realCurve);
             this.InitAbbrChartYScale(false, realCurve);
@@ -681,11 +681,11 @@ namespace BrareLia.Module
             {
                 if ((MeterControl as UcMeterHPC).DataPickerInstance.CollectSetting == null)
                 {
-                    dTicks = 1.0f / 60 * MainForm.CollectSetting.TotalIntervalSeconds;
+                    dTicks = 1.0f / 60 * (double)MainForm.CollectSetting.TotalIntervalSeconds;
                 }
                 else
                 {
-                    dTicks = 1.0f / 60 * (MeterControl as UcMeterHPC).DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                    dTicks = 1.0f / 60 * (double)(MeterControl as UcMeterHPC).DataPickerInstance.CollectSetting.TotalIntervalSeconds;
                 }
             }
             if (dTicks < 0.02)

@@ -1,5 +1,4 @@
 using DMSkin.Controls;
-using LangII;
 using Microsoft.Research.DynamicDataDisplay;
 using System;
 using System.Collections.Generic;
@@ -9,15 +8,10 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Forms.Integration;
-using XCPV.MainInterface.Module;
-using BrareLia.Common;
 using BrareLia.Controls;
-using BrareLia.DataEntity;
 using BrareLia.Forms;
 using BrareLia.Properties;
 using BrareLia.Registeration;
-using BrareLia.Services;
-using BrareLia.Services.Config;
 
 namespace BrareLia.Module
 {

@@ -6,13 +6,10 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Media;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using WaterMarkTextBox;
 using Selbera.Comm.Devices.ATC.Data;
-using Selbera.Draw.Drawing2D;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using BrareLia.Controls;
 using BrareLia.Forms;
-using BrareLia.Models;
 
 namespace BrareLia.Module
 {

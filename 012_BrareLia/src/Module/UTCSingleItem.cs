@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using BrareLia.Controls;
 using BrareLia.Forms;
-using BrareLia.Global;
 using BrareLia.Model;
 using BrareLia.Registeration;
 using Selbera.Comm.Devices.ATCU.Data;

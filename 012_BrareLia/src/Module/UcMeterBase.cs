@@ -1,4 +1,3 @@
-using BrareLia.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -14,16 +13,11 @@ using BrareLia.Forms;
 using BrareLia.BizLogic;
 using BrareLia.DataAccess;
 using Selbera.Domain.DataProcessing;
-using SystemEx.Protocols.Cppi.CError;
 using System.Linq;
-using SystemEx.Protocols.Cppi;
-using SystemEx.Protocols;
-using SystemEx.Protocols.Cppi.MPC;
 using Selbera.Domain;
 using System.Drawing;
 using BrareLia.Leak;
 using BrareLia.Controls;
-using Log;
 
 namespace BrareLia.Module
 {

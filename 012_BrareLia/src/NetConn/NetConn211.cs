@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using Selbera.Comm.Core;
-using Selbera.Comm.Data.DPG;
 using Selbera.Comm.Devices;
 using Selbera.Domain.Mechanics;
 using BrareLia.Base;

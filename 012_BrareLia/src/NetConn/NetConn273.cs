@@ -3,7 +3,6 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using Selbera.Comm.Core;
-using Selbera.Comm.Data.DPG;
 using Selbera.Comm.Devices;
 using Selbera.Domain.Mechanics;
 using BrareLia.Base;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using BrareLia.DataAccess;
-using BrareLia.DataAccess.DataSet;
+using static BrareLia.DataAccess.DataSet;
 using BrareLia.IOComm;
 
 namespace BrareLia.NetConn

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 
 using BrareLia.Configuration;
-using CYLAVIO.Data;
+using CYLAVIO.UserInterface;
 using System.Windows.Forms;
 using BrareLia.DataAccess;
 using BrareLia.BizLogic;

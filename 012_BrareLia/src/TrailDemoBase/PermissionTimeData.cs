@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using BrareLia.BizLogic;
 using BrareLia.Registeration;
-using BrareLia.Registration.Utility;
-using SPACommon.BizLogic;
 using System.Security.Principal;
 
 namespace BrareLia.TrailDemoBase

@@ -7,7 +7,6 @@ using Selbera.Domain;
 using Selbera.Comm;
 using Selbera.Comm.Core;
 using Selbera.Comm.Commander;
-using Selbera.Comm.Commander.APC;
 using Selbera.Comm.Commander.ConST;
 using Selbera.Comm.Data;
 using Selbera.Comm.Data.APC;
@@ -15,8 +14,6 @@ using Selbera.Domain.Mechanics;
 using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.Interface;
-using Selbera.Comm.Devices.CDP;
-using Selbera.Domain.Nautilus.Device;
 
 
 namespace Selbera.Comm.Devices

@@ -18,10 +18,20 @@ namespace Selbera.Comm.Data.Common
             return double.TryParse(icStr, NumberStyles.Any, CultureInfo.InvariantCulture, out value);
         }
 
-        /// <summary>Rounds halves away from zero; NaN stays NaN.</summary>
+        /// <summary>
+        /// Rounds halves away from zero, in decimal so that 2.345 gives 2.35. A value decimal cannot
+        /// hold (NaN, infinity, huge) comes back as it is.
+        /// </summary>
         public static double Round(double value, int digits)
         {
-            return Math.Round(value, digits, MidpointRounding.AwayFromZero);
+            try
+            {
+                return (double)Math.Round((decimal)value, digits, MidpointRounding.AwayFromZero);
+            }
+            catch (Exception)
+            {
+                return value;
+            }
         }
 
         /// <summary>

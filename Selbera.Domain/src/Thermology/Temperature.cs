@@ -38,6 +38,11 @@ namespace Selbera.Domain.Thermology
             return unit;
         }
 
+        public static bool IsUnit(string s)
+        {
+            return IsUnit(Parse(s));
+        }
+
         public static bool IsUnit(Unit unit)
         {
             return unit is TemperatureUnit;
@@ -107,6 +112,12 @@ namespace Selbera.Domain.Thermology
         internal HumidityUnit(int value, string symbol, params string[] spellings)
             : base(value, symbol, null, spellings)
         {
+        }
+
+        public static bool IsUnit(string s)
+        {
+            Unit unit;
+            return TryFind(s, u => u is HumidityUnit, out unit);
         }
 
         public static bool IsUnit(Unit unit)

@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using Selbera.Domain.Clients;
 using Selbera.IO.USB;
-using BrareLia.BizLogic.Pressure;
 using BrareLia.IOComm;
 using BrareLia.DataAccess;
-using BrareLia.DataAccess.Entity;
 using BrareLia.Model;
 using BrareLia.Module;
 using System;
 using Selbera.Comm.Devices.ATC.Data;
-using BrareLia.BizLogic.Scan;
 
 namespace BrareLia.BizLogic.ScanHelpers
 {

@@ -8,7 +8,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
     public class LogIIHignSpeedPressureTableAdapter : global::System.ComponentModel.Component {
         private global::System.Data.SQLite.SQLiteDataAdapter _adapter;
         private global::System.Data.SQLite.SQLiteConnection _connection;
-        private global::System.Data.Common.DbTransaction _transaction;
+        private global::System.Data.SQLite.SQLiteTransaction _transaction;
         private global::System.Data.SQLite.SQLiteCommand[] _commandCollection;
         private bool _clearBeforeFill;
         
@@ -59,7 +59,7 @@ namespace BrareLia.DataAccess.BrareLiaNewDataSetTableAdapters {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "17.0.0.0")]
-        internal global::System.Data.Common.DbTransaction Transaction {
+        internal global::System.Data.SQLite.SQLiteTransaction Transaction {
             get {
                 return this._transaction;
             }

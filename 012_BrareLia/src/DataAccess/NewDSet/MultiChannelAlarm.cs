@@ -1,13 +1,10 @@
 using System;
 using System.Data.SQLite;
-using Selbera.Domain.Security;
 using Selbera.Comm.Devices.DPG2;
 using Selbera.Comm.Devices.DPC2;
 using BrareLia.Base;
 using Selbera.Domain;
-using BrareLia.BLL;
 using BrareLia.DataAccess.NewDSet.NewDataSetTableAdapters;
-using BrareLia.Base.Common;
 
 namespace BrareLia.DataAccess.NewDSet
 {

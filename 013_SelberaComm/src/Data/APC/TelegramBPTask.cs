@@ -7,7 +7,7 @@ namespace Selbera.Comm.Data.APC
 	/// matching the telegram's byte layout.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
-	public struct TelegramBPTask
+	public partial struct TelegramBPTask
 	{
 		public unsafe fixed byte Header[4];
 		public byte Address;

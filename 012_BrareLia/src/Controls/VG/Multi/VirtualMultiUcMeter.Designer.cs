@@ -1,6 +1,5 @@
 using BrareLia.Module;
 using BrareLia.Forms;
-using LogII.Tools;
 
 namespace BrareLia.Controls.VG.Multi
 {
@@ -42,18 +41,18 @@ namespace BrareLia.Controls.VG.Multi
             this.labModel = new System.Windows.Forms.Label();
             this.panel2 = new System.Windows.Forms.Panel();
             this.panelButtons = new System.Windows.Forms.TableLayoutPanel();
-            this.btnLog = new BrareLia.ExButton();
-            this.btnSet = new BrareLia.ExButton();
-            this.btnHelper = new BrareLia.ExButton();
-            this.btnClear = new BrareLia.ExButton();
-            this.btnExport = new BrareLia.ExButton();
-            this.btnUpload = new BrareLia.ExButton();
+            this.btnLog = new BrareLia.Controls.ExButton();
+            this.btnSet = new BrareLia.Controls.ExButton();
+            this.btnHelper = new BrareLia.Controls.ExButton();
+            this.btnClear = new BrareLia.Controls.ExButton();
+            this.btnExport = new BrareLia.Controls.ExButton();
+            this.btnUpload = new BrareLia.Controls.ExButton();
             this.PanelChannels = new System.Windows.Forms.Panel();
-            this.progressBarEx1 = new BrareLia.ProgressBarEx();
+            this.progressBarEx1 = new BrareLia.Controls.ProgressBarEx();
             this.panel3 = new System.Windows.Forms.Panel();
             this.panel1 = new System.Windows.Forms.Panel();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.eBtnDelete = new BrareLia.ExButton();
+            this.eBtnDelete = new BrareLia.Controls.ExButton();
             this.panel4.SuspendLayout();
             this.panel2.SuspendLayout();
             this.panelButtons.SuspendLayout();
@@ -314,7 +313,7 @@ namespace BrareLia.Controls.VG.Multi
             this.progressBarEx1.Minimum = 0;
             this.progressBarEx1.Name = "progressBarEx1";
             this.progressBarEx1.ProgressPadding = 0;
-            this.progressBarEx1.ProgressType = BrareLia.ProgressType.Smooth;
+            this.progressBarEx1.ProgressType = BrareLia.Controls.ProgressType.Smooth;
             this.progressBarEx1.ShowPercentage = false;
             this.progressBarEx1.Size = new System.Drawing.Size(439, 8);
             this.progressBarEx1.TabIndex = 20;

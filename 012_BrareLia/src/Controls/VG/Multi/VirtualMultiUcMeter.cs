@@ -5,7 +5,6 @@ using Selbera.Comm.Core;
 using BrareLia.Module;
 using BrareLia.BizLogic;
 using BrareLia.Forms;
-using LogII.Report;
 using Selbera.DynamicDataDisplay.Controls;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using BrareLia.Model;
@@ -579,11 +578,11 @@ namespace BrareLia.Controls.VG.Multi
             {
                 // Multiplying by 0.0166... converts interval seconds to minutes, with a floor of
                 // 0.02. For example, 90 s gives 1.5.
-                m = 0.01666666753590107 * MainForm.CollectSetting.TotalIntervalSeconds;
+                m = 0.01666666753590107 * (double)MainForm.CollectSetting.TotalIntervalSeconds;
             }
             else
             {
-                m = 0.01666666753590107 * DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                m = 0.01666666753590107 * (double)DataPickerInstance.CollectSetting.TotalIntervalSeconds;
             }
             if (m < 0.02)
             {

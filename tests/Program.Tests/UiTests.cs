@@ -1,0 +1,44 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LanguageSelect;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class UiTests
+    {
+        [Fact]
+        public void LanguageDialog_StoresTheChoiceInTheProfile_AndTheNextStartReadsItBack()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string config = Path.Combine(dir, "LangsInitialize.ini"), profile = Path.Combine(dir, "Profile.ini");
+            File.WriteAllText(config, "[Langs]\r\nDefault=en-US\r\nSUPPORT_LANGUAGES_NAME=en-US,zh-CN\r\nSUPPORT_LANGUAGES_TEXT=English,Chinese\r\n");
+
+            SoftwareLangService.Initialize(config, profile, Color.White);
+            Assert.Equal("en-US", SoftwareLangService.CurrentLanguageName);
+
+            // The user picks the second language and presses OK.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null);
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.Controls.OfType<ListBox>().Single().SelectedIndex = 1;
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            timer.Start();
+            Assert.True(SoftwareLangService.ShowLanguageDialog());
+
+            SoftwareLangService.Initialize(config, profile, Color.White);
+            Assert.Equal("zh-CN", SoftwareLangService.CurrentLanguageName);
+            // A culture outside the supported list falls back to the default one.
+            SoftwareLangService.SetLanguage("fr-FR");
+            Assert.Equal("en-US", SoftwareLangService.CurrentLanguageName);
+            Directory.Delete(dir, true);
+        }
+    }
+}
