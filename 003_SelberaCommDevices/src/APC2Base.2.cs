@@ -1,10 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Selbera.Comm.Core;
 using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices.APC2.Data;
-using Selbera.Comm.Devices.Common.Task.Serialization;
-using Selbera.Comm.HartProtocal.Data;
 using Selbera.Domain.DataProcessing;
 using Selbera.IO.USB;
 using Selbera.Comm.Devices.Interface;
@@ -13,8 +12,23 @@ namespace Selbera.Comm.Devices
 {
     public partial class APC2Base : SCPI_ECHO_BaseDevice
     {
+        public APC2Base(ICommClient commClient) : base(commClient)
+        {
+        }
+
+        /// <summary>The APC2 controllers on USB (VID 11801, PID 761).</summary>
+        public static List<DeviceProperties> GetAllOnlineUSBDevices()
+        {
+            var devices = new List<DeviceProperties>();
+            USBDevice.Find(11801, 761, ref devices);
+            return devices;
+        }
+
         private sealed partial class ModelLimitContext
         {
+            // Unknown model names keep this model, as GetModelLimit does.
+            private DeviceModelEnum model = DeviceModelEnum.MelvoNor_7M;
+
             /// <summary>
             /// Parses the model and limit reply. Only returnValue[0] is read, as comma fields:
             /// model name, a Boolean flag, lower limit, upper limit. Returns true only for a known

@@ -4,21 +4,14 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Selbera.Comm.Core;
-using Selbera.Comm.Core.CommProtocl;
-using Selbera.Comm.CoreSerialization;
 using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices.APC2;
-using Selbera.Comm.Devices.APC2.CommProtocol;
 using Selbera.Comm.Devices.APC2.Data;
-using Selbera.Comm.Devices.APC2.DataProcess;
+using Selbera.Comm.Devices.Data;
 using Selbera.Comm.Devices.APC2.Task;
 using Selbera.Comm.Devices.APC2.Task.Serialization;
-using Selbera.Comm.Devices.APC2.Task.Serialization.Base;
-using Selbera.Comm.Devices.APC2.Task.Serialization.Instruments;
-using Selbera.Controls.Display.Base;
 using Selbera.Domain;
 using Selbera.Domain.DataProcessing;
-using Selbera.Domain.Electrical;
 using Selbera.Domain.Mechanics;
 
 namespace Selbera.Comm.Devices

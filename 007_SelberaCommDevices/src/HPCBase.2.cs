@@ -33,7 +33,7 @@ namespace Selbera.Comm.Devices
         /// <summary>Whether the pressure module at index is on line ("1").</summary>
         public iResponse<OnOFFLineState> GetModuleConnectState(int index)
         {
-            AnalyseReturnValueHandler<OnOFFLineState> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<OnOFFLineState> handler = (string[] returnValue, out OnOFFLineState result) =>
             {
                 result = returnValue[0].Trim() == "1" ? OnOFFLineState.OnLine : OnOFFLineState.Offline;
                 return returnValue[0].Trim().Length > 0;
@@ -44,7 +44,7 @@ namespace Selbera.Comm.Devices
         /// <summary>"1" closed, "0" open.</summary>
         private iResponse<OpenCloseState> InnerGetOpenCloseState(string cmd)
         {
-            AnalyseReturnValueHandler<OpenCloseState> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<OpenCloseState> handler = (string[] returnValue, out OpenCloseState result) =>
             {
                 string value = returnValue[0].Trim();
                 result = value == "1" ? OpenCloseState.Close : OpenCloseState.Open;

@@ -30,7 +30,7 @@ namespace Selbera.Comm.Devices
         public iResponse<List<string>> GetSDSizeNew()
         {
             string cmd = "MMEMory:DISK:FREE? \"SD Card\"";
-            AnalyseReturnValueHandler<List<string>> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<List<string>> handler = (string[] returnValue, out List<string> result) =>
                 {
                     // Split always yields at least one element, so this branch is always taken;
                     // the quote characters and spaces around the first field are removed.
@@ -86,7 +86,7 @@ namespace Selbera.Comm.Devices
         public iResponse<P27DeviceType> GetP27DeviceProductKey()
         {
             var cmd = "*IDN?";
-            AnalyseReturnValueHandler<P27DeviceType> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<P27DeviceType> handler = (string[] returnValue, out P27DeviceType result) =>
             {
                 //this is receive the value
                 string[] values = returnValue[0].Split(',');
@@ -129,7 +129,7 @@ namespace Selbera.Comm.Devices
         public iResponse<string> GetP27SerialNumber()
         {
             var cmd = "*IDN?";
-            AnalyseReturnValueHandler<string> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<string> handler = (string[] returnValue, out string result) =>
             {
                 string[] values = returnValue[0].Split(',');
                 if (values.Length >= 3)
@@ -211,7 +211,7 @@ namespace Selbera.Comm.Devices
         public iResponse<PressureControllerData_AllData> GetP27PressureControllerData_AllData(bool isReadElectic)
         {
             string cmd = "DIAGnostic:MAChine:PRESsure?";
-            AnalyseReturnValueHandler<PressureControllerData_AllData> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<PressureControllerData_AllData> handler = (string[] returnValue, out PressureControllerData_AllData result) =>
                 {
                     if (returnValue == null || returnValue.Length == 0)
                     {
@@ -355,7 +355,7 @@ namespace Selbera.Comm.Devices
         /// <returns>the boolean from the result</returns>
         private iResponse<bool> InnerGetBoolean(params string[] cmd)
         {
-            AnalyseReturnValueHandler<bool> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<bool> handler = (string[] returnValue, out bool result) =>
                 {
                     result = ParseToBool(returnValue[0]);
                     return true;
@@ -384,7 +384,7 @@ namespace Selbera.Comm.Devices
         public iResponse<Pressure> GetPressure(PressureModel model)
         {
             var cmd = string.Format("MEASure:SCALar:PRESsure{0}?", (int)model);
-            AnalyseReturnValueHandler<Pressure> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<Pressure> handler = (string[] returnValue, out Pressure result) =>
                 {
                     if (returnValue == null || returnValue.Length == 0)
                     {
@@ -431,7 +431,7 @@ namespace Selbera.Comm.Devices
                 }
             }
             var cmd = string.Format("MEASure:SCALar:PRESsure{0}?", (int)model);
-            AnalyseReturnValueHandler<Pressure> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<Pressure> handler = (string[] returnValue, out Pressure result) =>
             {
                 if (returnValue == null || returnValue.Length == 0)
                 {
@@ -490,7 +490,7 @@ namespace Selbera.Comm.Devices
         public iResponse<string> GetSwitchValveState()
         {
             var cmd = "DIAGnostic:CONTROLLer:INFomation?";
-            AnalyseReturnValueHandler<string> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<string> handler = (string[] returnValue, out string result) =>
                 {
                     string[] values = returnValue[0].Split(',');
                     if (values.Length >= 7)
@@ -581,7 +581,7 @@ namespace Selbera.Comm.Devices
         public iResponse<bool> StorageCardState()
         {
             var cmd = "MMEMory:EXISt:DIREctory? \"\\Storage_Card\"";
-            AnalyseReturnValueHandler<bool> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<bool> handler = (string[] returnValue, out bool result) =>
                 {
                     result = ParseToBool(returnValue[0]);
                     return true;
@@ -597,7 +597,7 @@ namespace Selbera.Comm.Devices
         public iResponse<bool> USBdriveState()
         {
             var cmd = "MMEMory:EXISt:DIREctory? \"\\Hard Disk\"";
-            AnalyseReturnValueHandler<bool> handler = (returnValue, out result) =>
+            AnalyseReturnValueHandler<bool> handler = (string[] returnValue, out bool result) =>
                 {
                     result = ParseToBool(returnValue[0]);
                     return true;

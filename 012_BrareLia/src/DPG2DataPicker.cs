@@ -665,7 +665,7 @@ namespace BrareLia
                             string targetUnit = this.MeterControl.MeterInfo.TargetUnit;
                             bool up = this.MeterControl.AlarmUp == null ? false : true;
                             bool down = this.MeterControl.AlarmDown == null ? false : true;
-                            bool result = NewDSet.MultiChannelAlarm.Instance.Insert(item.ChannelName, AlarmMaxVal, AlarmMinVal, targetUnit, this.RecordID, up, down);
+                            bool result = DataAccess.NewDSet.MultiChannelAlarm.Instance.Insert(item.ChannelName, AlarmMaxVal, AlarmMinVal, targetUnit, this.RecordID, up, down);
                         }
                     }
                     catch (Exception ex)

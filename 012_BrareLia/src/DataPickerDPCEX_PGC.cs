@@ -15,7 +15,6 @@ using BrareLia.Leak;
 using Selbera.Comm.Devices.DPG2;
 using Selbera.Comm.Devices;
 using Selbera.Comm.Devices.DPC2;
-using Selbera.Comm.Devices.MPC;
 using BrareLia.Module;
 
 namespace BrareLia

@@ -16,7 +16,6 @@ using NLog;
 using NLog.Targets;
 
 using Selbera.Comm;
-using Selbera.Comm.Devices.DPG;
 using BrareLia.Forms;
 using BrareLia.Module;
 using BrareLia.Base;

@@ -21,7 +21,6 @@ using Selbera.NPOI.Excel;
 using BrareLia.Leak;
 using Selbera.NPOI.Excel.Entity;
 using Newtonsoft.Json;
-using Selbera.Comm.Devices.HPC;
 using SPACommon;
 using Dapper;
 
@@ -376,7 +375,7 @@ namespace BrareLia
             MyEnvironment env = new MyEnvironment();
             // On Windows 7 and earlier, the controls panel is moved below the ribbon and made 5
             // pixels taller.
-            if (env.OSID <= OSVersionId.Win7)
+            if (env.OSID <= MyEnvironment.SystemOS.Win7)
             {
                 this.pnlControls.Top = this.ribbon1.Top + ribbon1.Height;
                 this.pnlControls.Height += 5;

@@ -44,15 +44,15 @@ namespace BrareLia
         public static DeployVersionEnum DeployVersion { get; set; } = DeployVersionEnum.Demo;
 
         /// <summary>
-        /// Removes every device in bleSettingsDic whose newest matching entry in bleList, by MAC,
+        /// Removes every device in MeterScanner.ExistedDeviceUuids whose newest matching entry in bleList, by MAC,
         /// has Enabled set to false. Devices with no matching entry, or with a null bleList, are
         /// kept.
         /// </summary>
         private void RemoveArrarDevice(List<BluetoothCommunicationSetting> bleList)
         {
-            // ToList takes a snapshot so RemoveDeviceThoroughly can change bleSettingsDic while
+            // ToList takes a snapshot so RemoveDeviceThoroughly can change ExistedDeviceUuids while
             // the loop still runs.
-            bleSettingsDic.ToList().ForEach(t =>
+            MeterScanner.ExistedDeviceUuids.ToList().ForEach(t =>
             {
                 // When the same MAC appears more than once, LastOrDefault makes the last entry
                 // win.

@@ -911,7 +911,7 @@ namespace BrareLia
 
                             var haveUp = this.MeterControl.AlarmUp == null ? false : true;
                             var haveDown = this.MeterControl.AlarmDown == null ? false : true;
-                            var alarmResult = NewDSet.MultiChannelAlarm.Instance.Insert(channel.ChannelName, alarmUp, alarmDown, target, this.RecordID, haveUp, haveDown);
+                            var alarmResult = DataAccess.NewDSet.MultiChannelAlarm.Instance.Insert(channel.ChannelName, alarmUp, alarmDown, target, this.RecordID, haveUp, haveDown);
                         }
                     }
                     catch (Exception ex)

@@ -822,6 +822,18 @@ namespace BrareLia
 			return null;
 		}
 
+        /// <summary>
+        /// Shows a temperature reading on the gauge; false, leaving the gauge as it was, when the
+        /// reading has no value.
+        /// </summary>
+        private bool TrySetTemperature(Temperature temperature, BrareLia.Model.Gauge gauge)
+        {
+            if (temperature == null || double.IsNaN(temperature.Value))
+                return false;
+            gauge.RealTemperature = temperature;
+            return true;
+        }
+
         public override void ReadIsStopLogOffline()
         {
             string isStopLogOfflineStr = Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "OfflineSetting", "IsStopLogOffline");

@@ -213,7 +213,7 @@ namespace BrareLia
         /// <summary>
         /// 通道类型
         /// </summary>
-        public T01ChannelType ChannelType { get; set; }
+        public Selbera.Comm.Devices.ATC.Data.T01ChannelType ChannelType { get; set; }
 
         /// <summary>
         /// 项目类型
@@ -228,7 +228,7 @@ namespace BrareLia
         /// <summary>
         /// 构造
         /// </summary>
-        public T01ChannelItme(T01ChannelType type, Selbera.Comm.Devices.ATC.Data.ElectricityItemType item, int decimaler)
+        public T01ChannelItme(Selbera.Comm.Devices.ATC.Data.T01ChannelType type, Selbera.Comm.Devices.ATC.Data.ElectricityItemType item, int decimaler)
         {
             this.ChannelType = type;
             this.ChannelItem = item;

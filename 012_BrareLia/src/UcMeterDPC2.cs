@@ -160,7 +160,7 @@ namespace BrareLia.Module
             }
             if (LogFlag)
             {
-                System.Windows.Forms.MessageBox.Show(this.LangService.Resources["ExportWaitPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                System.Windows.Forms.MessageBox.Show(LangService.Resources["ExportWaitPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
@@ -194,7 +194,7 @@ namespace BrareLia.Module
 
             if (LogFlag)
             {
-                 System.Windows.Forms.MessageBox.Show(this.LangService.Resources["ExportWaitPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                 System.Windows.Forms.MessageBox.Show(LangService.Resources["ExportWaitPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
@@ -219,7 +219,7 @@ namespace BrareLia.Module
 
             if (LogFlag)
             {
-                System.Windows.Forms.MessageBox.Show(this.LangService.Resources["ExportWaitPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                System.Windows.Forms.MessageBox.Show(LangService.Resources["ExportWaitPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
@@ -266,7 +266,7 @@ namespace BrareLia.Module
 
             if (LogFlag)
             {
-                System.Windows.Forms.MessageBox.Show(this.LangService.Resources["MoreDeviceLoggingPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                System.Windows.Forms.MessageBox.Show(LangService.Resources["MoreDeviceLoggingPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {
@@ -449,7 +449,7 @@ namespace BrareLia.Module
                 this.btnExport.Enabled = !this.LogFlag;
                 this.btnUpload.Enabled = !this.LogFlag;
                 this.btnHelper.Enabled = !this.LogFlag;
-                text = this.LangService.Resources["OnlineStatus"];
+                text = LangService.Resources["OnlineStatus"];
             }
             else
             {
@@ -459,14 +459,14 @@ namespace BrareLia.Module
                 this.btnExport.Enabled = false;
                 this.btnUpload.Enabled = false;
                 this.btnHelper.Enabled = false;
-                text = this.LangService.Resources["Offlinestatus"];
+                text = LangService.Resources["Offlinestatus"];
             }
             // Status text is placed at x = 55 + column offset and y = 70 + row offset + the offset
             // read from UcMeter_ench_Diff. For example, offsets 5, 3 and 2 put it at (60, 75).
             g.DrawString(text, this.panel1.Font, System.Drawing.Brushes.Black, (float)(55 + differenceColumnValue), (float)(70 + num3 + num5));
             if (this.Scaled)
             {
-                g.DrawString(string.Format("[{0}]", this.LangService.Resources["ScaledMarker"]), this.ScaledFont, System.Drawing.Brushes.Black, (float)(112 + differenceColumnValue), (float)(7 + num3));
+                g.DrawString(string.Format("[{0}]", LangService.Resources["ScaledMarker"]), this.ScaledFont, System.Drawing.Brushes.Black, (float)(112 + differenceColumnValue), (float)(7 + num3));
             }
         }
 
@@ -873,17 +873,17 @@ namespace BrareLia.Module
             {
                 deviceVersion = deviceVersion.Replace("DPC-HOST", "").Trim();
             }
-            this.labModel.Text = this.LangService.Resources["UcMeter_Model"] + ": " + gauge.GaugeType;
-            this.labSN.Text = this.LangService.Resources["Device_SN"] + ": " + gauge.SN;
-            this.labRange.Text = this.LangService.Resources["Device_Address"] + ": " + gauge.PortName;
-            this.labState.Text = this.LangService.Resources["Device_Version"] + ": " + deviceVersion;
+            this.labModel.Text = LangService.Resources["UcMeter_Model"] + ": " + gauge.GaugeType;
+            this.labSN.Text = LangService.Resources["Device_SN"] + ": " + gauge.SN;
+            this.labRange.Text = LangService.Resources["Device_Address"] + ": " + gauge.PortName;
+            this.labState.Text = LangService.Resources["Device_Version"] + ": " + deviceVersion;
             
-            this.toolTip.SetToolTip(this.btnLog, this.LangService.Resources["Log"]);
-            this.toolTip.SetToolTip(this.btnSet, this.LangService.Resources["Set"]);
-            this.toolTip.SetToolTip(this.btnExport, this.LangService.Resources["Export"]);
-            this.toolTip.SetToolTip(this.btnUpload, this.LangService.Resources["Upload"]);
-            this.toolTip.SetToolTip(this.btnClear, this.LangService.Resources["Clear"]);
-            this.toolTip.SetToolTip(this.btnHelper, this.LangService.Resources["ChannelName"]);
+            this.toolTip.SetToolTip(this.btnLog, LangService.Resources["Log"]);
+            this.toolTip.SetToolTip(this.btnSet, LangService.Resources["Set"]);
+            this.toolTip.SetToolTip(this.btnExport, LangService.Resources["Export"]);
+            this.toolTip.SetToolTip(this.btnUpload, LangService.Resources["Upload"]);
+            this.toolTip.SetToolTip(this.btnClear, LangService.Resources["Clear"]);
+            this.toolTip.SetToolTip(this.btnHelper, LangService.Resources["ChannelName"]);
             this.ExposePanel = new Panel();
             this.ElementPanel = new Panel();
             this.UcChannel = new UcChannel(gauge);
@@ -949,22 +949,22 @@ namespace BrareLia.Module
                 if (channelLists.Contains(LogIIChannelType.ATM))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.ATM, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.ATM], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, this.LangService.Resources["ChartView_Pressure"] + "_" + this.LangService.Resources["AtmP"]);
+                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.ATM], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, LangService.Resources["ChartView_Pressure"] + "_" + LangService.Resources["AtmP"]);
                 }
                 if (channelLists.Contains(LogIIChannelType.EPMA))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.EPMA, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.EPMA], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkOrange.A, global::System.Drawing.Color.DarkOrange.R, global::System.Drawing.Color.DarkOrange.G, global::System.Drawing.Color.DarkOrange.B), 2.0,  this.LangService.Resources["ChartView_Pressure"] + "_A"  );
+                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.EPMA], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkOrange.A, global::System.Drawing.Color.DarkOrange.R, global::System.Drawing.Color.DarkOrange.G, global::System.Drawing.Color.DarkOrange.B), 2.0,  LangService.Resources["ChartView_Pressure"] + "_A"  );
                 }
                 if (channelLists.Contains(LogIIChannelType.EPMB))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.EPMB, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.EPMB], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.YellowGreen.A, global::System.Drawing.Color.YellowGreen.R, global::System.Drawing.Color.YellowGreen.G, global::System.Drawing.Color.YellowGreen.B), 2.0, this.LangService.Resources["ChartView_Pressure"] + "_B");
+                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.EPMB], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.YellowGreen.A, global::System.Drawing.Color.YellowGreen.R, global::System.Drawing.Color.YellowGreen.G, global::System.Drawing.Color.YellowGreen.B), 2.0, LangService.Resources["ChartView_Pressure"] + "_B");
                 }
                 if (channelLists.Contains(LogIIChannelType.DPM))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.DPM, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.DPM], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.Black.A, global::System.Drawing.Color.Black.R, global::System.Drawing.Color.Black.G, global::System.Drawing.Color.Black.B), 2.0, this.LangService.Resources["ChartView_Pressure"] + "_Diff");
+                    this.ChartPressure.AddLineGraph(this.DicChartPoints[LogIIChannelType.DPM], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.Black.A, global::System.Drawing.Color.Black.R, global::System.Drawing.Color.Black.G, global::System.Drawing.Color.Black.B), 2.0, LangService.Resources["ChartView_Pressure"] + "_Diff");
                 }
                 this.ChartPressure.plotter.IsBottomTitleVisible = false;
                 this.PressureHost.Child = this.ChartPressure;
@@ -972,7 +972,7 @@ namespace BrareLia.Module
                 if (channelLists.Contains(LogIIChannelType.EM_ELEC))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.EM_ELEC, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartElectricity.AddLineGraph(this.DicChartPoints[LogIIChannelType.EM_ELEC], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, this.LangService.Resources["ChartView_Electric"] ?? "");
+                    this.ChartElectricity.AddLineGraph(this.DicChartPoints[LogIIChannelType.EM_ELEC], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, LangService.Resources["ChartView_Electric"] ?? "");
                 }
                 this.ChartElectricity.plotter.IsHeaderVisible = false;
                 this.ChartElectricity.plotter.IsBottomTitleVisible = false;
@@ -980,7 +980,7 @@ namespace BrareLia.Module
                 if (channelLists.Contains(LogIIChannelType.ACM))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.ACM, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartACDC.AddLineGraph(this.DicChartPoints[LogIIChannelType.ACM], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, this.LangService.Resources["ChartView_ACM"] ?? "");
+                    this.ChartACDC.AddLineGraph(this.DicChartPoints[LogIIChannelType.ACM], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, LangService.Resources["ChartView_ACM"] ?? "");
                 }
                 this.ChartACDC.plotter.IsHeaderVisible = false;
                 this.ChartACDC.plotter.IsBottomTitleVisible = false;
@@ -988,17 +988,17 @@ namespace BrareLia.Module
                 if (channelLists.Contains(LogIIChannelType.TEMP))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.TEMP, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartTemperature.AddLineGraph(this.DicChartPoints[LogIIChannelType.TEMP], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, this.LangService.Resources["ChartView_Temperature"] + "_" + this.LangService.Resources["AtmT"]);
+                    this.ChartTemperature.AddLineGraph(this.DicChartPoints[LogIIChannelType.TEMP], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkRed.A, global::System.Drawing.Color.DarkRed.R, global::System.Drawing.Color.DarkRed.G, global::System.Drawing.Color.DarkRed.B), 2.0, LangService.Resources["ChartView_Temperature"] + "_" + LangService.Resources["AtmT"]);
                 }
                 if (channelLists.Contains(LogIIChannelType.TCA))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.TCA, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartTemperature.AddLineGraph(this.DicChartPoints[LogIIChannelType.TCA], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkOrange.A, global::System.Drawing.Color.DarkOrange.R, global::System.Drawing.Color.DarkOrange.G, global::System.Drawing.Color.DarkOrange.B), 2.0,  this.LangService.Resources["ChartView_Temperature"] + "_TC" );
+                    this.ChartTemperature.AddLineGraph(this.DicChartPoints[LogIIChannelType.TCA], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkOrange.A, global::System.Drawing.Color.DarkOrange.R, global::System.Drawing.Color.DarkOrange.G, global::System.Drawing.Color.DarkOrange.B), 2.0,  LangService.Resources["ChartView_Temperature"] + "_TC" );
                 }
                 if (channelLists.Contains(LogIIChannelType.RTDA))
                 {
                     this.DicChartPoints.Add(LogIIChannelType.RTDA, new ObservableDataSource<TimeAxisLineChartPoint>());
-                    this.ChartTemperature.AddLineGraph(this.DicChartPoints[LogIIChannelType.RTDA], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkBlue.A, global::System.Drawing.Color.DarkBlue.R, global::System.Drawing.Color.DarkBlue.G, global::System.Drawing.Color.DarkBlue.B), 2.0, this.LangService.Resources["ChartView_Temperature"] + "_RTD");
+                    this.ChartTemperature.AddLineGraph(this.DicChartPoints[LogIIChannelType.RTDA], global::System.Windows.Media.Color.FromArgb(global::System.Drawing.Color.DarkBlue.A, global::System.Drawing.Color.DarkBlue.R, global::System.Drawing.Color.DarkBlue.G, global::System.Drawing.Color.DarkBlue.B), 2.0, LangService.Resources["ChartView_Temperature"] + "_RTD");
                 }
                 this.ChartTemperature.plotter.IsHeaderVisible = false;
                 this.ChartTemperature.plotter.IsBottomTitleVisible = false;
@@ -1047,7 +1047,7 @@ namespace BrareLia.Module
                                 // the part after the first space is "kPa". If the new reading's
                                 // unit differs, the old points are dropped and auto-trace is
                                 // switched on so the axis rescales for the new unit.
-                                TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Pressure"] + "_" + this.LangService.Resources["AtmP"]);
+                                TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Pressure"] + "_" + LangService.Resources["AtmP"]);
                                 if (!string.IsNullOrEmpty(lineChartPolyLine.LastPointText))
                                 {
                                     string unitName = lineChartPolyLine.LastPointText.Substring(lineChartPolyLine.LastPointText.IndexOf(' ') + 1);
@@ -1075,7 +1075,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.Pressures.ContainsKey(LogIIChannelType.EPMA))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine2 = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Pressure"] + "_A");
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine2 = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Pressure"] + "_A");
                                     if (!string.IsNullOrEmpty(lineChartPolyLine2.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine2.LastPointText.Substring(lineChartPolyLine2.LastPointText.IndexOf(' ') + 1);
@@ -1099,7 +1099,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.Pressures.ContainsKey(LogIIChannelType.EPMB))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine3 = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Pressure"] + "_B");
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine3 = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Pressure"] + "_B");
                                     if (!string.IsNullOrEmpty(lineChartPolyLine3.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine3.LastPointText.Substring(lineChartPolyLine3.LastPointText.IndexOf(' ') + 1);
@@ -1123,7 +1123,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.Pressures.ContainsKey(LogIIChannelType.DPM))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine4 = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Pressure"] + "_Diff");
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine4 = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Pressure"] + "_Diff");
                                     if (!string.IsNullOrEmpty(lineChartPolyLine4.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine4.LastPointText.Substring(lineChartPolyLine4.LastPointText.IndexOf(' ') + 1);
@@ -1150,7 +1150,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.Electricitys.ContainsKey(LogIIChannelType.EM_ELEC))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine5 = this.ChartElectricity.Lines.FirstOrDefault((x) => x.Name == (this.LangService.Resources["ChartView_Electric"] ?? ""));
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine5 = this.ChartElectricity.Lines.FirstOrDefault((x) => x.Name == (LangService.Resources["ChartView_Electric"] ?? ""));
                                     if (!string.IsNullOrEmpty(lineChartPolyLine5.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine5.LastPointText.Substring(lineChartPolyLine5.LastPointText.IndexOf(' ') + 1);
@@ -1177,7 +1177,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.ACDC.ContainsKey(LogIIChannelType.ACM))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine5 = this.ChartACDC.Lines.FirstOrDefault((x) => x.Name == (this.LangService.Resources["ChartView_ACM"] ?? ""));
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine5 = this.ChartACDC.Lines.FirstOrDefault((x) => x.Name == (LangService.Resources["ChartView_ACM"] ?? ""));
                                     if (!string.IsNullOrEmpty(lineChartPolyLine5.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine5.LastPointText.Substring(lineChartPolyLine5.LastPointText.IndexOf(' ') + 1);
@@ -1205,7 +1205,7 @@ namespace BrareLia.Module
                                 if (pGauge.Temperatures.ContainsKey(LogIIChannelType.TEMP))
                                 {
 
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine5 = this.ChartTemperature.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Temperature"] + "_" + this.LangService.Resources["AtmT"]);
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine5 = this.ChartTemperature.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Temperature"] + "_" + LangService.Resources["AtmT"]);
                                     if (!string.IsNullOrEmpty(lineChartPolyLine5.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine5.LastPointText.Substring(lineChartPolyLine5.LastPointText.IndexOf(' ') + 1);
@@ -1229,7 +1229,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.Temperatures.ContainsKey(LogIIChannelType.TCA))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine6 = this.ChartTemperature.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Temperature"] + "_TC");
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine6 = this.ChartTemperature.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Temperature"] + "_TC");
                                     if (!string.IsNullOrEmpty(lineChartPolyLine6.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine6.LastPointText.Substring(lineChartPolyLine6.LastPointText.IndexOf(' ') + 1);
@@ -1253,7 +1253,7 @@ namespace BrareLia.Module
                             {
                                 if (pGauge.Temperatures.ContainsKey(LogIIChannelType.RTDA))
                                 {
-                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine7 = this.ChartTemperature.Lines.FirstOrDefault((x) => x.Name == this.LangService.Resources["ChartView_Temperature"] + "_RTD");
+                                    TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine7 = this.ChartTemperature.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Temperature"] + "_RTD");
                                     if (!string.IsNullOrEmpty(lineChartPolyLine7.LastPointText))
                                     {
                                         string unitName = lineChartPolyLine7.LastPointText.Substring(lineChartPolyLine7.LastPointText.IndexOf(' ') + 1);
@@ -1297,14 +1297,14 @@ namespace BrareLia.Module
                         int num5 = num2 - num3 * 3600 - num4 * 60;
                         string text = string.Format(string.Format("{0}: {1:D2}:{2:D2}:{3:D2}:00\r\n", new object[]
                         {
-                        this.LangService.Resources["Logduration"],
+                        LangService.Resources["Logduration"],
                         this.DataPickerInstance.CollectSetting.TotalDays,
                         this.DataPickerInstance.CollectSetting.TotalHours,
                         this.DataPickerInstance.CollectSetting.TotalMinutes
                         }), new object[0]);
                         text += string.Format("{0}: 00:{1:D2}:{2:D2}:{3:D2}", new object[]
                         {
-                        this.LangService.Resources["ElapsedTime"],
+                        LangService.Resources["ElapsedTime"],
                         num3,
                         num4,
                         num5

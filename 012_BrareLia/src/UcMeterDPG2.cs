@@ -297,8 +297,8 @@ namespace BrareLia.Module
                 // Export and settings are refused while logging is running.
                 if (this.LogFlag)
                 {
-                    MessageBox.Show(this.LangService.Resources["ExportWaitPrompt"],
-                                               this.LangService.Resources["Info"],
+                    MessageBox.Show(LangService.Resources["ExportWaitPrompt"],
+                                               LangService.Resources["Info"],
                                                MessageBoxButtons.OK,
                                                MessageBoxIcon.Information);
                     return;
@@ -347,12 +347,12 @@ namespace BrareLia.Module
             if (IsLeakTest)
             {
                 this.MainForm.SetTopPDpanelShow();
-                toolTip1.SetToolTip(btnLeak, this.LangService.Resources["Common Log"]);
+                toolTip1.SetToolTip(btnLeak, LangService.Resources["Common Log"]);
             }
             else
             {
                 this.MainForm.SetTopPDpanelHide();
-                toolTip1.SetToolTip(btnLeak, this.LangService.Resources["Leak Test"]);
+                toolTip1.SetToolTip(btnLeak, LangService.Resources["Leak Test"]);
             }
         }
 
@@ -364,12 +364,12 @@ namespace BrareLia.Module
             if (IsPause && this.BtnPause.Image != Properties.Resources.GoOn)
             {
                 this.BtnPause.Image = Properties.Resources.GoOn;
-                toolTip1.SetToolTip(BtnPause, this.LangService.Resources["Continue"]);
+                toolTip1.SetToolTip(BtnPause, LangService.Resources["Continue"]);
             }
             else if (this.BtnPause.Image != Properties.Resources.suspend)
             {
                 this.BtnPause.Image = Properties.Resources.suspend;
-                toolTip1.SetToolTip(BtnPause, this.LangService.Resources["Pause"]);
+                toolTip1.SetToolTip(BtnPause, LangService.Resources["Pause"]);
             }
         }
         #endregion
@@ -388,8 +388,8 @@ namespace BrareLia.Module
 
             if (this.LogFlag)
             {
-                MessageBox.Show(this.LangService.Resources["ExportWaitPrompt"],
-                                           this.LangService.Resources["Info"],
+                MessageBox.Show(LangService.Resources["ExportWaitPrompt"],
+                                           LangService.Resources["Info"],
                                            MessageBoxButtons.OK,
                                            MessageBoxIcon.Information);
             }
@@ -524,7 +524,7 @@ namespace BrareLia.Module
                 BtnPause.Enabled = !this.LogFlag;
                 btnLeak.Enabled = !this.LogFlag;
 
-                text = this.LangService.Resources["OnlineStatus"];
+                text = LangService.Resources["OnlineStatus"];
             }
             else
             {
@@ -536,35 +536,35 @@ namespace BrareLia.Module
                 btnUpload.Enabled = false;
                 BtnPause.Enabled = false;
                 btnLeak.Enabled = false;
-                text = this.LangService.Resources["Offlinestatus"];
+                text = LangService.Resources["Offlinestatus"];
             }
 
 
-            g.DrawString(string.Format("{0}: ", this.LangService.Resources["UcMeter_Model"]),
+            g.DrawString(string.Format("{0}: ", LangService.Resources["UcMeter_Model"]),
                                    pnlInfo.Font,
                                    Brushes.Black,
                                    5 + DoubleDigitOffSetYLeft,
                                    7 + DoubleDigitOffSetYTop);
              
-            g.DrawString(string.Format("{0}: ", this.LangService.Resources["UcMeter_SN"]), 
+            g.DrawString(string.Format("{0}: ", LangService.Resources["UcMeter_SN"]), 
                 pnlInfo.Font, 
                 Brushes.Black, 
                 8 + DoubleDigitOffSetYLeft - DoubleDigitOffSetSN,
                 28 + DoubleDigitOffSetYTop);
              
-            g.DrawString(string.Format("{0}: ", this.LangService.Resources["UcMeter_Range"]),
+            g.DrawString(string.Format("{0}: ", LangService.Resources["UcMeter_Range"]),
                 pnlInfo.Font,
                 Brushes.Black,
                 5 + DoubleDigitOffSetYLeft,
                 49 + DoubleDigitOffSetYTop);
              
-            g.DrawString(string.Format("{0}: ", this.LangService.Resources["UcMeter_Status"]), 
+            g.DrawString(string.Format("{0}: ", LangService.Resources["UcMeter_Status"]), 
                 pnlInfo.Font, 
                 Brushes.Black,
                 6 + DoubleDigitOffSetYLeft - DoubleDigitOffSetStatus,
                 70 + DoubleDigitOffSetYTop);
 
-            g.DrawString(string.Format("{0}: ", this.LangService.Resources["UcMeter_Port"]),
+            g.DrawString(string.Format("{0}: ", LangService.Resources["UcMeter_Port"]),
                 pnlInfo.Font, 
                 Brushes.Black,
                 6 + DoubleDigitOffSetYLeft - DoubleDigitOffSetStatus,
@@ -598,7 +598,7 @@ namespace BrareLia.Module
 
             if (Scaled)
             {
-                g.DrawString(string.Format("[{0}]", this.LangService.Resources["ScaledMarker"]),
+                g.DrawString(string.Format("[{0}]", LangService.Resources["ScaledMarker"]),
                     ScaledFont,
                     Brushes.Black,
                     112 + DoubleDigitOffSetYLeft,
@@ -786,7 +786,7 @@ namespace BrareLia.Module
                     AtmUnit = pGauge.RealAtmUnit;
 
                     Selbera.Domain.Thermology.Temperature tem = Selbera.Domain.Thermology.Temperature.ConvertTo(pGauge.RealTemperature, pGauge.SoftwareTemperatureUnit);
-                    string text = this.LangService.Resources["UcMeter_Environment"] + ":   ";// "温度+大气压力";
+                    string text = LangService.Resources["UcMeter_Environment"] + ":   ";// "温度+大气压力";
 
                     string T = IsRecordTemperature() ? string.Format("{0} {1} ", tem.Value.ToString("f2"), tem.Unit) : string.Empty;
                     string A = IsRecordAtm() ? AtmValue.ToString() + AtmUnit : string.Empty;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
-using Selbera.Comm.Devices.DPG;
 using Selbera.Domain.Thermology;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using BrareLia.Leak;

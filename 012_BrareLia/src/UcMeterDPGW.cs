@@ -11,7 +11,6 @@ using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Selbera.DynamicDataDisplay.Controls.Points;
 using Selbera.Domain.DataProcessing;
 using Selbera.Domain.Thermology;
-using Selbera.Comm.Devices.DPG;
 using Selbera.DynamicDataDisplay.Controls;
 using BrareLia.Leak;
 using BrareLia.Module;

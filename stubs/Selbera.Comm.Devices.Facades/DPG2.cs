@@ -4,7 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using Selbera.Comm.Core;
+using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices.DPG2;
+using Selbera.Comm.Devices.DPG2.Data.Enums;
+using Selbera.Domain;
+using Selbera.Domain.Mechanics;
+using Selbera.Domain.Thermology;
 
 namespace Selbera.Comm.Devices.DPG2
 {
@@ -14,10 +19,40 @@ namespace Selbera.Comm.Devices.DPG2
 
     public enum PasswordType { All }
 
-    public class PressureStruct { }
-    public class DataloggerFileInfo { }
-    public class DataloggerFileData { }
-    public class DataLoggerStruct { }
+    /// <summary>One reading of every channel; a channel that gave nothing holds NaN.</summary>
+    public class PressureStruct
+    {
+        public Pressure Pressure { get; set; } = Pressure.Empty;
+        public Pressure AtmPressure { get; set; } = Pressure.Empty;
+        public Temperature Temperature { get; set; } = Temperature.Empty;
+        public PhysicalQuantity Electricity { get; set; } = new PhysicalQuantity(double.NaN, Unit.unknown);
+    }
+
+    public class DataloggerFileInfo
+    {
+        public int FileIndex { get; set; }
+        public string ContentType { get; set; }
+        public int FileSize { get; set; }
+        public double LoggerInterval { get; set; }
+        public double LoggerSpace { get; set; }
+        public int DataCounts { get; set; }
+        public int LoggerEndIndex { get; set; }
+    }
+
+    public class DataloggerFileData
+    {
+        public byte[] Data { get; set; }
+    }
+
+    public class DataLoggerFileInfo
+    {
+        public string Guid { get; set; }
+    }
+
+    public class DataLoggerStruct
+    {
+        public DataLoggerFileInfo DataLoggerFileInfo { get; set; }
+    }
 }
 
 namespace Selbera.Comm.Devices.DPG2.Data.Enums
@@ -31,6 +66,44 @@ namespace Selbera.Comm.Devices
     {
         public DPG2SCPIBase(ICommClient commClient) : base(commClient) { }
         public DPG2SCPIBase(string portName, int baudRate, int dataBits, StopBits stopBits, Parity parity) : base(portName, baudRate, dataBits, stopBits, parity) { }
+
+        public iResponse<string> GetDevType() { return NoAnswer<string>(); }
+        public iResponse<Pressure> GetPressure() { return NoAnswer<Pressure>(); }
+        public iResponse<PressureRange> GetPressureRange() { return NoAnswer<PressureRange>(); }
+        public iResponse<PressureStruct> GetPressureStruct(PressureStructType type) { return NoAnswer<PressureStruct>(); }
+        public iResponse<Temperature> GetTemperature() { return NoAnswer<Temperature>(); }
+        public iResponse<Unit> GetPressureUnit() { return NoAnswer<Unit>(); }
+        public iResponse<List<Unit>> GetPressureSupportUnit() { return NoAnswer<List<Unit>>(); }
+        public iResponse SetPressureUnit(string unit) { return NoAnswer(); }
+        public iResponse<Unit> GetTemperatureUnit() { return NoAnswer<Unit>(); }
+        public iResponse SetTemperatureUnit(string unit) { return NoAnswer(); }
+        public iResponse<OpenCloseState> GetATM() { return NoAnswer<OpenCloseState>(); }
+        public iResponse<OpenCloseState> GetKeyboardState() { return NoAnswer<OpenCloseState>(); }
+        public iResponse SetKeyboardState(OpenCloseState state) { return NoAnswer(); }
+        public iResponse PressureZero() { return NoAnswer(); }
+        public iResponse<DateTime> GetSystemDate() { return NoAnswer<DateTime>(); }
+        public iResponse<DateTime> GetSystemTime() { return NoAnswer<DateTime>(); }
+        public iResponse SetSystemDate(DateTime value) { return NoAnswer(); }
+        public iResponse SetSystemTime(DateTime value) { return NoAnswer(); }
+        public iResponse<DataLoggerType> GetDataLoggerType() { return NoAnswer<DataLoggerType>(); }
+        public iResponse SetDataLoggerType(DataLoggerType type) { return NoAnswer(); }
+        public iResponse SetDataLoggerShow() { return NoAnswer(); }
+        public iResponse<OpenCloseState> GetDataloggerState() { return NoAnswer<OpenCloseState>(); }
+        public iResponse SetDataloggerState(OpenCloseState state) { return NoAnswer(); }
+        public iResponse<double> GetDataloggerInterval() { return NoAnswer<double>(); }
+        public iResponse SetDataloggerInterval(double seconds) { return NoAnswer(); }
+        public iResponse<OpenCloseState> GetDataLoggingOverrideState() { return NoAnswer<OpenCloseState>(); }
+        public iResponse SetDataLoggingOverrideState(OpenCloseState state) { return NoAnswer(); }
+        public iResponse<OpenCloseState> GetDataLoggingEnableState() { return NoAnswer<OpenCloseState>(); }
+        public iResponse<double> GetDataLoggerSpace() { return NoAnswer<double>(); }
+        public iResponse<DataloggerFileInfo> GetDataloggerInfo() { return NoAnswer<DataloggerFileInfo>(); }
+        public iResponse<int> GetDataLoggerFileSize(int index) { return NoAnswer<int>(); }
+        public iResponse ClearDataLogger(PasswordType type) { return NoAnswer(); }
+
+        /// <summary>The instrument did not answer: an empty file description.</summary>
+        public DataloggerFileInfo GetDataLoggerFileInfo(int index) { return new DataloggerFileInfo { FileIndex = index }; }
+
+        public DataloggerFileData GetDataLoggerFileData(int fileIndex, string contentType, int fileSize, int readByte) { return new DataloggerFileData(); }
     }
 
     public class DPG2SCPI : DPG2SCPIBase
@@ -48,5 +121,8 @@ namespace Selbera.Comm.Devices
     public class DPG4SCPI : DPG2SCPIBase
     {
         public DPG4SCPI(ICommClient commClient) : base(commClient) { }
+        public DPG4SCPI(string portName, int baudRate, int dataBits, StopBits stopBits, Parity parity) : base(portName, baudRate, dataBits, stopBits, parity) { }
+
+        public iResponse<PressureStruct> GetPressureStruct(DPG4PressureStructType type) { return NoAnswer<PressureStruct>(); }
     }
 }

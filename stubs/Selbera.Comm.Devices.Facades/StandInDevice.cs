@@ -62,6 +62,9 @@ namespace Selbera.Comm.Devices
         public virtual iResponse<string> GetSerialNumber() { return NoAnswer<string>(); }
 
         public virtual iResponse<string> GetVersion() { return NoAnswer<string>(); }
+
+        /// <summary>Sends text commands and analyses the answers; no answer came.</summary>
+        public iResponse<T> OnExecute<T>(AnalyseReturnValueHandler<T> analyse, params string[] commands) { return NoAnswer<T>(); }
     }
 
     /// <summary>

@@ -1,14 +1,11 @@
 using System;
 
 using Selbera.Comm.Data.Common;
-using Selbera.Comm.Data.Common.Task;
 using Selbera.Comm.Devices.APC2.Data;
 using Selbera.Comm.Devices.APC2.Task;
 using Selbera.Comm.Devices.APC2.Task.Serialization;
 using Selbera.Comm.Devices.APC2.Task.Serialization.XFerFunction;
 using Selbera.Comm.Devices.APC2.Task.Types;
-using Selbera.Comm.Devices.Common.Task.Serialization;
-using Selbera.Comm.Devices.Common.Task.Serialization.XFerFunction;
 
 namespace Selbera.Comm.Devices.APC2
 {

@@ -57,5 +57,7 @@ namespace Selbera.Comm.Devices
         public bool IsUnderTest { get; set; }
         public double Reserved1 { get; set; }
         public double Reserved2 { get; set; }
+        /// <summary>Decimal digits the panel shows.</summary>
+        public int PanelDecimalDigits { get; set; }
     }
 }

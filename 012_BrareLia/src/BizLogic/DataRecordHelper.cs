@@ -126,5 +126,50 @@ namespace BrareLia.BizLogic
             }
             return Upload(records);
         }
+
+        /// <summary>
+        /// 760 logger files hold the readings sample by sample, one value per channel in channel order,
+        /// sampled every LoggerInfo.Interval seconds from the logger's start. Loggers whose data or
+        /// channel info could not be read are left out.
+        /// </summary>
+        public static bool Upload(List<ADT760DataLoggerRecord> loggerRecords)
+        {
+            List<LogIIRecordData> records = new List<LogIIRecordData>();
+            foreach (ADT760DataLoggerRecord logger in loggerRecords)
+            {
+                if (logger.ChannelData == null || logger.LoggerInfo == null)
+                    continue;
+                var host = logger.HostInfo;
+                LogIIRecord r = new LogIIRecord { RecordID = Guid.NewGuid().ToString(), RecordName = logger.LoggerBriefInfo.LoggerName, SerialNumber = host.SN, Model = host.GaugeType };
+                r.RecordNumber = host.GaugeType + "_" + DateTime.Now.ToString("yyyyMMddHHmmss");
+                r.RangeDown = host.RangeLow;
+                r.RangeUp = host.RangeHigh;
+                r.RangeUnit = r.RealUnit = host.RangeUnit;
+                r.Range = string.Format("({0}-{1}){2}", r.RangeDown, r.RangeUp, r.RangeUnit);
+                r.StartDateTime = logger.LoggerBriefInfo.StartTime;
+                r.CollectInterval = logger.LoggerInfo.Interval.ToString();
+                int channels = logger.LoggerInfo.ChannelInfos.Count;
+                r.Counts = channels == 0 ? 0 : logger.ChannelData.Length / channels;
+                r.EndDateTime = r.StartDateTime.AddSeconds((double)logger.LoggerInfo.Interval * r.Counts);
+                r.MaxValue = r.AvgValue = r.MinValue = "---";
+                r.IsUpload = "1";
+                LogIIRecordData record = new LogIIRecordData { LogIIRecord = r, ADT760ChannelInfos = new List<ADT760ChannelInfo>(), ADT760ChannelDatas = new List<ADT760ChannelData>() };
+                for (int c = 0; c < channels; c++)
+                {
+                    var info = logger.LoggerInfo.ChannelInfos[c];
+                    record.ADT760ChannelInfos.Add(new ADT760ChannelInfo { ID = r.RecordID + c, RecordID = r.RecordID, SN = info.SN, Down = info.Lrv, Up = info.Urv, Unit = info.ChannelUnit?.Name, ChannelName = info.ChannelName });
+                }
+                for (int i = 0; i < r.Counts; i++)
+                {
+                    DateTime time = r.StartDateTime.AddSeconds((double)logger.LoggerInfo.Interval * i);
+                    for (int c = 0; c < channels; c++)
+                    {
+                        record.ADT760ChannelDatas.Add(new ADT760ChannelData { ChannelInfoID = record.ADT760ChannelInfos[c].ID, ChannelValue = logger.ChannelData[i * channels + c], CollectTime = time });
+                    }
+                }
+                records.Add(record);
+            }
+            return Upload(records);
+        }
     }
 }

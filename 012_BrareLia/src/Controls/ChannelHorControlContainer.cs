@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Selbera.Comm.Data.TAU;
-using Selbera.Json;
 using BrareLia.Module;
 
 namespace BrareLia.Controls

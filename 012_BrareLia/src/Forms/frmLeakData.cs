@@ -23,7 +23,6 @@ using BrareLia.BizLogic.Structs;
 using BrareLia.Base;
 using System.Threading;
 using Selbera.DynamicDataDisplay.Controls.Lines.PointMarkers;
-using AsposeFunc = BrareLia.FunctionModule.AsposeFunc;
 
 namespace BrareLia.Forms
 {

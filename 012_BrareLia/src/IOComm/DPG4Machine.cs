@@ -3,6 +3,7 @@ using System.Linq;
 using Selbera.Comm.Devices.DPG2;
 using BrareLia.BizLogic;
 using Selbera.Comm.Devices;
+using Selbera.Comm.Core;
 using BrareLia.Model;
 using BrareLia.Base;
 

@@ -9,7 +9,6 @@ using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.Thermology;
-using CaculationEngine.HB04;
 
 namespace BrareLia.IOComm
 {

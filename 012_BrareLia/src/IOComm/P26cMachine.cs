@@ -4,7 +4,6 @@ using BrareLia.Base;
 using BrareLia.Model;
 
 using Selbera.Comm.Devices;
-using Selbera.Comm.Devices.DPG;
 using Selbera.Comm.Devices.MPC2;
 using Selbera.Comm.Data.Common;
 

@@ -13,6 +13,7 @@ using BrareLia.IOComm;
 using BrareLia.Model;
 using BrareLia.Configuration;
 using Selbera.Comm.Data.Common;
+using PGC2 = Selbera.Comm.Devices.PGC2;
 using System.Runtime.Serialization.Json;
 
 namespace BrareLia.IOComm

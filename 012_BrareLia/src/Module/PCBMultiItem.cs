@@ -10,6 +10,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 using BrareLia.Controls;
 using System.Windows.Forms.Integration;
 using ChartView = BrareLia.Forms.ChartView;
+using Selbera.Comm.Devices.PCB.Data;
 
 namespace BrareLia.Module
 {

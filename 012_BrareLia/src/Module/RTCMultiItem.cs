@@ -10,6 +10,7 @@ using BrareLia.Controls;
 using Microsoft.Research.DynamicDataDisplay;
 using BrareLia.Forms;
 using BrareLia.Registeration;
+using Selbera.Comm.Devices.ATCU.Data;
 
 namespace BrareLia.Module
 {

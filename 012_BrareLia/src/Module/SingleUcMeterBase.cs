@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Forms;
 using ConstKit.Windows.Drawing;
 using Selbera.Comm.Devices;
-using Selbera.Comm.Devices.DPG;
 using Selbera.Domain.DataProcessing;
 using Selbera.Domain.Thermology;
 using Microsoft.Research.DynamicDataDisplay;

@@ -12,6 +12,7 @@ using BrareLia.Controls;
 using BrareLia.Forms;
 using BrareLia.Properties;
 using BrareLia.Registeration;
+using Selbera.Comm.Devices.ATC.Data;
 
 namespace BrareLia.Module
 {

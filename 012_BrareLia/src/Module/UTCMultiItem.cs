@@ -7,6 +7,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 using Microsoft.Research.DynamicDataDisplay;
 using BrareLia.Controls;
 using BrareLia.Forms;
+using Selbera.Comm.Devices.ATCU.Data;
 
 namespace BrareLia.Module
 {

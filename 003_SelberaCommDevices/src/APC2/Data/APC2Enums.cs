@@ -1,5 +1,13 @@
 namespace Selbera.Comm.Devices.APC2.Data
 {
+    using Selbera.Domain.Mechanics;
+
+    /// <summary>A pressure as the controller shows it, rounded to its display digits.</summary>
+    public class RoundedPressure
+    {
+        public Pressure pressure;
+    }
+
     /// <summary>Pressure channel of a controller; the number is the one MEASure:SCALar:PRESsure&lt;n&gt;? carries.</summary>
     public enum PressureModel
     {
@@ -12,6 +20,17 @@ namespace Selbera.Comm.Devices.APC2.Data
         PositivePressure = 6,
         NegativePressure = 7,
         AtmosPressure = 8,
+        // The actual pressure of the controller and of its external modules A and B.
+        Actual = ControllerModule,
+        ActualA = ExternalAPressure,
+        ActualB = ExternalBPressure,
+    }
+
+    /// <summary>An external pressure module whose on-line state can be read.</summary>
+    public enum OnLinePressureModelType
+    {
+        ExternalA = PressureModel.ExternalAPressure,
+        ExternalB = PressureModel.ExternalBPressure,
     }
 
     public enum DeviceModelEnum
@@ -39,12 +58,13 @@ namespace Selbera.Comm.Devices.APC2.Data
         MelvoNor_U,
     }
 
-    public enum PumpTestItem
+    /// <summary>Markers of the items in a pump test state text.</summary>
+    public static class PumpTestItem
     {
-        InletValveOn,
-        InletValveOff,
-        OutletValveOn,
-        OutletValveOff,
+        public const string InletValveOn = "InletValveOn";
+        public const string InletValveOff = "InletValveOff";
+        public const string OutletValveOn = "OutletValveOn";
+        public const string OutletValveOff = "OutletValveOff";
     }
 
     public enum ElectricMeasureFunction

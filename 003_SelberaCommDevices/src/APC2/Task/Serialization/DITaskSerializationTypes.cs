@@ -2,7 +2,6 @@ using System;
 using ProtoBuf;
 using Selbera.Comm.Devices.APC2.Task.Serialization.XFerFunction;
 using Selbera.Comm.Devices.APC2.Task.Types;
-using Selbera.Comm.Devices.Common.Task.Serialization;
 using Selbera.Comm.Data.Common;
 
 namespace Selbera.Comm.Devices.APC2.Task.Serialization
