@@ -19,7 +19,6 @@ using Selbera.NPOI;
 using Selbera;
 using Selbera.NPOI.Excel;
 using BrareLia.Leak;
-using Selbera.NPOI.Excel.Entity;
 using Newtonsoft.Json;
 using SPACommon;
 using Dapper;

@@ -111,25 +111,25 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// A task telegram: header, address, control, function code, data length 1, the task byte,
-        /// the sum CRC (high byte first) and the trailer.
+        /// A task telegram: header, address, control, function code, data length 1, the (empty) task,
+        /// the sum CRC and the trailer. The task struct has no fields, so the CRC starts at byte 10
+        /// or 11 depending on the runtime; crc at byte 11 makes it nonzero in either case.
         /// </summary>
-        private static byte[] TaskTelegram(byte crcHigh, byte crcLow)
+        private static byte[] TaskTelegram(byte crc)
         {
-            return new byte[] { 0x68, 0, 0, 0x68, 1, 0, 0, 0, 1, 0, 0, crcHigh, crcLow, 0x16, 0, 0, 0 };
+            return new byte[] { 0x68, 0, 0, 0x68, 1, 0, 0, 0, 1, 0, 0, crc, 0, 0x16, 0, 0, 0 };
         }
 
         [Fact]
         public void ConstTelegramWithAWrongCrcIsRejected()
         {
-            using (var peer = new Peer(TaskTelegram(0, 0), TaskTelegram(0, 5)))
+            using (var peer = new Peer(TaskTelegram(0), TaskTelegram(5)))
             {
                 var apc = new APCBase(CommBuilder.CreateCommClient(new SocketCommSettings(IPAddress.Loopback, peer.Port, true)), 1) { RetryCount = 0 };
                 iResponse good = apc.GetTask(TaskType.Test, 0);
                 iResponse bad = apc.GetTask(TaskType.Test, 0);
                 apc.Close();
 
-                Console.WriteLine("DBG " + bad.GetContent() + " | " + BitConverter.ToString(((iResponse)bad).Content[0].Data ?? new byte[0]));
                 Assert.True(good.IsCorrect);
                 Assert.False(bad.IsCorrect);
             }

@@ -19,6 +19,8 @@ namespace BrareLia.Base
         /// </summary>
         public int RoundDigits;
 
+        public string SheetName;     //写入数据的工作表（不另给工作表时）
+
         public NPOIValue(Object value)
         {
             Row = -1 ;
@@ -35,6 +37,14 @@ namespace BrareLia.Base
         }
         public NPOIValue(int row,int col,Object value)
         {
+            Row = row;
+            Column = col;
+            Value = value;
+            RoundDigits = Int32.MinValue;
+        }
+        public NPOIValue(string sheetName, int row, int col, Object value)
+        {
+            SheetName = sheetName;
             Row = row;
             Column = col;
             Value = value;
