@@ -415,7 +415,7 @@ namespace BrareLia
                 }
                 meterControl_ChangeModuleToChangeGaintChart(meter as UcMeterDPGW);
             }
-            else if (meter is BrareLia.Controls.VG.Multi.VGUcMeter)
+            else if (meter is VGUcMeter)
             {
                 this.HideT02ChannelsIfNeed();
 

@@ -55,18 +55,15 @@ namespace Selbera.Comm.Devices
         }
 
         /// <summary>
-        /// The exchanges as text, one line each ("command => answer"), then the error.
+        /// The response as text: its type name, the exchanges one line each ("command => answer"), then the error.
         /// </summary>
-        public string GetContent(bool withCommands, bool withAnswers)
+        public string GetContent(bool include_detail, bool typeName)
         {
             var text = new StringBuilder();
-            foreach (iResult result in Content.Where(t => t != null))
-            {
-                if (withCommands) text.Append(result.Command);
-                if (withCommands && withAnswers) text.Append(" => ");
-                if (withAnswers) text.Append(result.IsCorrect ? result.GetResultText() : "(" + result.ErrorCode + ")");
-                text.AppendLine();
-            }
+            if (typeName) text.AppendLine(GetType().Name);
+            if (include_detail)
+                foreach (iResult result in Content.Where(t => t != null))
+                    text.AppendLine(result.Command + " => " + (result.IsCorrect ? result.GetResultText() : "(" + result.ErrorCode + ")"));
             text.Append(ErrorCode);
             return text.ToString();
         }

@@ -121,7 +121,7 @@ namespace BrareLia.BizLogic
                 if( !Running ) { break; }
 
                 // 获得所有显示波形的窗体
-                List<UserControl> UcList = MainForm.GetOnlineDevices();
+                List<System.Windows.Forms.UserControl> UcList = MainForm.GetOnlineDevices();
                 for( int i = 0; i < UcList.Count; i++ )
                 {
                     // Also checked inside the device loop, so Stop does not have to wait for every

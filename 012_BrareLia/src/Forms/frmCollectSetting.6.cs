@@ -896,7 +896,7 @@ namespace BrareLia.Forms
         private void RefreshDGV()
         {
             dgvNetDevice.Rows.Clear();
-            System.Data.DataSet.NetDeviceConfigDataTable netCfgTable = NetDeviceConfig.Instance.GetTable();
+            BrareLia.DataAccess.DataSet.NetDeviceConfigDataTable netCfgTable = NetDeviceConfig.Instance.GetTable();
 
             for (int i = 0; i < netCfgTable.Rows.Count; i++)
             {

@@ -48,6 +48,14 @@ namespace Selbera.Comm.Devices
     MPC770S_B,
     MPC770C_B,
     MPC770C_D,
+    ONE_MODULE_OF_LIQUID,
+    TWO_MODULE_OF_LIQUID,
+    ONE_MODULE_OF_GAS,
+    ONE_MODULE_OF_HIGH_GAS,
+    ONE_MODULE_OF_5M,
+    ONE_MODULE_OF_7C,
+    TWO_MODULE_OF_60C,
+    TWO_MODULE_OF_OTHER,
   }
 
   /// <summary>
