@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Selbera.Domain.Mechanics;
+using Selbera.Comm.Core.Hid;
 using System.Windows.Forms;
 using Selbera.Comm.Data;
 using System.Runtime.InteropServices;

@@ -50,16 +50,16 @@ namespace BrareLia.Module
                 // clears Controls first so the layout is rebuilt.
                 if (_ChartViewPanel.Controls.Count < 1)
                 {
-                    if (TemperatureHost.Child.Lines.Count > 0)
+                    if (ChartTemperature.Lines.Count > 0)
                     {
                         _ChartViewPanel.Controls.Add(TemperatureHost);
                         TemperatureHost.Height = this.HostHeight;
                         TemperatureHost.Dock = DockStyle.Fill;
                     }
-                    if (PressureHost.Child.Lines.Count > 0)
+                    if (ChartPressure.Lines.Count > 0)
                     {
                         _ChartViewPanel.Controls.Add(PressureHost);
-                        if (TemperatureHost.Child.Lines.Count > 0)
+                        if (ChartTemperature.Lines.Count > 0)
                         {
                             PressureHost.Height = HostHeight / 2;
                             PressureHost.Dock = DockStyle.Bottom;
@@ -74,10 +74,10 @@ namespace BrareLia.Module
                     // Child is checked for null here but not for the temperature and pressure
                     // hosts. InitializeCurve always assigns all four children, so those two are
                     // expected to be set before this getter runs.
-                    if (ElectricityHost.Child != null && ElectricityHost.Child.Lines.Count > 0)
+                    if (ElectricityHost.Child != null && ChartElectricity.Lines.Count > 0)
                     {
                         _ChartViewPanel.Controls.Add(ElectricityHost);
-                        if (PressureHost.Child.Lines.Count > 0 || TemperatureHost.Child.Lines.Count > 0)
+                        if (ChartPressure.Lines.Count > 0 || ChartTemperature.Lines.Count > 0)
                         {
                             ElectricityHost.Height = HostHeight / 2;
                             ElectricityHost.Dock = DockStyle.Bottom;
@@ -89,10 +89,10 @@ namespace BrareLia.Module
                         }
                     }
 
-                    if (ACDCHost.Child != null && ACDCHost.Child.Lines.Count > 0)
+                    if (ACDCHost.Child != null && ChartACDC.Lines.Count > 0)
                     {
                         _ChartViewPanel.Controls.Add(ACDCHost);
-                        if (PressureHost.Child.Lines.Count > 0 || TemperatureHost.Child.Lines.Count > 0 || ElectricityHost.Child.Lines.Count > 0)
+                        if (ChartPressure.Lines.Count > 0 || ChartTemperature.Lines.Count > 0 || ChartElectricity.Lines.Count > 0)
                         {
                             ACDCHost.Height = HostHeight / 2;
                             ACDCHost.Dock = DockStyle.Bottom;

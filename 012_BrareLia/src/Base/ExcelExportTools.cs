@@ -1085,7 +1085,7 @@ namespace BrareLia.Base
                             {
                                 // Every cell is written as text, whatever type the column has in
                                 // the DataTable.
-                                createRow.CreateCell(sheetColumnCounti, CellType.STRING).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[sheetColumnCounti]].ToString());
+                                createRow.CreateCell(sheetColumnCounti, CellType.String).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[sheetColumnCounti]].ToString());
                             }
 
                             currentDataTableLength++;
@@ -1399,13 +1399,13 @@ namespace BrareLia.Base
                                 // A missing header cell is created and given the width of column
                                 // 0, so extra columns line up with the first.
                                 lastSheetCurrentRow.CreateCell(sheeti);
-                                int columnWidth = sheet.GetColumnWidth(0);
+                                int columnWidth = (int)sheet.GetColumnWidth(0);
                                 sheet.SetColumnWidth(sheeti, columnWidth);
                                 #endregion
                             }
 
                             //清除表头单元格中的公式
-                            if (lastSheetCurrentRow.GetCell(sheeti).CellType == CellType.FORMULA
+                            if (lastSheetCurrentRow.GetCell(sheeti).CellType == CellType.Formula
                                 && !string.IsNullOrEmpty(lastSheetCurrentRow.GetCell(sheeti).CellFormula))
                             {
                                 // Any formula is cleared before the column name is written, so the
@@ -1432,7 +1432,7 @@ namespace BrareLia.Base
                             IRow createRow = sheet.CreateRow(sheetCurrentLastRowId + 1);
                             for (int sheetColumnCounti = 0; sheetColumnCounti < exportColumnsLength; sheetColumnCounti++)
                             {
-                                createRow.CreateCell(sheetColumnCounti, CellType.STRING).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[sheetColumnCounti]].ToString());
+                                createRow.CreateCell(sheetColumnCounti, CellType.String).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[sheetColumnCounti]].ToString());
                             }
 
                             currentDataTableLength++;
@@ -1598,7 +1598,7 @@ namespace BrareLia.Base
                             IRow lastSheetCurrentRow = sheet.CreateRow(currentSheetRowIndex + 1);
                             for (int tablei = 0; tablei < exportColumnsLength; tablei++)
                             {
-                                lastSheetCurrentRow.CreateCell(tablei, CellType.STRING).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
+                                lastSheetCurrentRow.CreateCell(tablei, CellType.String).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
                             }
 
                             currentDataTableLength++;
@@ -1780,7 +1780,7 @@ namespace BrareLia.Base
                             IRow lastSheetCurrentRow = sheet.CreateRow(currentSheetRowIndex + 1);
                             for (int tablei = 0; tablei < exportColumnsLength; tablei++)
                             {
-                                lastSheetCurrentRow.CreateCell(tablei, CellType.STRING).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
+                                lastSheetCurrentRow.CreateCell(tablei, CellType.String).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
                             }
 
                             currentDataTableLength++;
@@ -2029,7 +2029,7 @@ namespace BrareLia.Base
                             IRow lastSheetCurrentRow = sheet.CreateRow(currentSheetRowIndex + 1);
                             for (int tablei = 0; tablei < exportColumnsLength; tablei++)
                             {
-                                lastSheetCurrentRow.CreateCell(tablei, CellType.STRING).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
+                                lastSheetCurrentRow.CreateCell(tablei, CellType.String).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
                             }
 
                             currentDataTableLength++;
@@ -2204,7 +2204,7 @@ namespace BrareLia.Base
                             IRow lastSheetCurrentRow = sheet.CreateRow(currentSheetRowIndex + 1);
                             for (int tablei = 0; tablei < exportColumnsLength; tablei++)
                             {
-                                lastSheetCurrentRow.CreateCell(tablei, CellType.STRING).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
+                                lastSheetCurrentRow.CreateCell(tablei, CellType.String).SetCellValue(regulardatatable.Rows[currentDataTableLength][exportColumns[tablei]].ToString());
                             }
 
                             currentDataTableLength++;

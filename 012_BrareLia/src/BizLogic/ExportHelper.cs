@@ -1072,7 +1072,7 @@ namespace BrareLia.BizLogic
                             if (dataRow.GetCell(columnsIndex) == null)
                             {
                                 dataRow.CreateCell(columnsIndex);
-                                int tempColumnWidth = sheet.GetColumnWidth(0);
+                                int tempColumnWidth = (int)sheet.GetColumnWidth(0);
                                 sheet.SetColumnWidth(columnsIndex, tempColumnWidth);
                             }
                             // Formulas in header cells are cleared before the text is set, so the
@@ -1605,7 +1605,7 @@ namespace BrareLia.BizLogic
                                 }
                                 while (lastColumn >= columnIndex)
                                 {
-                                    width += reportSheet.GetColumnWidthInPixels(lastColumn);
+                                    width += (float)reportSheet.GetColumnWidthInPixels(lastColumn);
                                     lastColumn--;
                                 }
                             }

@@ -364,7 +364,7 @@ namespace BrareLia.Forms
                 // The reply's first line is split on commas. Field 1 is base64 data and field 2 is
                 // a CRC-CCITT sum over the decoded bytes. The reply is accepted only when the sum
                 // matches; a reply with fewer fields or a wrong sum yields null.
-                AnalyseReturnValueHandler<float[]> analysor = (returnValue, out result) =>
+                AnalyseReturnValueHandler<float[]> analysor = (string[] returnValue, out float[] result) =>
                 {
                     string[] valueArray = returnValue[0].Split(',');
                     if (valueArray.Length > 1)

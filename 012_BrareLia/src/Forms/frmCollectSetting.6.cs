@@ -765,7 +765,7 @@ namespace BrareLia.Forms
                              // there yet, so entries from the current session take precedence.
                              if (!DeviceUuids.Any(t1 => t1.Key == item.MAC) || DeviceUuids.Count < 1)
                              {
-                                 DeviceUuids.Add(item.MAC, new BLEUuid()
+                                 DeviceUuids.Add(item.MAC, new MeterScanner.BLEUuid()
                                  {
                                      Name = item.Name,
                                      ServiceUuid = item.ServiceUuid,

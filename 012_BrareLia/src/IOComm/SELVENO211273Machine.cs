@@ -7,6 +7,7 @@ using System.Threading;
 using BrareLia.Configuration;
 using BrareLia.Base;
 
+using Selbera.Comm.Devices;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain;
 using Selbera.Domain.Thermology;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using Selbera.Domain;
@@ -65,6 +66,8 @@ namespace Selbera.Comm.Devices
   public static class UnitIDConverter
   {
     public static readonly Dictionary<Unit, int> UnitCodeDictionary = Codes("inH2O", 1, "inHg", 2, "ftH2O", 3, "mmH2O", 4, "mmHg", 5, "psi", 6, "bar", 7, "mbar", 8, "Pa", 11, "kPa", 12, "torr", 13, "atm", 14, "MPa", 237, "hPa", 238);
+    /// <summary>Codes of the ConST ":W:OUNIT:" command, as sent.</summary>
+    public static readonly Dictionary<Unit, string> UnitStringDictionary = Codes("Pa", 1, "kPa", 2, "MPa", 3, "mbar", 4, "bar", 5, "psi", 6, "mmH2O", 7, "mmHg", 8, "kgf/cm2", 10, "inH2O", 11, "inHg", 12).ToDictionary(c => c.Key, c => c.Value.ToString());
     public static readonly Dictionary<Unit, int> UnitCodeDictionary_BP = Codes("inHg", 2, "mmHg", 5, "psi", 6, "mbar", 8, "kPa", 12, "hPa", 238);
     public static readonly Dictionary<Unit, int> UnitCodeDictionary_LLP = Codes("inH2O", 1, "mmH2O", 4, "mbar", 8, "Pa", 11, "kPa", 12);
 

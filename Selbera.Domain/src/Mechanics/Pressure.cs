@@ -24,6 +24,12 @@ namespace Selbera.Domain.Mechanics
             get { return new Pressure(); }
         }
 
+        /// <summary>True for a pressure with no value or no unit, such as Empty.</summary>
+        public bool IsEmpty()
+        {
+            return Unit == Unit.unknown || double.IsNaN(Value);
+        }
+
         /// <summary>
         /// The same pressure in another unit. When either unit is not a pressure unit the value
         /// is returned as it is.
