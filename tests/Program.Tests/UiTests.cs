@@ -40,5 +40,39 @@ namespace Program.Tests
             Assert.Equal("en-US", SoftwareLangService.CurrentLanguageName);
             Directory.Delete(dir, true);
         }
+        class ProbeButton : BrareLia.Controls.ExButton
+        {
+            public void ClickAt(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); OnClick(System.EventArgs.Empty); }
+        }
+
+        [Fact]
+        public void ExButton_TogglesPressOnBodyClicks_AndReportsCloseIconClicks()
+        {
+            var b = new ProbeButton { Size = new Size(100, 80), PressEnable = true, ShowCloseIcon = true, CloseIcon = new Bitmap(16, 16) };
+            var clicks = new System.Collections.Generic.List<bool>();
+            b.ExClick += (s, closed) => clicks.Add(closed);
+            b.ClickAt(50, 50);
+            Assert.True(b.Press);
+            b.ClickAt(90, 8);
+            Assert.True(b.Press);
+            Assert.Equal(new[] { false, true }, clicks);
+        }
+
+        [Fact]
+        public void ProgressBarEx_KeepsValueWithinBounds()
+        {
+            var p = new BrareLia.Controls.ProgressBarEx { Maximum = 100, Value = 150 };
+            Assert.Equal(100, p.Value);
+            p.Maximum = 40;
+            Assert.Equal(40, p.Value);
+            p.Value = -5;
+            Assert.Equal(0, p.Value);
+        }
+
+        [Fact]
+        public void StartPromptKey_ResolvesToText()
+        {
+            Assert.Equal("The software is running already.", BrareLia.LangService.Resources["Program_MultiOpenPrompt"]);
+        }
     }
 }
