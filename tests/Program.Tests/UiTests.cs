@@ -40,6 +40,7 @@ namespace Program.Tests
             Assert.Equal("en-US", SoftwareLangService.CurrentLanguageName);
             Directory.Delete(dir, true);
         }
+
         class ProbeButton : BrareLia.Controls.ExButton
         {
             public void ClickAt(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); OnClick(System.EventArgs.Empty); }
