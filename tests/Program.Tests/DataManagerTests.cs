@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using BrareLia;
+using BrareLia.DataAccess;
+using BrareLia.DataAccess.NewDSet;
+using BrareLia.Update;
+using Xunit;
+using Biz = BrareLia.BizLogic;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The data manager's delete, backup and compact, and the update check of the help tab.
+    /// </summary>
+    public class DataManagerTests
+    {
+        static DataManagerTests() { Host.UseDatabase(); }
+
+        static readonly DateTime T0 = new DateTime(2024, 5, 2, 9, 0, 0);
+
+        static void AddChannelRecord(string id)
+        {
+            Assert.True(LogIIRecord.Instance.Add(new Biz.LogIIRecord { RecordID = id, SerialNumber = "SN2", Model = "DPG2", StartDateTime = T0, EndDateTime = T0 }));
+            Assert.True(ADT760ChannelInfo.Instance.Add("P", id, "kPa", id + "-P", 0, 1, 100));
+            Assert.True(ADT760ChannelData.Instance.Add(id + "-P", 1.5, T0));
+            Assert.True(Alarm.Instance.Insert(90, 10, "kPa", id, true, true));
+        }
+
+        static void Invoke(frmDataManager manager, string step, params object[] args)
+        {
+            typeof(frmDataManager).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, args);
+        }
+
+        [Fact]
+        public void DeletingAChannelRecord_RemovesItsChannelsReadingsAndAlarms()
+        {
+            AddChannelRecord("REC-DPG2");
+            var manager = new frmDataManager();
+            // The delete button's per-type steps for a DPG2 record (the button itself asks for confirmation).
+            Invoke(manager, "Delete760Data", "REC-DPG2", "DPG2");
+            Invoke(manager, "DeleteAlarmData", "REC-DPG2");
+
+            Assert.Empty(LogIIRecord.Instance.GetLogIIRecords("REC-DPG2"));
+            Assert.Empty(ADT760ChannelInfo.Instance.GetDataByRecordID("REC-DPG2"));
+            Assert.Empty(ADT760ChannelData.Instance.GetDataByChannelInfoID("REC-DPG2-P"));
+            Assert.Empty(Alarm.Instance.GetDataByChannelInfoID("REC-DPG2"));
+        }
+
+        [Fact]
+        public void Compact_ShrinksTheFile_AndABackupCopyHoldsTheRecords()
+        {
+            string file = SQLiteDatabase.Instance.DBFileName, backup = Path.Combine(Host.Home, "backup.db3");
+            for (int i = 0; i < 300; i++) LogIIPressure.Instance.Add("REC-BIG", i, new string('9', 400), "kPa", T0, "20");
+            LogIIPressure.Instance.Delete("REC-BIG");
+            long before = new FileInfo(file).Length;
+
+            SQLiteDatabase.Instance.CompressDatabase();
+            Assert.True(new FileInfo(file).Length < before);
+
+            AddChannelRecord("REC-KEPT");
+            SQLiteDatabase.Instance.Connection.Close();
+            File.Copy(file, backup, true);
+            using (var conn = new System.Data.SQLite.SQLiteConnection("data source=" + backup))
+            using (var cmd = new System.Data.SQLite.SQLiteCommand("SELECT COUNT(*) FROM LogIIRecord WHERE RecordID = 'REC-KEPT'", conn))
+            {
+                conn.Open();
+                Assert.Equal(1L, cmd.ExecuteScalar());
+            }
+            Assert.Single(LogIIRecord.Instance.GetLogIIRecords("REC-KEPT"));
+        }
+
+        [Fact]
+        public void UpdateCheck_ReportsANewerVersionOnTheServer_AndNoneWhenItIsDown()
+        {
+            string published = Path.Combine(Host.Home, "published");
+            Directory.CreateDirectory(published);
+            File.WriteAllText(Path.Combine(published, "ProductInfo.ini"), "[ProductInfo]\r\nVersion=V 2.1.0\r\n");
+            string zip = Path.Combine(Host.Home, "ProductInfo.zip");
+            new SystemEx.ICEZipLib.ZipHelper().Compress(zip, "", published);
+            byte[] body = File.ReadAllBytes(zip);
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task serve = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    stream.Read(new byte[8192], 0, 8192);
+                    byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(head, 0, head.Length);
+                    stream.Write(body, 0, body.Length);
+                }
+            });
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/ProductInfo.zip";
+
+            // The program sets these from its Profile.ini beside the exe; the test host's exe has none.
+            Host.Call("BrareLia.Registeration.SoftwareService", "GetDeployVersion");
+            WebRequest.DefaultWebProxy = null;
+            Constant.SetConstant(new Dictionary<string, string> { { "SoftWarePID", "1" }, { "SoftWareFileName", "LogII.exe" }, { "SoftWareName", "LogII" },
+                { "SoftWareVersion", "2.0.5" }, { "SoftWareUpdatePackURL", url }, { "SoftWareUpdateINIURL", url },
+                { "SoftWareCulture", "en-US" }, { "SoftWareCompany", "Telveria" } });
+            try
+            {
+                Assert.True(UpdateChecker.VersionCompared());
+                Assert.True(serve.Wait(10000));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+            Assert.False(UpdateChecker.VersionCompared());
+            // The version file lands under the user's Documents (Mono fixes that folder at start-up).
+            Directory.Delete((string)typeof(UpdateChecker).GetField("localUpdateFilesLocation", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null), true);
+        }
+    }
+}
