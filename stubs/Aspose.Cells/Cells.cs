@@ -1,6 +1,6 @@
 // Stands in for Aspose.Cells, a paid spreadsheet library that is not used here: only the members the program calls,
 // doing the work with NPOI (load and save .xls/.xlsx, cells, styles, comments, pictures).
-// Saving to a .pdf name writes a plain PDF that lists the text of every visible sheet, one line per row
+// Saving to a .pdf name writes a plain PDF that lists the text (formulas as their results) of every visible sheet, one line per row
 // (Helvetica, characters outside Latin-1 shown as '?'); no layout, styles or pictures.
 // License.SetLicense behaves as the library does when it finds no valid licence: it throws.
 using System;
@@ -73,6 +73,7 @@ namespace Aspose.Cells
         private void SavePdf(string fileName)
         {
             DataFormatter formatter = new DataFormatter();
+            IFormulaEvaluator evaluator = Book.GetCreationHelper().CreateFormulaEvaluator();
             List<string> lines = new List<string>();
             for (int s = 0; s < Book.NumberOfSheets; s++)
             {
@@ -81,7 +82,7 @@ namespace Aspose.Cells
                 lines.Add(sheet.SheetName);
                 foreach (IRow row in Enumerable.Range(0, sheet.LastRowNum + 1).Select(r => sheet.GetRow(r)).Where(r => r != null))
                 {
-                    string text = string.Join("  ", row.Cells.Select(c => formatter.FormatCellValue(c)).Where(t => t.Length > 0));
+                    string text = string.Join("  ", row.Cells.Select(c => formatter.FormatCellValue(c, evaluator)).Where(t => t.Length > 0));
                     if (text.Length > 0) lines.Add(text);
                 }
             }

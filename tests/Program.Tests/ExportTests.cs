@@ -1,11 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BrareLia;
+using BrareLia.Base;
+using BrareLia.BizLogic;
+using LanguageSelect;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using Selbera.NPOI.Excel;
 using SystemEx.ICEZipLib;
 using Xunit;
+using Biz = BrareLia.BizLogic;
+using Dao = BrareLia.DataAccess;
 
 namespace Program.Tests
 {
+    /// <summary>
+    /// Export of stored records through the exporters the viewers and the data manager call, on the shipped
+    /// report templates (Templates\ beside the program).
+    /// </summary>
     public partial class ExportTests
     {
+        static readonly string Templates = Path.Combine(Path.GetDirectoryName(typeof(ExportHelper).Assembly.Location), "Templates");
+        static readonly string[] Columns = { "MeasureID", "CollectTime", "Pressure", "Unit", "Temperature" };
+
+        static ExportTests()
+        {
+            Host.UseDatabase();
+            SoftwareLangService.SetLanguage("en-US");
+        }
+
+        /// <summary>A record with two readings, and its fields as the data manager passes them to the exporters.</summary>
+        static DataTable AddRecord(string id, string sn)
+        {
+            DateTime t0 = new DateTime(2024, 6, 1, 9, 0, 0);
+            Assert.True(Dao.LogIIRecord.Instance.Add(new Biz.LogIIRecord { RecordID = id, SerialNumber = sn, Model = "DPG211", StartDateTime = t0, EndDateTime = t0 }));
+            Assert.True(Dao.LogIIPressure.Instance.Add(id, 1, "1.5", "kPa", t0, "20.1"));
+            Assert.True(Dao.LogIIPressure.Instance.Add(id, 2, "1.6", "kPa", t0.AddSeconds(1), "20.2"));
+            DataTable info = new DataTable();
+            foreach (string c in new[] { "C1", "C2", "C3", "C4", "C5" }) info.Columns.Add(c);
+            foreach (string[] field in new[] { new[] { "Model", "DPG211" }, new[] { "SerialNumber", sn }, new[] { "Range", "(0-60)kPa" },
+                new[] { "MaxValue", "1.6" }, new[] { "RecordName", "Run " + id }, new[] { "TemperatureUnit", "℃" } })
+                info.Rows.Add(field[0], field[1], "");
+            return info;
+        }
+
+        /// <summary>What a viewer's export does before the charts: the template copied to the target and filled.</summary>
+        static string ExportWorkbook(string id, DataTable info, string file)
+        {
+            File.Copy(Path.Combine(Templates, "Template_en-US.xls"), file, true);
+            int sheets = 0;
+            ExportHelper.DataTable211ExcelbookNPOI(Dao.LogIIPressure.Instance.GetDataByRecordID(id), info, Columns, file, "ADT681,ADT672", true, ref sheets, "");
+            return file;
+        }
+
+        static string Text(IWorkbook book, string sheet, int row, int column)
+        {
+            return new NPOI.SS.UserModel.DataFormatter().FormatCellValue(book.GetSheet(sheet).GetRow(row).GetCell(column), book.GetCreationHelper().CreateFormulaEvaluator());
+        }
+
+        [Fact]
+        public void OneRecord_ToWorkbook_TheReportShowsItsFieldsAndTheDataSheetItsReadings()
+        {
+            DataTable info = AddRecord("EXP-1", "SN-X1");
+            string file = ExportWorkbook("EXP-1", info, Path.Combine(Host.Home, "one.xls"));
+
+            HSSFWorkbook book = new HSSFWorkbook(File.OpenRead(file));
+            Assert.Equal("SN-X1", Text(book, "Report", 3, 1));
+            Assert.Equal("Run EXP-1", Text(book, "Report", 14, 1));
+            Assert.Equal(new[] { "2", "1.6", "kPa", "20.2" }, new[] { Text(book, "Sheet1", 3, 0), Text(book, "Sheet1", 3, 2), Text(book, "Sheet1", 3, 3), Text(book, "Sheet1", 3, 4) });
+            Assert.True(book.IsSheetHidden(book.GetSheetIndex("Sheet2")));
+            Assert.Equal(TemplateVersion.WithComment, ExportHelper.CheckIsTheTemplateVersion(file));
+        }
+
+        [Fact]
+        public void OneRecord_ToXmlAndCsv_CarriesItsFieldsAndReadings()
+        {
+            DataTable info = AddRecord("EXP-2", "SN-X2");
+            DataTable readings = Dao.LogIIPressure.Instance.GetDataByRecordID("EXP-2");
+            string xml = Path.Combine(Host.Home, "one.xml"), csv = Path.Combine(Host.Home, "one.csv");
+
+            // As the data manager's XML export: the template copied, the field names marked for replacement.
+            File.Copy(Path.Combine(Templates, "XMLTemplatesEN.xml"), xml, true);
+            DataTable marked = info.Copy();
+            foreach (DataRow row in marked.Rows) row[0] = "*_*" + row[0] + "*_*";
+            Assert.True(ExportHelper.DataTableToExcelXml(readings, marked, Columns, xml));
+            Assert.True(ExportHelper.DataTableToCSV(readings, info, Columns, csv));
+
+            string text = File.ReadAllText(xml);
+            Assert.Contains(">SN-X2<", text);
+            Assert.Contains(">20.2<", text);
+            Assert.DoesNotContain("#EXCELPARAM#", text);
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal("\"SerialNumber\"", lines[1].Split(new[] { ',', ';' })[0]);
+            Assert.StartsWith("\"2\"", lines[lines.Length - 1]);
+            Assert.Contains("\"1.6\"", lines[lines.Length - 1]);
+        }
+
+        [Fact]
+        public void MergedExport_OfTwoRecords_HasAReportAndADataSheetForEach()
+        {
+            Directory.CreateDirectory(GlobalParameters.ExportTempFolderDir);
+            List<string> files = new List<string>();
+            List<ExportHelper> parts = new List<ExportHelper>();
+            foreach (string sn in new[] { "SNA", "SNB" })
+            {
+                string temp = Path.Combine(GlobalParameters.ExportTempFolderDir, sn);
+                files.Add(ExportWorkbook("EXP-" + sn, AddRecord("EXP-" + sn, sn), temp));
+                parts.Add(new ExportHelper { FilePath = temp, DataSheetNum = 1 });
+            }
+            SaveFileDialog target = new SaveFileDialog { FileName = Path.Combine(Host.Home, "merged.xls") };
+            // The test host's start-up folder holds no Templates, so the merge reads the shipped template as a custom one.
+            string custom = Path.Combine(GlobalParameters.CustomCertificateTemplateDirectoryPath, "Template_en-US.xls");
+            File.Copy(Path.Combine(Templates, "Template_en-US.xls"), custom, true);
+            Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle", "Custom");
+            try
+            {
+                // The merge step of the data manager's merged export (the per-record workbooks are made above).
+                typeof(frmDataManager).GetMethod("SummaryExcel", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(new frmDataManager(), new object[] { TempletStyleType.Original211, target, files, parts, false });
+            }
+            finally
+            {
+                Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle", "Default");
+                File.Delete(custom);
+            }
+
+            HSSFWorkbook book = new HSSFWorkbook(File.OpenRead(target.FileName));
+            Assert.Equal("SNA", Text(book, "SNAReport", 3, 1));
+            Assert.Equal("Run EXP-SNB", Text(book, "SNBReport", 14, 1));
+            Assert.Equal("1.6", Text(book, "SNBData1", 3, 2));
+            Assert.True(book.IsSheetHidden(book.GetSheetIndex("Report")));
+        }
+
         [Fact]
         public void ZipHelper_ExtractsWithThePasswordItWasPackedWith_AndRefusesAnother()
         {

@@ -17,7 +17,7 @@ namespace System.Windows
 
         /// <summary>
         /// Stands in for loading a component's compiled XAML: every element field the XAML names that is still empty
-        /// gets a new element of its type, so the code behind finds its named elements.
+        /// gets a new element of its type, so the code behind finds its named elements; they lie inside the component.
         /// </summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
@@ -30,8 +30,12 @@ namespace System.Windows
                     continue;
                 FrameworkElement element = constructor.Invoke(null) as FrameworkElement;
                 field.SetValue(component, element);
-                if (element != null)
-                    element.Name = field.Name;
+                if (element == null)
+                    continue;
+                element.Name = field.Name;
+                FrameworkElement owner = component as FrameworkElement;
+                if (owner != null)
+                    owner.NamedElements.Add(element);
             }
         }
     }

@@ -49,10 +49,34 @@ namespace System.Windows
 
         public double Height { get; set; } = double.NaN;
 
-        /// <summary>The size the host last gave the element (an ElementHost gives its child its client size).</summary>
-        public double ActualWidth { get; internal set; }
+        /// <summary>The size the element was last given (see Arrange).</summary>
+        public double ActualWidth { get; private set; }
 
-        public double ActualHeight { get; internal set; }
+        public double ActualHeight { get; private set; }
+
+        /// <summary>The elements its XAML names (see Application.LoadComponent); they lie inside it.</summary>
+        internal readonly List<FrameworkElement> NamedElements = new List<FrameworkElement>();
+
+        /// <summary>
+        /// Stands in for WPF's layout: the element takes its own Width/Height or else the size offered (an ElementHost
+        /// offers its client size), and offers that size on to the elements inside it.
+        /// </summary>
+        internal void Arrange(double width, double height)
+        {
+            ActualWidth = double.IsNaN(Width) ? width : Width;
+            ActualHeight = double.IsNaN(Height) ? height : Height;
+            foreach (UIElement element in ElementsInside())
+            {
+                FrameworkElement inside = element as FrameworkElement;
+                if (inside != null && inside != this)
+                    inside.Arrange(ActualWidth, ActualHeight);
+            }
+        }
+
+        internal virtual IEnumerable<UIElement> ElementsInside()
+        {
+            return NamedElements;
+        }
 
         public Thickness Margin
         {
@@ -100,6 +124,14 @@ namespace System.Windows.Controls
     public class ContentControl : Control
     {
         public object Content { get; set; }
+
+        internal override IEnumerable<UIElement> ElementsInside()
+        {
+            List<UIElement> inside = new List<UIElement>(base.ElementsInside());
+            if (Content is UIElement)
+                inside.Add((UIElement)Content);
+            return inside;
+        }
     }
 
     public class UserControl : ContentControl
@@ -137,7 +169,7 @@ namespace System.Windows.Controls
 
     public class UIElementCollection
     {
-        private readonly List<UIElement> elements = new List<UIElement>();
+        internal readonly List<UIElement> elements = new List<UIElement>();
 
         public int Add(UIElement element)
         {
@@ -158,6 +190,13 @@ namespace System.Windows.Controls
         public static void SetZIndex(UIElement element, int value)
         {
             element.SetValue(ZIndexProperty, value);
+        }
+
+        internal override IEnumerable<UIElement> ElementsInside()
+        {
+            List<UIElement> inside = new List<UIElement>(base.ElementsInside());
+            inside.AddRange(children.elements);
+            return inside;
         }
     }
 

@@ -25,10 +25,8 @@ namespace System.Windows.Forms.Integration
         private void ArrangeChild()
         {
             FrameworkElement element = child as FrameworkElement;
-            if (element == null)
-                return;
-            element.ActualWidth = ClientSize.Width;
-            element.ActualHeight = ClientSize.Height;
+            if (element != null)
+                element.Arrange(ClientSize.Width, ClientSize.Height);
         }
     }
 }
