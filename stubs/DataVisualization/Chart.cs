@@ -12,7 +12,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public Color PageColor { get; set; } = Color.White;
     }
 
-    public class Chart : Control
+    public class Chart : Control, System.ComponentModel.ISupportInitialize
     {
         private static readonly Color[] DefaultColors = { Color.Blue, Color.Red, Color.Green, Color.Orange, Color.Purple, Color.Brown };
 
@@ -20,6 +20,14 @@ namespace System.Windows.Forms.DataVisualization.Charting
         {
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
             BackColor = Color.White;
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
 
         public NamedCollection<ChartArea> ChartAreas { get; } = new NamedCollection<ChartArea>(a => a.Name);

@@ -26,13 +26,14 @@ namespace Selbera.IO.USB
     public static class USBDevice
     {
         /// <summary>
-        /// Adds every attached USB device with this vendor and product id to devices; true when
+        /// Adds every attached USB device (located, as Windows names it, on the hub port of its place in the file) with this vendor and product id to devices; true when
         /// any was found. BLE instruments (key Ble) are not on the USB bus.
         /// </summary>
         public static bool Find(int vid, int pid, ref List<DeviceProperties> devices)
         {
             bool found = false;
-            foreach (var item in AttachedInstruments.Read())
+            var attached = AttachedInstruments.Read();
+            foreach (var item in attached)
             {
                 if (item.ContainsKey("Ble") || AttachedInstruments.Hex(item, "Vid") != vid || AttachedInstruments.Hex(item, "Pid") != pid) continue;
                 item.TryGetValue("Family", out string family);
@@ -41,7 +42,7 @@ namespace Selbera.IO.USB
                 {
                     VID = vid,
                     PID = pid,
-                    DeviceLocation = "USB#" + item["Section"],
+                    DeviceLocation = string.Format("Port_#{0:D4}.Hub_#0001", attached.IndexOf(item) + 1),
                     FriendlyName = string.IsNullOrEmpty(port) ? family : family + " (" + port + ")",
                 });
                 found = true;
