@@ -384,7 +384,7 @@ namespace BrareLia
 
         /// <summary>
         /// Builds a row from the gauge's current real, max, min and average values in the target
-        /// unit. RealTemperature must have a value or .Value throws.
+        /// unit. A gauge without a temperature reading gives NaN.
         /// </summary>
         public override BufferPressureData GetData(DateTime current)
         {

@@ -83,14 +83,14 @@ namespace BrareLia
 
         private void ribLog_Click(object sender, EventArgs e)
         {
-            // This toggle is only for single-device builds, and each panel is cast to UcMeterDPG.
-            // For multi-device builds, the button does nothing here.
+            // This toggle is only for single-device builds. For multi-device builds, the button
+            // does nothing here.
             if (SupportMaxDeviceCounts == 1)
             {
                 foreach (UcMeterBase ucMeter in meterPanel.Controls)
                 {
-                    bool flag = !(ucMeter as UcMeterDPG).LogFlag;
-                    (ucMeter as UcMeterDPG).Log(flag);
+                    bool flag = !ucMeter.LogFlag;
+                    ucMeter.Log(flag);
                     // A red ball means logging was just switched on, and a green ball means it was
                     // switched off.
                     ribLog.Image = flag ? Properties.Resources.ballred : Properties.Resources.ballgreen;

@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -29,6 +30,8 @@ namespace InstrumentServer
         public double RangeLow { get; set; } = 0;
         public double RangeHigh { get; set; } = 1000;
         public string Unit { get; set; } = "kPa";
+        /// <summary>Where each command and its answer are written.</summary>
+        public TextWriter Trace { get; set; } = TextWriter.Null;
 
         public MpcServer(int port)
         {
@@ -87,7 +90,7 @@ namespace InstrumentServer
                             string line = text.ToString(0, end).TrimEnd('\r');
                             text.Remove(0, end + 1);
                             string answer = eof == '\0' ? AnswerConST(line) : AnswerScpi(line);
-                            Console.WriteLine("{0} => {1}", line, answer == null ? "(none)" : answer.TrimEnd('\0', '\r', '\n'));
+                            Trace.WriteLine("{0} => {1}", line, answer == null ? "(none)" : answer.TrimEnd('\0', '\r', '\n'));
                             if (answer != null)
                             {
                                 byte[] bytes = Encoding.ASCII.GetBytes(answer);
@@ -96,7 +99,7 @@ namespace InstrumentServer
                         }
                     }
                 }
-                catch (Exception ex) when (ex is System.IO.IOException || ex is SocketException)
+                catch (Exception ex) when (ex is IOException || ex is SocketException)
                 {
                     // The program closed the connection.
                 }

@@ -19,7 +19,7 @@ namespace InstrumentServer
                 Console.Error.WriteLine("usage: InstrumentServer.exe <port>");
                 return 1;
             }
-            var server = new MpcServer(port);
+            var server = new MpcServer(port) { Trace = Console.Out };
             var item = AttachedInstruments.Read().FirstOrDefault(t => t.TryGetValue("Family", out string family) && family == "MPC");
             if (item != null)
             {

@@ -19,7 +19,8 @@ namespace BrareLia.DataAccess
         public class NetDeviceConfigRow : TypedRow
         {
             internal NetDeviceConfigRow(DataRowBuilder rb) : base(rb) { }
-            public long NetID { get { return Get<long>("NetID"); } set { this["NetID"] = value; } }
+            // A new row has no number until it is stored; it reads -1 then, as a designer-made row's counter does.
+            public long NetID { get { return IsNull("NetID") ? -1 : Get<long>("NetID"); } set { this["NetID"] = value; } }
             public string IP { get { return Text("IP"); } set { this["IP"] = value; } }
             public string FirstPort { get { return Text("FirstPort"); } set { this["FirstPort"] = value; } }
             public string EndPort { get { return Text("EndPort"); } set { this["EndPort"] = value; } }

@@ -586,7 +586,7 @@ namespace BrareLia.Model
         }
         #endregion
         #region Temperature
-       public Temperature RealTemperature { get; set; }
+       public Temperature RealTemperature { get; set; } = Temperature.Empty;
         public TemperatureRange TemperatureRange { get; set; }
         /// <summary>
         /// Read from the system settings on every access.

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BrareLia;
+using BrareLia.BizLogic;
+using BrareLia.Configuration;
+using BrareLia.IOComm;
+using BrareLia.Model;
+using BrareLia.Module;
+using BrareLia.NetConn;
+using InstrumentServer;
+using Xunit;
+using Dao = BrareLia.DataAccess;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Live jobs with an MPC controller on the network: the instrument stand-in listens on a free
+    /// port of 127.0.0.1 and the program's own classes find it, read it and log it.
+    /// </summary>
+    public class LiveTests
+    {
+        static LiveTests() { Host.UseDatabase(); }
+
+        /// <summary>The machine's internal reads, as the scanner and the data picker call them.</summary>
+        static object Read(MachineBase machine, string method, params object[] args)
+        {
+            return machine.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(machine, args);
+        }
+
+        [Fact]
+        public void NetworkDeviceSetting_FindsTheMpc_AndTheMeterReadsSerialRangeAndPressure()
+        {
+            var server = new MpcServer(0) { SN = "L0001" };
+            int port = server.Start();
+            Assert.True(Dao.NetDeviceConfig.Instance.Insert("127.0.0.1", port, null, true));
+            try
+            {
+                var found = new List<MachineBase>();
+                GetNetDeviceHelper.GetAllNetDevicesWithoutExist(new List<string>(), ref found);
+                MachineBase machine = Assert.IsType<MPCMachine>(Assert.Single(found));
+                Assert.Equal("127.0.0.1:" + port, machine.PortName);
+
+                var gauge = new Gauge();
+                Assert.Equal("L0001", Read(machine, "ReadPressureCode"));
+                Read(machine, "ReadPressureRange", gauge);
+                Assert.Equal(1000, gauge.RangeHigh);
+                Assert.Equal("kPa", gauge.RangeUnit);
+                gauge.RealPressure = (string)Read(machine, "ReadPressure");
+                Assert.InRange(gauge.RealValue, 450, 550);
+                Assert.Equal("kPa", gauge.TargetUnit);
+                machine.Dispose();
+            }
+            finally
+            {
+                server.Stop();
+                Dao.NetDeviceConfig.Instance.Delete(Dao.NetDeviceConfig.Instance.GetTable().First(r => r.FirstPort == port.ToString()).NetID.ToString());
+            }
+        }
+
+        [Fact]
+        public void LoggingTheMpc_StoresItsReadingUnderANewRecord()
+        {
+            var server = new MpcServer(0) { SN = "L0002" };
+            MPCMachine machine = MPCMachine.CreateSocket("127.0.0.1", server.Start());
+            var gauge = new Gauge { Status = MeterStatus.Online, MachineInstance = machine };
+            gauge.SN = (string)Read(machine, "ReadPressureCode");
+            Read(machine, "ReadPressureRange", gauge);
+            var meter = new UcMeterMPC(gauge);
+            MPCDataPicker picker = meter.DataPickerInstance;
+            picker.CollectSetting = new CollectionSetting();
+            // One pass of the picker's collect loop (the loop itself needs the main window): it
+            // takes the meter's gauge, reads it, and at log start makes the record and buffers a row.
+            picker.pressureGauge = meter.MeterInfo;
+            gauge.RealPressure = (string)Read(machine, "ReadPressure");
+            picker.Log();
+            picker.AsyncWrite(picker.GetData(DateTime.Now));
+            machine.Dispose();
+            server.Stop();
+            // The storage worker's pass over this meter.
+            typeof(StorageWorker).GetMethod("StorgageMPC", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new StorageWorker(null), new object[] { meter, 0 });
+
+            Assert.StartsWith("L0002_", picker.RecordID);
+            var reading = Assert.Single(Dao.LogIIPressure.Instance.GetDataByRecordID(picker.RecordID));
+            Assert.Equal(gauge.RealValueString, reading.Pressure);
+            Assert.Equal("kPa", reading.Unit);
+            Assert.Equal("(0-1000)kPa", Assert.Single(Dao.LogIIRecord.Instance.GetLogIIRecords(picker.RecordID)).Range);
+        }
+    }
+}
