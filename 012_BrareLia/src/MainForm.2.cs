@@ -624,12 +624,11 @@ namespace BrareLia
                     if (!IsNotAutoSaveDeviceOrder && serialNumberChanged)
                     {
                         // The list starts with a separator, so three panels give ";SN1;SN2;SN3",
-                        // with serials in child-index order. The cast expects every panel on the
-                        // board to be this base type.
+                        // with serials in child-index order, whatever the meter type of each panel.
                         string snListString = "";
                         for (int i = 0; i < panel.Controls.Count; i++)
                         {
-                            var ucMeterBase = (MultiUcMeterBase)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -659,7 +658,7 @@ namespace BrareLia
                         string snListString = "";
                         for (int i = 0; i < panel.Controls.Count; i++)
                         {
-                            var ucMeterBase = (MultiUcMeterBase)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -689,7 +688,7 @@ namespace BrareLia
                         string snListString = "";
                         for (int i = 0; i < panel.Controls.Count; i++)
                         {
-                            var ucMeterBase = (MultiUcMeterBase)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -719,7 +718,7 @@ namespace BrareLia
                         string snListString = "";
                         for (int i = 0; i < panel.Controls.Count; i++)
                         {
-                            var ucMeterBase = (MultiUcMeterBase)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -749,7 +748,7 @@ namespace BrareLia
                         string snListString = "";
                         for (int i = 0; i < panel.Controls.Count; i++)
                         {
-                            var ucMeterBase = (MultiUcMeterBase)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -780,7 +779,7 @@ namespace BrareLia
                         {
                             // This cast expects every panel on the board to be a UcMeterDPG. With
                             // mixed panel types it throws, and the order is not saved.
-                            var ucMeterBase = (UcMeterDPG)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -812,7 +811,7 @@ namespace BrareLia
                         {
                             // As above, every panel must be a UcMeterDPGW for the order to be
                             // written.
-                            var ucMeterBase = (UcMeterDPGW)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);
@@ -864,7 +863,7 @@ namespace BrareLia
                         {
                             // As above, every panel must be a UcMeterHPC for the order to be
                             // written.
-                            var ucMeterBase = (UcMeterHPC)panel.Controls[i];
+                            var ucMeterBase = (UcMeterBase)panel.Controls[i];
                             snListString = snListString + ";" + ucMeterBase.MeterInfo.SN;
                         }
                         Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "DeviceOrder", "DeviceOrderBySN", snListString);

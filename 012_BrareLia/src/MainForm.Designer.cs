@@ -471,7 +471,7 @@ namespace BrareLia
             // 
             this.rbPrevious.ToolTipImage = null;
             this.rbPrevious.ToolTipTitle = null;
-            this.rbPrevious.Click += new System.EventHandler(this.rbNext_Click);
+            this.rbPrevious.Click += new System.EventHandler(this.rbPrevious_Click);
             // 
             // rbNext
             // 
@@ -492,7 +492,7 @@ namespace BrareLia
             // 
             this.rbNext.ToolTipImage = null;
             this.rbNext.ToolTipTitle = null;
-            this.rbNext.Click += new System.EventHandler(this.rbPrevious_Click);
+            this.rbNext.Click += new System.EventHandler(this.rbNext_Click);
             // 
             // ribbonPanel4
             // 
