@@ -10,7 +10,13 @@ namespace BrareLia.DataAccess
         public class NetDeviceConfigDataTable : TypedTable<NetDeviceConfigRow>
         {
             public NetDeviceConfigDataTable() : base("NetDeviceConfig", "NetID", typeof(long), "IP", typeof(string), "FirstPort", typeof(string),
-                "EndPort", typeof(string), "Enabled", typeof(bool)) { }
+                "EndPort", typeof(string), "Enabled", typeof(bool))
+            {
+                // As a designer table does for an auto-increment key: new rows get -1, -2 … until saved.
+                Columns["NetID"].AutoIncrement = true;
+                Columns["NetID"].AutoIncrementSeed = -1;
+                Columns["NetID"].AutoIncrementStep = -1;
+            }
             public NetDeviceConfigRow NewNetDeviceConfigRow() { return (NetDeviceConfigRow)NewRow(); }
             public void AddNetDeviceConfigRow(NetDeviceConfigRow row) { Rows.Add(row); }
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) { return new NetDeviceConfigRow(builder); }
@@ -19,8 +25,7 @@ namespace BrareLia.DataAccess
         public class NetDeviceConfigRow : TypedRow
         {
             internal NetDeviceConfigRow(DataRowBuilder rb) : base(rb) { }
-            // A new row has no number until it is stored; it reads -1 then, as a designer-made row's counter does.
-            public long NetID { get { return IsNull("NetID") ? -1 : Get<long>("NetID"); } set { this["NetID"] = value; } }
+            public long NetID { get { return Get<long>("NetID"); } set { this["NetID"] = value; } }
             public string IP { get { return Text("IP"); } set { this["IP"] = value; } }
             public string FirstPort { get { return Text("FirstPort"); } set { this["FirstPort"] = value; } }
             public string EndPort { get { return Text("EndPort"); } set { this["EndPort"] = value; } }

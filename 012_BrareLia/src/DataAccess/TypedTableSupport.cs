@@ -61,12 +61,15 @@ namespace BrareLia.DataAccess
         private readonly string tableName;
         private readonly string keyColumn;
         private readonly string[] columns;
+        private readonly bool autoKey;
 
         public SQLiteTableAdapter(string tableName, string keyColumn)
         {
             this.tableName = tableName;
             this.keyColumn = keyColumn;
-            columns = new TTable().Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+            TTable table = new TTable();
+            columns = table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+            autoKey = table.Columns[keyColumn]?.AutoIncrement == true;
         }
 
         internal SQLiteConnection Connection { get; set; }
@@ -99,13 +102,15 @@ namespace BrareLia.DataAccess
             string[] others = columns.Where(c => c != keyColumn).ToArray();
             using (SQLiteDataAdapter da = new SQLiteDataAdapter())
             {
-                // A null integer key in an added row lets SQLite number the row; the number is put
-                // back into the row so that a later Update of the same row finds it.
+                // A null integer key in an added row lets SQLite number the row, and so does an
+                // auto-increment key, which is left out; the number is put back into the row so
+                // that a later Update of the same row finds it.
+                string[] inserted = autoKey ? others : columns;
                 da.InsertCommand = RowCommand(string.Format("INSERT INTO {0} ({1}) VALUES ({2})", tableName,
-                    string.Join(", ", columns.Select(c => "[" + c + "]")), string.Join(", ", columns.Select(c => "@" + c))), columns);
+                    string.Join(", ", inserted.Select(c => "[" + c + "]")), string.Join(", ", inserted.Select(c => "@" + c))), inserted);
                 da.RowUpdated += (sender, e) =>
                 {
-                    if (e.StatementType == StatementType.Insert && e.Status == UpdateStatus.Continue && e.Row.IsNull(keyColumn))
+                    if (e.StatementType == StatementType.Insert && e.Status == UpdateStatus.Continue && (autoKey || e.Row.IsNull(keyColumn)))
                     {
                         e.Row[keyColumn] = Connection.LastInsertRowId;
                     }

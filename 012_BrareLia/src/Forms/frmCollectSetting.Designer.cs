@@ -317,6 +317,7 @@ namespace BrareLia.Forms
             this.radioButton2.Name = "radioButton2";
             this.radioButton2.Size = new System.Drawing.Size(74, 24);
             this.radioButton2.Text = "Custom";
+            this.radioButton2.Checked = true;
             this.groupBox1.Controls.Add(this.radioButton2);
             this.nbtnTotalDays.Location = new System.Drawing.Point(8, 50);
             this.nbtnTotalDays.Name = "nbtnTotalDays";
@@ -520,6 +521,7 @@ namespace BrareLia.Forms
             this.rbtnCustomSenior.Name = "rbtnCustomSenior";
             this.rbtnCustomSenior.Size = new System.Drawing.Size(74, 24);
             this.rbtnCustomSenior.Text = "Custom";
+            this.rbtnCustomSenior.Checked = true;
             this.groupBox10.Controls.Add(this.rbtnCustomSenior);
             this.nbtnSeniorTotalDays.Location = new System.Drawing.Point(8, 50);
             this.nbtnSeniorTotalDays.Name = "nbtnSeniorTotalDays";

@@ -1,0 +1,54 @@
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using BrareLia;
+using BrareLia.Base;
+using BrareLia.DataAccess;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Main-window commands through the steps their windows take.
+    /// </summary>
+    public class CommandsTests
+    {
+        static CommandsTests() { Host.UseDatabase(); }
+
+        [Fact]
+        public void NetworkDeviceAdd_ReadsTheNewRowsNumber_ThenSavesTheRowUnderANumberOfTheDatabase()
+        {
+            // J28: the input dialog passes a new row's NetID to UpdateByID, the settings window adds the row.
+            var table = NetDeviceConfig.Instance.GetTable();
+            var row = table.NewNetDeviceConfigRow();
+            row.IP = "192.0.2.9";
+            row.FirstPort = "8000";
+            row.Enabled = true;
+            Assert.Equal(0, NetDeviceConfig.Instance.UpdateByID(row.IP, row.FirstPort, row.EndPort, row.Enabled, row.NetID));
+            table.AddNetDeviceConfigRow(row);
+
+            Assert.True(NetDeviceConfig.Instance.UpdateTable(table));
+            long id = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "192.0.2.9").NetID;
+            Assert.True(id > 0);
+            Assert.True(NetDeviceConfig.Instance.Delete(id.ToString()));
+        }
+
+        [Fact]
+        public void VirtualGaugeEditor_ListsEveryStoredTypeUnderItsOwnName()
+        {
+            // J23: the editor fills its type box with these names and finds the type again by name.
+            // The formula types database is made from the shipped script, as the build makes its template.
+            using (var conn = new SQLiteConnection("data source=" + GlobalParameters.DatabaseFilePath2))
+            using (var cmd = conn.CreateCommand())
+            {
+                conn.Open();
+                cmd.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(CommandsTests).Assembly.Location),
+                    "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql"));
+                cmd.ExecuteNonQuery();
+            }
+            var names = VirtualGaugeType.GetAllVirtualGaugeComputedModels().Select(t => t.ShowNameInCombox).ToList();
+            Assert.Equal(3, names.Count);
+            Assert.Equal(names.Count, names.Distinct().Count());
+        }
+    }
+}
