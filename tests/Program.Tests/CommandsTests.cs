@@ -21,14 +21,14 @@ namespace Program.Tests
             // J28: the input dialog passes a new row's NetID to UpdateByID, the settings window adds the row.
             var table = NetDeviceConfig.Instance.GetTable();
             var row = table.NewNetDeviceConfigRow();
-            row.IP = "192.0.2.9";
+            row.IP = "127.0.0.9";
             row.FirstPort = "8000";
             row.Enabled = true;
             Assert.Equal(0, NetDeviceConfig.Instance.UpdateByID(row.IP, row.FirstPort, row.EndPort, row.Enabled, row.NetID));
             table.AddNetDeviceConfigRow(row);
 
             Assert.True(NetDeviceConfig.Instance.UpdateTable(table));
-            long id = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "192.0.2.9").NetID;
+            long id = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "127.0.0.9").NetID;
             Assert.True(id > 0);
             Assert.True(NetDeviceConfig.Instance.Delete(id.ToString()));
         }

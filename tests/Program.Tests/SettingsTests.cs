@@ -35,8 +35,8 @@ namespace Program.Tests
         [Fact]
         public void NetworkDevice_IsAddedDisabledAndDeleted()
         {
-            Assert.True(NetDeviceConfig.Instance.Insert("192.0.2.7", 502, 510, true));
-            var row = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "192.0.2.7");
+            Assert.True(NetDeviceConfig.Instance.Insert("127.0.0.7", 502, 510, true));
+            var row = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "127.0.0.7");
 
             Assert.Equal(1, NetDeviceConfig.Instance.UpdateByID(row.IP, "502", "510", false, row.NetID));
             Assert.False(NetDeviceConfig.Instance.GetDataByID(row.NetID).Single().Enabled);
