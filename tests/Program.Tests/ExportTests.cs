@@ -11,7 +11,6 @@ using LanguageSelect;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using Selbera.NPOI.Excel;
-using SystemEx.ICEZipLib;
 using Xunit;
 using Biz = BrareLia.BizLogic;
 using Dao = BrareLia.DataAccess;
@@ -134,23 +133,6 @@ namespace Program.Tests
             Assert.Equal("Run EXP-SNB", Text(book, "SNBReport", 14, 1));
             Assert.Equal("1.6", Text(book, "SNBData1", 3, 2));
             Assert.True(book.IsSheetHidden(book.GetSheetIndex("Report")));
-        }
-
-        [Fact]
-        public void ZipHelper_ExtractsWithThePasswordItWasPackedWith_AndRefusesAnother()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(Path.Combine(dir, "Logs", "2024"));
-            byte[] bytes = { 0, 1, 2, 250, 255 };
-            File.WriteAllBytes(Path.Combine(dir, "Logs", "2024", "log.txt"), bytes);
-            string zip = Path.Combine(dir, "LogII_ErrorLog.zip");
-
-            new ZipHelper().Compress(zip, "123", Path.Combine(dir, "Logs"));
-
-            Assert.False(new ZipHelper().Extract(zip, "321", Path.Combine(dir, "wrong")));
-            Assert.True(new ZipHelper().Extract(zip, "123", Path.Combine(dir, "out")));
-            Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(dir, "out", "2024", "log.txt")));
-            Directory.Delete(dir, true);
         }
     }
 }

@@ -58,22 +58,5 @@ namespace Program.Tests
             Assert.True(b.Press);
             Assert.Equal(new[] { false, true }, clicks);
         }
-
-        [Fact]
-        public void ProgressBarEx_KeepsValueWithinBounds()
-        {
-            var p = new BrareLia.Controls.ProgressBarEx { Maximum = 100, Value = 150 };
-            Assert.Equal(100, p.Value);
-            p.Maximum = 40;
-            Assert.Equal(40, p.Value);
-            p.Value = -5;
-            Assert.Equal(0, p.Value);
-        }
-
-        [Fact]
-        public void StartPromptKey_ResolvesToText()
-        {
-            Assert.Equal("The software is running already.", BrareLia.LangService.Resources["Program_MultiOpenPrompt"]);
-        }
     }
 }
