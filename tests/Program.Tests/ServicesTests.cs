@@ -1,5 +1,9 @@
 using System;
+using System.IO;
+using System.Linq;
 using BrareLia.Base;
+using BrareLia.Dpi;
+using BrareLia.Forms;
 using Xunit;
 
 namespace Program.Tests
@@ -14,6 +18,32 @@ namespace Program.Tests
         public void Diagnostics_WritesTheEnvironment_WithTheSystemWordLengthFromWmi()
         {
             Assert.Contains("SystemByteLength\t" + (Environment.Is64BitOperatingSystem ? "64" : "32"), new MyEnvironment().ToString());
+        }
+
+        [Fact]
+        public void Tools_ShowsTheScalingOfTheDesktopKey()
+        {
+            // Mono's registry as the README's run command seeds it from stubs/Registry, where it is not seeded yet.
+            string seed = Path.Combine(Path.GetDirectoryName(typeof(ServicesTests).Assembly.Location), "../../../stubs/Registry/CurrentUser/control panel/desktop/values.xml");
+            string desktop = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser/control panel/desktop");
+            string created = Directory.Exists(Path.GetDirectoryName(desktop)) ? desktop : Path.GetDirectoryName(desktop);
+            bool seeded = !Directory.Exists(desktop);
+            if (seeded)
+            {
+                Directory.CreateDirectory(desktop);
+                File.Copy(seed, Path.Combine(desktop, "values.xml"));
+            }
+            try
+            {
+                using (var tools = new frmToolBox(DpiHelper.GetCurrentDpiSettings(), null))
+                {
+                    Assert.Equal("DPI: 100%", tools.Controls.Find("lblDpi", true).Single().Text);
+                }
+            }
+            finally
+            {
+                if (seeded) Directory.Delete(created, true);
+            }
         }
     }
 }
