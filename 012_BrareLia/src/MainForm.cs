@@ -532,7 +532,7 @@ namespace BrareLia
         {
             try
             {
-                string fileName = string.Format(@"{0}\Selbera.DriverTool.exe", Application.StartupPath);
+                string fileName = Path.Combine(Application.StartupPath, "Selbera.DriverTool.exe");
                 Process qProcess = new Process();
                 // The current UI culture name is passed as the only argument so the driver tool
                 // opens in the same language.
