@@ -663,7 +663,7 @@ namespace BrareLia
             try
             {
                 mainForm.Close();
-                System.Diagnostics.Process.Start(Application.StartupPath + @"\LogII.exe");
+                System.Diagnostics.Process.Start(System.IO.Path.Combine(Application.StartupPath, "LogII.exe"));
             }
             catch (Exception ex)
             {
