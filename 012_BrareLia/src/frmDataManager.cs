@@ -1014,6 +1014,16 @@ namespace BrareLia {
      }
      string model = dgvRecord.SelectedRows[0].Cells["Model"].Value.ToString();
      Object isVirtual = dgvRecord.SelectedRows[0].Cells["VirtualGaugeTypeID"].Value;
+     // XML and CSV hold the record's fields and its readings, written to the file chosen here.
+     if (rbtnXML.Checked || rbtnCSV.Checked) {
+      SaveFileDialog sfd = new SaveFileDialog { Filter = rbtnXML.Checked ? "XML File(*.xml)|*.xml" : "CSV File(*.csv)|*.csv", Title = LangService.Resources["DataManager_ExportFile"] };
+      if (sfd.ShowDialog() != DialogResult.OK) {
+       return;
+      }
+      DataTable readings = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID.ToString());
+      if (rbtnXML.Checked) ExportXMLSheet(readings, GetUnregualDatatable(), sfd.FileName, model); else ExportCSV(readings, GetUnregualDatatable(), sfd.FileName, model);
+      return;
+     }
 
      bool isLeakRecord = dgvRecord.SelectedRows[0].Cells["VirtualGaugeTypeID"].Value.ToString().ToUpper().Contains("LEAK");
      bool isVirtualRecord = !isLeakRecord;
@@ -3243,6 +3253,8 @@ namespace BrareLia {
       // groupBox2
       // 
       this.groupBox2.BackColor = System.Drawing.Color.Transparent;
+      this.groupBox2.Controls.Add(this.rbtnCSV);
+      this.groupBox2.Controls.Add(this.rbtnXML);
       this.groupBox2.Controls.Add(this.rbtnPDF);
       this.groupBox2.Controls.Add(this.rbtnWorkbook);
       resources.ApplyResources(this.groupBox2, "groupBox2");
@@ -3270,9 +3282,7 @@ namespace BrareLia {
       this.groupBox1.BackColor = System.Drawing.Color.Transparent;
       this.groupBox1.Controls.Add(this.cbxType);
       this.groupBox1.Controls.Add(this.label3);
-      this.groupBox1.Controls.Add(this.rbtnCSV);
       this.groupBox1.Controls.Add(this.rbtnAll);
-      this.groupBox1.Controls.Add(this.rbtnXML);
       this.groupBox1.Controls.Add(this.cbxSN);
       this.groupBox1.Controls.Add(this.label2);
       this.groupBox1.Controls.Add(this.label1);

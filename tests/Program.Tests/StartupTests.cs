@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -6,6 +7,7 @@ using BrareLia;
 using BrareLia.Base;
 using BrareLia.BizLogic;
 using BrareLia.DataAccess;
+using BrareLia.DBUpgrade;
 using BrareLia.Registeration;
 using BrareLia.TrailDemoBase;
 using Xunit;
@@ -60,6 +62,30 @@ namespace Program.Tests
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(GlobalParameters.SoftwareAppDataRoamingDirectoryPath), "LogIIW.Zip")));
             Assert.True(File.Exists(Path.Combine(wireless + "_Ori", "DataV2.db3")));
             Assert.True(File.Exists(GlobalParameters.ProfileFilePath));
+
+            // A later start with both databases: the wireless records are merged into the current one.
+            Directory.Delete(wireless + "_Ori", true);
+            string scripts = Path.Combine(Path.GetDirectoryName(typeof(GlobalParameters).Assembly.Location), "Config", "SQLScripts");
+            foreach (string file in new[] { GlobalParameters.DatabaseFilePathLogIIW, GlobalParameters.DatabaseFilePath })
+            {
+                File.Delete(file);
+                Assert.True(DBUpgradeService.ScriptUpgrade(new SQLiteConnection("data source=" + file), "DataV2", scripts));
+            }
+            Sql(GlobalParameters.DatabaseFilePathLogIIW, "INSERT INTO LogIIRecord (RecordID, StartDateTime) VALUES ('WIRELESS-2', '2024-01-01')");
+
+            Assert.True((bool)Host.Call("BrareLia.Program", "MigrateDBAndConfig"));
+            Assert.Equal(1L, Sql(GlobalParameters.DatabaseFilePath, "SELECT COUNT(*) FROM LogIIRecord WHERE RecordID = 'WIRELESS-2'"));
+            Assert.True(File.Exists(Path.Combine(wireless + "_Ori", "DataV2.db3")));
+        }
+
+        static object Sql(string file, string sql)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("data source=" + file))
+            using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
+            {
+                conn.Open();
+                return cmd.ExecuteScalar();
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.IO;
 
 namespace BrareLia.DataAccess
 {
@@ -44,7 +45,8 @@ namespace BrareLia.DataAccess
                 conn.Open();
                 using (SQLiteCommand attach = new SQLiteCommand("ATTACH DATABASE @file AS src", conn))
                 {
-                    attach.Parameters.AddWithValue("@file", sourceFile);
+                    // SQLite opens the attached file by the name given, so the separators are the system's.
+                    attach.Parameters.AddWithValue("@file", sourceFile.Replace('\\', Path.DirectorySeparatorChar));
                     attach.ExecuteNonQuery();
                 }
                 using (SQLiteTransaction tran = conn.BeginTransaction())

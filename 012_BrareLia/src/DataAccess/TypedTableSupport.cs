@@ -39,14 +39,14 @@ namespace BrareLia.DataAccess
     }
 
     /// <summary>
-    /// Base of the typed rows. A null column reads as null text; a null number or date throws, as
-    /// a designer-made row does.
+    /// Base of the typed rows. A null column reads as empty text, as a designer-made row whose
+    /// NullValue is empty does; a null number or date throws.
     /// </summary>
     public abstract class TypedRow : DataRow
     {
         protected TypedRow(DataRowBuilder rb) : base(rb) { }
 
-        protected string Text(string column) { return this[column] as string; }
+        protected string Text(string column) { return this[column] as string ?? string.Empty; }
 
         protected T Get<T>(string column) { return (T)this[column]; }
     }
