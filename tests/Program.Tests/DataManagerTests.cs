@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using BrareLia;
 using BrareLia.DataAccess;
 using BrareLia.DataAccess.NewDSet;
 using BrareLia.Update;
+using LanguageSelect;
 using Xunit;
 using Biz = BrareLia.BizLogic;
 
@@ -32,9 +35,27 @@ namespace Program.Tests
             Assert.True(Alarm.Instance.Insert(90, 10, "kPa", id, true, true));
         }
 
-        static void Invoke(frmDataManager manager, string step, params object[] args)
+        internal static object Invoke(frmDataManager manager, string step, params object[] args)
         {
-            typeof(frmDataManager).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, args);
+            return typeof(frmDataManager).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, args);
+        }
+
+        internal static T Field<T>(frmDataManager manager, string name)
+        {
+            return (T)typeof(frmDataManager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+        }
+
+        /// <summary>The data manager shown with all dates and the rows of the given records selected.</summary>
+        internal static frmDataManager ShowWithSelected(params string[] recordIDs)
+        {
+            var manager = new frmDataManager();
+            manager.Show();
+            Field<RadioButton>(manager, "rbtnAll").Checked = true;
+            DataGridView grid = Field<DataGridView>(manager, "dgvRecord");
+            grid.ClearSelection();
+            foreach (DataGridViewRow row in grid.Rows) row.Selected = Array.IndexOf(recordIDs, row.Cells["RecordID"].Value) >= 0;
+            Assert.Equal(recordIDs.Length, grid.SelectedRows.Count);
+            return manager;
         }
 
         [Fact]
@@ -50,6 +71,24 @@ namespace Program.Tests
             Assert.Empty(ADT760ChannelInfo.Instance.GetDataByRecordID("REC-DPG2"));
             Assert.Empty(ADT760ChannelData.Instance.GetDataByChannelInfoID("REC-DPG2-P"));
             Assert.Empty(Alarm.Instance.GetDataByChannelInfoID("REC-DPG2"));
+        }
+
+        [Fact]
+        public void LoggedRecords_WithEmptyColumns_AreListedAfterAQueryThatMatchedNothing_WithTheirTools()
+        {
+            // A live log leaves the upload flag, the virtual type and the number empty.
+            Assert.True(LogIIRecord.Instance.Add(new Biz.LogIIRecord { RecordID = "REC-LIVE", SerialNumber = "SN-LIVE", Model = "Telveria822", StartDateTime = T0, EndDateTime = T0 }));
+            using (frmDataManager manager = ShowWithSelected())
+            {
+                string[] tools = { "tsbOpen", "tsbExport", "tsbDelete", "tsbClear", "tsbChartView", "tsbMergeExport" };
+                Invoke(manager, "Seek", "NO-SUCH-SN");
+                Assert.All(tools, tool => Assert.False(Field<ToolStripButton>(manager, tool).Enabled));
+
+                Invoke(manager, "Seek", "SN-LIVE");
+                DataGridViewRow row = Assert.Single(Field<DataGridView>(manager, "dgvRecord").Rows.Cast<DataGridViewRow>());
+                Assert.Equal(new object[] { "REC-LIVE", LangService.Resources["No"], "" }, new[] { row.Cells["RecordID"].Value, row.Cells["IsUpload"].Value, row.Cells["VirtualGaugeTypeID"].Value });
+                Assert.All(tools, tool => Assert.True(Field<ToolStripButton>(manager, tool).Enabled));
+            }
         }
 
         [Fact]

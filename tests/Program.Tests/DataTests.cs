@@ -26,6 +26,8 @@ namespace Program.Tests
             MainDb = NewDatabase("main.db3", Scripts);
             SQLiteDatabase.Instance.DBFileName = MainDb;
             SQLiteDatabase.Instance.Initilize();
+            // The leak store opens the AppData database by its own path.
+            Assert.True(DBUpgradeService.ScriptUpgrade(new SQLiteConnection("data source=" + BrareLia.Base.GlobalParameters.DatabaseFilePath), "DataV2", Scripts));
         }
 
         static string NewDatabase(string name, string scripts)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BrareLia;
@@ -100,27 +101,30 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void MergedExport_OfTwoRecords_HasAReportAndADataSheetForEach()
+        public void MergedExport_OfTwoRecords_HasAReportWithItsChartsAndADataSheetForEach()
         {
-            Directory.CreateDirectory(GlobalParameters.ExportTempFolderDir);
-            List<string> files = new List<string>();
-            List<ExportHelper> parts = new List<ExportHelper>();
-            foreach (string sn in new[] { "SNA", "SNB" })
-            {
-                string temp = Path.Combine(GlobalParameters.ExportTempFolderDir, sn);
-                files.Add(ExportWorkbook("EXP-" + sn, AddRecord("EXP-" + sn, sn), temp));
-                parts.Add(new ExportHelper { FilePath = temp, DataSheetNum = 1 });
-            }
+            AddRecord("EXP-SNA", "SNA");
+            AddRecord("EXP-SNB", "SNB");
             SaveFileDialog target = new SaveFileDialog { FileName = Path.Combine(Host.Home, "merged.xls") };
-            // The test host's start-up folder holds no Templates, so the merge reads the shipped template as a custom one.
+            // The test host's start-up folder holds no Templates, so the export reads the shipped template as a custom one.
             string custom = Path.Combine(GlobalParameters.CustomCertificateTemplateDirectoryPath, "Template_en-US.xls");
             File.Copy(Path.Combine(Templates, "Template_en-US.xls"), custom, true);
             Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle", "Custom");
             try
             {
-                // The merge step of the data manager's merged export (the per-record workbooks are made above).
-                typeof(frmDataManager).GetMethod("SummaryExcel", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(new frmDataManager(), new object[] { TempletStyleType.Original211, target, files, parts, false });
+                using (frmDataManager manager = DataManagerTests.ShowWithSelected("EXP-SNA", "EXP-SNB"))
+                {
+                    // The steps of the data manager's merged export after its save dialog.
+                    object[] check = { TempletStyleType.Unkbown, false };
+                    Assert.True((bool)DataManagerTests.Invoke(manager, "IsMeetMergeExport", check));
+                    DataManagerTests.Invoke(manager, "DeleteCacheAndCreateFolder");
+                    var files = new List<string>();
+                    var images = new Dictionary<string, List<string>>();
+                    var parts = new List<ExportHelper>();
+                    DataManagerTests.Invoke(manager, "CovertDataToExcel", check[0], files, images, parts);
+                    DataManagerTests.Invoke(manager, "SummaryExcel", check[0], target, files, parts, false);
+                    DataManagerTests.Invoke(manager, "AddReportToExcel", check[0], target, images);
+                }
             }
             finally
             {
@@ -130,9 +134,10 @@ namespace Program.Tests
 
             HSSFWorkbook book = new HSSFWorkbook(File.OpenRead(target.FileName));
             Assert.Equal("SNA", Text(book, "SNAReport", 3, 1));
-            Assert.Equal("Run EXP-SNB", Text(book, "SNBReport", 14, 1));
             Assert.Equal("1.6", Text(book, "SNBData1", 3, 2));
             Assert.True(book.IsSheetHidden(book.GetSheetIndex("Report")));
+            foreach (string report in new[] { "SNAReport", "SNBReport" })
+                Assert.Equal(2, ((HSSFPatriarch)book.GetSheet(report).DrawingPatriarch).Children.Count(shape => shape is HSSFPicture));
         }
     }
 }

@@ -338,7 +338,7 @@ namespace BrareLia.Base
         {
             get
             {
-                string appDataPath = string.Format("{0}\\Telveria\\Telveria LogII", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)); //这样写可以保证是公司目录
+                string appDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Telveria", "Telveria LogII"); //这样写可以保证是公司目录
                 if (!Directory.Exists(appDataPath))
                 {
                     Directory.CreateDirectory(appDataPath);
@@ -488,7 +488,7 @@ namespace BrareLia.Base
         {
             get
             { 
-                return string.Format("{0}\\ExportImageTempFolder", SoftwareAppDataRoamingDirectoryPath);
+                return Path.Combine(SoftwareAppDataRoamingDirectoryPath, "ExportImageTempFolder");
             }
         }
 

@@ -2812,8 +2812,8 @@ namespace BrareLia.BizLogic
 
                 // The temp names are "image" + export file name + index, so exports with the same
                 // file name overwrite each other's images.
-                string imageFilePressure = GlobalParameters.ExportImageTempFolderDir + "\\image" + fileNameCopy + (0).ToString();
-                string imageFileTemperature = GlobalParameters.ExportImageTempFolderDir + "\\image" + fileNameCopy + (1).ToString();
+                string imageFilePressure = Path.Combine(GlobalParameters.ExportImageTempFolderDir, "image" + fileNameCopy + (0).ToString());
+                string imageFileTemperature = Path.Combine(GlobalParameters.ExportImageTempFolderDir, "image" + fileNameCopy + (1).ToString());
 
                 snapShotPressureImage.Save(imageFilePressure);
                 snapShotTemperatureImage.Save(imageFileTemperature);
