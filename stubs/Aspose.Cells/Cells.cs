@@ -1,7 +1,7 @@
 // Stands in for Aspose.Cells, a paid spreadsheet library that is not used here: only the members the program calls,
 // doing the work with NPOI (load and save .xls/.xlsx, cells, styles, comments, pictures).
 // Saving to a .pdf name writes a plain PDF that lists the text (formulas as their results) of every visible sheet, one line per row
-// (Helvetica, characters outside Latin-1 shown as '?'); no layout, styles or pictures.
+// (Helvetica in WinAnsiEncoding; a sign outside it by its compatibility form, ℃ as °C, others as '?'); no layout, styles or pictures.
 // License.SetLicense behaves as the library does when it finds no valid licence: it throws.
 using System;
 using System.Collections.Generic;
@@ -97,18 +97,18 @@ namespace Aspose.Cells
                 StringBuilder content = new StringBuilder("BT /F1 10 Tf 40 800 Td 12 TL\n");
                 foreach (string line in lines.Skip(p * linesPerPage).Take(linesPerPage))
                 {
-                    string safe = new string(line.Select(c => c > 255 || char.IsControl(c) ? '?' : c).ToArray());
+                    string safe = string.Concat(line.Select(c => char.IsControl(c) ? "?" : c > 255 ? c.ToString().Normalize(NormalizationForm.FormKC) : c.ToString()));
                     content.Append('(').Append(safe.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") Tj T*\n");
                 }
                 content.Append("ET");
                 objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (5 + 2 * p) + " 0 R >>");
                 objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream");
             }
-            Encoding latin1 = Encoding.GetEncoding(28591);
+            Encoding winAnsi = Encoding.GetEncoding(1252);
             using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
             {
                 List<long> offsets = new List<long>();
-                Action<string> write = text => { byte[] bytes = latin1.GetBytes(text); stream.Write(bytes, 0, bytes.Length); };
+                Action<string> write = text => { byte[] bytes = winAnsi.GetBytes(text); stream.Write(bytes, 0, bytes.Length); };
                 write("%PDF-1.4\n");
                 for (int i = 0; i < objects.Count; i++)
                 {
