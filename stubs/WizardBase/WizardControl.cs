@@ -112,7 +112,7 @@ namespace WizardBase
                 b.Anchor = AnchorStyles.Top | AnchorStyles.Right;
                 buttonBar.Controls.Add(b);
             }
-            buttonBar.Resize += (s, e) =>
+            buttonBar.Layout += (s, e) =>
             {
                 int x = buttonBar.Width - 8;
                 for (int i = buttons.Length - 1; i >= 0; i--)
