@@ -89,7 +89,7 @@ namespace System.Management
                     return Processors();
                 case "win32_pnpentity":
                     return UsbDevices().Select(d => new ManagementObject().Set("DeviceID", d.Id).Set("PNPDeviceID", d.Id).Set("Name", d.Name)
-                        .Set("Caption", d.Name).Set("Status", "OK")).ToList();
+                        .Set("Caption", d.Name).Set("Status", d.Status)).ToList();
                 case "win32_serialport":
                     return UsbDevices().Where(d => d.Port != null).Select(d => new ManagementObject().Set("DeviceID", d.Port).Set("PNPDeviceID", d.Id)
                         .Set("Name", d.Name).Set("Caption", d.Name)).ToList();
@@ -102,9 +102,9 @@ namespace System.Management
 
         /// <summary>
         /// The attached USB devices (BLE instruments are not on the bus), with the device instance id Windows gives them:
-        /// USB\VID_vvvv&amp;PID_pppp\serial number (else the place in the file), and "Family (Port)" as name.
+        /// USB\VID_vvvv&amp;PID_pppp\serial number (else the place in the file), "Family (Port)" as name, and Status (default OK).
         /// </summary>
-        private static IEnumerable<(string Id, string Name, string Port)> UsbDevices()
+        private static IEnumerable<(string Id, string Name, string Port, string Status)> UsbDevices()
         {
             var attached = AttachedInstruments.Read();
             foreach (var item in attached)
@@ -114,7 +114,7 @@ namespace System.Management
                 item.TryGetValue("Port", out string port);
                 string serial = item.TryGetValue("SN", out string sn) ? sn : (attached.IndexOf(item) + 1).ToString("D8");
                 yield return (string.Format(@"USB\VID_{0:X4}&PID_{1:X4}\{2}", AttachedInstruments.Hex(item, "Vid"), AttachedInstruments.Hex(item, "Pid"), serial),
-                    port == null ? family : family + " (" + port + ")", port);
+                    port == null ? family : family + " (" + port + ")", port, item.TryGetValue("Status", out string status) ? status : "OK");
             }
         }
 

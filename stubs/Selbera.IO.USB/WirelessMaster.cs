@@ -60,7 +60,7 @@ namespace Selbera.Comm.Core.Hid
                     return string.Format("RFD:001:{0:00}:{1}:OK", channel, parts[3]);
                 case "006": return "RFD:006:" + parts[2] + ":OK";
                 case "004": return string.Join("\r\n", Gauges().Select(g => string.Format("DEVICE:{0}:0x{1}:0x0000:01:{2}:00124B0000{1}", Address(g), Mac(g), -60 - Address(g))));
-                case "900": return "RFD:900:WMD V4.2";
+                case "900": return "WMD V4.2";
                 case "999": return "RFD:999:OK";
                 default: return "RFD:" + code + ":ERROR";
             }
