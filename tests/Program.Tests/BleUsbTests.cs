@@ -14,6 +14,7 @@ namespace Program.Tests
     /// BLE scan and connect through the BGM210 client and DalviLin over the dongle stand-in, and
     /// USB enumeration by VID/PID, with the instruments listed in an attached-instruments file.
     /// </summary>
+    [Collection("Attached instruments")]
     public class BleUsbTests : IDisposable
     {
         private readonly string _ini = Path.GetTempFileName();
