@@ -38,10 +38,8 @@ namespace Program.Tests
         {
             // J23: the editor fills its type box with these names and finds the type again by name.
             // The formula types database is made from the shipped script, as the build makes its template.
-            using (var conn = new SQLiteConnection("data source=" + GlobalParameters.DatabaseFilePath2))
-            using (var cmd = conn.CreateCommand())
+            using (var cmd = SQLiteDatabase.Instance.Connection2.CreateCommand())
             {
-                conn.Open();
                 cmd.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(CommandsTests).Assembly.Location),
                     "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql"));
                 cmd.ExecuteNonQuery();

@@ -94,7 +94,7 @@ namespace Program.Tests
         {
             Assert.True(Dao.LogIIRecord.Instance.Add(new Biz.LogIIRecord { RecordID = "BOTH", StartDateTime = T0, EndDateTime = T0 }));
             string second = NewDatabase("second.db3", Scripts);
-            Scalar(second, "INSERT INTO LogIIRecord (RecordID, StartDateTime) VALUES (@p0, @p1), (@p2, @p1)", "WIRELESS-1", T0, "BOTH");
+            Scalar(second, "INSERT INTO LogIIRecord (RecordID, StartDateTime, SID, Counts) VALUES (@p0, @p1, 1, 1), (@p2, @p1, 1, 0)", "WIRELESS-1", T0, "BOTH");
             Scalar(second, "INSERT INTO LogIIPressure (RecordID, MeasureID, Pressure, CollectTime) VALUES (@p0, 1, @p1, @p2)", "WIRELESS-1", "9.9", T0);
 
             new SqliteDataMerge(second, MainDb).DataMerge();

@@ -52,7 +52,7 @@ namespace Program.Tests
         {
             string wireless = GlobalParameters.SoftwareAppDataRoamingDirectoryPathLogIIW;
             File.WriteAllText(GlobalParameters.DatabaseFilePathLogIIW, "wireless data");
-            File.WriteAllText(GlobalParameters.DatabaseFilePath2, "");
+            if (!File.Exists(GlobalParameters.DatabaseFilePath2)) File.WriteAllText(GlobalParameters.DatabaseFilePath2, "");
             File.Delete(GlobalParameters.DatabaseFilePath);
             File.Delete(GlobalParameters.ProfileFilePath);
 
