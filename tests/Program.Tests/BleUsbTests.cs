@@ -29,7 +29,7 @@ namespace Program.Tests
             File.Delete(_ini);
         }
 
-        private class NoPort : ISerialPortCommunication
+        internal class NoPort : ISerialPortCommunication
         {
             public void Write(uint length, byte[] dataArray) { }
             public int Read(uint length, ref byte[] dataArray) { return 0; }

@@ -173,7 +173,7 @@ namespace BrareLia.Forms
             if (IsBLED)
             {
                 List<DeviceProperties> list = new List<DeviceProperties>();
-                USBDevice.Find(0x10C4, 60000, ref list);
+                USBDevice.Find(9304, 1, ref list);
                 if (list.Count > 0)
                 {
                     // The friendly name must contain '('. The text after it, minus ')', is taken
@@ -381,10 +381,11 @@ namespace BrareLia.Forms
 
                 if (assembly != null && _TypeObj != null)
                 {
-                    // The dongle shares the BGM210CommClient instance. The system radio gets a new
-                    // object only when BluetoothHelper allows it, otherwise _Instance stays null.
+                    // The dongle shares the BGM210CommClient instance, whose methods are taken from
+                    // its own type. The system radio gets a new object only when BluetoothHelper
+                    // allows it, otherwise _Instance stays null.
                     if (IsBLED)
-                        _Instance = BGM210CommClient.Instance;
+                        _TypeObj = (_Instance = BGM210CommClient.Instance).GetType();
                     else if (BluetoothHelper.GetCanUseSystemBLE())                        
                         _Instance = Activator.CreateInstance(_TypeObj);
                 }

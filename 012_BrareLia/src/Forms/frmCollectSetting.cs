@@ -203,8 +203,8 @@ namespace BrareLia.Forms
         public List<string> IPBlacklist { get; set; }
         public bool IsBLED
         {
-            // Always false whatever the connection.
-            get { return false; }
+            // The page scans with the Bluetooth backend the scanner connects with (profile [Bluetooth]IsBGM).
+            get { return MeterScanner.IsBLED; }
         }
 
         public BrareLia.Base.CertificateNumber CertNumber { get; set; } = new BrareLia.Base.CertificateNumber();

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using BrareLia;
+using BrareLia.Base;
+using BrareLia.BizLogic.ScanHelpers;
+using BrareLia.Forms;
+using Selbera.Comm.Core.Data;
+using BGM210Device = Selbera.IO.BGM210.BGM210Device;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The Bluetooth page of the settings with the BGM210 dongle, and a TAU gauge with the T02 tips program, with the
+    /// instruments listed in an attached-instruments file.
+    /// </summary>
+    public class BluetoothTauTests : IDisposable
+    {
+        private readonly string _ini = Path.GetTempFileName();
+
+        public BluetoothTauTests()
+        {
+            Host.UseDatabase();
+            Environment.SetEnvironmentVariable("ATTACHED_INI", _ini);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("ATTACHED_INI", null);
+            File.Delete(_ini);
+        }
+
+        static object Member(object target, string name, params object[] args)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            MethodInfo method = target.GetType().GetMethod(name, flags);
+            return method != null ? method.Invoke(target, args) : target.GetType().GetField(name, flags).GetValue(target);
+        }
+
+        [Fact]
+        public void BluetoothPage_ScansThroughTheSharedDongleClient_AndListsTheGauge()
+        {
+            File.WriteAllText(_ini, "[Dongle]\nFamily=BGM210\nVid=2458\nPid=0001\nPort=COM13\n[Gauge]\nFamily=DPG2\nBle=DPG2A0001\nVid=2E19\nPid=02A0\nMac=C0:FF:EE:00:00:21\n");
+            iProfile.SetValue("Bluetooth", "IsBGM", "True", GlobalParameters.ProfileFilePath);
+            // The dongle's client as BGM210CommClient opened it on the dongle's port.
+            FieldInfo shared = typeof(BGM210CommClient).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+            shared.SetValue(null, new BGM210Device(new BleUsbTests.NoPort()));
+            try
+            {
+                using (var page = new frmCollectSetting(new MeterScanner(null)))
+                {
+                    Assert.NotEqual(IntPtr.Zero, page.Handle);
+                    Member(page, "CreateClient");
+                    var type = (Type)Member(page, "_TypeObj");
+                    object client = Member(page, "_Instance");
+                    // One pass of the page's dongle scan.
+                    type.GetMethod("StartDiscovery", Type.EmptyTypes).Invoke(client, null);
+                    Thread.Sleep(500);
+                    type.GetMethod("StopDiscoveryWithResult").Invoke(client, null);
+                    var stations = (IList<BLEStation>)type.GetMethod("GetScanedStations").Invoke(client, null);
+                    BLEStation gauge = Assert.Single(frmCollectSetting.FindStionList(new List<string> { "02A0" }, new List<string> { "2E19" }, stations));
+                    var config = new XmlDocument();
+                    config.Load(Path.Combine(Path.GetDirectoryName(typeof(frmCollectSetting).Assembly.Location), "Config", "BLE", "BLEConfig.xml"));
+                    Member(page, "AddDeviceToList", gauge, config.SelectSingleNode("BLEConfig"));
+
+                    DataGridViewRow row = Assert.Single(((DataGridView)Member(page, "dgvBLEDevice")).Rows.Cast<DataGridViewRow>());
+                    Assert.Equal("C0:FF:EE:00:00:21", row.Cells[0].Value);
+                    Assert.Equal("DPG2A0001", row.Cells[1].Value);
+                }
+            }
+            finally
+            {
+                ((IDisposable)shared.GetValue(null)).Dispose();
+                shared.SetValue(null, null);
+                iProfile.SetValue("Bluetooth", "IsBGM", "", GlobalParameters.ProfileFilePath);
+            }
+        }
+    }
+}
