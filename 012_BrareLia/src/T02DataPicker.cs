@@ -367,18 +367,18 @@ namespace BrareLia
                                         select t).ToList();
             if (ChannelInfoListNeedToAdd.Count>0)
             {
-                // New channels are added on the WPF dispatcher through an asynchronous Post.
+                // New channels are added on the meter's UI thread, which owns the channel list's WPF
+                // control, through an asynchronous BeginInvoke (the program has no WPF Application).
                 // NameAndColors is replaced only when that callback runs, which may be after this
                 // method returns.
                 ThreadPool.QueueUserWorkItem(delegate(object a)
                 {
-                    SynchronizationContext.SetSynchronizationContext(new System.Windows.Threading.DispatcherSynchronizationContext(System.Windows.Application.Current.Dispatcher));
-                    SynchronizationContext.Current.Post(new SendOrPostCallback(delegate(object pl)
+                    MeterInstance.BeginInvoke(new Action(delegate
                     {
                         Dictionary<string, List<int>> colors = new Dictionary<string, List<int>>();
                         MeterInstance.AddChannelHorControl(ChannelInfoListNeedToAdd, ref colors);
                         NameAndColors = colors;
-                    }), null);
+                    }));
                 });
             }
 
@@ -447,13 +447,12 @@ namespace BrareLia
             {
                 ThreadPool.QueueUserWorkItem(delegate (object a)
                 {
-                    SynchronizationContext.SetSynchronizationContext(new System.Windows.Threading.DispatcherSynchronizationContext(System.Windows.Application.Current.Dispatcher));
-                    SynchronizationContext.Current.Post(new SendOrPostCallback(delegate (object pl)
+                    MeterInstance.BeginInvoke(new Action(delegate
                     {
                         Dictionary<string, List<int>> colors = new Dictionary<string, List<int>>();
                         MeterInstance.AddChannelHorControl(ChannelInfoListNeedToAdd, ref colors);
                         NameAndColors = colors;
-                    }), null);
+                    }));
                 });
             }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,6 +11,7 @@ using BrareLia;
 using BrareLia.Base;
 using BrareLia.BizLogic.ScanHelpers;
 using BrareLia.Forms;
+using BrareLia.Module;
 using Selbera.Comm.Core.Data;
 using BGM210Device = Selbera.IO.BGM210.BGM210Device;
 using Xunit;
@@ -79,6 +81,49 @@ namespace Program.Tests
                 ((IDisposable)shared.GetValue(null)).Dispose();
                 shared.SetValue(null, null);
                 iProfile.SetValue("Bluetooth", "IsBGM", "", GlobalParameters.ProfileFilePath);
+            }
+        }
+
+        /// <summary>The processes running this program file (under Mono each is named after the runtime).</summary>
+        static int[] Running(string program)
+        {
+            return Process.GetProcesses().Where(p =>
+            {
+                try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(program); }
+                catch (IOException) { return false; }
+            }).Select(p => p.Id).ToArray();
+        }
+
+        static int[] WaitFor(Func<int[]> running, int count)
+        {
+            for (int i = 0; i < 100 && running().Length != count; i++) Thread.Sleep(100);
+            return running();
+        }
+
+        [Fact]
+        public void T02Tips_StartsOnce_AndASecondStartBringsTheRunningOneForward()
+        {
+            string tips = Path.Combine(Path.GetDirectoryName(typeof(T02_Tips.IniHelper).Assembly.Location), "T02_Tips.exe");
+            string given = GlobalParameters.T02TipsPath, call = Path.Combine(Path.GetTempPath(), "T02_Tips.running");
+            GlobalParameters.T02TipsPath = tips;
+            try
+            {
+                T02Meter.ActiveOrStartT02Tips();
+                int first = Assert.Single(WaitFor(() => Running(tips), 1));
+                for (int i = 0; i < 100 && !File.Exists(call); i++) Thread.Sleep(100);
+                Thread.Sleep(1000);
+
+                // The meter cannot find it by name here (every managed program bears the runtime's name), so it starts it
+                // again, and that start calls the running one forward and ends.
+                T02Meter.ActiveOrStartT02Tips();
+                for (int i = 0; i < 100 && new FileInfo(call).Length == 0; i++) Thread.Sleep(100);
+                Assert.Equal(new[] { first }, WaitFor(() => Running(tips), 1));
+                Process.GetProcessById(first).Kill();
+            }
+            finally
+            {
+                GlobalParameters.T02TipsPath = given;
+                File.Delete(call);
             }
         }
     }
