@@ -46,7 +46,7 @@ namespace BrareLia.BizLogic
                 // Each empty poll costs 200 ms. With emptyOutCount 3, a silent device gives up
                 // after about 600 ms, and any data that arrives restarts that count.
                 System.Threading.Thread.Sleep(ReadingTimeout);
-                string temp = WMDSerialPort.ReadExisting();
+                string temp = WMDSerialPort.BytesToRead > 0 ? WMDSerialPort.ReadExisting() : string.Empty;
 
                 if (temp == string.Empty)
                 {

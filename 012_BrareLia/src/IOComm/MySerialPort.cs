@@ -238,7 +238,7 @@ namespace BrareLia.IOComm
             while (true)
             {
                 Sleep(this.ReadingTimeout);
-                string logReadValue = this.ReadExisting();
+                string logReadValue = this.BytesToRead > 0 ? this.ReadExisting() : string.Empty;
                 if (logReadValue == string.Empty)
                 {
                     if (++logCountEmptyRead >= emptyOutCount)
@@ -286,7 +286,7 @@ namespace BrareLia.IOComm
             while (true)
             {
                 Sleep(this.ReadingTimeout);
-                string logReadValue = this.ReadExisting();
+                string logReadValue = this.BytesToRead > 0 ? this.ReadExisting() : string.Empty;
                 if (logReadValue == string.Empty)
                 {
                     if (++logCountEmptyRead >= emptyOutCount)
