@@ -7,7 +7,10 @@ dotnet build tests/Program.Tests/Program.Tests.csproj -nologo -v q
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 result=tests/Program.Tests/bin/results.xml
 rm -f "$result"
-MONO_IOMAP=all xvfb-run -a mono "$runner" tests/Program.Tests/bin/Program.Tests.dll -noshadow -xml "$result" || true
+# The runner runs from the tests' folder, so Application.StartupPath is a program folder (Beep\, Templates\ …);
+# libptymodemlines.so lets Mono open the DPG stand-in's pseudo-terminal as a serial port.
+cp "$runner" "$runner.config" tests/Program.Tests/bin/
+MONO_IOMAP=all LD_PRELOAD="$PWD/out/libptymodemlines.so" xvfb-run -a mono tests/Program.Tests/bin/xunit.console.exe tests/Program.Tests/bin/Program.Tests.dll -noshadow -xml "$result" || true
 python3 - "$result" <<'PY'
 import sys, xml.etree.ElementTree as ET
 a = ET.parse(sys.argv[1]).getroot().find("assembly")

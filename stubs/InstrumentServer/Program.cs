@@ -1,7 +1,11 @@
-// Stand-in for an MPC pressure controller on the network (not here): InstrumentServer.exe <port> listens on
-// 127.0.0.1:<port> until stopped. SN and range come from the first [section] of the attached-instruments file
-// with Family=MPC (keys SN, Range = "lower,upper,unit"; see stubs/Attached/README.md), else defaults.
+// Stand-in for instruments that are not here: InstrumentServer.exe [<port>] runs until stopped.
+// - With a port, an MPC pressure controller on the network listens on 127.0.0.1:<port>. SN and range come from
+//   the first [section] of the attached-instruments file with Family=MPC (keys SN, Range = "lower,upper,unit";
+//   see stubs/Attached/README.md), else defaults.
+// - Each [section] with Family=DPG is a DPG 211 gauge on a serial port: a pseudo-terminal linked as its Port
+//   (default /dev/ttyUSB9), with its SN and Range.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -13,28 +17,40 @@ namespace InstrumentServer
     {
         private static int Main(string[] args)
         {
-            int port;
-            if (args.Length < 1 || !int.TryParse(args[0], out port))
+            int port = 0;
+            var dpgs = AttachedInstruments.Read().Where(t => t.TryGetValue("Family", out string family) && family == "DPG").ToList();
+            if (args.Length > 0 ? !int.TryParse(args[0], out port) : dpgs.Count == 0)
             {
-                Console.Error.WriteLine("usage: InstrumentServer.exe <port>");
+                Console.Error.WriteLine("usage: InstrumentServer.exe <port> (and a Family=DPG section of the attached-instruments file for each DPG)");
                 return 1;
             }
-            var server = new MpcServer(port) { Trace = Console.Out };
-            var item = AttachedInstruments.Read().FirstOrDefault(t => t.TryGetValue("Family", out string family) && family == "MPC");
-            if (item != null)
+            if (args.Length > 0)
             {
-                if (item.TryGetValue("SN", out string sn)) server.SN = sn;
-                string[] range = item.TryGetValue("Range", out string text) ? text.Split(',') : new string[0];
-                if (range.Length == 3)
+                var server = new MpcServer(port) { Trace = Console.Out };
+                var item = AttachedInstruments.Read().FirstOrDefault(t => t.TryGetValue("Family", out string family) && family == "MPC");
+                if (item != null)
                 {
-                    server.RangeLow = double.Parse(range[0], CultureInfo.InvariantCulture);
-                    server.RangeHigh = double.Parse(range[1], CultureInfo.InvariantCulture);
-                    server.Unit = range[2].Trim();
+                    if (item.TryGetValue("SN", out string sn)) server.SN = sn;
+                    ReadRange(item, (low, high, unit) => { server.RangeLow = low; server.RangeHigh = high; server.Unit = unit; });
                 }
+                Console.WriteLine("MPC stand-in, SN {0}, listening on 127.0.0.1:{1}", server.SN, server.Start());
             }
-            Console.WriteLine("MPC stand-in, SN {0}, listening on 127.0.0.1:{1}", server.SN, server.Start());
+            foreach (var item in dpgs)
+            {
+                var gauge = new DpgServer { Trace = Console.Out, PortName = item.TryGetValue("Port", out string name) ? name : "/dev/ttyUSB9" };
+                if (item.TryGetValue("SN", out string sn)) gauge.SN = sn;
+                ReadRange(item, (low, high, unit) => { gauge.RangeLow = low; gauge.RangeHigh = high; gauge.Unit = unit; });
+                Console.WriteLine("DPG stand-in, SN {0}, on {1}", gauge.SN, gauge.Start());
+            }
             Thread.Sleep(Timeout.Infinite);
             return 0;
+        }
+
+        /// <summary>Key Range = "lower,upper,unit".</summary>
+        private static void ReadRange(Dictionary<string, string> item, Action<double, double, string> set)
+        {
+            string[] range = item.TryGetValue("Range", out string text) ? text.Split(',') : new string[0];
+            if (range.Length == 3) set(double.Parse(range[0], CultureInfo.InvariantCulture), double.Parse(range[1], CultureInfo.InvariantCulture), range[2].Trim());
         }
     }
 }
