@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using BrareLia;
 using BrareLia.DataAccess;
 using BrareLia.IOComm;
+using BrareLia.Leak;
+using BrareLia.Leak.Dapper;
 using BrareLia.Module;
 using BrareLia.Registeration;
 using InstrumentServer;
@@ -22,7 +24,7 @@ namespace Program.Tests
     /// </summary>
     public class DpgTests
     {
-        static DpgTests() { Host.UseDatabase(); }
+        static DpgTests() { Host.UseDatabase(); Host.Call("BrareLia.Program", "InitializeLog"); }
 
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -52,6 +54,7 @@ namespace Program.Tests
                 Until(() => Meter.DataPicker.IsStop);
                 Form.Dispose();
                 Gauge.Stop();
+                foreach (var f in System.IO.Directory.GetFiles(Host.Home, "Error*", System.IO.SearchOption.AllDirectories)) System.IO.File.Copy(f, "/tmp/i12/err.log", true);
             }
         }
 
@@ -75,7 +78,7 @@ namespace Program.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                 if (dialog == null) return;
                 timer.Stop();
                 act(dialog);
@@ -104,8 +107,10 @@ namespace Program.Tests
             SystemSet.Instance.IsAskSyncDeviceRec = true;
             using (var dpg = new Attached("J1901"))
             {
-                OnDialog(box => Click(box, "Yes"));
+                bool asked = false;
+                OnDialog(box => { asked = true; Click(box, "Yes"); });
                 Press(dpg.Meter, "btnLog");
+                Assert.True(asked);
                 Assert.True(dpg.Meter.LogFlag);
                 Assert.Equal("1", dpg.Machine.GetLoggingStatue()[0]);
                 Press(dpg.Meter, "btnLog");
@@ -113,6 +118,69 @@ namespace Program.Tests
                 Assert.Equal("0", dpg.Machine.GetLoggingStatue()[0]);
             }
             SystemSet.Instance.IsAskSyncDeviceRec = false;
+        }
+    
+        [Fact]
+        public void LeakTest_MarksStartAndEnd_ShowsTheDropAndRate_AndStoresARecordTheDataManagerLists()
+        {
+            // The leak store and the records share the program's database (DataTests points the records at the tests' one).
+            foreach (Type row in new[] { typeof(LeakModel), typeof(LeakUUTInfo), typeof(LeakProgressData), typeof(LeakResultData), typeof(LeakData), typeof(int) })
+                typeof(DapperHelper<>).MakeGenericType(row).GetField("connectionString", Any).SetValue(null, "data source=" + SQLiteDatabase.Instance.DBFileName);
+            using (var dpg = new Attached("J2101"))
+            {
+                Press(dpg.Meter, "btnLeak");
+                OnDialog(setting => { Get<TextBox>(setting, "txtTestName").Text = "J21 leak"; Get<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
+                Press(dpg.Meter, "btnLog");
+                Assert.True(dpg.Meter.LogFlag);
+                string id = dpg.Meter.DataPicker.RecordID;
+                Until(() => dpg.Meter.SourcePressure.Collection.Count > 0);
+                Press(dpg.Form, "btnLeakStart");
+                Func<LeakProgressData> progress = () => LeakDBHelper.QueryRecordInfo().Single(t => t.ID == id).ProgressData;
+                Until(() => progress().StartValue != "" && dpg.Meter.DataPicker.LastLogData.Date > progress().LeakStartTime);
+                Until(() => Get<Label>(dpg.Form, "lblPressureLeakageRate").Text != "0");
+                Assert.True(double.TryParse(Get<Label>(dpg.Form, "lblPressureLeakageRate").Text, out double rate));
+                Assert.Equal(Math.Round(double.Parse(Get<Label>(dpg.Form, "lblCurrentPValue").Text) - double.Parse(Get<Label>(dpg.Form, "llLeakInitialPValue").Text), 2).ToString(), Get<Label>(dpg.Form, "lblLeakPressureDrop").Text);
+                Press(dpg.Form, "btnLeakStop");
+                Until(() => progress().EndValue != null);
+                Call(typeof(MainForm).GetProperty("StorageWorker", Any).GetValue(dpg.Form), "StorageUcMeter", dpg.Meter, 0);
+                Press(dpg.Meter, "btnLog");
+                Assert.False(dpg.Meter.LogFlag);
+
+                LeakModel leak = LeakDBHelper.QueryRecordInfoAndData(id);
+                Assert.NotEmpty(leak.DataList);
+                Assert.Equal(double.Parse(leak.ProgressData.EndValue) - double.Parse(leak.ProgressData.StartValue), leak.ResultData.Leakage.Value, 3);
+                var manager = new frmDataManager(dpg.Meter.MeterInfo.SN);
+                Call(manager, "Seek", dpg.Meter.MeterInfo.SN);
+                var listed = ((List<BrareLiaDataSet.LogIIRecordRow>)Get<DataGridView>(manager, "dgvRecord").DataSource).Single(r => r.RecordID == id);
+                Assert.Equal("J21 leak", listed.RecordName);
+            }
+        }
+    
+        [Fact]
+        public void Zero_OnTheSettingsZeroPage_ZeroesTheInstrumentAndLocksIt()
+        {
+            string profile = BrareLia.Base.GlobalParameters.ProfileFilePath;
+            BrareLia.Base.Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "1");
+            using (var dpg = new Attached("J2201"))
+            {
+                bool zeroPage = false;
+                OnDialog(settings =>
+                {
+                    zeroPage = Get<TabControl>(settings, "tabControl1").TabPages.Contains(Get<TabPage>(settings, "tabZeroFunction"));
+                    if (zeroPage)
+                    {
+                        OnDialog(box => Click(box, "OK"));
+                        Press(settings, "btnZero");
+                        Assert.True(Get<RadioButton>(settings, "rbtLock").Checked);
+                    }
+                    Press(settings, "btnCancel");
+                });
+                Press(dpg.Meter, "btnSet");
+                Assert.True(zeroPage);
+                Assert.True(dpg.Machine.ReadZeroLockState());
+                Until(() => Math.Abs(dpg.Meter.MeterInfo.RealValue) < 5);
+            }
+            BrareLia.Base.Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "");
         }
     }
 }

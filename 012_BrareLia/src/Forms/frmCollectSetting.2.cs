@@ -675,7 +675,6 @@ namespace BrareLia.Forms
                 tabControl1.TabPages.Remove(tabFormat);
                 tabControl1.TabPages.Remove(tabDirectory);
                 tabControl1.TabPages.Remove(tabAutoNumber);
-                tabControl1.TabPages.Remove(tabZeroFunction);
                 tabControl1.TabPages.Remove(tabCommunication);
                 tabControl1.TabPages.Remove(tabDemical);
 
