@@ -43,7 +43,16 @@ namespace BrareLia
         CH2 = 32,
         CH3 = 33,
         CH4 = 34,
-        CH5 = 35
+        CH5 = 35,
+        // The gauges of a virtual multi-channel gauge, by position (at most 8).
+        VG1 = 36,
+        VG2 = 37,
+        VG3 = 38,
+        VG4 = 39,
+        VG5 = 40,
+        VG6 = 41,
+        VG7 = 42,
+        VG8 = 43
     }
 
     /// <summary>

@@ -182,5 +182,64 @@ namespace Program.Tests
             }
             BrareLia.Base.Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "");
         }
+    
+        [Fact]
+        public void AFormulaVirtualGaugeOverTheDpg_ComputesFromItsReading()
+        {
+            // The formula types database, made from the shipped script as the build makes the program's template.
+            string script = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DpgTests).Assembly.Location), "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql");
+            using (var types = new System.Data.SQLite.SQLiteConnection("data source=" + BrareLia.Base.GlobalParameters.DatabaseFilePath2).OpenAndReturn())
+                new System.Data.SQLite.SQLiteCommand(System.IO.File.ReadAllText(script), types).ExecuteNonQuery();
+            using (var dpg = new Attached("J2301"))
+            {
+                OnDialog(editor => Press(editor, "btnOK"));
+                Call(dpg.Form, "VirtualGEditorFun");
+                VGUcMeter vg = Get<Panel>(dpg.Form, "meterPanel").Controls.OfType<VGUcMeter>().Single();
+                try
+                {
+                    Until(() => Math.Abs(vg.MeterInfo.RealValue - dpg.Meter.MeterInfo.RealValue) < 1);
+                    Until(() => Get<Label>(vg, "lblValue").Text.EndsWith(" kPa"));
+                }
+                finally
+                {
+                    vg.DataPickerInstance.Stop();
+                }
+            }
+        }
+    
+        [Fact]
+        public void AVirtualMultiChannelGaugeOverTheDpg_ShowsTheChannelsChosen()
+        {
+            using (var dpg = new Attached("J2401"))
+            {
+                OnDialog(editor => Press(editor, "btnOK"));
+                Call(dpg.Form, "VirtualMultiGEditorFun");
+                var multi = Get<Panel>(dpg.Form, "meterPanel").Controls.OfType<BrareLia.Controls.VG.Multi.VirtualMultiUcMeter>().Single();
+                try
+                {
+                    var channel = LogIIChannelType.VG1;
+                    Until(() => multi.MeterInfo.Pressures.ContainsKey(channel) && Math.Abs(multi.MeterInfo.Pressures[channel].Value - dpg.Meter.MeterInfo.RealValue) < 1);
+                    Until(() => multi.DicChartPoints[channel].Collection.Count > 0);
+                    // The channel choice: the helper button hides and shows the channel list; unticking the gauge's channel
+                    // drops its curve, ticking it again brings it back.
+                    Press(multi, "btnHelper");
+                    Assert.Equal(0, multi.selectChannelUserControl.Width);
+                    Press(multi, "btnHelper");
+                    Assert.Equal(300, multi.selectChannelUserControl.Width);
+                    var box = Get<Panel>(multi.selectChannelUserControl, "panelFooter").Controls.OfType<CheckBox>().Single();
+                    Assert.Equal("DPG211", box.Text);
+                    box.Checked = false;
+                    Press(multi.selectChannelUserControl, "button_Ok");
+                    Assert.False(multi.DicChartPoints.ContainsKey(channel));
+                    box.Checked = true;
+                    Press(multi.selectChannelUserControl, "button_Ok");
+                    Until(() => multi.DicChartPoints[channel].Collection.Count > 0);
+                }
+                finally
+                {
+                    multi.DataPickerInstance.Stop();
+                }
+            }
+        }
     }
 }
