@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BrareLia;
+using BrareLia.Base;
 using BrareLia.DataAccess;
 using BrareLia.IOComm;
 using BrareLia.Leak;
@@ -24,7 +26,7 @@ namespace Program.Tests
     /// </summary>
     public class DpgTests
     {
-        static DpgTests() { Host.UseDatabase(); Host.Call("BrareLia.Program", "InitializeLog"); }
+        static DpgTests() { Host.UseDatabase(); Host.Call("BrareLia.Program", "InitializeLanguage"); }
 
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -54,7 +56,6 @@ namespace Program.Tests
                 Until(() => Meter.DataPicker.IsStop);
                 Form.Dispose();
                 Gauge.Stop();
-                foreach (var f in System.IO.Directory.GetFiles(Host.Home, "Error*", System.IO.SearchOption.AllDirectories)) System.IO.File.Copy(f, "/tmp/i12/err.log", true);
             }
         }
 
@@ -75,13 +76,23 @@ namespace Program.Tests
         /// <summary>Answers the next dialog that opens with act.</summary>
         static void OnDialog(Action<Form> act)
         {
+            var open = Application.OpenForms.Cast<Form>().ToList();
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !open.Contains(f));
                 if (dialog == null) return;
                 timer.Stop();
-                act(dialog);
+                try
+                {
+                    act(dialog);
+                }
+                catch (Exception ex)
+                {
+                    // A failed step closes the dialog, so the test goes on to fail instead of waiting.
+                    Console.WriteLine(ex);
+                    dialog.Close();
+                }
             };
             timer.Start();
         }
@@ -119,7 +130,7 @@ namespace Program.Tests
             }
             SystemSet.Instance.IsAskSyncDeviceRec = false;
         }
-    
+
         [Fact]
         public void LeakTest_MarksStartAndEnd_ShowsTheDropAndRate_AndStoresARecordTheDataManagerLists()
         {
@@ -133,7 +144,7 @@ namespace Program.Tests
                 Press(dpg.Meter, "btnLog");
                 Assert.True(dpg.Meter.LogFlag);
                 string id = dpg.Meter.DataPicker.RecordID;
-                Until(() => dpg.Meter.SourcePressure.Collection.Count > 0);
+                Until(() => dpg.Meter.SourcePressure.Collection.Count > 0 && double.TryParse(Get<Label>(dpg.Form, "lblCurrentPValue").Text, out double shown));
                 Press(dpg.Form, "btnLeakStart");
                 Func<LeakProgressData> progress = () => LeakDBHelper.QueryRecordInfo().Single(t => t.ID == id).ProgressData;
                 Until(() => progress().StartValue != "" && dpg.Meter.DataPicker.LastLogData.Date > progress().LeakStartTime);
@@ -155,12 +166,12 @@ namespace Program.Tests
                 Assert.Equal("J21 leak", listed.RecordName);
             }
         }
-    
+
         [Fact]
         public void Zero_OnTheSettingsZeroPage_ZeroesTheInstrumentAndLocksIt()
         {
-            string profile = BrareLia.Base.GlobalParameters.ProfileFilePath;
-            BrareLia.Base.Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "1");
+            string profile = GlobalParameters.ProfileFilePath;
+            Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "1");
             using (var dpg = new Attached("J2201"))
             {
                 bool zeroPage = false;
@@ -180,16 +191,16 @@ namespace Program.Tests
                 Assert.True(dpg.Machine.ReadZeroLockState());
                 Until(() => Math.Abs(dpg.Meter.MeterInfo.RealValue) < 5);
             }
-            BrareLia.Base.Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "");
+            Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "");
         }
-    
+
         [Fact]
         public void AFormulaVirtualGaugeOverTheDpg_ComputesFromItsReading()
         {
             // The formula types database, made from the shipped script as the build makes the program's template.
-            string script = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DpgTests).Assembly.Location), "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql");
-            using (var types = new System.Data.SQLite.SQLiteConnection("data source=" + BrareLia.Base.GlobalParameters.DatabaseFilePath2).OpenAndReturn())
-                new System.Data.SQLite.SQLiteCommand(System.IO.File.ReadAllText(script), types).ExecuteNonQuery();
+            string script = Path.Combine(Path.GetDirectoryName(typeof(DpgTests).Assembly.Location), "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql");
+            using (var types = new System.Data.SQLite.SQLiteConnection("data source=" + GlobalParameters.DatabaseFilePath2).OpenAndReturn())
+                new System.Data.SQLite.SQLiteCommand(File.ReadAllText(script), types).ExecuteNonQuery();
             using (var dpg = new Attached("J2301"))
             {
                 OnDialog(editor => Press(editor, "btnOK"));
@@ -206,7 +217,7 @@ namespace Program.Tests
                 }
             }
         }
-    
+
         [Fact]
         public void AVirtualMultiChannelGaugeOverTheDpg_ShowsTheChannelsChosen()
         {
@@ -239,6 +250,73 @@ namespace Program.Tests
                 {
                     multi.DataPickerInstance.Stop();
                 }
+            }
+        }
+
+        [Fact]
+        public void LoggerWindow_SetsIntervalAndClock_StartsStopsAndDeletesTheInstrumentsLog()
+        {
+            using (var dpg = new Attached("J4201"))
+            {
+                bool done = false;
+                OnDialog(upload =>
+                {
+                    Func<string, string> text = name => Get<Label>(upload, name).Text;
+                    Get<NumericUpDown>(upload, "nudInterval").Value = 2;
+                    Press(upload, "btnInterval");
+                    Assert.Equal("2 S", text("lblInterval"));
+                    Get<DateTimePicker>(upload, "dtpDateTime").Value = new DateTime(2030, 1, 2, 3, 4, 5);
+                    Press(upload, "btnDateTime");
+                    Assert.StartsWith("2030-01-02 03:04", text("lblDateTime"));
+                    Get<RadioButton>(upload, "rbtOn").Checked = true;
+                    Press(upload, "btnLogging");
+                    Assert.Equal("ON", text("lblState"));
+                    Until(() => { Press(upload, "btnRefresh"); return text("lblDataCounts") != "0"; });
+                    Get<RadioButton>(upload, "rbtOff").Checked = true;
+                    Press(upload, "btnLogging");
+                    Assert.Equal("OFF", text("lblState"));
+                    OnDialog(box => Click(box, "Yes"));
+                    Press(upload, "btnDelete");
+                    Assert.Equal("0", text("lblDataCounts"));
+                    done = true;
+                    Press(upload, "btnClose");
+                });
+                Press(dpg.Meter, "btnUpload");
+                Assert.True(done);
+            }
+        }
+
+        [Fact]
+        public void LoggerWindow_UploadsWhatTheInstrumentLogged_ToTheDatabaseAndToExcel()
+        {
+            string file = Path.Combine(Host.Home, "J4101.xls");
+            using (var dpg = new Attached("J4101"))
+            {
+                bool done = false;
+                OnDialog(upload =>
+                {
+                    Get<NumericUpDown>(upload, "nudInterval").Value = 1;
+                    Press(upload, "btnInterval");
+                    Get<RadioButton>(upload, "rbtOn").Checked = true;
+                    Press(upload, "btnLogging");
+                    Until(() => { Press(upload, "btnRefresh"); return int.Parse(Get<Label>(upload, "lblDataCounts").Text) >= 3; });
+                    OnDialog(box => Click(box, "OK"));
+                    Press(upload, "btnUploadToDataBase");
+                    OnDialog(save => { save.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = file; Click(save, "Save"); });
+                    Press(upload, "btnUploadExport");
+                    done = true;
+                    Press(upload, "btnClose");
+                });
+                Press(dpg.Meter, "btnUpload");
+                Assert.True(done);
+                // Each reading the instrument logged, under one record of the upload.
+                var record = LogIIRecord.Instance.GetLogIIRecords(DateTime.Today, DateTime.Now.AddDays(1), "J4101").Cast<BrareLiaDataSet.LogIIRecordRow>().Single();
+                var readings = LogIIPressure.Instance.GetDataByRecordID(record.RecordID);
+                Assert.True(readings.Count >= 3);
+                Assert.Equal(readings.Count, record.Counts);
+                Assert.All(readings, r => Assert.InRange(double.Parse(r.Pressure), 300, 400));
+                var book = new NPOI.HSSF.UserModel.HSSFWorkbook(File.OpenRead(file));
+                Assert.Equal(readings[0].Pressure, book.GetSheet("Certificate").GetRow(13).GetCell(2).StringCellValue);
             }
         }
     }

@@ -951,7 +951,7 @@ namespace BrareLia.IOComm
                     i += 6;
                 }
             }
-            while (result.Count > totalCount && result.Count > 0) result.RemoveAt(result.Count - 1);//处理之前的多余包
+            while (result.Count > readCount && result.Count > 0) result.RemoveAt(result.Count - 1);//处理之前的多余包
             return result;
         }
 
