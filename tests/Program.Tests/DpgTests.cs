@@ -100,6 +100,26 @@ namespace Program.Tests
         static void Click(Form dialog, string text) { dialog.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick(); }
 
         [Fact]
+        public void TheScansProbe_OnAPortThatDoesNotAnswer_ReturnsNothingAtOnce()
+        {
+            var gauge = new DpgServer();
+            var port = new MySerialPort(gauge.Start(), 9600, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.Two);
+            port.Open();
+            try
+            {
+                // The gauge leaves a command it does not know unanswered, as a port with nothing on it does.
+                var probe = System.Threading.Tasks.Task.Run(() => port.SendCommand("255:R:NONE", "\0", 3, 50));
+                Assert.True(probe.Wait(5000));
+                Assert.Equal("", probe.Result);
+            }
+            finally
+            {
+                port.Close();
+                gauge.Stop();
+            }
+        }
+
+        [Fact]
         public void TheScanFindsTheGauge_AndItsMeterShowsTheLiveValue()
         {
             using (var dpg = new Attached("J1301"))
