@@ -94,7 +94,7 @@ namespace InstrumentServer
                     string telegram = Encoding.ASCII.GetString(text.ToArray());
                     text.Clear();
                     byte[] answer = Answer(telegram);
-                    Trace.WriteLine("{0} => {1}", telegram, answer == null ? "(none)" : Encoding.ASCII.GetString(answer, 0, Math.Min(answer.Length, 60)).TrimEnd('\0'));
+                    Trace.WriteLine("{0} => {1}", telegram, answer == null ? "(none)" : Encoding.ASCII.GetString(answer).Split('\0')[0]);
                     if (answer != null) write(_master, answer, (ulong)answer.Length);
                 }
             }
