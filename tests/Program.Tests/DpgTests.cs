@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BrareLia;
+using BrareLia.Base;
+using BrareLia.DataAccess;
+using BrareLia.IOComm;
+using BrareLia.Leak;
+using BrareLia.Leak.Dapper;
+using BrareLia.Module;
+using BrareLia.Registeration;
+using InstrumentServer;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Jobs with a DPG 211 on a serial port: the instrument stand-in answers on a pseudo-terminal (the test run
+    /// preloads libptymodemlines.so so that Mono opens it), the program's scan verifies it and the main window
+    /// adds its meter as it does for a found device; a test of a meter button presses it there (the trial's
+    /// single-device layout hides the meter's button row).
+    /// </summary>
+    public class DpgTests
+    {
+        static DpgTests() { Host.UseDatabase(); Host.Call("BrareLia.Program", "InitializeLanguage"); }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        sealed class Attached : IDisposable
+        {
+            public readonly DpgServer Gauge;
+            public readonly MainForm Form = new MainForm(DeployVersionEnum.TrialDemo);
+            public readonly UcMeterDPG Meter;
+
+            public Attached(string sn)
+            {
+                Gauge = new DpgServer { SN = sn };
+                string port = Gauge.Start();
+                IntPtr handle = Form.Handle;
+                var scanner = new MeterScanner(Form);
+                Set(scanner, "Running", true);
+                Call(scanner, "VerifyApparatus", new List<MachineBase> { new SELVENO211273Machine(port, 9600) });
+                Meter = Assert.IsType<UcMeterDPG>(Assert.Single(Get<Panel>(Form, "meterPanel").Controls.Cast<Control>()));
+                Until(() => Meter.MeterInfo.RealValue > 0);
+            }
+
+            public SELVENO211273Machine Machine { get { return (SELVENO211273Machine)Meter.DataPicker.MachineInstance; } }
+
+            public void Dispose()
+            {
+                Meter.DataPicker.Stop();
+                Until(() => Meter.DataPicker.IsStop);
+                Form.Dispose();
+                Gauge.Stop();
+            }
+        }
+
+        static T Get<T>(object owner, string name) { return (T)owner.GetType().GetField(name, Any).GetValue(owner); }
+        static void Set(object owner, string name, object value) { owner.GetType().GetField(name, Any).SetValue(owner, value); }
+        static object Call(object owner, string name, params object[] args) { return owner.GetType().GetMethod(name, Any).Invoke(owner, args); }
+
+        /// <summary>Clicks the control held in owner's field name, as the user does.</summary>
+        static void Press(object owner, string name) { typeof(Control).GetMethod("OnClick", Any).Invoke(Get<Control>(owner, name), new object[] { EventArgs.Empty }); }
+
+        /// <summary>Keeps the window's messages flowing until done holds (at most 10 s).</summary>
+        static void Until(Func<bool> done)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(20)) Application.DoEvents();
+            Assert.True(done());
+        }
+
+        /// <summary>Answers the next dialog that opens with act.</summary>
+        static void OnDialog(Action<Form> act)
+        {
+            var open = Application.OpenForms.Cast<Form>().ToList();
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !open.Contains(f));
+                if (dialog == null) return;
+                timer.Stop();
+                try
+                {
+                    act(dialog);
+                }
+                catch (Exception ex)
+                {
+                    // A failed step closes the dialog, so the test goes on to fail instead of waiting.
+                    Console.WriteLine(ex);
+                    dialog.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        static void Click(Form dialog, string text) { dialog.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick(); }
+
+        [Fact]
+        public void TheScansProbe_OnAPortThatDoesNotAnswer_ReturnsNothingAtOnce()
+        {
+            var gauge = new DpgServer();
+            var port = new MySerialPort(gauge.Start(), 9600, System.IO.Ports.Parity.None, 8, System.IO.Ports.StopBits.Two);
+            port.Open();
+            try
+            {
+                // The gauge leaves a command it does not know unanswered, as a port with nothing on it does.
+                var probe = System.Threading.Tasks.Task.Run(() => port.SendCommand("255:R:NONE", "\0", 3, 50));
+                Assert.True(probe.Wait(5000));
+                Assert.Equal("", probe.Result);
+            }
+            finally
+            {
+                port.Close();
+                gauge.Stop();
+            }
+        }
+
+        [Fact]
+        public void TheScanFindsTheGauge_AndItsMeterShowsTheLiveValue()
+        {
+            using (var dpg = new Attached("J1301"))
+            {
+                Assert.Equal("J1301", dpg.Meter.MeterInfo.SN);
+                Assert.Equal("(0~700) kPa", dpg.Meter.MeterInfo.Range);
+                Assert.InRange(dpg.Meter.MeterInfo.RealValue, 300, 400);
+                Until(() => Get<Label>(dpg.Meter, "lblPressure").Text == dpg.Meter.MeterInfo.RealPressure);
+                Until(() => Get<Label>(dpg.Form, "lblCurrentPValue").Text == dpg.Meter.MeterInfo.RealValueString);
+            }
+        }
+
+        [Fact]
+        public void Logging_AsksToAndDoesStartAndStopTheInstrumentsRecording()
+        {
+            SystemSet.Instance.IsAskSyncDeviceRec = true;
+            using (var dpg = new Attached("J1901"))
+            {
+                bool asked = false;
+                OnDialog(box => { asked = true; Click(box, "Yes"); });
+                Press(dpg.Meter, "btnLog");
+                Assert.True(asked);
+                Assert.True(dpg.Meter.LogFlag);
+                Assert.Equal("1", dpg.Machine.GetLoggingStatue()[0]);
+                Press(dpg.Meter, "btnLog");
+                Assert.False(dpg.Meter.LogFlag);
+                Assert.Equal("0", dpg.Machine.GetLoggingStatue()[0]);
+            }
+            SystemSet.Instance.IsAskSyncDeviceRec = false;
+        }
+
+        [Fact]
+        public void LeakTest_MarksStartAndEnd_ShowsTheDropAndRate_AndStoresARecordTheDataManagerLists()
+        {
+            // The leak store and the records share the program's database (DataTests points the records at the tests' one).
+            foreach (Type row in new[] { typeof(LeakModel), typeof(LeakUUTInfo), typeof(LeakProgressData), typeof(LeakResultData), typeof(LeakData), typeof(int) })
+                typeof(DapperHelper<>).MakeGenericType(row).GetField("connectionString", Any).SetValue(null, "data source=" + SQLiteDatabase.Instance.DBFileName);
+            using (var dpg = new Attached("J2101"))
+            {
+                Press(dpg.Meter, "btnLeak");
+                OnDialog(setting => { Get<TextBox>(setting, "txtTestName").Text = "J21 leak"; Get<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
+                Press(dpg.Meter, "btnLog");
+                Assert.True(dpg.Meter.LogFlag);
+                string id = dpg.Meter.DataPicker.RecordID;
+                Until(() => dpg.Meter.SourcePressure.Collection.Count > 0 && double.TryParse(Get<Label>(dpg.Form, "lblCurrentPValue").Text, out double shown));
+                Press(dpg.Form, "btnLeakStart");
+                Func<LeakProgressData> progress = () => LeakDBHelper.QueryRecordInfo().Single(t => t.ID == id).ProgressData;
+                Until(() => progress().StartValue != "" && dpg.Meter.DataPicker.LastLogData.Date > progress().LeakStartTime);
+                Until(() => Get<Label>(dpg.Form, "lblPressureLeakageRate").Text != "0");
+                Assert.True(double.TryParse(Get<Label>(dpg.Form, "lblPressureLeakageRate").Text, out double rate));
+                Assert.Equal(Math.Round(double.Parse(Get<Label>(dpg.Form, "lblCurrentPValue").Text) - double.Parse(Get<Label>(dpg.Form, "llLeakInitialPValue").Text), 2).ToString(), Get<Label>(dpg.Form, "lblLeakPressureDrop").Text);
+                Press(dpg.Form, "btnLeakStop");
+                Until(() => progress().EndValue != null);
+                Call(typeof(MainForm).GetProperty("StorageWorker", Any).GetValue(dpg.Form), "StorageUcMeter", dpg.Meter, 0);
+                Press(dpg.Meter, "btnLog");
+                Assert.False(dpg.Meter.LogFlag);
+
+                LeakModel leak = LeakDBHelper.QueryRecordInfoAndData(id);
+                Assert.NotEmpty(leak.DataList);
+                Assert.Equal(double.Parse(leak.ProgressData.EndValue) - double.Parse(leak.ProgressData.StartValue), leak.ResultData.Leakage.Value, 3);
+                var manager = new frmDataManager(dpg.Meter.MeterInfo.SN);
+                Call(manager, "Seek", dpg.Meter.MeterInfo.SN);
+                var listed = ((List<BrareLiaDataSet.LogIIRecordRow>)Get<DataGridView>(manager, "dgvRecord").DataSource).Single(r => r.RecordID == id);
+                Assert.Equal("J21 leak", listed.RecordName);
+            }
+        }
+
+        [Fact]
+        public void Zero_OnTheSettingsZeroPage_ZeroesTheInstrumentAndLocksIt()
+        {
+            string profile = GlobalParameters.ProfileFilePath;
+            Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "1");
+            using (var dpg = new Attached("J2201"))
+            {
+                bool zeroPage = false;
+                OnDialog(settings =>
+                {
+                    zeroPage = Get<TabControl>(settings, "tabControl1").TabPages.Contains(Get<TabPage>(settings, "tabZeroFunction"));
+                    if (zeroPage)
+                    {
+                        OnDialog(box => Click(box, "OK"));
+                        Press(settings, "btnZero");
+                        Assert.True(Get<RadioButton>(settings, "rbtLock").Checked);
+                    }
+                    Press(settings, "btnCancel");
+                });
+                Press(dpg.Meter, "btnSet");
+                Assert.True(zeroPage);
+                Assert.True(dpg.Machine.ReadZeroLockState());
+                Until(() => Math.Abs(dpg.Meter.MeterInfo.RealValue) < 5);
+            }
+            Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "");
+        }
+
+        [Fact]
+        public void AFormulaVirtualGaugeOverTheDpg_ComputesFromItsReading()
+        {
+            // The formula types database, made from the shipped script as the build makes the program's template.
+            string script = Path.Combine(Path.GetDirectoryName(typeof(DpgTests).Assembly.Location), "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql");
+            using (var types = new System.Data.SQLite.SQLiteConnection("data source=" + GlobalParameters.DatabaseFilePath2).OpenAndReturn())
+                new System.Data.SQLite.SQLiteCommand(File.ReadAllText(script), types).ExecuteNonQuery();
+            using (var dpg = new Attached("J2301"))
+            {
+                OnDialog(editor => Press(editor, "btnOK"));
+                Call(dpg.Form, "VirtualGEditorFun");
+                VGUcMeter vg = Get<Panel>(dpg.Form, "meterPanel").Controls.OfType<VGUcMeter>().Single();
+                try
+                {
+                    Until(() => Math.Abs(vg.MeterInfo.RealValue - dpg.Meter.MeterInfo.RealValue) < 1);
+                    Until(() => Get<Label>(vg, "lblValue").Text.EndsWith(" kPa"));
+                }
+                finally
+                {
+                    vg.DataPickerInstance.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void AVirtualMultiChannelGaugeOverTheDpg_ShowsTheChannelsChosen()
+        {
+            using (var dpg = new Attached("J2401"))
+            {
+                OnDialog(editor => Press(editor, "btnOK"));
+                Call(dpg.Form, "VirtualMultiGEditorFun");
+                var multi = Get<Panel>(dpg.Form, "meterPanel").Controls.OfType<BrareLia.Controls.VG.Multi.VirtualMultiUcMeter>().Single();
+                try
+                {
+                    var channel = LogIIChannelType.VG1;
+                    Until(() => multi.MeterInfo.Pressures.ContainsKey(channel) && Math.Abs(multi.MeterInfo.Pressures[channel].Value - dpg.Meter.MeterInfo.RealValue) < 1);
+                    Until(() => multi.DicChartPoints[channel].Collection.Count > 0);
+                    // The channel choice: the helper button hides and shows the channel list; unticking the gauge's channel
+                    // drops its curve, ticking it again brings it back.
+                    Press(multi, "btnHelper");
+                    Assert.Equal(0, multi.selectChannelUserControl.Width);
+                    Press(multi, "btnHelper");
+                    Assert.Equal(300, multi.selectChannelUserControl.Width);
+                    var box = Get<Panel>(multi.selectChannelUserControl, "panelFooter").Controls.OfType<CheckBox>().Single();
+                    Assert.Equal("DPG211", box.Text);
+                    box.Checked = false;
+                    Press(multi.selectChannelUserControl, "button_Ok");
+                    Assert.False(multi.DicChartPoints.ContainsKey(channel));
+                    box.Checked = true;
+                    Press(multi.selectChannelUserControl, "button_Ok");
+                    Until(() => multi.DicChartPoints[channel].Collection.Count > 0);
+                }
+                finally
+                {
+                    multi.DataPickerInstance.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void LoggerWindow_SetsIntervalAndClock_StartsStopsAndDeletesTheInstrumentsLog()
+        {
+            using (var dpg = new Attached("J4201"))
+            {
+                bool done = false;
+                OnDialog(upload =>
+                {
+                    Func<string, string> text = name => Get<Label>(upload, name).Text;
+                    Get<NumericUpDown>(upload, "nudInterval").Value = 2;
+                    Press(upload, "btnInterval");
+                    Assert.Equal("2 S", text("lblInterval"));
+                    Get<DateTimePicker>(upload, "dtpDateTime").Value = new DateTime(2030, 1, 2, 3, 4, 5);
+                    Press(upload, "btnDateTime");
+                    Assert.StartsWith("2030-01-02 03:04", text("lblDateTime"));
+                    Get<RadioButton>(upload, "rbtOn").Checked = true;
+                    Press(upload, "btnLogging");
+                    Assert.Equal("ON", text("lblState"));
+                    Until(() => { Press(upload, "btnRefresh"); return text("lblDataCounts") != "0"; });
+                    Get<RadioButton>(upload, "rbtOff").Checked = true;
+                    Press(upload, "btnLogging");
+                    Assert.Equal("OFF", text("lblState"));
+                    OnDialog(box => Click(box, "Yes"));
+                    Press(upload, "btnDelete");
+                    Assert.Equal("0", text("lblDataCounts"));
+                    done = true;
+                    Press(upload, "btnClose");
+                });
+                Press(dpg.Meter, "btnUpload");
+                Assert.True(done);
+            }
+        }
+
+        [Fact]
+        public void LoggerWindow_UploadsWhatTheInstrumentLogged_ToTheDatabaseAndToExcel()
+        {
+            string file = Path.Combine(Host.Home, "J4101.xls");
+            using (var dpg = new Attached("J4101"))
+            {
+                bool done = false;
+                OnDialog(upload =>
+                {
+                    Get<NumericUpDown>(upload, "nudInterval").Value = 1;
+                    Press(upload, "btnInterval");
+                    Get<RadioButton>(upload, "rbtOn").Checked = true;
+                    Press(upload, "btnLogging");
+                    Until(() => { Press(upload, "btnRefresh"); return int.Parse(Get<Label>(upload, "lblDataCounts").Text) >= 3; });
+                    OnDialog(box => Click(box, "OK"));
+                    Press(upload, "btnUploadToDataBase");
+                    OnDialog(save => { save.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = file; Click(save, "Save"); });
+                    Press(upload, "btnUploadExport");
+                    done = true;
+                    Press(upload, "btnClose");
+                });
+                Press(dpg.Meter, "btnUpload");
+                Assert.True(done);
+                // Each reading the instrument logged, under one record of the upload.
+                var record = LogIIRecord.Instance.GetLogIIRecords(DateTime.Today, DateTime.Now.AddDays(1), "J4101").Cast<BrareLiaDataSet.LogIIRecordRow>().Single();
+                var readings = LogIIPressure.Instance.GetDataByRecordID(record.RecordID);
+                Assert.True(readings.Count >= 3);
+                Assert.Equal(readings.Count, record.Counts);
+                Assert.All(readings, r => Assert.InRange(double.Parse(r.Pressure), 300, 400));
+                var book = new NPOI.HSSF.UserModel.HSSFWorkbook(File.OpenRead(file));
+                Assert.Equal(readings[0].Pressure, book.GetSheet("Certificate").GetRow(13).GetCell(2).StringCellValue);
+            }
+        }
+    }
+}
