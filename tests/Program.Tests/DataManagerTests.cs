@@ -124,7 +124,9 @@ namespace Program.Tests
             new SystemEx.ICEZipLib.ZipHelper().Compress(zip, "", published);
             byte[] body = File.ReadAllBytes(zip);
 
-            var listener = new TcpListener(IPAddress.Loopback, 0);
+            // The server of the [Update] addresses in Profile.ini beside the program.
+            string url = BrareLia.Base.Utilities.ReadINIValue(BrareLia.Base.GlobalParameters.SoftwareUpdateProfileFilePath, "Update", "INIURL");
+            var listener = new TcpListener(IPAddress.Loopback, new Uri(url).Port);
             listener.Start();
             Task serve = Task.Run(() =>
             {
@@ -137,14 +139,8 @@ namespace Program.Tests
                     stream.Write(body, 0, body.Length);
                 }
             });
-            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/ProductInfo.zip";
-
-            // The program sets these from its Profile.ini beside the exe; the test host's exe has none.
             Host.Call("BrareLia.Registeration.SoftwareService", "GetDeployVersion");
             WebRequest.DefaultWebProxy = null;
-            Constant.SetConstant(new Dictionary<string, string> { { "SoftWarePID", "1" }, { "SoftWareFileName", "LogII.exe" }, { "SoftWareName", "LogII" },
-                { "SoftWareVersion", "2.0.5" }, { "SoftWareUpdatePackURL", url }, { "SoftWareUpdateINIURL", url },
-                { "SoftWareCulture", "en-US" }, { "SoftWareCompany", "Telveria" } });
             try
             {
                 Assert.True(UpdateChecker.VersionCompared());

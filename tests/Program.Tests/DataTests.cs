@@ -15,7 +15,7 @@ namespace Program.Tests
     /// </summary>
     public class DataTests
     {
-        static readonly string Dir = Path.Combine(Path.GetTempPath(), "DataTests_" + Guid.NewGuid().ToString("N"));
+        static readonly string Dir = Path.Combine(Host.Home, "DataTests");
         static readonly string Scripts = Path.Combine(Path.GetDirectoryName(typeof(DBUpgradeService).Assembly.Location), "Config", "SQLScripts");
         static readonly string MainDb;
         static readonly DateTime T0 = new DateTime(2024, 3, 1, 10, 0, 0);
