@@ -231,7 +231,7 @@ namespace BrareLia
             foreach (UcMeterBase ctl in meterPanel.Controls)
             {
                 LogIIPressureUnit punit = ctl.MeterInfo.DeviceProfile.TargetPressureUnit;
-                if (punit.Name.Equals(unitName))
+                if (punit != null && punit.Name.Equals(unitName))
                 {
                     return true;
                 }

@@ -109,7 +109,7 @@ namespace BrareLia
 
                         // The port is cleared from the scanner's known lists and the SN, port and
                         // UUID sets, so a later scan can detect and add the instrument again.
-                        this.MeterScanner.NetScan.ExistedPorts.Remove(this.MeterScanner.NetScan.ExistedPorts.FirstOrDefault(t => t.Contains(portName)));
+                        this.MeterScanner.NetScan.ExistedPorts.Remove(meter.MeterInfo.MachineInstance.PortName);
 
                         this.MeterScanner.ExistedSN.Remove(meter.MeterInfo.SN);
                         this.MeterScanner.ExistedPorts.Remove(portName);

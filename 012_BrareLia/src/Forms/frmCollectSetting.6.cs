@@ -917,7 +917,7 @@ namespace BrareLia.Forms
                     row.Cells["Port"].Value = P1 + "-" + P2;
                 }
 
-                row.Cells["Enabled"].Value = netCfgTable.Rows[i].ItemArray[4].ToString();
+                row.Cells["Enabled"].Value = netCfgTable.Rows[i].ItemArray[4];
             }
 
             if (dgvNetDevice.Columns.Contains("NetID"))

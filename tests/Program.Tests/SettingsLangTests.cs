@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BrareLia;
+using BrareLia.DataAccess;
+using BrareLia.Forms;
+using BrareLia.IOComm;
+using BrareLia.Model;
+using BrareLia.Registeration;
+using InstrumentServer;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Network devices and engineering units with an MPC controller online, and the main window in
+    /// the offered languages.
+    /// </summary>
+    public class SettingsLangTests
+    {
+        static SettingsLangTests() { Host.UseDatabase(); }
+
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, Private).Invoke(target, args);
+        }
+
+        [Fact]
+        public void NetworkDeviceEdit_ReadsTheRowsEnabledBox_AndSavesTheNewAddress()
+        {
+            // J28: the settings grid shows the stored row; Edit opens the input dialog on it, OK saves.
+            Assert.True(NetDeviceConfig.Instance.Insert("127.0.0.8", 5790, null, true));
+            long id = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "127.0.0.8").NetID;
+            using (var settings = new frmCollectSetting((MeterScanner)null))
+            {
+                var grid = (DataGridView)settings.Controls.Find("dgvNetDevice", true).Single();
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["NetID"].Value.ToString() == id.ToString());
+                Assert.Equal(true, row.Cells["Enabled"].EditedFormattedValue);
+                grid.ClearSelection();
+                row.Selected = true;
+
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    Form input = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "NetConnInputForm");
+                    if (input == null) return;
+                    timer.Stop();
+                    input.Controls.Find("txtIP", true).Single().Text = "127.0.0.1";
+                    input.Controls.Find("txtPort", true).Single().Text = "5791";
+                    ((Button)input.Controls.Find("button1", true).Single()).PerformClick();
+                };
+                timer.Start();
+                Call(settings, "btnFixNet_Click", null, EventArgs.Empty);
+            }
+            var saved = NetDeviceConfig.Instance.GetDataByID(id).Single();
+            Assert.Equal("127.0.0.1", saved.IP);
+            Assert.Equal("5791", saved.FirstPort);
+            Assert.True(NetDeviceConfig.Instance.Delete(id.ToString()));
+        }
+
+        /// <summary>The main window with the MPC meter that the network scan adds for the stand-in.</summary>
+        static MainForm WithNetworkMpc(MpcServer server, out NetScan scan)
+        {
+            var form = new MainForm(DeployVersionEnum.TrialDemo);
+            IntPtr handle = form.Handle;
+            scan = ((MeterScanner)form.GetType().GetProperty("MeterScanner", Private).GetValue(form)).NetScan;
+            var args = new object[] { new Gauge(), true, MPCMachine.CreateSocket("127.0.0.1", server.Start()) };
+            Call(scan, "GetGauge", args);
+            scan.ExistedPorts.Add(((Gauge)args[0]).PortName);
+            return form;
+        }
+
+        [Fact]
+        public void DisablingANetworkDevice_RemovesItsMeterAndItsOwnScanEntry_SoTheScanFindsItAgain()
+        {
+            // J28: another port of the same IP is listed before the meter's own.
+            var server = new MpcServer(0) { SN = "N0001" };
+            using (MainForm form = WithNetworkMpc(server, out NetScan scan))
+            {
+                string own = scan.ExistedPorts.Single();
+                scan.ExistedPorts.Insert(0, "127.0.0.1:1");
+                Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
+                Assert.Equal(0, form.GetOnlineDeviceCounts());
+                Assert.DoesNotContain(own, scan.ExistedPorts);
+            }
+            server.Stop();
+        }
+
+        [Fact]
+        public void ACustomUnit_IsNotInUse_ByANetworkMpcMeter()
+        {
+            // J31: the unit window asks the main window before it deletes a unit.
+            var server = new MpcServer(0) { SN = "N0002" };
+            using (MainForm form = WithNetworkMpc(server, out NetScan scan))
+            {
+                Assert.Equal(1, form.GetOnlineDeviceCounts());
+                Assert.False(form.IsUsingThePressureUnit("dkPa"));
+                Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
+            }
+            server.Stop();
+        }
+    }
+}
