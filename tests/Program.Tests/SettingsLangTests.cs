@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -101,6 +102,25 @@ namespace Program.Tests
                 Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
             }
             server.Stop();
+        }
+
+        [Fact]
+        public void AfterChoosingChinese_TheMainWindowAndTheStringTableAreChinese()
+        {
+            // J51/J03: the restarted program runs in the chosen UI culture and finds its satellites.
+            CultureInfo before = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
+            try
+            {
+                using (var form = new MainForm(DeployVersionEnum.TrialDemo))
+                    Assert.Equal("欢迎", form.Controls.Find("label5", true).Single().Text);
+                Assert.Equal("取消", LangService.Resources["Cancel"]);
+                Assert.Equal("刪除此單位嗎？", LangService.Resources.GetResourcesString("UnitDeletePrompt", "zh-TW"));
+            }
+            finally
+            {
+                CultureInfo.CurrentUICulture = before;
+            }
         }
     }
 }
