@@ -62,7 +62,10 @@ namespace Program.Tests
             Assert.True(NetDeviceConfig.Instance.Delete(id.ToString()));
         }
 
-        /// <summary>The main window with the MPC meter that the network scan adds for the stand-in.</summary>
+        /// <summary>
+        /// The main window with the MPC meter that the network scan adds for the stand-in. The tests stop the
+        /// stand-in before they remove the meter, whose last read would otherwise connect to it again.
+        /// </summary>
         static MainForm WithNetworkMpc(MpcServer server, out NetScan scan)
         {
             var form = new MainForm(DeployVersionEnum.TrialDemo);
@@ -83,11 +86,11 @@ namespace Program.Tests
             {
                 string own = scan.ExistedPorts.Single();
                 scan.ExistedPorts.Insert(0, "127.0.0.1:1");
+                server.Stop();
                 Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
                 Assert.Equal(0, form.GetOnlineDeviceCounts());
                 Assert.DoesNotContain(own, scan.ExistedPorts);
             }
-            server.Stop();
         }
 
         [Fact]
@@ -99,9 +102,9 @@ namespace Program.Tests
             {
                 Assert.Equal(1, form.GetOnlineDeviceCounts());
                 Assert.False(form.IsUsingThePressureUnit("dkPa"));
+                server.Stop();
                 Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
             }
-            server.Stop();
         }
 
         [Fact]
