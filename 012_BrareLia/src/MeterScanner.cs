@@ -951,8 +951,8 @@ namespace BrareLia
                     if (IsBLED)
                     {
                         // BGM210 模式：使用静态单例实例
-                        // BGM210CommClient.Instance 是全局唯一单例
-                        _Instance = BGM210CommClient.Instance;
+                        // BGM210CommClient.Instance 是全局唯一单例，方法取自它自己的类型
+                        _TypeObj = (_Instance = BGM210CommClient.Instance).GetType();
                     }
                     else if (DataAccess.BluetoothHelper.GetCanUseSystemBLE())
                     {

@@ -65,8 +65,9 @@ namespace InstrumentServer
             {
                 // Stop() ends the listener.
             }
-            catch (ObjectDisposedException)
+            catch (Exception ex) when (ex is ObjectDisposedException || ex is InvalidOperationException)
             {
+                // Or Stop() came between two accepts.
             }
         }
 

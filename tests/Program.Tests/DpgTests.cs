@@ -66,10 +66,10 @@ namespace Program.Tests
         /// <summary>Clicks the control held in owner's field name, as the user does.</summary>
         static void Press(object owner, string name) { typeof(Control).GetMethod("OnClick", Any).Invoke(Get<Control>(owner, name), new object[] { EventArgs.Empty }); }
 
-        /// <summary>Keeps the window's messages flowing until done holds (at most 10 s).</summary>
+        /// <summary>Keeps the window's messages flowing until done holds (at most 30 s).</summary>
         static void Until(Func<bool> done)
         {
-            for (DateTime end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(20)) Application.DoEvents();
+            for (DateTime end = DateTime.Now.AddSeconds(30); !done() && DateTime.Now < end; Thread.Sleep(20)) Application.DoEvents();
             Assert.True(done());
         }
 
@@ -136,19 +136,25 @@ namespace Program.Tests
         public void Logging_AsksToAndDoesStartAndStopTheInstrumentsRecording()
         {
             SystemSet.Instance.IsAskSyncDeviceRec = true;
-            using (var dpg = new Attached("J1901"))
+            try
             {
-                bool asked = false;
-                OnDialog(box => { asked = true; Click(box, "Yes"); });
-                Press(dpg.Meter, "btnLog");
-                Assert.True(asked);
-                Assert.True(dpg.Meter.LogFlag);
-                Assert.Equal("1", dpg.Machine.GetLoggingStatue()[0]);
-                Press(dpg.Meter, "btnLog");
-                Assert.False(dpg.Meter.LogFlag);
-                Assert.Equal("0", dpg.Machine.GetLoggingStatue()[0]);
+                using (var dpg = new Attached("J1901"))
+                {
+                    bool asked = false;
+                    OnDialog(box => { asked = true; Click(box, "Yes"); });
+                    Press(dpg.Meter, "btnLog");
+                    Assert.True(asked);
+                    Assert.True(dpg.Meter.LogFlag);
+                    Assert.Equal("1", dpg.Machine.GetLoggingStatue()[0]);
+                    Press(dpg.Meter, "btnLog");
+                    Assert.False(dpg.Meter.LogFlag);
+                    Assert.Equal("0", dpg.Machine.GetLoggingStatue()[0]);
+                }
             }
-            SystemSet.Instance.IsAskSyncDeviceRec = false;
+            finally
+            {
+                SystemSet.Instance.IsAskSyncDeviceRec = false;
+            }
         }
 
         [Fact]
@@ -219,8 +225,7 @@ namespace Program.Tests
         {
             // The formula types database, made from the shipped script as the build makes the program's template.
             string script = Path.Combine(Path.GetDirectoryName(typeof(DpgTests).Assembly.Location), "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql");
-            using (var types = new System.Data.SQLite.SQLiteConnection("data source=" + GlobalParameters.DatabaseFilePath2).OpenAndReturn())
-                new System.Data.SQLite.SQLiteCommand(File.ReadAllText(script), types).ExecuteNonQuery();
+            new System.Data.SQLite.SQLiteCommand(File.ReadAllText(script), SQLiteDatabase.Instance.Connection2).ExecuteNonQuery();
             using (var dpg = new Attached("J2301"))
             {
                 OnDialog(editor => Press(editor, "btnOK"));

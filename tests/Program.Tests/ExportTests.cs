@@ -106,30 +106,18 @@ namespace Program.Tests
             AddRecord("EXP-SNA", "SNA");
             AddRecord("EXP-SNB", "SNB");
             SaveFileDialog target = new SaveFileDialog { FileName = Path.Combine(Host.Home, "merged.xls") };
-            // The test host's start-up folder holds no Templates, so the export reads the shipped template as a custom one.
-            string custom = Path.Combine(GlobalParameters.CustomCertificateTemplateDirectoryPath, "Template_en-US.xls");
-            File.Copy(Path.Combine(Templates, "Template_en-US.xls"), custom, true);
-            Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle", "Custom");
-            try
+            using (frmDataManager manager = DataManagerTests.ShowWithSelected("EXP-SNA", "EXP-SNB"))
             {
-                using (frmDataManager manager = DataManagerTests.ShowWithSelected("EXP-SNA", "EXP-SNB"))
-                {
-                    // The steps of the data manager's merged export after its save dialog.
-                    object[] check = { TempletStyleType.Unkbown, false };
-                    Assert.True((bool)DataManagerTests.Invoke(manager, "IsMeetMergeExport", check));
-                    DataManagerTests.Invoke(manager, "DeleteCacheAndCreateFolder");
-                    var files = new List<string>();
-                    var images = new Dictionary<string, List<string>>();
-                    var parts = new List<ExportHelper>();
-                    DataManagerTests.Invoke(manager, "CovertDataToExcel", check[0], files, images, parts);
-                    DataManagerTests.Invoke(manager, "SummaryExcel", check[0], target, files, parts, false);
-                    DataManagerTests.Invoke(manager, "AddReportToExcel", check[0], target, images);
-                }
-            }
-            finally
-            {
-                Utilities.WriteINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle", "Default");
-                File.Delete(custom);
+                // The steps of the data manager's merged export after its save dialog.
+                object[] check = { TempletStyleType.Unkbown, false };
+                Assert.True((bool)DataManagerTests.Invoke(manager, "IsMeetMergeExport", check));
+                DataManagerTests.Invoke(manager, "DeleteCacheAndCreateFolder");
+                var files = new List<string>();
+                var images = new Dictionary<string, List<string>>();
+                var parts = new List<ExportHelper>();
+                DataManagerTests.Invoke(manager, "CovertDataToExcel", check[0], files, images, parts);
+                DataManagerTests.Invoke(manager, "SummaryExcel", check[0], target, files, parts, false);
+                DataManagerTests.Invoke(manager, "AddReportToExcel", check[0], target, images);
             }
 
             HSSFWorkbook book = new HSSFWorkbook(File.OpenRead(target.FileName));
