@@ -123,9 +123,9 @@ namespace InstrumentServer
                 case "OVER":
                 case "OTYPE": return Type;
                 case "OCODE": return SN;
-                case "ORAN": return Number(RangeLow) + ":" + Number(RangeHigh) + ":" + Unit;
-                case "MRMD": return Number(Pressure()) + ":" + Unit;
-                case "OTEMP": return Number(Temperature());
+                case "ORAN": return MpcServer.Number(RangeLow) + ":" + MpcServer.Number(RangeHigh) + ":" + Unit;
+                case "MRMD": return MpcServer.Number(Pressure()) + ":" + Unit;
+                case "OTEMP": return MpcServer.Number(Temperature());
                 case "OLOCK": return _locked ? "1" : "0";
                 case "OFEN": return "1:1";
                 case "OFSTA": return string.Format("{0}:{1}:{2}%:{3}", _logging ? 1 : 0, _interval, _memory.Count * 100 / Capacity, _readings);
@@ -206,9 +206,7 @@ namespace InstrumentServer
         /// <summary>Middle of the range, drifting ±5 % of the span over a two-minute cycle, less the zero offset.</summary>
         private double Pressure()
         {
-            double seconds = (DateTime.Now - _start).TotalSeconds;
-            double span = RangeHigh - RangeLow;
-            return Math.Round(RangeLow + span * (0.5 + 0.05 * Math.Sin(seconds * Math.PI / 60)) - _zero, 3);
+            return Math.Round(MpcServer.Drift(RangeLow, RangeHigh, _start) - _zero, 3);
         }
 
         private double Temperature()
@@ -219,11 +217,6 @@ namespace InstrumentServer
         private DateTime Clock()
         {
             return DateTime.Now + _clockOffset;
-        }
-
-        private static string Number(double value)
-        {
-            return value.ToString("0.###", CultureInfo.InvariantCulture);
         }
 
         private static byte[] Bytes(string text)

@@ -142,12 +142,17 @@ namespace InstrumentServer
         /// <summary>Middle of the range, drifting ±5 % of the span over a two-minute cycle.</summary>
         private double Pressure()
         {
-            double seconds = (DateTime.Now - _start).TotalSeconds;
-            double span = RangeHigh - RangeLow;
-            return Math.Round(RangeLow + span * (0.5 + 0.05 * Math.Sin(seconds * Math.PI / 60)), 3);
+            return Drift(RangeLow, RangeHigh, _start);
         }
 
-        private static string Number(double value)
+        /// <summary>Middle of low..high, drifting ±5 % of the span over a two-minute cycle from start (also the DPG's reading).</summary>
+        internal static double Drift(double low, double high, DateTime start)
+        {
+            double seconds = (DateTime.Now - start).TotalSeconds;
+            return Math.Round(low + (high - low) * (0.5 + 0.05 * Math.Sin(seconds * Math.PI / 60)), 3);
+        }
+
+        internal static string Number(double value)
         {
             return value.ToString("0.###", CultureInfo.InvariantCulture);
         }

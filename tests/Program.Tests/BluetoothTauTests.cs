@@ -15,6 +15,7 @@ using BrareLia.Module;
 using Selbera.Comm.Core.Data;
 using BGM210Device = Selbera.IO.BGM210.BGM210Device;
 using Xunit;
+using static Program.Tests.Host;
 
 namespace Program.Tests
 {
@@ -38,13 +39,6 @@ namespace Program.Tests
             File.Delete(_ini);
         }
 
-        static object Member(object target, string name, params object[] args)
-        {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            MethodInfo method = target.GetType().GetMethod(name, flags);
-            return method != null ? method.Invoke(target, args) : target.GetType().GetField(name, flags).GetValue(target);
-        }
-
         [Fact]
         public void BluetoothPage_ScansThroughTheSharedDongleClient_AndListsTheGauge()
         {
@@ -58,9 +52,9 @@ namespace Program.Tests
                 using (var page = new frmCollectSetting(new MeterScanner(null)))
                 {
                     Assert.NotEqual(IntPtr.Zero, page.Handle);
-                    Member(page, "CreateClient");
-                    var type = (Type)Member(page, "_TypeObj");
-                    object client = Member(page, "_Instance");
+                    Invoke(page, "CreateClient");
+                    var type = Field<Type>(page, "_TypeObj");
+                    object client = Field<object>(page, "_Instance");
                     // One pass of the page's dongle scan.
                     type.GetMethod("StartDiscovery", Type.EmptyTypes).Invoke(client, null);
                     Thread.Sleep(500);
@@ -69,9 +63,9 @@ namespace Program.Tests
                     BLEStation gauge = Assert.Single(frmCollectSetting.FindStionList(new List<string> { "02A0" }, new List<string> { "2E19" }, stations));
                     var config = new XmlDocument();
                     config.Load(Path.Combine(Path.GetDirectoryName(typeof(frmCollectSetting).Assembly.Location), "Config", "BLE", "BLEConfig.xml"));
-                    Member(page, "AddDeviceToList", gauge, config.SelectSingleNode("BLEConfig"));
+                    Invoke(page, "AddDeviceToList", gauge, config.SelectSingleNode("BLEConfig"));
 
-                    DataGridViewRow row = Assert.Single(((DataGridView)Member(page, "dgvBLEDevice")).Rows.Cast<DataGridViewRow>());
+                    DataGridViewRow row = Assert.Single(Field<DataGridView>(page, "dgvBLEDevice").Rows.Cast<DataGridViewRow>());
                     Assert.Equal("C0:FF:EE:00:00:21", row.Cells[0].Value);
                     Assert.Equal("DPG2A0001", row.Cells[1].Value);
                 }

@@ -33,17 +33,22 @@ namespace Program.Tests
             Assert.True(NetDeviceConfig.Instance.Delete(id.ToString()));
         }
 
-        [Fact]
-        public void VirtualGaugeEditor_ListsEveryStoredTypeUnderItsOwnName()
+        /// <summary>The formula types database, made from the shipped script as the build makes the program's template.</summary>
+        internal static void MakeFormulaTypes()
         {
-            // J23: the editor fills its type box with these names and finds the type again by name.
-            // The formula types database is made from the shipped script, as the build makes its template.
             using (var cmd = SQLiteDatabase.Instance.Connection2.CreateCommand())
             {
                 cmd.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(CommandsTests).Assembly.Location),
                     "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql"));
                 cmd.ExecuteNonQuery();
             }
+        }
+
+        [Fact]
+        public void VirtualGaugeEditor_ListsEveryStoredTypeUnderItsOwnName()
+        {
+            // J23: the editor fills its type box with these names and finds the type again by name.
+            MakeFormulaTypes();
             var names = VirtualGaugeType.GetAllVirtualGaugeComputedModels().Select(t => t.ShowNameInCombox).ToList();
             Assert.Equal(3, names.Count);
             Assert.Equal(names.Count, names.Distinct().Count());

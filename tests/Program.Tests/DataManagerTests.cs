@@ -14,6 +14,7 @@ using BrareLia.DataAccess.NewDSet;
 using BrareLia.Update;
 using LanguageSelect;
 using Xunit;
+using static Program.Tests.Host;
 using Biz = BrareLia.BizLogic;
 
 namespace Program.Tests
@@ -33,16 +34,6 @@ namespace Program.Tests
             Assert.True(ADT760ChannelInfo.Instance.Add("P", id, "kPa", id + "-P", 0, 1, 100));
             Assert.True(ADT760ChannelData.Instance.Add(id + "-P", 1.5, T0));
             Assert.True(Alarm.Instance.Insert(90, 10, "kPa", id, true, true));
-        }
-
-        internal static object Invoke(frmDataManager manager, string step, params object[] args)
-        {
-            return typeof(frmDataManager).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, args);
-        }
-
-        internal static T Field<T>(frmDataManager manager, string name)
-        {
-            return (T)typeof(frmDataManager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
         }
 
         /// <summary>The data manager shown with all dates and the rows of the given records selected.</summary>

@@ -15,6 +15,7 @@ using BrareLia.Module;
 using BrareLia.Registeration;
 using InstrumentServer;
 using Xunit;
+using static Program.Tests.Host;
 
 namespace Program.Tests
 {
@@ -43,8 +44,8 @@ namespace Program.Tests
                 IntPtr handle = Form.Handle;
                 var scanner = new MeterScanner(Form);
                 Set(scanner, "Running", true);
-                Call(scanner, "VerifyApparatus", new List<MachineBase> { new SELVENO211273Machine(port, 9600) });
-                Meter = Assert.IsType<UcMeterDPG>(Assert.Single(Get<Panel>(Form, "meterPanel").Controls.Cast<Control>()));
+                Invoke(scanner, "VerifyApparatus", new List<MachineBase> { new SELVENO211273Machine(port, 9600) });
+                Meter = Assert.IsType<UcMeterDPG>(Assert.Single(Field<Panel>(Form, "meterPanel").Controls.Cast<Control>()));
                 Until(() => Meter.MeterInfo.RealValue > 0);
             }
 
@@ -59,12 +60,10 @@ namespace Program.Tests
             }
         }
 
-        static T Get<T>(object owner, string name) { return (T)owner.GetType().GetField(name, Any).GetValue(owner); }
         static void Set(object owner, string name, object value) { owner.GetType().GetField(name, Any).SetValue(owner, value); }
-        static object Call(object owner, string name, params object[] args) { return owner.GetType().GetMethod(name, Any).Invoke(owner, args); }
 
         /// <summary>Clicks the control held in owner's field name, as the user does.</summary>
-        static void Press(object owner, string name) { typeof(Control).GetMethod("OnClick", Any).Invoke(Get<Control>(owner, name), new object[] { EventArgs.Empty }); }
+        static void Press(object owner, string name) { typeof(Control).GetMethod("OnClick", Any).Invoke(Field<Control>(owner, name), new object[] { EventArgs.Empty }); }
 
         /// <summary>Keeps the window's messages flowing until done holds (at most 30 s).</summary>
         static void Until(Func<bool> done)
@@ -127,8 +126,8 @@ namespace Program.Tests
                 Assert.Equal("J1301", dpg.Meter.MeterInfo.SN);
                 Assert.Equal("(0~700) kPa", dpg.Meter.MeterInfo.Range);
                 Assert.InRange(dpg.Meter.MeterInfo.RealValue, 300, 400);
-                Until(() => Get<Label>(dpg.Meter, "lblPressure").Text == dpg.Meter.MeterInfo.RealPressure);
-                Until(() => Get<Label>(dpg.Form, "lblCurrentPValue").Text == dpg.Meter.MeterInfo.RealValueString);
+                Until(() => Field<Label>(dpg.Meter, "lblPressure").Text == dpg.Meter.MeterInfo.RealPressure);
+                Until(() => Field<Label>(dpg.Form, "lblCurrentPValue").Text == dpg.Meter.MeterInfo.RealValueString);
             }
         }
 
@@ -166,20 +165,20 @@ namespace Program.Tests
             using (var dpg = new Attached("J2101"))
             {
                 Press(dpg.Meter, "btnLeak");
-                OnDialog(setting => { Get<TextBox>(setting, "txtTestName").Text = "J21 leak"; Get<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
+                OnDialog(setting => { Field<TextBox>(setting, "txtTestName").Text = "J21 leak"; Field<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
                 Press(dpg.Meter, "btnLog");
                 Assert.True(dpg.Meter.LogFlag);
                 string id = dpg.Meter.DataPicker.RecordID;
-                Until(() => dpg.Meter.SourcePressure.Collection.Count > 0 && double.TryParse(Get<Label>(dpg.Form, "lblCurrentPValue").Text, out double shown));
+                Until(() => dpg.Meter.SourcePressure.Collection.Count > 0 && double.TryParse(Field<Label>(dpg.Form, "lblCurrentPValue").Text, out double shown));
                 Press(dpg.Form, "btnLeakStart");
                 Func<LeakProgressData> progress = () => LeakDBHelper.QueryRecordInfo().Single(t => t.ID == id).ProgressData;
                 Until(() => progress().StartValue != "" && dpg.Meter.DataPicker.LastLogData.Date > progress().LeakStartTime);
-                Until(() => Get<Label>(dpg.Form, "lblPressureLeakageRate").Text != "0");
-                Assert.True(double.TryParse(Get<Label>(dpg.Form, "lblPressureLeakageRate").Text, out double rate));
-                Assert.Equal(Math.Round(double.Parse(Get<Label>(dpg.Form, "lblCurrentPValue").Text) - double.Parse(Get<Label>(dpg.Form, "llLeakInitialPValue").Text), 2).ToString(), Get<Label>(dpg.Form, "lblLeakPressureDrop").Text);
+                Until(() => Field<Label>(dpg.Form, "lblPressureLeakageRate").Text != "0");
+                Assert.True(double.TryParse(Field<Label>(dpg.Form, "lblPressureLeakageRate").Text, out double rate));
+                Assert.Equal(Math.Round(double.Parse(Field<Label>(dpg.Form, "lblCurrentPValue").Text) - double.Parse(Field<Label>(dpg.Form, "llLeakInitialPValue").Text), 2).ToString(), Field<Label>(dpg.Form, "lblLeakPressureDrop").Text);
                 Press(dpg.Form, "btnLeakStop");
                 Until(() => progress().EndValue != null);
-                Call(typeof(MainForm).GetProperty("StorageWorker", Any).GetValue(dpg.Form), "StorageUcMeter", dpg.Meter, 0);
+                Invoke(typeof(MainForm).GetProperty("StorageWorker", Any).GetValue(dpg.Form), "StorageUcMeter", dpg.Meter, 0);
                 Press(dpg.Meter, "btnLog");
                 Assert.False(dpg.Meter.LogFlag);
 
@@ -187,8 +186,8 @@ namespace Program.Tests
                 Assert.NotEmpty(leak.DataList);
                 Assert.Equal(double.Parse(leak.ProgressData.EndValue) - double.Parse(leak.ProgressData.StartValue), leak.ResultData.Leakage.Value, 3);
                 var manager = new frmDataManager(dpg.Meter.MeterInfo.SN);
-                Call(manager, "Seek", dpg.Meter.MeterInfo.SN);
-                var listed = ((List<BrareLiaDataSet.LogIIRecordRow>)Get<DataGridView>(manager, "dgvRecord").DataSource).Single(r => r.RecordID == id);
+                Invoke(manager, "Seek", dpg.Meter.MeterInfo.SN);
+                var listed = ((List<BrareLiaDataSet.LogIIRecordRow>)Field<DataGridView>(manager, "dgvRecord").DataSource).Single(r => r.RecordID == id);
                 Assert.Equal("J21 leak", listed.RecordName);
             }
         }
@@ -203,12 +202,12 @@ namespace Program.Tests
                 bool zeroPage = false;
                 OnDialog(settings =>
                 {
-                    zeroPage = Get<TabControl>(settings, "tabControl1").TabPages.Contains(Get<TabPage>(settings, "tabZeroFunction"));
+                    zeroPage = Field<TabControl>(settings, "tabControl1").TabPages.Contains(Field<TabPage>(settings, "tabZeroFunction"));
                     if (zeroPage)
                     {
                         OnDialog(box => Click(box, "OK"));
                         Press(settings, "btnZero");
-                        Assert.True(Get<RadioButton>(settings, "rbtLock").Checked);
+                        Assert.True(Field<RadioButton>(settings, "rbtLock").Checked);
                     }
                     Press(settings, "btnCancel");
                 });
@@ -223,18 +222,16 @@ namespace Program.Tests
         [Fact]
         public void AFormulaVirtualGaugeOverTheDpg_ComputesFromItsReading()
         {
-            // The formula types database, made from the shipped script as the build makes the program's template.
-            string script = Path.Combine(Path.GetDirectoryName(typeof(DpgTests).Assembly.Location), "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql");
-            new System.Data.SQLite.SQLiteCommand(File.ReadAllText(script), SQLiteDatabase.Instance.Connection2).ExecuteNonQuery();
+            CommandsTests.MakeFormulaTypes();
             using (var dpg = new Attached("J2301"))
             {
                 OnDialog(editor => Press(editor, "btnOK"));
-                Call(dpg.Form, "VirtualGEditorFun");
-                VGUcMeter vg = Get<Panel>(dpg.Form, "meterPanel").Controls.OfType<VGUcMeter>().Single();
+                Invoke(dpg.Form, "VirtualGEditorFun");
+                VGUcMeter vg = Field<Panel>(dpg.Form, "meterPanel").Controls.OfType<VGUcMeter>().Single();
                 try
                 {
                     Until(() => Math.Abs(vg.MeterInfo.RealValue - dpg.Meter.MeterInfo.RealValue) < 1);
-                    Until(() => Get<Label>(vg, "lblValue").Text.EndsWith(" kPa"));
+                    Until(() => Field<Label>(vg, "lblValue").Text.EndsWith(" kPa"));
                 }
                 finally
                 {
@@ -249,8 +246,8 @@ namespace Program.Tests
             using (var dpg = new Attached("J2401"))
             {
                 OnDialog(editor => Press(editor, "btnOK"));
-                Call(dpg.Form, "VirtualMultiGEditorFun");
-                var multi = Get<Panel>(dpg.Form, "meterPanel").Controls.OfType<BrareLia.Controls.VG.Multi.VirtualMultiUcMeter>().Single();
+                Invoke(dpg.Form, "VirtualMultiGEditorFun");
+                var multi = Field<Panel>(dpg.Form, "meterPanel").Controls.OfType<BrareLia.Controls.VG.Multi.VirtualMultiUcMeter>().Single();
                 try
                 {
                     var channel = LogIIChannelType.VG1;
@@ -262,7 +259,7 @@ namespace Program.Tests
                     Assert.Equal(0, multi.selectChannelUserControl.Width);
                     Press(multi, "btnHelper");
                     Assert.Equal(300, multi.selectChannelUserControl.Width);
-                    var box = Get<Panel>(multi.selectChannelUserControl, "panelFooter").Controls.OfType<CheckBox>().Single();
+                    var box = Field<Panel>(multi.selectChannelUserControl, "panelFooter").Controls.OfType<CheckBox>().Single();
                     Assert.Equal("DPG211", box.Text);
                     box.Checked = false;
                     Press(multi.selectChannelUserControl, "button_Ok");
@@ -286,18 +283,18 @@ namespace Program.Tests
                 bool done = false;
                 OnDialog(upload =>
                 {
-                    Func<string, string> text = name => Get<Label>(upload, name).Text;
-                    Get<NumericUpDown>(upload, "nudInterval").Value = 2;
+                    Func<string, string> text = name => Field<Label>(upload, name).Text;
+                    Field<NumericUpDown>(upload, "nudInterval").Value = 2;
                     Press(upload, "btnInterval");
                     Assert.Equal("2 S", text("lblInterval"));
-                    Get<DateTimePicker>(upload, "dtpDateTime").Value = new DateTime(2030, 1, 2, 3, 4, 5);
+                    Field<DateTimePicker>(upload, "dtpDateTime").Value = new DateTime(2030, 1, 2, 3, 4, 5);
                     Press(upload, "btnDateTime");
                     Assert.StartsWith("2030-01-02 03:04", text("lblDateTime"));
-                    Get<RadioButton>(upload, "rbtOn").Checked = true;
+                    Field<RadioButton>(upload, "rbtOn").Checked = true;
                     Press(upload, "btnLogging");
                     Assert.Equal("ON", text("lblState"));
                     Until(() => { Press(upload, "btnRefresh"); return text("lblDataCounts") != "0"; });
-                    Get<RadioButton>(upload, "rbtOff").Checked = true;
+                    Field<RadioButton>(upload, "rbtOff").Checked = true;
                     Press(upload, "btnLogging");
                     Assert.Equal("OFF", text("lblState"));
                     OnDialog(box => Click(box, "Yes"));
@@ -320,11 +317,11 @@ namespace Program.Tests
                 bool done = false;
                 OnDialog(upload =>
                 {
-                    Get<NumericUpDown>(upload, "nudInterval").Value = 1;
+                    Field<NumericUpDown>(upload, "nudInterval").Value = 1;
                     Press(upload, "btnInterval");
-                    Get<RadioButton>(upload, "rbtOn").Checked = true;
+                    Field<RadioButton>(upload, "rbtOn").Checked = true;
                     Press(upload, "btnLogging");
-                    Until(() => { Press(upload, "btnRefresh"); return int.Parse(Get<Label>(upload, "lblDataCounts").Text) >= 3; });
+                    Until(() => { Press(upload, "btnRefresh"); return int.Parse(Field<Label>(upload, "lblDataCounts").Text) >= 3; });
                     OnDialog(box => Click(box, "OK"));
                     Press(upload, "btnUploadToDataBase");
                     OnDialog(save => { save.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = file; Click(save, "Save"); });

@@ -110,14 +110,14 @@ namespace Program.Tests
             {
                 // The steps of the data manager's merged export after its save dialog.
                 object[] check = { TempletStyleType.Unkbown, false };
-                Assert.True((bool)DataManagerTests.Invoke(manager, "IsMeetMergeExport", check));
-                DataManagerTests.Invoke(manager, "DeleteCacheAndCreateFolder");
+                Assert.True((bool)Host.Invoke(manager, "IsMeetMergeExport", check));
+                Host.Invoke(manager, "DeleteCacheAndCreateFolder");
                 var files = new List<string>();
                 var images = new Dictionary<string, List<string>>();
                 var parts = new List<ExportHelper>();
-                DataManagerTests.Invoke(manager, "CovertDataToExcel", check[0], files, images, parts);
-                DataManagerTests.Invoke(manager, "SummaryExcel", check[0], target, files, parts, false);
-                DataManagerTests.Invoke(manager, "AddReportToExcel", check[0], target, images);
+                Host.Invoke(manager, "CovertDataToExcel", check[0], files, images, parts);
+                Host.Invoke(manager, "SummaryExcel", check[0], target, files, parts, false);
+                Host.Invoke(manager, "AddReportToExcel", check[0], target, images);
             }
 
             HSSFWorkbook book = new HSSFWorkbook(File.OpenRead(target.FileName));

@@ -11,6 +11,7 @@ using BrareLia.Model;
 using BrareLia.Registeration;
 using InstrumentServer;
 using Xunit;
+using static Program.Tests.Host;
 
 namespace Program.Tests
 {
@@ -21,13 +22,6 @@ namespace Program.Tests
     public class SettingsLangTests
     {
         static SettingsLangTests() { Host.UseDatabase(); }
-
-        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, Private).Invoke(target, args);
-        }
 
         [Fact]
         public void NetworkDeviceEdit_ReadsTheRowsEnabledBox_AndSavesTheNewAddress()
@@ -54,7 +48,7 @@ namespace Program.Tests
                     ((Button)input.Controls.Find("button1", true).Single()).PerformClick();
                 };
                 timer.Start();
-                Call(settings, "btnFixNet_Click", null, EventArgs.Empty);
+                Invoke(settings, "btnFixNet_Click", null, EventArgs.Empty);
             }
             var saved = NetDeviceConfig.Instance.GetDataByID(id).Single();
             Assert.Equal("127.0.0.1", saved.IP);
@@ -70,9 +64,9 @@ namespace Program.Tests
         {
             var form = new MainForm(DeployVersionEnum.TrialDemo);
             IntPtr handle = form.Handle;
-            scan = ((MeterScanner)form.GetType().GetProperty("MeterScanner", Private).GetValue(form)).NetScan;
+            scan = ((MeterScanner)form.GetType().GetProperty("MeterScanner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).NetScan;
             var args = new object[] { new Gauge(), true, MPCMachine.CreateSocket("127.0.0.1", server.Start()) };
-            Call(scan, "GetGauge", args);
+            Invoke(scan, "GetGauge", args);
             scan.ExistedPorts.Add(((Gauge)args[0]).PortName);
             return form;
         }
@@ -87,7 +81,7 @@ namespace Program.Tests
                 string own = scan.ExistedPorts.Single();
                 scan.ExistedPorts.Insert(0, "127.0.0.1:1");
                 server.Stop();
-                Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
+                Invoke(form, "RemoveDeviceThoroughly", "127.0.0.1");
                 Assert.Equal(0, form.GetOnlineDeviceCounts());
                 Assert.DoesNotContain(own, scan.ExistedPorts);
             }
@@ -103,7 +97,7 @@ namespace Program.Tests
                 Assert.Equal(1, form.GetOnlineDeviceCounts());
                 Assert.False(form.IsUsingThePressureUnit("dkPa"));
                 server.Stop();
-                Call(form, "RemoveDeviceThoroughly", "127.0.0.1");
+                Invoke(form, "RemoveDeviceThoroughly", "127.0.0.1");
             }
         }
 

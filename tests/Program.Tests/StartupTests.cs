@@ -41,6 +41,20 @@ namespace Program.Tests
         {
             return LogII.GetType(type).GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, args);
         }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>Runs the named method of target, as the program's own code calls it.</summary>
+        public static object Invoke(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, Any).Invoke(target, args);
+        }
+
+        /// <summary>The value of target's named field (a window's control, a class's state).</summary>
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, Any).GetValue(target);
+        }
     }
 
     public class StartupTests

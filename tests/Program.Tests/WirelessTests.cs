@@ -12,6 +12,7 @@ using BrareLia.Model;
 using BrareLia.Module;
 using Selbera.Domain.DataProcessing;
 using Xunit;
+using static Program.Tests.Host;
 using Dao = BrareLia.DataAccess;
 
 namespace Program.Tests
@@ -39,16 +40,6 @@ namespace Program.Tests
             File.Delete(_ini);
         }
 
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         /// <summary>The first gauge as the wireless scan reads a new one from the master's device list.</summary>
         static Gauge FirstGauge(DPGWMachine machine)
         {
@@ -73,21 +64,21 @@ namespace Program.Tests
             {
                 using (var wizard = new frmWMDWizards())
                 {
-                    Call(wizard, "btnRedetect_Click", null, EventArgs.Empty);
+                    Invoke(wizard, "btnRedetect_Click", null, EventArgs.Empty);
                     // Found on HID: the plug status is set and the port status is left empty (no port is searched).
                     Assert.NotNull(Field<PictureBox>(wizard, "picDeviceStatus").Image);
                     Assert.Null(Field<PictureBox>(wizard, "picPortStatus").Image);
 
                     Field<NumericUpDown>(wizard, "nudChannel").Value = 7;
-                    Call(wizard, "wizardControl1_FinishButtonClick", null, EventArgs.Empty);
+                    Invoke(wizard, "wizardControl1_FinishButtonClick", null, EventArgs.Empty);
                 }
                 Assert.Equal("7", SystemSet.Instance["WirelessChannel"]);
 
                 // The patrol's pass after the wizard: find the master, then join it on the stored channel.
                 var scan = new WirelessScan(null);
                 object[] found = { false }, join = { true, false, 0 };
-                Call(scan, "ScanWirelessDevice", found);
-                Assert.True((bool)Call(scan, "QueryWirelessNetStatus", join));
+                Invoke(scan, "ScanWirelessDevice", found);
+                Assert.True((bool)Invoke(scan, "QueryWirelessNetStatus", join));
                 Assert.Equal(new object[] { true, true, 7 }, join);
                 Assert.Equal(7, DPGWMachine.GetInstance().ReadChannel());
             }
@@ -143,7 +134,7 @@ namespace Program.Tests
                 var timer = new Timer { Interval = 50 };
                 timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")?.Close();
                 timer.Start();
-                Call(form, "btnUpload_Click", Field<Button>(form, "btnUploadToDataBase"), EventArgs.Empty);
+                Invoke(form, "btnUpload_Click", Field<Button>(form, "btnUploadToDataBase"), EventArgs.Empty);
                 timer.Stop();
             }
 
