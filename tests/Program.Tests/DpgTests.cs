@@ -177,7 +177,7 @@ namespace Program.Tests
                 Assert.True(double.TryParse(Field<Label>(dpg.Form, "lblPressureLeakageRate").Text, out double rate));
                 Assert.Equal(Math.Round(double.Parse(Field<Label>(dpg.Form, "lblCurrentPValue").Text) - double.Parse(Field<Label>(dpg.Form, "llLeakInitialPValue").Text), 2).ToString(), Field<Label>(dpg.Form, "lblLeakPressureDrop").Text);
                 Press(dpg.Form, "btnLeakStop");
-                Until(() => progress().EndValue != null);
+                Until(() => !string.IsNullOrEmpty(progress().EndValue));
                 Invoke(typeof(MainForm).GetProperty("StorageWorker", Any).GetValue(dpg.Form), "StorageUcMeter", dpg.Meter, 0);
                 Press(dpg.Meter, "btnLog");
                 Assert.False(dpg.Meter.LogFlag);

@@ -20,7 +20,15 @@ namespace Program.Tests
         {
             new CollectionSetting { IntervalSeconds = 2.5M, IntervalMinutes = 1, NoSetTestTime = false, TotalSeconds = 94230 }.Save();
             var read = new CollectionSetting();
-            read.LoadSetting();
+            try
+            {
+                read.LoadSetting();
+            }
+            finally
+            {
+                // The meters of the other tests collect at the default interval.
+                new CollectionSetting().Save();
+            }
             Assert.Equal(62.5M, read.TotalIntervalSeconds);
             Assert.False(read.NoSetTestTime);
             Assert.Equal(94200, read.TotalSeconds);
