@@ -20,7 +20,7 @@ namespace BrareLia.Forms
             InitializeComponent();
             this.dpiHelper = dpiHelper;
             this.Text = LangService.Resources["Info"];
-            this.lblMessage.Text = string.Format("{0} ({1}%)", LangService.Resources["DpiInfomation"], dpiHelper.Dpi.Max());
+            this.lblMessage.Text = string.Format("{0} ({1}%)", LangService.Resources["DpiResetPrompt"], dpiHelper.Dpi.Max());
             this.btnYes.Text = LangService.Resources["Yes"];
             this.btnNo.Text = LangService.Resources["No"];
         }

@@ -26,7 +26,7 @@ namespace BrareLia.Forms
 
         private void btnResetDpi_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show(LangService.Resources["DpiInfomation"], LangService.Resources["Question"], MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            if (MessageBox.Show(LangService.Resources["DpiResetPrompt"], LangService.Resources["Question"], MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
                 return;
             }
