@@ -102,7 +102,7 @@ namespace InstrumentServer
             close(_master);
         }
 
-        private byte[] Answer(string telegram)
+        protected virtual byte[] Answer(string telegram)
         {
             string[] fields = telegram.Split(':');
             if (fields.Length < 3) return null;

@@ -3,7 +3,7 @@
 //   the first [section] of the attached-instruments file with Family=MPC (keys SN, Range = "lower,upper,unit";
 //   see stubs/Attached/README.md), else defaults.
 // - Each [section] with Family=DPG is a DPG 211 gauge on a serial port: a pseudo-terminal linked as its Port
-//   (default /dev/ttyUSB9), with its SN and Range.
+//   (default /dev/ttyUSB9), with its SN and Range; each with Family=WMD is the older wireless master on its Port.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,10 +18,10 @@ namespace InstrumentServer
         private static int Main(string[] args)
         {
             int port = 0;
-            var dpgs = AttachedInstruments.Read().Where(t => t.TryGetValue("Family", out string family) && family == "DPG").ToList();
+            var dpgs = AttachedInstruments.Read().Where(t => t.TryGetValue("Family", out string family) && (family == "DPG" || family == "WMD")).ToList();
             if (args.Length > 0 ? !int.TryParse(args[0], out port) : dpgs.Count == 0)
             {
-                Console.Error.WriteLine("usage: InstrumentServer.exe <port> (and a Family=DPG section of the attached-instruments file for each DPG)");
+                Console.Error.WriteLine("usage: InstrumentServer.exe <port> (and a Family=DPG or WMD section of the attached-instruments file for each DPG or serial wireless master)");
                 return 1;
             }
             if (args.Length > 0)
@@ -37,10 +37,12 @@ namespace InstrumentServer
             }
             foreach (var item in dpgs)
             {
-                var gauge = new DpgServer { Trace = Console.Out, PortName = item.TryGetValue("Port", out string name) ? name : "/dev/ttyUSB9" };
+                var gauge = item["Family"] == "WMD" ? new WmdServer() : new DpgServer();
+                gauge.Trace = Console.Out;
+                gauge.PortName = item.TryGetValue("Port", out string name) ? name : "/dev/ttyUSB9";
                 if (item.TryGetValue("SN", out string sn)) gauge.SN = sn;
                 ReadRange(item, (low, high, unit) => { gauge.RangeLow = low; gauge.RangeHigh = high; gauge.Unit = unit; });
-                Console.WriteLine("DPG stand-in, SN {0}, on {1}", gauge.SN, gauge.Start());
+                Console.WriteLine("{0} stand-in{1}, on {2}", item["Family"], gauge is WmdServer ? "" : ", SN " + gauge.SN, gauge.Start());
             }
             Thread.Sleep(Timeout.Infinite);
             return 0;

@@ -57,6 +57,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void IsNeedConfiguration_TrueWithTheSerialMasterAlone_FalseWithTheHidMaster()
+        {
+            Assert.False(new WirelessHelper().IsNeedConfiguration());
+            File.WriteAllText(_ini, "[Master]\nFamily=WMD\nVid=FFFF\nPid=0037\nPort=/dev/ttyUSB7\n");
+            Assert.True(new WirelessHelper().IsNeedConfiguration());
+        }
+
+        [Fact]
         public void Wizard_RedetectFindsTheMaster_FinishStoresTheChannel_AndThePatrolSetsItOnTheMaster()
         {
             string stored = SystemSet.Instance["WirelessChannel"];

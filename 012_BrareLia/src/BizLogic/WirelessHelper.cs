@@ -29,12 +29,11 @@ namespace BrareLia.BizLogic
             try
             {
                 
-                // Wait(6) waits at most 6 milliseconds, so detection usually keeps running while
-                // the flags below are read.
+                // Waits for detection to end, so the flags below hold its result.
                 Task.Factory.StartNew(() =>
                     {
                         DetectWMDThread();
-                    }).Wait(6);
+                    }).Wait();
                 // Returns false when the HID receiver is online and up to date, or when no serial
                 // receiver was found.
                 if (!(hidDevice.Online == false || hidDevice.IsNeedUpdate == true) || IsExistPortDevice == false)

@@ -165,7 +165,7 @@ namespace BrareLia.BizLogic
         /// <summary>
         /// Polls about once a second until a value has been read or no configuration is needed.
         /// While configuration is needed, the wizard is shown modally on the UI thread, and this
-        /// loop blocks until it closes.
+        /// loop blocks until it closes; a wizard closed by Cancel ends the polling.
         /// </summary>
         void IsNeedConfiguration()
         {
@@ -179,13 +179,16 @@ namespace BrareLia.BizLogic
                 {
                     if (wh.IsNeedConfiguration())
                     {
+                        bool cancelled = false;
                         mainForm.Invoke(new EventHandler((sender, e) =>
                             {
 
                                 frmWMDWizards wizard = new frmWMDWizards();
 
-                                wizard.ShowDialog();
+                                cancelled = wizard.ShowDialog() == System.Windows.Forms.DialogResult.Cancel;
                             }));
+                        if (cancelled)
+                            return;
                     }
                     else
                     {
