@@ -1014,13 +1014,15 @@ namespace BrareLia {
      }
      string model = dgvRecord.SelectedRows[0].Cells["Model"].Value.ToString();
      Object isVirtual = dgvRecord.SelectedRows[0].Cells["VirtualGaugeTypeID"].Value;
-     // XML and CSV hold the record's fields and its readings, written to the file chosen here.
+     // XML and CSV hold the record's fields and its readings, written to the file chosen here (the dialog starts in the
+     // export directory).
      if (rbtnXML.Checked || rbtnCSV.Checked) {
-      SaveFileDialog sfd = new SaveFileDialog { Filter = rbtnXML.Checked ? "XML File(*.xml)|*.xml" : "CSV File(*.csv)|*.csv", Title = LangService.Resources["DataManager_ExportFile"] };
+      string defaultdir = DataAccess.SystemSet.Instance["DefaultDirectory"];
+      SaveFileDialog sfd = new SaveFileDialog { InitialDirectory = string.IsNullOrEmpty(defaultdir) ? GlobalParameters.SoftwareMyDocumentsDirectoryPath : defaultdir, Filter = rbtnXML.Checked ? "XML File(*.xml)|*.xml" : "CSV File(*.csv)|*.csv", Title = LangService.Resources["DataManager_ExportFile"] };
       if (sfd.ShowDialog() != DialogResult.OK) {
        return;
       }
-      DataTable readings = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID.ToString());
+      DataTable readings = GetExportReadings(recordID.ToString());
       if (rbtnXML.Checked) ExportXMLSheet(readings, GetUnregualDatatable(), sfd.FileName, model); else ExportCSV(readings, GetUnregualDatatable(), sfd.FileName, model);
       return;
      }
@@ -1047,6 +1049,19 @@ namespace BrareLia {
      LogWrapper.Exception(ex);
     }
    }));
+  }
+
+  /// <summary>
+  /// The record's readings for the XML and CSV exports, the temperature in the chosen unit as the record's viewer shows
+  /// it (frmDPGData.GetTempertature); an absent one (NaN) is left empty.
+  /// </summary>
+  private LogIIPressureDataTable GetExportReadings(string recordID) {
+   LogIIPressureDataTable readings = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
+   foreach (LogIIPressureRow row in readings) {
+    double t;
+    row.Temperature = !double.TryParse(row.Temperature, out t) || double.IsNaN(t) ? "" : (rbtF.Checked ? t * 9 / 5 + 32 : rbtK.Checked ? t + 273.15 : t).ToString("F1");
+   }
+   return readings;
   }
 
   /// <summary>

@@ -80,7 +80,13 @@ namespace Program.Tests
         public void OneRecord_ToXmlAndCsv_CarriesItsFieldsAndReadings()
         {
             DataTable info = AddRecord("EXP-2", "SN-X2");
-            DataTable readings = Dao.LogIIPressure.Instance.GetDataByRecordID("EXP-2");
+            DataTable readings;
+            using (var manager = new frmDataManager())
+            {
+                // The data manager's readings for XML and CSV, with °F chosen.
+                Host.Field<RadioButton>(manager, "rbtF").Checked = true;
+                readings = (DataTable)Host.Invoke(manager, "GetExportReadings", "EXP-2");
+            }
             string xml = Path.Combine(Host.Home, "one.xml"), csv = Path.Combine(Host.Home, "one.csv");
 
             // As the data manager's XML export: the template copied, the field names marked for replacement.
@@ -92,12 +98,13 @@ namespace Program.Tests
 
             string text = File.ReadAllText(xml);
             Assert.Contains(">SN-X2<", text);
-            Assert.Contains(">20.2<", text);
+            Assert.Contains(">68.4<", text);
             Assert.DoesNotContain("#EXCELPARAM#", text);
             string[] lines = File.ReadAllLines(csv);
             Assert.Equal("\"SerialNumber\"", lines[1].Split(new[] { ',', ';' })[0]);
             Assert.StartsWith("\"2\"", lines[lines.Length - 1]);
             Assert.Contains("\"1.6\"", lines[lines.Length - 1]);
+            Assert.Contains("\"68.4\"", lines[lines.Length - 1]);
         }
 
         [Fact]
