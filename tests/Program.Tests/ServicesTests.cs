@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using BrareLia.Base;
 using BrareLia.Dpi;
 using BrareLia.Forms;
@@ -43,6 +44,29 @@ namespace Program.Tests
             finally
             {
                 if (seeded) Directory.Delete(created, true);
+            }
+        }
+
+        [Fact]
+        public void DpiCheck_Yes_SetsEachMonitorBackTo100PercentThroughTheHelper()
+        {
+            // A monitor of the Windows 8 scheme at 150 % in Mono's registry, and the helper beside the program as in out/.
+            string bin = Path.GetDirectoryName(typeof(ServicesTests).Assembly.Location);
+            string monitor = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser/control panel/desktop/permonitorsettings/test0000_00_07e3_3c");
+            string created = monitor;
+            while (!Directory.Exists(Path.GetDirectoryName(created))) created = Path.GetDirectoryName(created);
+            Directory.CreateDirectory(monitor);
+            File.WriteAllText(Path.Combine(monitor, "values.xml"), "<values><value name=\"DpiValue\" type=\"int\">2</value></values>");
+            File.Copy(Path.Combine(bin, "../../../out/BrareLia.UAC.exe"), Path.Combine(bin, "BrareLia.UAC.exe"));
+            try
+            {
+                new DpiHelper { IsWin8Later = true }.ResetDpiWithUAC();
+                Assert.Equal("0", XElement.Load(Path.Combine(monitor, "values.xml")).Element("value").Value);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(bin, "BrareLia.UAC.exe"));
+                Directory.Delete(created, true);
             }
         }
     }

@@ -195,7 +195,7 @@ namespace BrareLia.Dpi
             {
                 // The helper is passed the action name and the scheme flag, which prints as "True"
                 // or "False". This call blocks until the helper exits.
-                uacFoorProcess.StartInfo = new ProcessStartInfo("BrareLia.UAC.exe", string.Format("{0} {1}", "ReSetDPI", IsWin8Later));
+                uacFoorProcess.StartInfo = new ProcessStartInfo(System.IO.Path.Combine(Application.StartupPath, "BrareLia.UAC.exe"), string.Format("{0} {1}", "ReSetDPI", IsWin8Later));
                 uacFoorProcess.Start();
                 uacFoorProcess.WaitForExit();
                 code = uacFoorProcess.ExitCode;
