@@ -50,14 +50,12 @@ namespace Program.Tests
         [Fact]
         public void DpiCheck_Yes_SetsEachMonitorBackTo100PercentThroughTheHelper()
         {
-            // A monitor of the Windows 8 scheme at 150 % in Mono's registry, and the helper beside the program as in out/.
-            string bin = Path.GetDirectoryName(typeof(ServicesTests).Assembly.Location);
+            // A monitor of the Windows 8 scheme at 150 % in Mono's registry.
             string monitor = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono/registry/CurrentUser/control panel/desktop/permonitorsettings/test0000_00_07e3_3c");
             string created = monitor;
             while (!Directory.Exists(Path.GetDirectoryName(created))) created = Path.GetDirectoryName(created);
             Directory.CreateDirectory(monitor);
             File.WriteAllText(Path.Combine(monitor, "values.xml"), "<values><value name=\"DpiValue\" type=\"int\">2</value></values>");
-            File.Copy(Path.Combine(bin, "../../../out/BrareLia.UAC.exe"), Path.Combine(bin, "BrareLia.UAC.exe"));
             try
             {
                 new DpiHelper { IsWin8Later = true }.ResetDpiWithUAC();
@@ -65,7 +63,6 @@ namespace Program.Tests
             }
             finally
             {
-                File.Delete(Path.Combine(bin, "BrareLia.UAC.exe"));
                 Directory.Delete(created, true);
             }
         }
