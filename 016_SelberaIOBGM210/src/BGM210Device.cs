@@ -825,6 +825,46 @@ namespace Selbera.IO.BGM210
         }
 
         /// <summary>
+        /// 扫描一秒，返回 PID 和 VID 匹配的设备
+        /// </summary>
+        /// <param name="pids">PID 列表；为空或含空项时不按 PID 过滤.</param>
+        /// <param name="vids">VID 列表.</param>
+        /// <returns>The stations, with Pid and Vid filled in.</returns>
+        public List<BLEStation> FindStionList(List<string> pids, List<string> vids)
+        {
+            this.StopDiscovery();
+            this.StartDiscovery();
+            Thread.Sleep(1000);
+            this.StopDiscoveryWithResult();
+            List<BLEStation> stations;
+            lock (this._discoveryLock)
+            {
+                // A copy, as reports that come late still change the live list.
+                stations = this._scanedSlaveStations.ToList();
+            }
+
+            var result = new List<BLEStation>();
+            foreach (var station in stations)
+            {
+                // A named station's manufacturer data holds the vid (2 bytes, little-endian), then
+                // the pid: 4 ASCII characters when the data is 13 bytes long, else 2 bytes.
+                if (!station.Advertisement.ContainsKey(0x09) || !station.Advertisement.TryGetValue(0xFF, out var data) || data.Length < 11)
+                {
+                    continue;
+                }
+
+                station.Vid = BitConverter.ToUInt16(data, 0).ToString("X4");
+                station.Pid = data.Length == 13 ? Encoding.ASCII.GetString(data, 2, 4) : BitConverter.ToUInt16(data, 2).ToString("X4");
+                if (vids.Contains(station.Vid) && (pids == null || pids.Count < 1 || pids.Any(t => t == station.Pid || string.IsNullOrEmpty(t))))
+                {
+                    result.Add(station);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// 获取蓝牙服务列表
         /// </summary>
         /// <param name="comm">通信接口.</param>

@@ -1,6 +1,6 @@
 // Stand-in support: reads the attached-instruments file (Attached.ini, see stubs/Attached/README.md)
-// that says which instruments are attached to this machine. Linked into every stand-in that
-// reports attached devices; no file means nothing is attached.
+// that says which instruments are attached to this machine, and gives their drifting reading. Linked into
+// every stand-in that reports attached devices; no file means nothing is attached.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,15 @@ namespace StandIns
         public static int Hex(Dictionary<string, string> item, string key)
         {
             return item.TryGetValue(key, out string text) && int.TryParse(text, System.Globalization.NumberStyles.HexNumber, null, out int value) ? value : -1;
+        }
+
+        /// <summary>
+        /// An instrument's reading: the middle of low..high, drifting ±5 % of the span over a two-minute cycle from start.
+        /// </summary>
+        public static double Drift(double low, double high, DateTime start)
+        {
+            double seconds = (DateTime.Now - start).TotalSeconds;
+            return Math.Round(low + (high - low) * (0.5 + 0.05 * Math.Sin(seconds * Math.PI / 60)), 3);
         }
     }
 }

@@ -3,7 +3,9 @@
  * drives, neither of which is here. It answers the API calls DalviLin imports as a dongle would:
  * a scan reports the BLE instruments listed in the attached-instruments file (Attached.ini, see
  * stubs/Attached/README.md) and nothing when the file is absent; a listed instrument accepts a
- * connection, but its GATT table belongs to the instrument, so discovery finds no services.
+ * connection and serves the instrument service with one characteristic that notifies and is written
+ * (the UUIDs Config/BLE/BLEConfig.xml names for DPG2). What is written there reaches the instrument,
+ * whose answers its driver's stand-in gives (stubs/Selbera.Comm.Devices.Facades).
  * Built by DalviLin.csproj (gcc) into out/libBradeFenBleSDK.so; DalviLin.dll.config maps it.
  */
 #define _GNU_SOURCE
@@ -22,6 +24,8 @@
 #define EVT_CONNECTION_OPENED 0x000600a0u
 #define EVT_CONNECTION_CLOSED 0x010600a0u
 #define EVT_CONNECTION_PARAMETERS 0x020600a0u
+#define EVT_GATT_SERVICE 0x010900a0u
+#define EVT_GATT_CHARACTERISTIC 0x020900a0u
 #define EVT_GATT_PROCEDURE_COMPLETED 0x060900a0u
 
 #define MAX_GAUGES 64
@@ -131,6 +135,12 @@ static uint32_t build_adv(const gauge_t *g, uint8_t *adv)
     for (int i = 5; i >= 0; i--) adv[n++] = g->addr[i];
     return n;
 }
+
+/* The instrument service and its characteristic, most significant byte first. */
+static const uint8_t SERVICE_UUID[16] = { 0xaf, 0x66, 0x18, 0x20, 0xd1, 0x4a, 0x4b, 0x21, 0x90, 0xf8, 0x54, 0xd5, 0x8f, 0x86, 0x14, 0xf0 };
+static const uint8_t CHARACTERISTIC_UUID[16] = { 0x1b, 0x6b, 0x94, 0x15, 0xff, 0x0d, 0x47, 0xc2, 0x94, 0x44, 0xa5, 0x03, 0x2f, 0x72, 0x7b, 0x2d };
+#define SERVICE_HANDLE 1
+#define CHARACTERISTIC_HANDLE 3
 
 static int conn_valid(uint8_t c) { return c >= 1 && c <= MAX_CONNECTIONS && conn_used[c]; }
 
@@ -258,12 +268,20 @@ uint32_t sl_bt_connection_close(uint8_t connection)
     return status;
 }
 
-/* The instrument's GATT table is not known here: discovery completes without results. */
-static uint32_t gatt_procedure(uint8_t connection, uint16_t result)
+/* Completes a GATT procedure on an open connection, after the event it reports (head, then uuid least
+ * significant byte first, as on air) when uuid is given. */
+static uint32_t gatt_procedure(uint8_t connection, uint16_t result, uint32_t id, const uint8_t *head, uint32_t head_len, const uint8_t *uuid)
 {
     uint32_t status = SL_STATUS_FAIL;
     pthread_mutex_lock(&lock);
     if (conn_valid(connection) && conn_open[connection]) {
+        if (uuid) {
+            uint8_t p[32];
+            memcpy(p, head, head_len);
+            p[head_len] = 16;
+            for (int i = 0; i < 16; i++) p[head_len + 1 + i] = uuid[15 - i];
+            push_event(id, p, head_len + 17);
+        }
         procedure_completed(connection, result);
         status = SL_STATUS_OK;
     }
@@ -271,17 +289,25 @@ static uint32_t gatt_procedure(uint8_t connection, uint16_t result)
     return status;
 }
 
-uint32_t sl_bt_gatt_discover_primary_services(uint8_t connection) { return gatt_procedure(connection, 0); }
+uint32_t sl_bt_gatt_discover_primary_services(uint8_t connection)
+{
+    uint8_t head[5] = { connection, SERVICE_HANDLE, 0, 0, 0 }; /* service handle, 32 bits */
+    return gatt_procedure(connection, 0, EVT_GATT_SERVICE, head, 5, SERVICE_UUID);
+}
 
-uint32_t sl_bt_gatt_discover_characteristics(uint8_t connection, uint32_t service) { return gatt_procedure(connection, 0); }
+uint32_t sl_bt_gatt_discover_characteristics(uint8_t connection, uint32_t service)
+{
+    uint8_t head[4] = { connection, CHARACTERISTIC_HANDLE, 0, 0x1A }; /* handle, 16 bits; read, write, notify */
+    return gatt_procedure(connection, 0, EVT_GATT_CHARACTERISTIC, head, 4, service == SERVICE_HANDLE ? CHARACTERISTIC_UUID : NULL);
+}
 
-/* No characteristic handle exists, so these end with ATT "invalid handle" (0x0401). */
+/* Any other handle than the characteristic's ends with ATT "invalid handle" (0x0401). */
 uint32_t sl_bt_gatt_set_characteristic_notification(uint8_t connection, uint16_t characteristic, uint8_t flags)
 {
-    return gatt_procedure(connection, 0x0401);
+    return gatt_procedure(connection, characteristic == CHARACTERISTIC_HANDLE ? 0 : 0x0401, 0, NULL, 0, NULL);
 }
 
 uint32_t sl_bt_gatt_write_characteristic_value(uint8_t connection, uint16_t characteristic, uint32_t value_len, const uint8_t *value)
 {
-    return gatt_procedure(connection, 0x0401);
+    return gatt_procedure(connection, characteristic == CHARACTERISTIC_HANDLE ? 0 : 0x0401, 0, NULL, 0, NULL);
 }

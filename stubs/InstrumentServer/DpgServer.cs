@@ -206,7 +206,7 @@ namespace InstrumentServer
         /// <summary>Middle of the range, drifting ±5 % of the span over a two-minute cycle, less the zero offset.</summary>
         private double Pressure()
         {
-            return Math.Round(MpcServer.Drift(RangeLow, RangeHigh, _start) - _zero, 3);
+            return Math.Round(StandIns.AttachedInstruments.Drift(RangeLow, RangeHigh, _start) - _zero, 3);
         }
 
         private double Temperature()

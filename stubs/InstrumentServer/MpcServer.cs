@@ -142,14 +142,7 @@ namespace InstrumentServer
         /// <summary>Middle of the range, drifting ±5 % of the span over a two-minute cycle.</summary>
         private double Pressure()
         {
-            return Drift(RangeLow, RangeHigh, _start);
-        }
-
-        /// <summary>Middle of low..high, drifting ±5 % of the span over a two-minute cycle from start (also the DPG's reading).</summary>
-        internal static double Drift(double low, double high, DateTime start)
-        {
-            double seconds = (DateTime.Now - start).TotalSeconds;
-            return Math.Round(low + (high - low) * (0.5 + 0.05 * Math.Sin(seconds * Math.PI / 60)), 3);
+            return StandIns.AttachedInstruments.Drift(RangeLow, RangeHigh, _start);
         }
 
         internal static string Number(double value)

@@ -1,8 +1,13 @@
-// Stand-in for the instrument drivers that are not here: the DPG2, DPG3 and DPG4 drivers (answering as an
-// instrument that is not attached) and the DPG2 data types the program reads and stores.
+// Stand-in for the instrument drivers that are not here: the DPG2, DPG3 and DPG4 drivers and the DPG2 data types the
+// program reads and stores. A BLE gauge that the attached-instruments file lists (a section with Ble, keys SN, Range and
+// Mac; see stubs/Attached/README.md) answers on the dongle's link to it: its version, serial number, range and a
+// pressure that drifts slowly; any other one answers as an instrument that is not attached.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
+using System.Linq;
+using BGLib.Wand;
 using Selbera.Comm.Core;
 using Selbera.Comm.Data.Common;
 using Selbera.Comm.Devices.DPG2;
@@ -10,6 +15,7 @@ using Selbera.Comm.Devices.DPG2.Data.Enums;
 using Selbera.Domain;
 using Selbera.Domain.Mechanics;
 using Selbera.Domain.Thermology;
+using StandIns;
 
 namespace Selbera.Comm.Devices.DPG2
 {
@@ -64,13 +70,41 @@ namespace Selbera.Comm.Devices
 {
     public class DPG2SCPIBase : StandInDevice
     {
-        public DPG2SCPIBase(ICommClient commClient) : base(commClient) { }
+        private readonly DateTime _start = DateTime.Now;
+
+        /// <summary>The dongle's link (its client's DeviceHandle) names the gauge it reached by its address (key Mac, by
+        /// default C0:FF:EE:00:00:n for section n, as the dongle stand-in reads it).</summary>
+        public DPG2SCPIBase(ICommClient commClient) : base(commClient)
+        {
+            MAC mac = (commClient?.GetType().GetProperty("DeviceHandle")?.GetValue(commClient) as Peripheral)?.MAC;
+            _attached = AttachedInstruments.Read().Where((item, index) => item.ContainsKey("Ble")
+                && new MAC(item.TryGetValue("Mac", out string text) ? text : "C0:FF:EE:00:00:" + (index + 1).ToString("X2")) == mac).FirstOrDefault();
+        }
+
         public DPG2SCPIBase(string portName, int baudRate, int dataBits, StopBits stopBits, Parity parity) : base(portName, baudRate, dataBits, stopBits, parity) { }
 
+        /// <summary>Key Range = "lower,upper,unit" (default 0,700,kPa).</summary>
+        private PressureRange Range
+        {
+            get
+            {
+                string[] range = (_attached.TryGetValue("Range", out string text) ? text : "0,700,kPa").Split(',');
+                return new PressureRange(double.Parse(range[0], CultureInfo.InvariantCulture), double.Parse(range[1], CultureInfo.InvariantCulture), PressureUnit.Parse(range[2].Trim()));
+            }
+        }
+
+        public override iResponse<string> GetVersion() { return Answer(() => "DPG2,1.00"); }
+        public override iResponse<string> GetSerialNumber() { return Answer(() => _attached.TryGetValue("SN", out string sn) ? sn : "G0001"); }
         public iResponse<string> GetDevType() { return NoAnswer<string>(); }
-        public iResponse<Pressure> GetPressure() { return NoAnswer<Pressure>(); }
-        public iResponse<PressureRange> GetPressureRange() { return NoAnswer<PressureRange>(); }
-        public iResponse<PressureStruct> GetPressureStruct(PressureStructType type) { return NoAnswer<PressureStruct>(); }
+        public iResponse<Pressure> GetPressure() { return Answer(() => new Pressure(AttachedInstruments.Drift(Range.LowerValue, Range.UpperValue, _start), Range.Unit)); }
+        public iResponse<PressureRange> GetPressureRange() { return Answer(() => Range); }
+
+        /// <summary>The pressure, at 101.325 kPa of air and 23 °C.</summary>
+        public iResponse<PressureStruct> GetPressureStruct(PressureStructType type)
+        {
+            return Answer(() => new PressureStruct { Pressure = GetPressure().Result, AtmPressure = new Pressure(101.325, PressureUnit.kPa), Temperature = new Temperature(23, TemperatureUnit.C) });
+        }
+
         public iResponse<Temperature> GetTemperature() { return NoAnswer<Temperature>(); }
         public iResponse<Unit> GetPressureUnit() { return NoAnswer<Unit>(); }
         public iResponse<List<Unit>> GetPressureSupportUnit() { return NoAnswer<List<Unit>>(); }

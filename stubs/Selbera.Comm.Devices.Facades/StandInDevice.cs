@@ -1,7 +1,7 @@
 // Stand-in for the instrument drivers (Selbera.Comm.Devices.<device>) that are not here: the common part of
 // every driver stand-in. An instrument answers nothing, as one that is not attached: operations return
 // responses that are not correct (no answer), the USB lists name the instruments of the attached-instruments
-// file (stubs/Attached/README.md).
+// file (stubs/Attached/README.md); a driver whose instrument the file lists answers for it (Answer).
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
@@ -14,6 +14,9 @@ namespace Selbera.Comm.Devices
 {
     public abstract class StandInDevice : BaseDevice
     {
+        /// <summary>The attached instrument's section of the file, or null when none is at this place.</summary>
+        protected Dictionary<string, string> _attached;
+
         protected StandInDevice(ICommClient commClient) : base(commClient)
         {
         }
@@ -43,6 +46,10 @@ namespace Selbera.Comm.Devices
         {
             return new iResponse(new List<iResult>(), iErrorCode.Fault2001);
         }
+
+        /// <summary>The attached instrument's answer, or none when no instrument is attached here.</summary>
+        protected iResponse<T> Answer<T>(Func<T> result) { return _attached == null ? NoAnswer<T>() : new iResponse<T>(new List<iResult>(), result()); }
+        protected iResponse Answer(Action action) { if (_attached == null) return NoAnswer(); action(); return new iResponse(); }
 
         /// <summary>
         /// The attached USB devices with this vendor and product id.

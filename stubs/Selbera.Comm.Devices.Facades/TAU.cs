@@ -120,8 +120,6 @@ namespace Selbera.Comm.Devices
         public static int VID = 0x2E19;
         public static int PID = 286;
 
-        /// <summary>The attached gauge's section of the file, or null when none is at this place.</summary>
-        private readonly Dictionary<string, string> _attached;
         private readonly DateTime _start = DateTime.Now;
         private DAQScanState _scanState = DAQScanState.Stop;
 
@@ -143,9 +141,6 @@ namespace Selbera.Comm.Devices
         {
             get { return (_attached.TryGetValue("Channels", out string names) ? names : "CH1").Split(',').Select(t => t.Trim()).ToList(); }
         }
-
-        private iResponse<T> Answer<T>(Func<T> result) { return _attached == null ? NoAnswer<T>() : new iResponse<T>(new List<iResult>(), result()); }
-        private iResponse Answer(Action action) { if (_attached == null) return NoAnswer(); action(); return new iResponse(); }
 
         public override iResponse<string> GetVersion() { return Answer(() => "TAU,1.00"); }
         public override iResponse<string> GetSerialNumber() { return Answer(() => _attached.TryGetValue("SN", out string sn) ? sn : "T0001"); }

@@ -71,7 +71,7 @@ namespace Program.Tests
                 ICommClient client = device.Connect(station, settings);
                 Assert.NotNull(client);
                 Assert.True(device.DisConnectWithResult(client));
-                // The gauge's own GATT table is not simulated: the default characteristic is not found.
+                // The gauge serves the DPG2 service, not the 0xFFE1 one asked for: the default characteristic is not found.
                 Assert.Null(device.ConnectAndOpenDefaultCharacteristic(station, settings));
             }
         }

@@ -10,8 +10,10 @@ using System.Xml;
 using BrareLia;
 using BrareLia.Base;
 using BrareLia.BizLogic.ScanHelpers;
+using BrareLia.DataAccess;
 using BrareLia.Forms;
 using BrareLia.Module;
+using BrareLia.Registeration;
 using Selbera.Comm.Core.Data;
 using BGM210Device = Selbera.IO.BGM210.BGM210Device;
 using Xunit;
@@ -74,6 +76,48 @@ namespace Program.Tests
             {
                 ((IDisposable)shared.GetValue(null)).Dispose();
                 shared.SetValue(null, null);
+                iProfile.SetValue("Bluetooth", "IsBGM", "", GlobalParameters.ProfileFilePath);
+            }
+        }
+
+        [Fact]
+        public void ScannerBlePath_ConnectsTheSavedGauge_AndItsMeterShowsSnRangeAndReading()
+        {
+            Host.Call("BrareLia.Program", "InitializeLanguage");
+            File.WriteAllText(_ini, "[Dongle]\nFamily=BGM210\nVid=2458\nPid=0001\nPort=COM13\n[Gauge]\nFamily=DPG2\nSN=B0001\nBle=DPG2A0001\nVid=2E19\nPid=02A0\nRange=0,700,kPa\nMac=C0:FF:EE:00:00:21\n");
+            iProfile.SetValue("Bluetooth", "IsBGM", "True", GlobalParameters.ProfileFilePath);
+            // The gauge as the Bluetooth page saves it, with the shipped DPG2 entry of the BLE configuration.
+            var config = new XmlDocument();
+            config.Load(Path.Combine(Path.GetDirectoryName(typeof(MeterScanner).Assembly.Location), "Config", "BLE", "BLEConfig.xml"));
+            XmlAttributeCollection dpg2 = config.SelectSingleNode("BLEConfig/DPG2").Attributes;
+            BluetoothHelper.Write(new List<BluetoothHelper.BluetoothCommunicationSetting> { new BluetoothHelper.BluetoothCommunicationSetting
+            {
+                MAC = "C0:FF:EE:00:00:21", Name = "DPG2A0001", Enabled = true, deviceType = "DPG2", ServiceUuid = dpg2["ServiceUuid"].Value,
+                CharacteristicUuid = dpg2["CharacteristicUuid"].Value, WriteCharacteristicUuid = dpg2["WriteCharacteristicUuid"].Value,
+            } });
+            FieldInfo shared = typeof(BGM210CommClient).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+            shared.SetValue(null, new BGM210Device(new BleUsbTests.NoPort()));
+            var form = new MainForm(DeployVersionEnum.TrialDemo);
+            try
+            {
+                Assert.NotEqual(IntPtr.Zero, form.Handle);
+                var scanner = new MeterScanner(form);
+                DpgTests.Set(scanner, "Running", true);
+                // One pass of the scanner's Bluetooth thread with automatic scan off.
+                Invoke(scanner, "VerifyApparatus", Invoke(scanner, "GetAllBlueToothWithoutExist", false));
+
+                var meter = Assert.IsType<UcMeterDPG2>(Assert.Single(Field<Panel>(form, "meterPanel").Controls.Cast<Control>()));
+                Assert.Equal("B0001", meter.MeterInfo.SN);
+                Assert.Equal(700, meter.MeterInfo.RangeHigh);
+                DpgTests.Until(() => meter.MeterInfo.RealValue > 300 && meter.MeterInfo.RealValue < 400);
+                meter.DataPickerInstance.Stop();
+            }
+            finally
+            {
+                form.Dispose();
+                ((IDisposable)shared.GetValue(null)).Dispose();
+                shared.SetValue(null, null);
+                File.Delete(GlobalParameters.BLEFilePath);
                 iProfile.SetValue("Bluetooth", "IsBGM", "", GlobalParameters.ProfileFilePath);
             }
         }

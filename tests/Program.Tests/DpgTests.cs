@@ -60,13 +60,13 @@ namespace Program.Tests
             }
         }
 
-        static void Set(object owner, string name, object value) { owner.GetType().GetField(name, Any).SetValue(owner, value); }
+        internal static void Set(object owner, string name, object value) { owner.GetType().GetField(name, Any).SetValue(owner, value); }
 
         /// <summary>Clicks the control held in owner's field name, as the user does.</summary>
         static void Press(object owner, string name) { typeof(Control).GetMethod("OnClick", Any).Invoke(Field<Control>(owner, name), new object[] { EventArgs.Empty }); }
 
         /// <summary>Keeps the window's messages flowing until done holds (at most 30 s).</summary>
-        static void Until(Func<bool> done)
+        internal static void Until(Func<bool> done)
         {
             for (DateTime end = DateTime.Now.AddSeconds(30); !done() && DateTime.Now < end; Thread.Sleep(20)) Application.DoEvents();
             Assert.True(done());
