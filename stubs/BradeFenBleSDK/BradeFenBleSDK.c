@@ -4,8 +4,10 @@
  * a scan reports the BLE instruments listed in the attached-instruments file (Attached.ini, see
  * stubs/Attached/README.md) and nothing when the file is absent; a listed instrument accepts a
  * connection and serves the instrument service with one characteristic that notifies and is written
- * (the UUIDs Config/BLE/BLEConfig.xml names for DPG2). What is written there reaches the instrument,
- * whose answers its driver's stand-in gives (stubs/Selbera.Comm.Devices.Facades).
+ * (the UUIDs Config/BLE/BLEConfig.xml names for DPG2). The instrument answers a DPG telegram written
+ * there, "255:R:OVER" (read version/type), with a notification "255:F:OVER:<Family of its section>\r\n";
+ * it answers nothing else over the air (in the program its driver's stand-in answers for it,
+ * stubs/Selbera.Comm.Devices.Facades).
  * Built by DalviLin.csproj (gcc) into out/libBradeFenBleSDK.so; DalviLin.dll.config maps it.
  */
 #define _GNU_SOURCE
@@ -26,20 +28,23 @@
 #define EVT_CONNECTION_PARAMETERS 0x020600a0u
 #define EVT_GATT_SERVICE 0x010900a0u
 #define EVT_GATT_CHARACTERISTIC 0x020900a0u
+#define EVT_GATT_CHARACTERISTIC_VALUE 0x040900a0u
 #define EVT_GATT_PROCEDURE_COMPLETED 0x060900a0u
+#define ATT_HANDLE_VALUE_NOTIFICATION 0x1b
 
 #define MAX_GAUGES 64
 #define MAX_EVENTS 512
 #define MAX_CONNECTIONS 8
 
 typedef struct { uint8_t addr[6]; } bd_addr; /* passed by value, as in the API */
-typedef struct { char name[64]; char pid[8]; uint16_t vid; uint8_t addr[6]; int ble; } gauge_t;
+typedef struct { char name[64]; char family[16]; char pid[8]; uint16_t vid; uint8_t addr[6]; int ble; } gauge_t;
 typedef struct { uint32_t len; uint8_t data[300]; } event_t;
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static event_t events[MAX_EVENTS];
 static int ev_head, ev_count;
 static uint8_t conn_used[MAX_CONNECTIONS + 1], conn_open[MAX_CONNECTIONS + 1];
+static char conn_family[MAX_CONNECTIONS + 1][16]; /* the Family of the instrument on each connection */
 static void *tx_func, *rx_func, *peek_func; /* the transport; the module is simulated here */
 
 static void push_event(uint32_t id, const uint8_t *payload, uint32_t len)
@@ -109,6 +114,7 @@ static int read_gauges(gauge_t *gauges)
         *eq = 0;
         char *key = trim(s), *value = trim(eq + 1);
         if (!strcasecmp(key, "Ble")) { g->ble = 1; snprintf(g->name, sizeof g->name, "%s", value); }
+        else if (!strcasecmp(key, "Family")) snprintf(g->family, sizeof g->family, "%s", value);
         else if (!strcasecmp(key, "Vid")) g->vid = (uint16_t)strtoul(value, NULL, 16);
         else if (!strcasecmp(key, "Pid")) snprintf(g->pid, sizeof g->pid, "%s", value);
         else if (!strcasecmp(key, "Mac")) parse_mac(value, g->addr);
@@ -232,6 +238,7 @@ uint32_t sl_bt_connection_open(bd_addr address, uint8_t address_type, uint8_t ph
             p[6] = address_type; p[7] = 1; p[8] = c; p[9] = 0xFF; p[10] = 0xFF; /* central, not bonded */
             push_event(EVT_CONNECTION_OPENED, p, 11);
             conn_open[c] = 1;
+            memcpy(conn_family[c], gauges[i].family, sizeof conn_family[c]);
             break;
         }
         break;
@@ -307,7 +314,21 @@ uint32_t sl_bt_gatt_set_characteristic_notification(uint8_t connection, uint16_t
     return gatt_procedure(connection, characteristic == CHARACTERISTIC_HANDLE ? 0 : 0x0401, 0, NULL, 0, NULL);
 }
 
+/* After the write completes, "255:R:OVER" (up to its line end) is answered on the characteristic with a
+ * notification of the instrument's type (connection, handle, ATT opcode, offset, value length, value). */
 uint32_t sl_bt_gatt_write_characteristic_value(uint8_t connection, uint16_t characteristic, uint32_t value_len, const uint8_t *value)
 {
-    return gatt_procedure(connection, characteristic == CHARACTERISTIC_HANDLE ? 0 : 0x0401, 0, NULL, 0, NULL);
+    uint32_t status = gatt_procedure(connection, characteristic == CHARACTERISTIC_HANDLE ? 0 : 0x0401, 0, NULL, 0, NULL);
+    char text[256];
+    snprintf(text, sizeof text, "%.*s", (int)(value_len < 255 ? value_len : 255), (const char *)value);
+    text[strcspn(text, "\r\n")] = 0;
+    if (status != SL_STATUS_OK || characteristic != CHARACTERISTIC_HANDLE || strcmp(text, "255:R:OVER")) return status;
+    uint8_t p[7 + 255];
+    pthread_mutex_lock(&lock);
+    int n = snprintf((char *)p + 7, 255, "255:F:OVER:%s\r\n", conn_family[connection]);
+    p[0] = connection; p[1] = CHARACTERISTIC_HANDLE; p[2] = 0; p[3] = ATT_HANDLE_VALUE_NOTIFICATION;
+    p[4] = p[5] = 0; p[6] = (uint8_t)n;                          /* offset 0 */
+    push_event(EVT_GATT_CHARACTERISTIC_VALUE, p, 7 + n);
+    pthread_mutex_unlock(&lock);
+    return status;
 }
