@@ -55,11 +55,12 @@ namespace StandIns
         }
 
         /// <summary>
-        /// An instrument's reading: the middle of low..high, drifting ±5 % of the span over a two-minute cycle from start.
+        /// An instrument's reading at a moment (default now): the middle of low..high, drifting ±5 % of the span over a
+        /// two-minute cycle from start.
         /// </summary>
-        public static double Drift(double low, double high, DateTime start)
+        public static double Drift(double low, double high, DateTime start, DateTime? at = null)
         {
-            double seconds = (DateTime.Now - start).TotalSeconds;
+            double seconds = ((at ?? DateTime.Now) - start).TotalSeconds;
             return Math.Round(low + (high - low) * (0.5 + 0.05 * Math.Sin(seconds * Math.PI / 60)), 3);
         }
     }

@@ -96,7 +96,7 @@ namespace Selbera.Comm.Devices
         public override iResponse<string> GetVersion() { return Answer(() => "DPG2,1.00"); }
         public override iResponse<string> GetSerialNumber() { return Answer(() => _attached.TryGetValue("SN", out string sn) ? sn : "G0001"); }
         public iResponse<string> GetDevType() { return NoAnswer<string>(); }
-        public iResponse<Pressure> GetPressure() { return Answer(() => new Pressure(AttachedInstruments.Drift(Range.LowerValue, Range.UpperValue, _start), Range.Unit)); }
+        public iResponse<Pressure> GetPressure() { return Answer(() => { PressureRange range = Range; return new Pressure(AttachedInstruments.Drift(range.LowerValue, range.UpperValue, _start), range.Unit); }); }
         public iResponse<PressureRange> GetPressureRange() { return Answer(() => Range); }
 
         /// <summary>The pressure, at 101.325 kPa of air and 23 °C.</summary>

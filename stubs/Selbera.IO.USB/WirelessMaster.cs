@@ -73,7 +73,7 @@ namespace Selbera.Comm.Core.Hid
             GaugeLogger logger = loggers[sn];
             string[] range = (gauge.TryGetValue("Range", out text) ? text : "0,1000,kPa").Split(',');
             double low = double.Parse(range[0], CultureInfo.InvariantCulture), high = double.Parse(range[1], CultureInfo.InvariantCulture);
-            Func<DateTime, double> pressure = t => Math.Round(low + (high - low) * (0.5 + 0.05 * Math.Sin(((t - Start).TotalSeconds + 20 * Address(gauge)) * Math.PI / 60)), 3);
+            Func<DateTime, double> pressure = t => AttachedInstruments.Drift(low, high, Start.AddSeconds(-20 * Address(gauge)), t);
             string reply = string.Format("{0}:{1:000}:F:{2}:", Mac(gauge), Address(gauge), parts[3]);
             string arg = parts.Length > 4 ? parts[4] : "";
             switch (parts[2] + ":" + parts[3])
