@@ -142,7 +142,7 @@ namespace Selbera.Comm.Data.TAU
 
         //是否保存原始数据
         private bool saveOriginalSingal = true;
-        [ProtoMember(26)]
+        [ProtoMember(26, IsRequired = true)]
         public bool SaveOriginalSingal
         {
             get { return saveOriginalSingal; }
@@ -468,7 +468,7 @@ namespace Selbera.Comm.Data.TAU
         /// NaN marks a value that was never set, so it cannot be mistaken for a real zero reading.
         /// </summary>
         private double _pv = double.NaN;
-        [ProtoMember(1)]
+        [ProtoMember(1, IsRequired = true)]
         public double PV
         {
             get { return _pv; }
@@ -476,7 +476,7 @@ namespace Selbera.Comm.Data.TAU
         }
 
         private double _sensorTrimmedValue = double.NaN;
-        [ProtoMember(2)]
+        [ProtoMember(2, IsRequired = true)]
         public double SensorTrimmedValue
         {
             get { return _sensorTrimmedValue; }
