@@ -36,13 +36,14 @@ namespace Selbera.Comm.Data.TAU
         };
         /// <summary>
         /// Maps application types to the model type used to save their results. Transmitter maps to
-        /// PBDataSaveModel_SW, not to PBDataSaveModel_SE, and Switch has no entry, so the two
-        /// tables do not cover the same keys.
+        /// PBDataSaveModel_SW, not to PBDataSaveModel_SE, and so does Switch. Sensor has an entry
+        /// here but not in DicTypeToString, so the two tables do not cover the same keys.
         /// </summary>
         public static Dictionary<ApplicationTypes, Type> DicAppTypeToDataType = new Dictionary<ApplicationTypes, Type>()
         {
             { ApplicationTypes.SpaceTemperatureFieldTest, typeof( PBDataSaveModel_ETF ) },
             { ApplicationTypes.Transmitter, typeof( PBDataSaveModel_SW ) },
+            { ApplicationTypes.Switch, typeof( PBDataSaveModel_SW ) },
             { ApplicationTypes.TemperatureField, typeof( PBDataSaveModel_TF ) },
             { ApplicationTypes.Sensor, typeof( PBDataSaveModel_SE ) },
             { ApplicationTypes.SPRT, typeof( PBDataSaveModel_SE ) },
@@ -295,6 +296,8 @@ namespace Selbera.Comm.Data.TAU
                 foreach (StatbilityTestDataItem item in items)
                 {
                     var pts = item.ItemPoints;
+                    if (pts == null)
+                        continue;
                     foreach (DPoint pt in pts)
                     {
                         str.Append(string.Format("{0}\t", pt.X));//x
