@@ -953,6 +953,7 @@ namespace Selbera.Comm.Devices
 						}
 						all.IsBusy = false;
 						all.IsError = false;
+						result = all;
 						result2 = true;
 					}
 				}
@@ -2429,9 +2430,9 @@ namespace Selbera.Comm.Devices
 					}
 					dITResultInfo.BarometricUnit = Selbera.Domain.Unit.Parse(num);
 					DITResultInfo dITResultInfo2 = dITResultInfo;
-					// A "1" in field 18 returns false straight away, before the pass flag and the
-					// fields after it are read.
-					if (String.Equals(array[18].Trim(), "1"))
+					// A field 18 that is not a number returns false straight away, before the pass
+					// flag and the fields after it are read.
+					if (!int.TryParse(array[18].Trim(), out num))
 					{
 						result = dITResultInfo2;
 						return false;
@@ -2472,11 +2473,10 @@ namespace Selbera.Comm.Devices
 					// "0" means normally closed. Any other text means normally open.
 					dITResultInfo.OutletValveType = (array[26].Trim().Equals("0") ? OPType.NormalClose : OPType.NormalOpen);
 					dITResultInfo.HeaderItems = new List<DITRsultInfoHeader>();
-					// Header items are records of five consecutive fields, starting at field 26.
+					// Header items are records of five consecutive fields, starting at field 27.
 					// The i += 4 inside the loop plus the loop's own i++ move forward five fields
-					// per record. A record is read only while at least five more fields follow its
-					// start.
-					for (int i = 26; i < array.Length - 5; i++)
+					// per record. A record is read only while all five of its fields are present.
+					for (int i = 27; i < array.Length - 4; i++)
 					{
 						DITRsultInfoHeader item = new DITRsultInfoHeader(array[i], array[i + 1], array[i + 2], array[i + 3], array[i + 4]);
 						i += 4;
@@ -2614,7 +2614,7 @@ namespace Selbera.Comm.Devices
         /// </summary>
         public bool WriteFileReq(string fileName_)
         {
-            return this.vi.CheckOperateTaskSuccessWitInfo<DateTime>(":MEM:WRIT:REQ " + fileName_, this.delayForSet, new AnalyseReturnValueHandler_Check<DateTime>((string[] returnValue, DateTime parameter) => Regex.IsMatch(returnValue[0], "^([1|3|5|7|8]|10|12)/([1-9]|[12]\\d|30|31)/(\\d){2} ([0-5]\\d):([0-5]\\d):([0-5]\\d))|^(([2468][048]|[13579][26]|000)-02-29)$")), new DateTime(), out _);
+            return this.vi.CheckOperateTaskSuccessWitInfo<DateTime>(":MEM:WRIT:REQ " + fileName_, this.delayForSet, new AnalyseReturnValueHandler_Check<DateTime>((string[] returnValue, DateTime parameter) => Regex.IsMatch(returnValue[0], "^([1|3|5|7|8]|10|12)/([1-9]|[12]\\d|30|31)/(\\d){2} ([0-5]\\d):([0-5]\\d):([0-5]\\d)|^(([2468][048]|[13579][26]|000)-02-29)$")), new DateTime(), out _);
         }
 
         /// <summary>
@@ -2728,14 +2728,11 @@ namespace Selbera.Comm.Devices
 				{
 					this.ClearEventHistory();
 				}
-				// Turns the cached lines into error codes, using the MelvoNor_7M model and the
+				// Turns the fetched lines into error codes, using the MelvoNor_7M model and the
 				// task IDs, group indexes and instruments currently held by
-				// DeviceIdentiferManager. This runs after the optional clear, so it reads whatever
-				// DeviceEventHistory holds at that point.
-				DeviceEventHistoryHelper.ChangeStringsToErrerCodes(DeviceEventHistoryHelper.DeviceEventHistory.Split(new char[]
-				{
-					'\n'
-				}), DeviceModelEnum.MelvoNor_7M, DeviceIdentiferManager.TaskIDs.ToArray<int>(), DeviceIdentiferManager.TaskGroupIndexes.ToArray<int>(), DeviceIdentiferManager.Instruments.ToArray<int>(), 0);
+				// DeviceIdentiferManager. It uses the lines returned above, so the optional clear
+				// does not affect them.
+				DeviceEventHistoryHelper.ChangeStringsToErrerCodes(output.Value, DeviceModelEnum.MelvoNor_7M, DeviceIdentiferManager.TaskIDs.ToArray<int>(), DeviceIdentiferManager.TaskGroupIndexes.ToArray<int>(), DeviceIdentiferManager.Instruments.ToArray<int>(), 0);
 				return output;
 			}
             return new ResultValue<string[]>(OperateState.Error, "未能持有通信资源", null);
@@ -2743,11 +2740,11 @@ namespace Selbera.Comm.Devices
 
 		/// <summary>
 		/// Sends the clear command while holding the communication resource. The cached history is
-		/// dropped only on the branch where Wait returns false.
+		/// dropped only on the branch where Wait returns true.
 		/// </summary>
 		public bool ClearEventHistory()
 		{
-			if (!this.waitForResultCaller.Wait<bool>(() => this.vi.Operate(":SYSTEM:SMI:HIST:CLEAR"), false))
+			if (this.waitForResultCaller.Wait<bool>(() => this.vi.Operate(":SYSTEM:SMI:HIST:CLEAR"), false))
 			{
 				DeviceEventHistoryHelper.DeviceEventHistory = null;
 				return true;
