@@ -90,7 +90,7 @@ namespace Selbera.Comm.Devices
                 bool flag = true;
                 result = new ControllerRunData();
                 const int oneCmdByteLength = 12;
-                int index = 1;
+                int index = 0;
                 // Reply layout: byte 0 holds the count of 12-byte records, so the whole reply must
                 // be count × 12 + 6 bytes long. For a count of 2 that is 30 bytes; any other
                 // length fails the parse.
@@ -103,8 +103,8 @@ namespace Selbera.Comm.Devices
                     //批名
                     index += 2;
                     // The byte at this index is the byte count of the Unicode batch name that
-                    // follows it, and zero means no name. Note that index starts at 1 and has
-                    // already been moved on by 2, so the length byte is read at offset 3.
+                    // follows it, and zero means no name. Note that index starts at 0 and has
+                    // already been moved on by 2, so the length byte is read at offset 2.
                     if (returnValue[index] == 0)
                     {
                         result.BatchName = "";
