@@ -168,6 +168,10 @@ namespace Selbera.Drivers.DriverInstaller.Forms
         {
             // The whole pass runs through Invoke because grid cells may only be changed on the UI
             // thread; the installs therefore block the UI as well.
+            if (this.IsDisposed || this.Disposing || !this.IsHandleCreated)
+                return;
+            try
+            {
             this.Invoke((MethodInvoker)delegate
                 {
                     for (int i = 0; i < dgvDeviceList.Rows.Count; i++)
@@ -190,6 +194,13 @@ namespace Selbera.Drivers.DriverInstaller.Forms
                     }
                 }
             );
+            }
+            catch (InvalidOperationException)
+            {
+                // The form was closed before the pass could run on the UI thread.
+                if (!this.IsDisposed && !this.Disposing)
+                    throw;
+            }
         }
     }
 }
