@@ -37,20 +37,22 @@ namespace BGM210Test
                 List<BLEStation> foundStations = new List<BLEStation>();
                 List<ICommClient> clients = new List<ICommClient>();
                 Console.WriteLine("Start discory BLE Stations!");
-                // Scanning repeats until 20 distinct stations are collected; with fewer matching
-                // stations in range this loop never ends.
+                // Scanning repeats until 20 distinct stations are collected or a scan round adds
+                // no new station.
                 while (foundStations.Count() < 20)
                 {
                     dv.StartDiscovery();
                     Thread.Sleep(5000);
                     bool result = dv.StopDiscoveryWithResult();
                     var scanStations = FindStionList(new List<string> { "9D44", "7612", "2821", "02A0", "02AD", "02A1", "P26b", "P26c", "P26d", "P26e", "02A1" }, new List<string> { "2E19" }, dv.GetScanedStations());
+                    int countBefore = foundStations.Count;
                     scanStations.ForEach(t =>
                     {
                         // Stations are deduplicated by Mac because each scan round reports the
                         // same stations again.
                         if (!foundStations.Any(u => u.Mac.Equals(t.Mac))) foundStations.Add(t);
                     });
+                    if (foundStations.Count == countBefore) break;
                     Thread.Sleep(1000);
                 }
                 Console.WriteLine("Stop discory BLE Stations!");
