@@ -523,9 +523,9 @@ namespace Selbera.Comm.Devices
                 return new iResponse(resultErrorList, iErrorCode.Fault3002);
             }
 
-            // state.ToString() uses the current culture, so the decimal separator follows the
-            // machine's settings.
-            var cmd = "DIAGnostic:CONTroller:VALVe:DRATio " + state.ToString();
+            // state is formatted with the invariant culture, so the decimal separator is always
+            // a point regardless of the machine's settings.
+            var cmd = "DIAGnostic:CONTroller:VALVe:DRATio " + state.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             return OnExecuteCheckError(cmd);
         }
