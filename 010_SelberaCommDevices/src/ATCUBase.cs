@@ -81,7 +81,7 @@ namespace Selbera.Comm.Devices
             result = string.Empty;
             string[] str = returnValue[0].Split(',').ToArray<string>();
             // The status text is returned only when the first field is exactly "0".
-            if (str.Length >= 1 && str[0].Equals("0"))
+            if (str.Length >= 2 && str[0].Equals("0"))
             {
                 result =str[1];                
                 return true;
@@ -137,9 +137,9 @@ namespace Selbera.Comm.Devices
             // the error code is kept as text at 16.
             string[] responseValue = returnValue[0].Split(',');            
             Result = new ControllerRunInfo();
-            // The length check runs before any indexing. A reply with 18 or fewer fields returns
+            // The length check runs before any indexing. A reply with 19 or fewer fields returns
             // false and leaves Result with its default values.
-            if (responseValue.Length > 18)
+            if (responseValue.Length > 19)
             {
                 double double_value = 0;
                 // A field that does not convert leaves its property at the default, and the method
@@ -447,13 +447,14 @@ namespace Selbera.Comm.Devices
         /// </summary>
         private static bool ParseMeasureConfiguration(string[] returnValue, out string Result)
         {
-            // The value is taken from field 15 when at least 16 fields are present, but the method
-            // returns false in every case.
+            // The value is taken from field 15 when at least 16 fields are present, and the method
+            // then returns true.
             string[] str = returnValue[0].Split(',');
             Result = "";
             if (str.Length >= 16)
             {
                 Result = str[15].ToString();
+                return true;
             }
             return false;
         }
