@@ -136,7 +136,8 @@ namespace Selbera.DynamicDataDisplay.Controls.ToolBars
         public void OnChartPlotterDetaching(IChartPlotter chartPlotter)
         {
             var plotter = chartPlotter as TimeAxisLineChart;
-            // Only the reference is cleared; the flyout stays in the plotter's central grid.
+            // The flyout is removed from the plotter's central grid and the reference is cleared.
+            (plotter.plotter as Plotter).CentralGrid.Children.Remove(this);
             _ChartPlotter = null;
         }
 
