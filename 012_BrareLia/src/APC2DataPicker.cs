@@ -214,10 +214,14 @@ namespace BrareLia
         /// </summary>
         public override void AdvanceReadMeasure()
         {
-            // Blocks until the gauge is online and returns a "value:unit" string. There is no exit
-            // on Running, so Stop cannot end this wait.
+            // Blocks until the gauge is online and returns a "value:unit" string, or until Running
+            // is cleared by Stop.
             do
             {
+                if (!Running)
+                {
+                    return;
+                }
                 try
                 {
                     System.Threading.Thread.Sleep(20);
