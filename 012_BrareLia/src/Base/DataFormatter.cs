@@ -676,7 +676,7 @@ namespace BrareLia.Base
                 //gnd = 0.67715
                 gnd = gnd / gndc;
                 //gnd = 67.715
-                gnd = decimal.Truncate(Math.Round(gnd, 0)) * gndc;
+                gnd = decimal.Truncate(Math.Round(gnd, 0, MidpointRounding.AwayFromZero)) * gndc;
                 //gnd = 67.71,67.72
 
                 if (!isHaveInteger)
@@ -705,10 +705,10 @@ namespace BrareLia.Base
                 minDecimalDigits = 0;
             int MaxDigits = 7;
             int num = minDecimalDigits;
-            // Finds the fewest decimals, from 0 to 6, that reproduce the value exactly after a
-            // format and parse round trip. If none does, 7 is returned. minDecimalDigits is never
-            // returned, because the loop always overwrites it.
-            for (int i = 0; i < MaxDigits; i++)
+            // Finds the fewest decimals, from minDecimalDigits to 6, that reproduce the value exactly
+            // after a format and parse round trip. If none does, 7 is returned. A minDecimalDigits
+            // of 7 or more is returned as is.
+            for (int i = minDecimalDigits; i < MaxDigits; i++)
             {
                 // Formats with the current culture and parses back with it, so the comparison is
                 // consistent within one culture.
@@ -732,10 +732,9 @@ namespace BrareLia.Base
             try
             {
                 // Gives the power of ten of the leading digit. Example: 1234 gives 3 and 0.05
-                // gives -2. Zero or negative input gives Log10 of -Infinity or NaN, and the int
-                // cast of that is undefined.
-                if (!Double.IsNaN(gData))
-                    intTop = (int)Math.Floor(Math.Log10(gData));
+                // gives -2. A negative input uses its magnitude, and zero gives 0.
+                if (!Double.IsNaN(gData) && gData != 0)
+                    intTop = (int)Math.Floor(Math.Log10(Math.Abs(gData)));
             }
             catch
             {
