@@ -12,9 +12,9 @@ namespace BrareLia.Base {
           }
 
           public override string ToString() {
-               // Returns only the type name, so the message and stack trace do not appear when the
+               // Returns the default text, so the message and stack trace appear when the
                // exception is turned into text.
-               return "ExcelExportException";
+               return base.ToString();
           }
      }
 }
