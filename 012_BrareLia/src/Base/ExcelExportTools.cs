@@ -332,12 +332,11 @@ namespace BrareLia.Base
                 table.Attributes["ss:ExpandedRowCount"].Value = Convert.ToString(++rowCount);
 
                 // The sheet split follows the same boundary rule as the CSV export. The new sheet
-                // name comes from the next row index. For example, i of 65000 becomes 65001,
-                // giving "Sheet2".
+                // name comes from the next row index. For example, i of 65000 gives the next index
+                // 65001, giving "Sheet2".
                 if (i % MAX_EXPORTROWS == 0 && i != 0 && i + 1 != dt.Rows.Count)
                 {
-                    ++i;
-                    int sheetIndex = i / MAX_EXPORTROWS + 1;
+                    int sheetIndex = (i + 1) / MAX_EXPORTROWS + 1;
 
                     XmlNode sheet = sheetTemplate.Clone();
                     sheet.Attributes["ss:Name"].Value = "Sheet" + sheetIndex;
@@ -438,7 +437,7 @@ namespace BrareLia.Base
                 // find, column 1 the replacement. The replacement runs over the whole table XML.
                 // It has to finish before sheetTemplate is cloned, so any extra sheets carry the
                 // filled-in header as well.
-                table.InnerXml = table.InnerXml.Replace(unregularData.Rows[i][0].ToString(), unregularData.Rows[i][1].ToString());
+                table.InnerXml = table.InnerXml.Replace(unregularData.Rows[i][0].ToString(), System.Security.SecurityElement.Escape(unregularData.Rows[i][1].ToString()));
             }
 
             // The sheet template is cloned only after RowTemplates has been removed and the
@@ -464,8 +463,7 @@ namespace BrareLia.Base
 
                 if (i % MAX_EXPORTROWS == 0 && i != 0 && i + 1 != regularData.Rows.Count)
                 {
-                    ++i;
-                    int sheetIndex = i / MAX_EXPORTROWS + 1;
+                    int sheetIndex = (i + 1) / MAX_EXPORTROWS + 1;
 
                     XmlNode sheet = sheetTemplate.Clone();
                     sheet.Attributes["ss:Name"].Value = "Sheet" + sheetIndex;
@@ -731,6 +729,7 @@ namespace BrareLia.Base
                 sheetCount = (length - 1) / intMaxRows + 1;
 
                 //将系统用不到的sheet进行隐藏 否则无法打开 2K可以打开 2007不能打开 20140331
+                conn.Close();
                 HSSFWorkbook hssfworkbook;
                 // The workbook is read fully into memory and the stream is closed before the same
                 // path is recreated for writing.
@@ -2343,8 +2342,9 @@ namespace BrareLia.Base
                         file.Close();
                         #endregion
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        LogWrapper.Exception(ex);
                     }
                 }
                 else
@@ -2509,11 +2509,12 @@ namespace BrareLia.Base
                 }
                 catch
                 {
+                    throw;
                 }
                 #endregion
                 #endregion
-                // The comment stage runs even when the drawing stage above failed, because that
-                // failure is dropped in silence.
+                // The comment stage runs only when the drawing stage above succeeded; a failure
+                // there goes to the outer handler.
                 listPictureInfo = new List<PictureFunctionInfo>();
                 excel = new NPOIExcelApplication(fileName);
 
