@@ -185,7 +185,7 @@ namespace BrareLia.Base
             {
                 // Any other exception stops the whole update and rolls back everything done so
                 // far.
-                sw.WriteLine(exc.Message + "\n");
+                sw?.WriteLine(exc.Message + "\n");
 
                 //失败，删除已经复制的文件
                 foreach (string CopyFile in CopyedFiles)
@@ -209,11 +209,11 @@ namespace BrareLia.Base
                         
                     }
 
-                sw.WriteLine("====================================\n");
-                sw.WriteLine("============Upgrade End===============\n");
-                sw.WriteLine("====================================\n\n\n");
-                sw.Flush();
-                sw.Close();
+                sw?.WriteLine("====================================\n");
+                sw?.WriteLine("============Upgrade End===============\n");
+                sw?.WriteLine("====================================\n\n\n");
+                sw?.Flush();
+                sw?.Close();
                 sw = null;
                 return false;
             }            
