@@ -88,7 +88,7 @@ namespace BrareLia.Base
                 data.SV = svText.Replace("V", string.Empty);
                 data.SVUnit = "V";
             }
-            else if (svText.Contains(unitText))
+            else if (unitText.Length > 0 && svText.Contains(unitText))
             {
                 data.SVType = SecondaryVarType.Leakage;
                 data.SV = svText.Replace(unitText, string.Empty);
