@@ -22,7 +22,7 @@ namespace BrareLia.Base
             }
 
             var directoryName = Path.GetDirectoryName(strPath);
-            if (!Directory.Exists(directoryName))
+            if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
             {
                 Directory.CreateDirectory(directoryName);
             }
