@@ -52,7 +52,7 @@ namespace BrareLia.BizLogic
             int n1 = 0, n2 = inPoint.Count;
             outPoint.Clear();
             Douglas(inPoint, n1, n2, D, maxPoint);
-            return outPoint;
+            return new List<MyPoint>(outPoint);
         }
 
 
@@ -83,7 +83,7 @@ namespace BrareLia.BizLogic
 
             double mdistance = 0, dd;
 
-            if (d == 0) outPoint = InPoints;
+            if (d == 0) outPoint.AddRange(InPoints);
             else
             {
                 for (int i = n1 + 1; i < n2 - 1; i++)
@@ -106,7 +106,7 @@ namespace BrareLia.BizLogic
                 {
                     if (n1 + 1 == h && !(n2 - 2 == h))
                     {
-                        Douglas(InPoints, h + 1, n2, d, maxPoint);
+                        Douglas(InPoints, h, n2, d, maxPoint);
                         outPoint.Add(InPoints[n1]);
                     }
                     else if (n2 - 2 == h && !(n1 + 1 == h))
