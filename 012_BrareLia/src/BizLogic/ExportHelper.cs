@@ -359,11 +359,11 @@ namespace BrareLia.BizLogic
                         try
                         {
                             // Index and time columns are written only once, by the first channel.
-                            // The time is taken from the unsorted table at the same position.
+                            // The time is taken from the sorted list at the same position.
                             if (i == 0)
                             {
                                 channelDatas.Add(new NPOIValue(sheetName, currRowIndex, currChannelDataColumeIndex, (j + 1)));
-                                channelDatas.Add(new NPOIValue(sheetName, currRowIndex, currChannelDataColumeIndex + 1, dataTable[j].CollectTime.ToString()));
+                                channelDatas.Add(new NPOIValue(sheetName, currRowIndex, currChannelDataColumeIndex + 1, orderedDataTable[j].CollectTime.ToString()));
                             }
                             channelDatas.Add(new NPOIValue(sheetName, currRowIndex, currChannelDataColumeIndex + 2 + i, orderedDataTable[j].ChannelValue.ToString()));
                         }
@@ -383,7 +383,10 @@ namespace BrareLia.BizLogic
                 {
                     string xlsName = Path.ChangeExtension(fileName, "xls");
                     excelApplication.WriteToFile(xlsName);
-                    XLSConvertToPDF(xlsName, fileName);
+                    if (!XLSConvertToPDF(xlsName, fileName))
+                    {
+                        return false;
+                    }
                     Thread.Sleep(100);
                     File.Delete(xlsName);
                 }
@@ -507,7 +510,6 @@ namespace BrareLia.BizLogic
                 //每导出65,000行，后导新的Sheet
                 if (i % MAX_EXPORTROWS == 0 && i != 0 && i + 1 != dt.Rows.Count)//因为i最大值是dt.Rows.Count - 1
                 {
-                    i++;//防止生成两个Sheet.因为前一个Sheet刚导出i + 1行
                     int sheetCount = i / MAX_EXPORTROWS + 1;
                     XmlNode newSheet = worksheetTemplete.Clone();
                     newSheet.Attributes["ss:Name"].Value = "Sheet" + sheetCount.ToString();//设置Sheet名称
@@ -3209,9 +3211,9 @@ namespace BrareLia.BizLogic
                         tempWorkbook.Write(fs);
                         fs.Close();
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        LogWrapper.Exception(ex);
                     }
                 }
                 else
