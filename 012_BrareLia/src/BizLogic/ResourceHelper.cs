@@ -74,6 +74,7 @@ namespace BrareLia.BizLogic
         private string baseName = "";
         private Assembly assembly = null;
         private CultureInfo culture = null;
+        private ResourceManager manager = null;
         private ResourceHelper(string basename, CultureInfo culture)
         {
             this.baseName = basename;
@@ -84,6 +85,10 @@ namespace BrareLia.BizLogic
         {
             this.baseName = basename;
             this.assembly = ass;
+            if (ass != null)
+            {
+                this.manager = new ResourceManager(basename, ass);
+            }
         }
 
         /// <summary>
@@ -97,7 +102,7 @@ namespace BrareLia.BizLogic
             {
                 // An instance created from an assembly has a null culture, and the lookup then
                 // falls back to the current thread's UI culture.
-                string str = Resources.ResourceManager.GetString(name, this.culture);
+                string str = (this.manager ?? Resources.ResourceManager).GetString(name, this.culture);
                 return str;
             }
             catch (Exception ex)
