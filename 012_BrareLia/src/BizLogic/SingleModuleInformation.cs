@@ -176,10 +176,13 @@ namespace BrareLia.BizLogic
                         {
                             this.IsWorking = true;
                         }
-                        // A parsed reading resets the miss counter and advances CollectCount. The
+                        // A parsed reading resets the miss counter, and a valid one advances CollectCount. The
                         // first reading after -1 makes it 0, which seeds the statistics below.
                         this.ModuleNoValueCount = 0;
-                        this.CollectCount++;
+                        if (this.IsWorking)
+                        {
+                            this.CollectCount++;
+                        }
                     }
                     else
                     {
@@ -203,9 +206,9 @@ namespace BrareLia.BizLogic
                     return;
                 }
 
-                // After one or two misses the method returns early, so the last displayed values
-                // stay as they were.
-                if (this.ModuleNoValueCount != 0)
+                // After one or two misses, or a NaN or unitless reading, the method returns
+                // early, so the last displayed values and the statistics stay as they were.
+                if (this.ModuleNoValueCount != 0 || !this.IsWorking)
                 {
                     return;
                 }
@@ -216,9 +219,13 @@ namespace BrareLia.BizLogic
                 // note 没有软件临时切换模块单位，表示显示的单位为“显示单位”。现在原来的代码很复杂，两个单位，不知道都代表什么东西。设置单位时，还没有设置到设备，它就像临时修改了设备。
                 if (!string.IsNullOrEmpty(this.SoftModuleUnit))
                 {
-                    // A software unit set by the user overrides the unit the device reports. A
-                    // null UnitShow makes ToUpper throw here, and the outer catch logs it.
+                    // A software unit set by the user overrides the unit the device reports. An
+                    // empty UnitShow is first set to the software unit.
                     valueShowUnit = this.SoftModuleUnit;
+                    if (string.IsNullOrEmpty(this.UnitShow))
+                    {
+                        this.UnitShow = this.SoftModuleUnit;
+                    }
                     if (!this.SoftModuleUnit.ToUpper().Equals(this.UnitShow.ToUpper()))
                     {
                         IsUnitChanged = true;
@@ -266,8 +273,7 @@ namespace BrareLia.BizLogic
                 this.UnitShow = valueShowUnit;
 
                 // Conversion goes through kPa: value / coefficient(from) × coefficient(to). For
-                // example, 1 bar → 1 / 0.01 × 1 = 100 kPa. A NaN reading throws on the decimal
-                // cast, and the outer catch logs it and skips the statistics.
+                // example, 1 bar → 1 / 0.01 × 1 = 100 kPa.
                 value = (double)PressureConversion.TransferUnit((decimal)value, unitReadInfo, valueShowUnit);
                 // note 已取得真实读数和真实单位
                 this.Value = value;
