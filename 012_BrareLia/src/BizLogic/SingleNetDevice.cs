@@ -3,9 +3,9 @@ namespace BrareLia.BizLogic
     public class SingleNetDevice
     {
         /// <summary>
-        /// Handle is static, so each new device replaces the handler shared by all instances.
+        /// Handle belongs to each device, so every instance keeps its own handler.
         /// </summary>
-        public static BrareLia.NetConn.NetDeviceHelper.CreatInstanceAndGetTypeHandler Handle { get; set; }
+        public BrareLia.NetConn.NetDeviceHelper.CreatInstanceAndGetTypeHandler Handle { get; set; }
 
         public string IP { get; set; }
 
