@@ -74,8 +74,8 @@ namespace BrareLia.BizLogic
             get
             {
                 // Reads the backing field directly. Before the port has been created, this getter
-                // has no SerialPort to query.
-                return _wmdSerialPort.IsOpen;
+                // reports offline.
+                return _wmdSerialPort != null && _wmdSerialPort.IsOpen;
             }
         }
 
