@@ -52,6 +52,8 @@ namespace BrareLia.BizLogic
                 while (true)
                 {
                     Thread.Sleep(10);
+                    if (!Running)
+                        break;
                     // While discovery is paused the loop spins every 10 ms without touching the
                     // device.
                     if (!mainForm.KeepToDisconver)
@@ -68,6 +70,8 @@ namespace BrareLia.BizLogic
                         CheckUDeskMode(FindWirelessMasterDevice);
 
                         ScanWirelessDevice(ref  FindWirelessMasterDevice);
+                        if (!Running)
+                            break;
 
                         if (!QueryWirelessNetStatus(FindWirelessMasterDevice, ref  IsNetJoined, ref currentChannel))
                         {
@@ -245,11 +249,11 @@ namespace BrareLia.BizLogic
             }
         }
         /// <summary>
-        /// Loops every 10 ms with no time limit until the HID receiver is found.
+        /// Loops every 10 ms with no time limit until the HID receiver is found or the patrol is stopped.
         /// </summary>
         void ScanWirelessDevice(ref bool FindWirelessMasterDevice)
         {
-            while (!FindWirelessMasterDevice)
+            while (!FindWirelessMasterDevice && Running)
             {
                 System.Threading.Thread.Sleep(10);
                 machineW.Open();
@@ -516,6 +520,11 @@ namespace BrareLia.BizLogic
             {
                 time = 1000;
             }
+            bool readBattery = (DateTime.Now - timeNow).TotalSeconds > 120;
+            if (readBattery)
+            {
+                timeNow = DateTime.Now;
+            }
             //遍历最后一次查到的device
             int j = 0;
             while (j < mainForm.LoadedDPGWGauges.Count)
@@ -561,12 +570,11 @@ namespace BrareLia.BizLogic
                         // The first good reading stops the configuration check in the main loop.
                         IsGetValue = true;
                     }
-                    // The battery is read at most once every 120 s, shared across all gauges, so
-                    // only the first gauge after the interval is refreshed. A failed read also
+                    // The battery of each polled gauge is read at most once every 120 s, in the
+                    // same pass for all gauges. A failed read also
                     // skips that gauge's signal update.
-                    if ((DateTime.Now - timeNow).TotalSeconds > 120)
+                    if (readBattery)
                     {
-                        timeNow = DateTime.Now;
                         int batteryEnergy = machineW.ReadBatteryEnergy(loadedGauge.MAC, loadedGauge.Address, 5100, 100, retryCount);
                         if (batteryEnergy != -1)
                         {
