@@ -27,12 +27,12 @@ namespace BrareLia.Controls
             this.Random = random;
             InitializeComponent();
             
-            // The XAML binds ItemsSource and SelectedItem by path, so this control must be its own
-            // data context.
-            this.DataContext = this;
             // ModelList raises no change notification, so rows should be added to and removed from
             // this one instance rather than replacing it.
             this.ModelList = new ObservableCollection<ChannelHorControlModel>();
+            // The XAML binds ItemsSource and SelectedItem by path, so this control must be its own
+            // data context.
+            this.DataContext = this;
         }
         ObservableCollection<ChannelHorControlModel> _ModelList = new ObservableCollection<ChannelHorControlModel>();
         /// <summary>
@@ -289,17 +289,17 @@ namespace BrareLia.Controls
                 return 104;
             }
 
-            if (item.Equals(GetLangStr("TAU_Sensor_StandardTC")))
+            if (item.Equals(GetLangStr("Standard TC")))
             {
                 return 105;
             }
 
-            if (item.Equals(GetLangStr("TAU_Sensor_CustomRTD")))
+            if (item.Equals(GetLangStr("Custom RTD")))
             {
                 return 106;
             }
 
-            if (item.Equals(GetLangStr("Standard_Resistance")))
+            if (item.Equals(GetLangStr("StandardResistance")))
             {
                 return 110;
             } 
