@@ -649,7 +649,7 @@ namespace BrareLia.Controls.VG.Multi
                 var vacuumPressure = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.P);
                 foreach (var pressure in vacuumPressure)
                 {
-                    if (MeterControl.DicChartPoints.ContainsKey(pressure.ChannelType) && gauge.Pressures.ContainsKey(pressure.ChannelType))
+                    if (MeterControl.DicChartPoints.ContainsKey(pressure.ChannelType) && gauge.Pressures.ContainsKey(pressure.ChannelType) && dataPicker.ChannelInfos.ContainsKey(pressure.ChannelType))
                     {
                         var channelData = new BrareLia.Base.ChannelDataStruct()
                         {
@@ -664,7 +664,7 @@ namespace BrareLia.Controls.VG.Multi
                 var vacuumTemperature = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.T);
                 foreach (var temperature in vacuumTemperature)
                 {
-                    if (MeterControl.DicChartPoints.ContainsKey(temperature.ChannelType) && gauge.Temperatures.ContainsKey(temperature.ChannelType))
+                    if (MeterControl.DicChartPoints.ContainsKey(temperature.ChannelType) && gauge.Temperatures.ContainsKey(temperature.ChannelType) && dataPicker.ChannelInfos.ContainsKey(temperature.ChannelType))
                     {
                         var channelData = new BrareLia.Base.ChannelDataStruct()
                         {
@@ -679,7 +679,7 @@ namespace BrareLia.Controls.VG.Multi
                 var vacuumHumidity = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.H);
                 foreach (var humidity in vacuumHumidity)
                 {
-                    if (MeterControl.DicChartPoints.ContainsKey(humidity.ChannelType)&&gauge.Humiditys.ContainsKey(humidity.ChannelType))
+                    if (MeterControl.DicChartPoints.ContainsKey(humidity.ChannelType)&&gauge.Humiditys.ContainsKey(humidity.ChannelType) && dataPicker.ChannelInfos.ContainsKey(humidity.ChannelType))
                     {
                         var channelData = new BrareLia.Base.ChannelDataStruct()
                         {
