@@ -497,7 +497,7 @@ namespace BrareLia.Controls.VG.Multi
                 if (LogFlag && reset)
                 {
                     this.progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
-                    var x = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    var x = DataPickerInstance.CollectSetting.TotalSeconds;
                     // Value is clamped before Maximum is lowered, so the bar never holds a Value
                     // above its new Maximum.
                     if (progressBarEx1.Value > x)
