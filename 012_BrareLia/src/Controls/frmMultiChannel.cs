@@ -208,7 +208,11 @@ namespace BrareLia.Controls
                 return;
             }
             else
+            {
                 this.SelectedChannelTypes = temp;
+                this.DialogResult = DialogResult.OK;
+                this.Close();
+            }
 
         }
 
