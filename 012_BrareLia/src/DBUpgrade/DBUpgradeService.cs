@@ -219,10 +219,11 @@ namespace BrareLia.DBUpgrade
                     using (StreamReader sr = new StreamReader(fileInfoName[i].FullName, Encoding.GetEncoding("GBK")))//GBK
                     {
                         errorSql = sr.ReadLine();
-                        // An empty first line skips the file without committing; that transaction
-                        // is left open when the next iteration begins a new one.
+                        // An empty first line skips the file without committing; its transaction
+                        // is rolled back before the next iteration begins a new one.
                         if (string.IsNullOrEmpty(errorSql))
                         {
+                            trans.Rollback();
                             continue;
                         }
                         // Each line is one statement, and execution stops at the first blank line,
