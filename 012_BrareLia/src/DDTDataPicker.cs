@@ -563,7 +563,7 @@ namespace BrareLia
         /// <summary>
         /// A pass counts as valid when at least one pressure, temperature or humidity value is
         /// present. Electrical values alone do not count. Any value resets NoValueTimes to 0 and
-        /// marks the gauge Online.
+        /// marks the gauge Online, unless it is Offline, which OfflineToOnline then handles.
         /// </summary>
         public override bool AdjustLogic()
         {
@@ -577,7 +577,8 @@ namespace BrareLia
             }
             else
             {
-                MeterControl.MeterInfo.Status = MeterStatus.Online;
+                if (MeterControl.MeterInfo.Status != MeterStatus.Offline)
+                    MeterControl.MeterInfo.Status = MeterStatus.Online;
                 MeterControl.MeterInfo.NoValueTimes = 0;
                 return true;
             }
