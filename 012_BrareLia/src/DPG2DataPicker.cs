@@ -141,6 +141,8 @@ namespace BrareLia
         {
             do
             {
+                if (this.Running == false || this.MeterControl.IsDisposed)
+                    return;
                 try
                 {
                     Thread.Sleep(20);
