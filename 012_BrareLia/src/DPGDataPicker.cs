@@ -460,8 +460,8 @@ namespace BrareLia
             {
                 try
                 {
-                    // Startup retries until the first valid reply. There is no exit on Stop here,
-                    // so AbortIOComm set by Stop is what interrupts the I/O during this phase.
+                    // Startup retries until the first valid reply or until Stop clears Running.
+                    // AbortIOComm set by Stop interrupts the I/O during this phase.
                     Thread.Sleep(20);
                     reading = MachineInstance.ReadPressure();
                     if (IsRecordTemperature())
@@ -478,7 +478,7 @@ namespace BrareLia
 
 
                 }
-            } while (string.IsNullOrEmpty(reading) || !reading.Contains(":") || reading.Length < 2);
+            } while (Running && (string.IsNullOrEmpty(reading) || !reading.Contains(":") || reading.Length < 2));
 
             LogWrapper.Info("ReadPressure:END");
 
