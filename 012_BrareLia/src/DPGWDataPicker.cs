@@ -95,6 +95,10 @@ namespace BrareLia
                                 }
                             };
 
+            if (MachineInstance == null)
+            {
+                MachineInstance = (MeterControl.MeterInfo.MachineInstance) as DPGWMachine;
+            }
             MachineInstance.Open(MeterControl.MeterInfo.PortName);
             AdvanceReadMeasure();
             CycleReadMeasure();
