@@ -905,6 +905,10 @@ namespace BrareLia
         {
             lock (locker)
             {
+                if (sending)
+                {
+                    return new byte[0];
+                }
                 Open();
 
                 Write(command);
@@ -991,12 +995,14 @@ namespace BrareLia
             LogIILoggerInfo logDataCount = GetLogDataCount(MeterInfo);
             if (logDataCount == null)
             {
+                if (isOriginalState) SetLogStatus(MeterInfo, 1);
                 return null;
             }
             // If the gauge reports zero bytes, zero packages or zero readings, there is nothing to
             // decode and the method returns null.
             if (logDataCount.TotalByte == 0 || logDataCount.TotalPacket == 0 || logDataCount.DataCount == 0)
             {
+                if (isOriginalState) SetLogStatus(MeterInfo, 1);
                 return null;
             }
             string value = GetLogData(MeterInfo, logDataCount.TotalPacket);
@@ -1006,6 +1012,7 @@ namespace BrareLia
             if (!value.StartsWith(valuePrefix) || value.Length < valuePrefix.Length)
             {
                 LogWrapper.Debug("Result from \"W:OFSPA:1\" : " + value);
+                if (isOriginalState) SetLogStatus(MeterInfo, 1);
                 return null;
             }
             // Every package in the stream starts with the gauge MAC followed by ':'. Replacing
@@ -1086,6 +1093,7 @@ namespace BrareLia
                 if (noDataPackages.Count > 1000)
                 {
                     LogWrapper.Debug("NoDataPackages.Count > (minCount = 1000) → OK is false !");
+                    if (isOriginalState) SetLogStatus(MeterInfo, 1);
                     return null;
                 }
                 else
@@ -1189,6 +1197,7 @@ namespace BrareLia
                         if (count >= 5)
                         {
                             LogWrapper.Exception(new Exception("Fail to upload extra log data, lost 5 ! "));
+                            if (isOriginalState) SetLogStatus(MeterInfo, 1);
                             return null;
                         }
                     }
@@ -1208,6 +1217,7 @@ namespace BrareLia
                                 if (j == 5)
                                 {
                                     LogWrapper.Exception(new Exception("Fail to upload extra log data, lost 5 ! "));
+                                    if (isOriginalState) SetLogStatus(MeterInfo, 1);
                                     return null;
                                 }
                                 value = GetLogDataByPackageNumber(MeterInfo, string.Format(":{0}", noDataPackages[i]), packageDictionary.Count, logDataCount.TotalPacket);
@@ -1250,6 +1260,7 @@ namespace BrareLia
                                 catch (Exception ex)
                                 {
                                     LogWrapper.Exception(ex);
+                                    if (isOriginalState) SetLogStatus(MeterInfo, 1);
                                     return null;
                                 }
                             }
@@ -1260,15 +1271,19 @@ namespace BrareLia
             }
 
 
-            // Each package carries 80 data bytes, copied in package-number order from 1 upward.
-            // This requires the dictionary keys to be exactly 1..Count. A gap makes
-            // packageDictionary[i] throw KeyNotFoundException.
-            byte[] data = new byte[80 * packageDictionary.Count];
+            // Each package carries 80 data bytes, copied in package-number order from 1 up to
+            // TotalPacket. Keys outside that range are ignored, and a missing one fails the download.
+            byte[] data = new byte[80 * logDataCount.TotalPacket];
             /*
             * 将包体数据赋值给Data数据
             */
-            for (int i = 1; i <= packageDictionary.Count; i++)
+            for (int i = 1; i <= logDataCount.TotalPacket; i++)
             {
+                if (!packageDictionary.ContainsKey(i))
+                {
+                    if (isOriginalState) SetLogStatus(MeterInfo, 1);
+                    return null;
+                }
                 Package cell = packageDictionary[i];
                 Array.Copy(cell.Data, 0, data, (i - 1) * 80, cell.Data.Length);
             }
@@ -1470,32 +1485,46 @@ namespace BrareLia
             return Temp;
         }
         private static readonly object locker = new object();
+        private static bool sending = false;
         /// <summary>
         /// Every exchange with the master unit goes through this lock, so one command and its reply
-        /// are never interleaved with another. The command is written again until some bytes come
+        /// are never interleaved with another. A call made from inside a running exchange gets an
+        /// empty reply. The command is written again until some bytes come
         /// back, up to sendTryCount times in all. A value of 1 or less sends it once.
         /// </summary>
         public byte[] SendTelegrams(string cmd, int delayTimeMillisecond, int overTimeMillisecond, int receiveTryCount, int sendTryCount)
         {
             lock (locker)
             {
-                Open();
-                int count = 0;
-                List<byte> hexPackage = new List<byte>();
-                do
+                if (sending)
                 {
-                    Write(cmd);
-                    // The delay gives the master unit time to answer before polling starts.
-                    Sleep(delayTimeMillisecond);
-                    hexPackage = Read(overTimeMillisecond, receiveTryCount);
-                    if (++count >= sendTryCount)
+                    return new byte[0];
+                }
+                sending = true;
+                try
+                {
+                    Open();
+                    int count = 0;
+                    List<byte> hexPackage = new List<byte>();
+                    do
                     {
-                        break;
-                    }
+                        Write(cmd);
+                        // The delay gives the master unit time to answer before polling starts.
+                        Sleep(delayTimeMillisecond);
+                        hexPackage = Read(overTimeMillisecond, receiveTryCount);
+                        if (++count >= sendTryCount)
+                        {
+                            break;
+                        }
 
-                } while (hexPackage.Count == 0);
+                    } while (hexPackage.Count == 0);
 
-                return hexPackage.ToArray();
+                    return hexPackage.ToArray();
+                }
+                finally
+                {
+                    sending = false;
+                }
             }
         }
 
