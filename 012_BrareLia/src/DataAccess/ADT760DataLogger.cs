@@ -13,12 +13,12 @@ namespace BrareLia.DataAccess
 
         static readonly object locker = new object();
 
-        private ADT760DataLogger instance;
+        private static ADT760DataLogger instance;
         /// <summary>
-        /// The Instance property is not static, so it can only be reached from an existing
+        /// The Instance property is static, so it can be reached without an existing
         /// instance.
         /// </summary>
-        public ADT760DataLogger Instance
+        public static ADT760DataLogger Instance
         {
             get
             {
