@@ -373,7 +373,7 @@ namespace BrareLia
                 }
 
             }
-            while (!(!string.IsNullOrEmpty(pressure) && pressure.Contains(":")) || pressure.Length < 2);
+            while (Running && (!(!string.IsNullOrEmpty(pressure) && pressure.Contains(":")) || pressure.Length < 2));
 
             this.IsVerifyFinish = true;
         }
@@ -989,6 +989,7 @@ namespace BrareLia
                 }
 
                 IsVerifyFinish = false;
+                if (CollectDataThread != null) CollectDataThread.Join();
                 Start();
                 // Streaming is turned back on only after the new collection thread has applied the
                 // baud rate and obtained its first polled reading.
