@@ -353,15 +353,21 @@ namespace BrareLia
         }
 
         /// <summary>
-        /// Runs the action on a pool thread. On timeout that thread is aborted. threadToKill is
-        /// null if the action never started, and Abort then throws.
+        /// Runs the action on a pool thread. On timeout that thread is aborted. If the action has
+        /// not started by then, it is skipped instead.
         /// </summary>
         public virtual void CallWithTimeout(Action action, int timeoutMilliseconds)
         {
             Thread threadToKill = null;
+            object gate = new object();
+            bool timedOut = false;
             Action wrappedAction = () =>
             {
-                threadToKill = Thread.CurrentThread;
+                lock (gate)
+                {
+                    if (timedOut) { return; }
+                    threadToKill = Thread.CurrentThread;
+                }
                 action();
             };
 
@@ -374,7 +380,11 @@ namespace BrareLia
             }
             else
             {
-                threadToKill.Abort();
+                lock (gate)
+                {
+                    timedOut = true;
+                    if (threadToKill != null) { threadToKill.Abort(); }
+                }
             }
         }
 
