@@ -208,6 +208,7 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("Stop collecting data......");
+                Running = false;
 
                 if (MachineInstance != null)
                 {
