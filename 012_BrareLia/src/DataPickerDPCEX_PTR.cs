@@ -813,13 +813,12 @@ namespace BrareLia
                 var channelTypes = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.P);
                 foreach (var channelType in channelTypes)
                 {
-                    if  (this.MeterControl.DicChartPoints.ContainsKey(channelType.ChannelType) && gauge.Pressures.ContainsKey(channelType.ChannelType))
+                    if  (this.MeterControl.DicChartPoints.ContainsKey(channelType.ChannelType) && gauge.Pressures.ContainsKey(channelType.ChannelType) && dataPicker.ChannelInfos.ContainsKey(channelType.ChannelType))
                     {
                         ChannelDataStruct ch = new ChannelDataStruct();
                         ch.ID = UpdateID();
-                        // Requires that Log() has filled ChannelInfos with the same channels; a
-                        // channel checked later throws KeyNotFoundException, which is caught so
-                        // that the list returned holds only the channels handled before it.
+                        // Only channels that Log() put into ChannelInfos are written; a channel
+                        // with no info row is skipped and the other channels are still handled.
                         ch.ChannelInfoID = dataPicker.ChannelInfos[channelType.ChannelType].ID;
                         ch.ChannelValue = gauge.Pressures[channelType.ChannelType].Value;
                         // All channels in one call share one timestamp.
@@ -830,7 +829,7 @@ namespace BrareLia
                 var channelTypesT = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.T);
                 foreach (var channelType in channelTypesT)
                 {
-                    if (this.MeterControl.DicChartPoints.ContainsKey(channelType.ChannelType) && gauge.Temperatures.ContainsKey(channelType.ChannelType))
+                    if (this.MeterControl.DicChartPoints.ContainsKey(channelType.ChannelType) && gauge.Temperatures.ContainsKey(channelType.ChannelType) && dataPicker.ChannelInfos.ContainsKey(channelType.ChannelType))
                     {
                         ChannelDataStruct ch = new ChannelDataStruct();
                         ch.ID = UpdateID();
@@ -843,7 +842,7 @@ namespace BrareLia
                 var channelTypesE = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.E);
                 foreach (var channelType in channelTypesE)
                 {
-                    if (this.MeterControl.DicChartPoints.ContainsKey(channelType.ChannelType) && gauge.Electricitys.ContainsKey(channelType.ChannelType))
+                    if (this.MeterControl.DicChartPoints.ContainsKey(channelType.ChannelType) && gauge.Electricitys.ContainsKey(channelType.ChannelType) && dataPicker.ChannelInfos.ContainsKey(channelType.ChannelType))
                     {
                         ChannelDataStruct ch = new ChannelDataStruct();
                         ch.ID = UpdateID();
