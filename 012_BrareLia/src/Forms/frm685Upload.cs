@@ -267,6 +267,7 @@ namespace BrareLia.Forms
             // here, after the click handler's check.
             int totalCount = DGVDataInfo.Rows.Count;
             isRunning = true;
+            IsUpLoading = true;
             if (DGVDataInfo.SelectedRows.Count > 0)
             {
                 this.Invoke(new MethodInvoker(() => { this.Cursor = Cursors.WaitCursor; }));
@@ -301,6 +302,7 @@ namespace BrareLia.Forms
                 }
 
             }
+            IsUpLoading = false;
             isRunning = false;
 
         }
@@ -320,7 +322,11 @@ namespace BrareLia.Forms
             {
                 File.Delete(lockedFilePath);
             }
-            SaveDAQFile(dataGridViewRow, uploadTip, lockedFilePath);
+            // A file with a segment that still failed after its retries is not imported.
+            if (!SaveDAQFile(dataGridViewRow, uploadTip, lockedFilePath))
+            {
+                throw new IOException(lockedFilePath);
+            }
             int count = 0;
             int all = 0;
             // The first pass only counts lines, so progress can be shown as a percentage of the
@@ -549,12 +555,13 @@ namespace BrareLia.Forms
         /// <summary>
         /// Downloads the device file behind the row's Tag (a FileResultItem) and appends its
         /// segments to the local file at fileNmae. The caller deletes any existing file first, so
-        /// the segments land in an empty file.
+        /// the segments land in an empty file. Returns false when a segment still failed after
+        /// its retries.
         /// </summary>
-        private void SaveDAQFile(DataGridViewRow dataGridViewRow, string uploadTip, string fileNmae)
+        private bool SaveDAQFile(DataGridViewRow dataGridViewRow, string uploadTip, string fileNmae)
         {
             var result = dataGridViewRow.Tag as FileResultItem;
-            iResponse lastResponse;
+            iResponse lastResponse = new iResponse(null, true, new iErrorCode());
             // Each device request asks for at most 2048 bytes; a file of 5000 bytes is read as
             // 0..2047 and 2048..4095 by the loop, then the last 904 bytes from 4096 here.
             const int maxSegmentLength = 2048;
@@ -589,8 +596,11 @@ namespace BrareLia.Forms
                 while (!response.IsCorrect && icount > 0)
                 {
                     icount--;
-                    lastResponse = response;
                     response = MachineInstance.AppendDAQFile(commandstring, fileNmae, maxSegmentLength, true);
+                }
+                if (!response.IsCorrect)
+                {
+                    lastResponse = response;
                 }
 
                 index += segment;
@@ -607,18 +617,20 @@ namespace BrareLia.Forms
                 while (!response.IsCorrect && icount > 0)
                 {
                     icount--;
-                    lastResponse = response;
                     response = MachineInstance.AppendDAQFile(commandstring, fileNmae, maxSegmentLength, false);
+                }
+                if (!response.IsCorrect)
+                {
+                    lastResponse = response;
                 }
             }
 
-            // lastResponse is replaced with a fresh response here, so the values kept from the
-            // retry loops are not what this check sees.
-            lastResponse = new iResponse(null, true, new iErrorCode());
+            // lastResponse holds the last response that still failed after its retries, if any.
             if (!lastResponse.IsCorrect)
             {
                 LogWrapper.Exception(new Exception(lastResponse.GetContent(true, true)));
             }
+            return lastResponse.IsCorrect;
         }
         //设置进度
         private void SetUpDateOnePercent(int current, int total, string tip)
@@ -635,38 +647,47 @@ namespace BrareLia.Forms
 
         /// <summary>
         /// Imports only the selected rows, one after another, with the same per-file steps as
-        /// UploadAll but no exception handling.
+        /// UploadAll; an exception ends the run and is logged.
         /// </summary>
         void UploadOne()
         {
             int count = 0;
             int totalCount = DGVDataInfo.SelectedRows.Count;
             isRunning = true;
+            IsUpLoading = true;
             if (totalCount > 0)
             {
-                this.Invoke(new MethodInvoker(() => { this.Cursor = Cursors.WaitCursor; }));
-                string uploadTip = "";
-                string readDataTip = "";
-                foreach (DataGridViewRow row in DGVDataInfo.SelectedRows)
+                try
                 {
-                    count++;
+                    this.Invoke(new MethodInvoker(() => { this.Cursor = Cursors.WaitCursor; }));
+                    string uploadTip = "";
+                    string readDataTip = "";
+                    foreach (DataGridViewRow row in DGVDataInfo.SelectedRows)
+                    {
+                        count++;
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            readDataTip = LangService.Resources["FindingData_Wait"] + " " + count.ToString() + "//" + totalCount.ToString();
+                            uploadTip = LangService.Resources["Uploading"] + " " + count.ToString() + "//" + totalCount.ToString();
+                            toolStripStatusLabel1.Text = uploadTip;
+
+                        }));
+                        UpdateRowData(row, uploadTip, readDataTip);
+                    }
                     this.Invoke(new MethodInvoker(() =>
                     {
-                        readDataTip = LangService.Resources["FindingData_Wait"] + " " + count.ToString() + "//" + totalCount.ToString();
-                        uploadTip = LangService.Resources["Uploading"] + " " + count.ToString() + "//" + totalCount.ToString();
-                        toolStripStatusLabel1.Text = uploadTip;
-
+                        this.Cursor = Cursors.Default;
+                        string caption = LangService.Resources["Tip"];
+                        MessageBox.Show(LangService.Resources["Upload_Success"], caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        toolStripStatusLabel1.Text = "";
                     }));
-                    UpdateRowData(row, uploadTip, readDataTip);
                 }
-                this.Invoke(new MethodInvoker(() =>
+                catch (Exception ex)
                 {
-                    this.Cursor = Cursors.Default;
-                    string caption = LangService.Resources["Tip"];
-                    MessageBox.Show(LangService.Resources["Upload_Success"], caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    toolStripStatusLabel1.Text = "";
-                }));
+                    LogWrapper.Exception(ex);
+                }
             }
+            IsUpLoading = false;
             isRunning = false;
 
         }
