@@ -236,9 +236,9 @@ namespace BrareLia.Forms
                     recordIDS.Add(logIIRecord.Rows[j].ItemArray[0].ToString());
                     string strRecodName = logIIRecord.Rows[j].ItemArray[4].ToString();
                     // Duplicate record names get a suffix so every channel column name is unique.
-                    // The suffix is the index of the first match in AddedChannelNames, not a
-                    // running count. For example, "A","A","A" gives "A","A_0","A_0", and the third
-                    // column add then fails on the duplicate name.
+                    // The suffix starts at the index of the first match in AddedChannelNames and
+                    // is raised until the name is unused. For example, "A","A","A" gives
+                    // "A","A_0","A_1".
                     string temp = ReNameRecordname(strRecodName);
                     AddedChannelNames.Add(temp);
                     string rcName = temp;
@@ -498,7 +498,10 @@ namespace BrareLia.Forms
                 {
                     if (AddedChannelNames[i].Equals(recordName))
                     {
-                        recordName = recordName + "_"+i.ToString();
+                        int n = i;
+                        while (AddedChannelNames.Contains(recordName + "_" + n.ToString()))
+                            n++;
+                        recordName = recordName + "_"+n.ToString();
                         return recordName;
                     }
                 }
