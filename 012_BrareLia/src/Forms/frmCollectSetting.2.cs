@@ -503,6 +503,7 @@ namespace BrareLia.Forms
 
         private void btnFixNet_Click(object sender, EventArgs e)
         {
+            if (dgvNetDevice.SelectedRows.Count == 0) return;
             bool enabled = (bool)dgvNetDevice.SelectedRows[0].Cells["Enabled"].EditedFormattedValue;
             string id = dgvNetDevice.SelectedRows[0].Cells["NetID"].Value.ToString();
             NetDeviceHelper helper = new NetDeviceHelper();
