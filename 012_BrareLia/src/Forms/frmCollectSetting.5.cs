@@ -195,8 +195,9 @@ namespace BrareLia.Forms
                 // check box.
                 this.txtUpperValue.Enabled = (this.txtLowerValue.Enabled = this.chkAlarmUpOpen.Checked);
                 List<LogIIPressureUnit> pressureUnits = PressureConversion.GetAllPressureUnits();
-                // Both unit boxes are bound to the same list instance.
-                this.cboUpUnit.DataSource = (this.cboLowUnit.DataSource = pressureUnits);
+                // Each unit box is bound to its own copy of the list.
+                this.cboUpUnit.DataSource = new List<LogIIPressureUnit>(pressureUnits);
+                this.cboLowUnit.DataSource = pressureUnits;
 
                 string u = Utilities.ReadINIValue(GlobalParameters.AlarmFilePath, gauge.SN, "upValue");
                 string up = Utilities.ReadINIValue(GlobalParameters.AlarmFilePath, gauge.SN, "upUnit");
