@@ -786,27 +786,23 @@ namespace BrareLia.Forms
                         BluetoothHelper.BluetoothCommunicationSetting bcsetting = new BluetoothHelper.BluetoothCommunicationSetting();
                         string MAC = dgvBLEDevice.Rows[i].Cells[0].Value?.ToString();
                         string deviceName = dgvBLEDevice.Rows[i].Cells[1].Value?.ToString();
+                        // A row without a MAC or device name is skipped; the other rows and the
+                        // settings below are still saved.
+                        if (string.IsNullOrEmpty(MAC) || string.IsNullOrEmpty(deviceName))
+                        {
+                            continue;
+                        }
                         // The enabled cell must hold a bool; an empty cell throws here with the
                         // same effect.
                         bool enabled = (bool)dgvBLEDevice.Rows[i].Cells[2].Value;
-                        // These lookups run before the empty check below. A null MAC throws
-                        // ArgumentNullException and a MAC missing from DeviceUuids throws
-                        // KeyNotFoundException. The outer catch logs it and the rest of the page
-                        // is skipped in the same way.
+                        // A MAC missing from DeviceUuids throws KeyNotFoundException. The outer
+                        // catch logs it and the rest of the page is skipped in the same way.
                         string serviceUuid = DeviceUuids[MAC].ServiceUuid;
                         string charUuid = DeviceUuids[MAC].CharacteristicUuid;
                         string writeCharacteristicUuid = DeviceUuids[MAC].WriteCharacteristicUuid;
                         ulong address = DeviceUuids[MAC].Address;
                         string deviceType = DeviceUuids[MAC].DeviceType;
                         int advVersion = DeviceUuids[MAC].AdvVersion;
-
-                        // Returning here ends the whole communication page. No Bluetooth list is
-                        // written, and the scan switch, read-byte count, offline flag, baud rate
-                        // and wireless channel below are not saved; Tag is not updated either.
-                        if (string.IsNullOrEmpty(MAC) || string.IsNullOrEmpty(deviceName))
-                        {
-                            return;
-                        }
 
                         bcsetting.MAC = MAC;
                         bcsetting.Name = deviceName;
