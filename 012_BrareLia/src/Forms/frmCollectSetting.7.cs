@@ -136,6 +136,12 @@ namespace BrareLia.Forms
                 // The client must exist before the thread starts, because ScanBLE calls through
                 // _TypeObj and _Instance.
                 CreateClient();
+                if (_TypeObj == null)
+                {
+                    isScanBLE = false;
+                    groupBox5.Enabled = true;
+                    return;
+                }
                 scanBLEThread = new Thread(new ThreadStart(ScanBLE));
                 scanBLEThread.IsBackground = true;
                 scanBLEThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture;
@@ -192,7 +198,7 @@ namespace BrareLia.Forms
 
 
                 // Runs until button4 clears isScanBLE. The config is reloaded each pass, and a
-                // failing pass is ignored so the next one retries.
+                // failing pass is logged and the next one retries a second later.
                 while (isScanBLE)
                 {
                     try
@@ -248,9 +254,10 @@ namespace BrareLia.Forms
                         }
                     }
 
-                    catch (Exception)
+                    catch (Exception x)
                     {
-
+                        LogWrapper.Debug(x.Message);
+                        Thread.Sleep(1000);
                     }
                 }
                 // The client is released only after the loop ends, so every pass shares one
@@ -260,8 +267,11 @@ namespace BrareLia.Forms
             else
             {
                 // No dongle found: undo the button state set when scanning started.
-                groupBox5.Enabled = true;
-                button4.BackColor = Color.Transparent;
+                this.Invoke(new Action(() =>
+                {
+                    groupBox5.Enabled = true;
+                    button4.BackColor = Color.Transparent;
+                }));
                 isScanBLE = false;
             }
         }
@@ -391,8 +401,10 @@ namespace BrareLia.Forms
                 }
 
             }
-            catch
+            catch (Exception x)
             {
+                _TypeObj = null;
+                LogWrapper.Debug(x.Message);
             }
         }
 
