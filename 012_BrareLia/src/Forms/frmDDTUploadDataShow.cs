@@ -191,7 +191,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string filepath = dlgSaveFile.FileName;
+                    string filepath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : dlgSaveFile.FileName;
                     // pdfPath starts equal to the .xls path, so a plain Excel export opens the
                     // workbook at the end.
                     string pdfPath = filepath;
@@ -213,7 +213,7 @@ namespace BrareLia.Forms
                         pdfPath = tmepPdfPath.Replace(".xls", ".PDF");
                         // The intermediate .xls is deleted only after a successful conversion. A
                         // delete failure is logged, and the export still counts as successful.
-                        if (ExportHelper.XLSConvertToPDF(dlgSaveFile.FileName, pdfPath))
+                        if (ExportHelper.XLSConvertToPDF(filepath, pdfPath))
                         {
                             if (File.Exists(filepath))
                             {
@@ -381,6 +381,10 @@ namespace BrareLia.Forms
                         dr[1] = startTime.AddSeconds(interval * (recordNum));
                         for (int col = 0; col < channelTable.Count;col++)
                         {
+                            if (recordNum >= channelTable[col].Rows.Count)
+                            {
+                                continue;
+                            }
                             object ob = channelTable[col].Rows[recordNum].ItemArray[1];
                             if (!string.IsNullOrEmpty(ob.ToString()))
                             {
@@ -478,14 +482,20 @@ namespace BrareLia.Forms
         //标题重命名
         private string ReNameRecordname(string recordName)
         {
-            // The suffix is the index of the first equal name already added, not a running count.
+            // The suffix starts at the index of the first equal name already added and moves up
+            // past suffixed names that are already taken.
             if (AddedChannelNames.Count > 0)
             {
                 for (int i = 0; i < AddedChannelNames.Count;i++)
                 {
                     if (AddedChannelNames[i].Equals(recordName))
                     {
-                        recordName = recordName + "_" + i.ToString();
+                        int n = i;
+                        while (AddedChannelNames.Contains(recordName + "_" + n.ToString()))
+                        {
+                            n++;
+                        }
+                        recordName = recordName + "_" + n.ToString();
                         return recordName;
                     }
                 }
