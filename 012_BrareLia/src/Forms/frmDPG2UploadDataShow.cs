@@ -631,6 +631,7 @@ namespace BrareLia.Forms
 
         /// <summary>
         /// Gives a repeated channel name a suffix taken from the index of the first earlier match,
+        /// counting up from there when that suffixed name is already taken,
         /// e.g. a second "Outside_A" added when AddedChannelNames[1] is "Outside_A" becomes
         /// "Outside_A_1", so data table column names stay unique.
         /// </summary>
@@ -642,8 +643,12 @@ namespace BrareLia.Forms
                 {
                     if (AddedChannelNames[i].Equals(recordName))
                     {
-                        recordName = recordName + "_" + (i).ToString();
-                        return recordName;
+                        string newName = recordName + "_" + (i).ToString();
+                        for (int n = i + 1; AddedChannelNames.Contains(newName); n++)
+                        {
+                            newName = recordName + "_" + n.ToString();
+                        }
+                        return newName;
                     }
                 }
             }
