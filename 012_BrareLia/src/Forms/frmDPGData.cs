@@ -135,10 +135,11 @@ namespace BrareLia.Forms
                 IsShowTemprature = true;
             }
             var dataTable = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
-            // Only the first row is checked. A temperature containing "-" there hides the
-            // temperature table column, chart and template for the whole record, even when the
-            // model would show it. The indexer assumes the record has at least one row.
-            if (dataTable[0].Temperature.Contains("-"))
+            // Only the first row is checked. A non-numeric temperature containing "-" there hides
+            // the temperature table column, chart and template for the whole record, even when the
+            // model would show it. An empty record skips the check.
+            double firstTemperature;
+            if (dataTable.Count > 0 && dataTable[0].Temperature.Contains("-") && !double.TryParse(dataTable[0].Temperature, out firstTemperature))
             {
                 IsShowTemprature = false;
             }
