@@ -442,12 +442,14 @@ namespace BrareLia.Forms
                     {
                         LogWrapper.Info("Rollback");
                         trans.Rollback();
+                        throw new InvalidOperationException("Record update did not change any row.");
                     }
                 }
                 else
                 {
                     LogWrapper.Info("Rollback");
                     trans.Rollback();
+                    throw new InvalidOperationException("No pressure rows were written.");
                 }
             }
             catch (Exception ex)
@@ -462,6 +464,9 @@ namespace BrareLia.Forms
                 {
 
                 }
+                // The record header written before this call is removed again.
+                foreach (string recordID in recordExistDic.Keys) DataAccess.LogIIRecord.Instance.Delete(recordID);
+                throw;
             }
             finally
             {
