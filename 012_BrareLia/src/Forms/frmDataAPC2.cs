@@ -457,7 +457,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string fileName = ExportFile;
+                    string fileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
                     // The template is copied over the target so the export starts from the
                     // template layout, overwriting any existing file with the same name.
                     File.Copy(tempFileName, fileName, true);
@@ -486,7 +486,7 @@ namespace BrareLia.Forms
                         // becomes "SN_Run.PDF". The intermediate workbook is deleted only after a
                         // successful conversion; a failure to delete it is ignored.
                         fileName = pdfPath.Replace(".xls", ".PDF");
-                        if (ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, fileName))
+                        if (ExportHelper.XLSConvertToPDF(excelFilePath, fileName))
                         {
                             if (File.Exists(excelFilePath))
                             {
