@@ -259,7 +259,7 @@ namespace BrareLia.Forms {
                     if (string.Equals(AddedChannelNames[j], recordName)) {
                         recordName = recordName + "_" + j;
 
-                        return recordName;
+                        return ReNameRecordname(recordName);
                     }
                 }
             }
