@@ -26,6 +26,10 @@ namespace BrareLia.Forms
         /// </summary>
         static int unitSetting = 1;
         /// <summary>
+        /// Set by UpdateToDatabase; true only when its transaction was committed.
+        /// </summary>
+        private bool updateCommitted;
+        /// <summary>
         /// 压力显示的单位制 用于计算采集精度
         /// </summary>
         public string PressureUnit
@@ -175,7 +179,8 @@ namespace BrareLia.Forms
                         // record ID gets the record's ordinal as a suffix so IDs stay distinct
                         // within the same second.
                         maxTime = item.Time;
-                        sec = 0;
+                        sec = item.Interval;
+                        item.Time = item.Time.AddSeconds(sec);
 
                         bufferedDataCollection.Add(bufferDataList);
                         _recordID_ = DataPicker.MeterControl.MeterInfo.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + bufferedDataCollection.Count.ToString();
@@ -234,6 +239,7 @@ namespace BrareLia.Forms
                         }
                         else return;
                     }
+                    bool allCommitted = true;
                     foreach (List<BufferPressureData> subItem in bufferedDataCollection)
                     {
                         // The interval text uses hours and minutes from the first downloaded
@@ -246,8 +252,10 @@ namespace BrareLia.Forms
                         // block enables the button again.
                         btnUploadToDataBase.Enabled = false;
                         UpdateToDatabase(subItem);
+                        allCommitted &= updateCommitted;
                     }
-                    MessageBox.Show(LangService.Resources["Upload_Success"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    if (allCommitted)
+                        MessageBox.Show(LangService.Resources["Upload_Success"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 else if (sender.Equals(btnUploadExport))
                 {
@@ -426,6 +434,7 @@ namespace BrareLia.Forms
             #region 开启事务更新
 
             SQLiteTransaction trans = null;
+            updateCommitted = false;
 
             DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter dataAdapter = new DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter();
             dataAdapter.Connection = SQLiteDatabase.Instance.Connection;
@@ -463,6 +472,7 @@ namespace BrareLia.Forms
                     if (_update_log_result_ > 0)
                     {
                         trans.Commit();
+                        updateCommitted = true;
                     }
                     else
                     {
@@ -660,11 +670,20 @@ namespace BrareLia.Forms
             finally
             {
                 // Invoke is used here as well, because this block runs on the worker thread.
-                this.Invoke(new MethodInvoker(() =>
+                try
                 {
-                    this.Cursor = Cursors.Default;
-                    btnExport273.Enabled = true; btnDelete273.Enabled = true;
-                }));
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        this.Cursor = Cursors.Default;
+                        btnExport273.Enabled = true; btnDelete273.Enabled = true;
+                    }));
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
         }
 
