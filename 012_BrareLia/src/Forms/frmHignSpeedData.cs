@@ -301,10 +301,10 @@ namespace BrareLia.Forms
                         // A PDF is produced by first filling an .xls copy of the template and
                         // converting it afterwards. For example, "A.PDF" becomes "A.xls" here and
                         // "A.PDF" again at conversion.
-                        if (diaSave.FileName.Contains(".PDF"))
+                        if (Path.GetExtension(diaSave.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             this.IsChoosePDFExport = true;
-                            diaSave.FileName = diaSave.FileName.Replace(".PDF", ".xls");
+                            diaSave.FileName = Path.ChangeExtension(diaSave.FileName, ".xls");
                         }
                         else
                         {
@@ -896,12 +896,12 @@ namespace BrareLia.Forms
                 {
                     // FirstOrDefault here sorts by pressure parsed as double. Among equal values,
                     // the first in list order wins.
-                    DateTime maxTime = HignSpeedPressureDataTable.OrderByDescending(t => Convert.ToDouble(t.Pressure)).FirstOrDefault().CollectTime;
+                    DateTime maxTime = HignSpeedPressureDataTable.OrderByDescending(t => Convert.ToDouble(t.Pressure)).FirstOrDefault()?.CollectTime ?? DateTime.MinValue;
                     dgvMeasureData.DataSource = HignSpeedPressureDataTable.Where(t => t.CollectTime.Ticks >= maxTime.Ticks - this.numericUpDown1.Value * 10000000 && t.CollectTime.Ticks <= maxTime.Ticks + this.numericUpDown1.Value * 10000000).ToList();
                 }
                 else if (this.radioButton3.Checked)
                 {
-                    DateTime minTime = HignSpeedPressureDataTable.OrderBy(t => Convert.ToDouble(t.Pressure)).FirstOrDefault().CollectTime;
+                    DateTime minTime = HignSpeedPressureDataTable.OrderBy(t => Convert.ToDouble(t.Pressure)).FirstOrDefault()?.CollectTime ?? DateTime.MinValue;
                     dgvMeasureData.DataSource = HignSpeedPressureDataTable.Where(t => t.CollectTime.Ticks >= minTime.Ticks - this.numericUpDown2.Value * 10000000 && t.CollectTime.Ticks <= minTime.Ticks + this.numericUpDown2.Value * 10000000).ToList();
                 }
             }
