@@ -135,12 +135,12 @@ namespace BrareLia.Forms
                recordIDs.All(t=> { records.Add(LogIIPressure.Instance.GetDataByRecordID(t));
                return true; });
 
-                // Every table is indexed at row 0 here and in the unit list, so each record needs
-                // at least one row.
-                DateTime startTime = records.Min(t => t[0].CollectTime);
+                // Tables are indexed at row 0 here and in the unit list, so only records with at
+                // least one row are considered.
+                DateTime startTime = records.Where(t => t.Rows.Count > 0).Min(t => t[0].CollectTime);
 
                //得到每次的单位集合
-               var unitList = records.Select(t => t[0].Unit).Distinct().ToList();
+               var unitList = records.Where(t => t.Rows.Count > 0).Select(t => t[0].Unit).Distinct().ToList();
 
                //切换单位的下拉列表绑定单位
                cbUnitList.DataSource = unitList;
