@@ -241,14 +241,14 @@ namespace BrareLia.Forms
                         //根据所选文件类型确定是否导出PDF文件格式
                         try
                         {
-                            // The PDF choice is read back from the chosen file name. Only the
-                            // upper-case ".PDF" that the filter supplies is matched. The workbook
+                            // The PDF choice is read back from the chosen file name. The ".pdf"
+                            // extension is matched in any letter case. The workbook
                             // is then written under the same name with ".xls", converted, and
                             // deleted afterwards.
-                            if (sfd.FileName.Contains(".PDF"))
+                            if (Path.GetExtension(sfd.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                             {
                                 IsChoosePDFExport = true;
-                                sfd.FileName = sfd.FileName.Replace(".PDF", ".xls");
+                                sfd.FileName = Path.ChangeExtension(sfd.FileName, ".xls");
                             }
                             else
                             {
@@ -876,8 +876,8 @@ namespace BrareLia.Forms
 
         /// <summary>
         /// Returns the name unchanged unless it already appears in AddedChannelNames. In that case
-        /// "_" plus the index of the first match is appended. The result is not checked again for a
-        /// clash.
+        /// "_" plus the index of the first match is appended. The result is checked again and
+        /// suffixed further until it no longer clashes.
         /// </summary>
         private string ReNameRecordname(string recordName)
         {
@@ -888,7 +888,7 @@ namespace BrareLia.Forms
                     if (AddedChannelNames[i].Equals(recordName))
                     {
                         recordName = recordName + "_" + i.ToString();
-                        return recordName;
+                        i = -1;
                     }
                 }
                 return recordName;
