@@ -404,6 +404,11 @@ namespace BrareLia.Forms
             catch (Exception ex)
             {
                 LogWrapper.Exception(ex);
+                this.Invoke((MethodInvoker)delegate
+                {
+                    OpaqueCommand.HideOpaqueLayer();
+                    AllMenuBtnAlive();
+                });
             }
             finally
             {
@@ -705,6 +710,11 @@ namespace BrareLia.Forms
                     catch (Exception ex)
                     {
                         LogWrapper.Exception(ex);
+                        tryCount++;
+                        if (tryCount > 3)
+                        {
+                            break;
+                        }
                     }
                 } while (filesize > startindex);
                 // The decimal symbol index picks both the text encoding and the field separator.
