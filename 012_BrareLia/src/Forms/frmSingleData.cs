@@ -117,8 +117,8 @@ namespace BrareLia.Forms
             BrareLiaDataSet.LogIIPressureDataTable logIIPressure = DataAccess.LogIIPressure.Instance.GetDataByRecordID(recordID);
             double temp;
             // Temperature is hidden when the first sample does not parse and contains "-". Only
-            // the first row is checked. An empty table throws here, before the charts are built.
-            if (!double.TryParse(logIIPressure[0].Temperature, out temp) && logIIPressure[0].Temperature.Contains("-"))
+            // the first row is checked. An empty table skips the check.
+            if (logIIPressure.Count > 0 && !double.TryParse(logIIPressure[0].Temperature, out temp) && logIIPressure[0].Temperature.Contains("-"))
             {
                 this.IsShowTemprature = false;
             }
@@ -289,13 +289,13 @@ namespace BrareLia.Forms
                     try
                     {
                         // The chosen file type is decided by the name, not by the filter index.
-                        // Only an upper-case ".PDF" matches, and the name is rewritten to ".xls"
-                        // so that the workbook is built first and converted afterwards.
-                        if (sfd.FileName.Contains(".PDF"))
+                        // A ".PDF" in the name, or a ".pdf" ending in any case, matches, and the name
+                        // is rewritten to ".xls" so that the workbook is built first and converted afterwards.
+                        if (sfd.FileName.Contains(".PDF") || sfd.FileName.EndsWith(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
                             //转换为文件名为.XLS的文件
-                            sfd.FileName = sfd.FileName.Replace(".PDF", ".xls");
+                            sfd.FileName = Path.ChangeExtension(sfd.FileName.Replace(".PDF", ".xls"), ".xls");
                         }
                         else
                         {
