@@ -33,8 +33,7 @@ namespace BrareLia.Forms
             pGauge = pressureGauge;
             MeterInfo = meterinfo;
             InitData();
-            // This runs after InitData, and the second constructor never sets it, so
-            // BeforeEnterIsAuto stays false there even when the gauge entered in Automatic mode.
+            // This runs after InitData; the second constructor sets it the same way.
             BeforeEnterIsAuto = pGauge.DeviceProfile.PressureUnitType == PressureUnitType.Automatic;
         }
 
@@ -202,10 +201,10 @@ namespace BrareLia.Forms
                 }
                 else
                 {
-                    // IsUnitChanged is true when the mode on entry equals the mode now, so a stay
-                    // in Automatic and a stay in Custom both count as changed, and a switch
-                    // between modes does not.
-                    IsUnitChanged = BeforeEnterIsAuto == (pGauge.DeviceProfile.PressureUnitType == PressureUnitType.Automatic);
+                    // IsUnitChanged is true when the mode on entry differs from the mode now, or a
+                    // unit was picked (which sets DialogResult OK); closing without either is no change.
+                    IsUnitChanged = BeforeEnterIsAuto != (pGauge.DeviceProfile.PressureUnitType == PressureUnitType.Automatic)
+                        || this.DialogResult == DialogResult.OK;
                 }
 
                 // SwitchedUnit is ORed in, so a switch back to Automatic that sets it on close
@@ -255,6 +254,7 @@ namespace BrareLia.Forms
             pGauge = pressureGauge;
             MeterInfo = meterinfo;
             InitData();
+            BeforeEnterIsAuto = pGauge.DeviceProfile.PressureUnitType == PressureUnitType.Automatic;
             this.Base = ucbase;
         }
     }
