@@ -294,10 +294,10 @@ namespace BrareLia.Forms
                         if (DataConverter.ICStringToInt32(recordInfo.JsonLoggerInfo.Samples) < 1) continue;
                         var data = GetData(recordInfo);
                         if (data.DataLoggerFileData == null || data.DataLoggerFileData.Count < 1) continue;
-                        // The conversion result is not checked here, so a record whose conversion
-                        // failed part-way is still added to the upload list.
+                        // The conversion result is checked here, so a record whose conversion
+                        // failed part-way is not added to the upload list.
                         var resConvert = ConvertLogIIDBFromDDT(data, ref record);
-                        recordLists.Add(record);
+                        if (resConvert) recordLists.Add(record);
                     }
                     else if (DeviceType == DeviceTypeEnum.DPC2)
                     {
@@ -313,14 +313,16 @@ namespace BrareLia.Forms
                         else
                         {
                             var convertRet = ConvertLogIIDBFromDPC2(data, ref record);
+                            if (!convertRet) continue;
                         }
                         recordLists.Add(record);
                     }
                 }
                 // Nothing is written to the database when every record was skipped.
+                var ret = false;
                 if (recordLists.Count > 0)
                 {
-                    var ret = DataRecordHelper.Upload(recordLists);
+                    ret = DataRecordHelper.Upload(recordLists);
                 }
                 // isRun goes false when the form is cancelled and disposed. The check stops the
                 // final UI update from being invoked on a disposed form.
@@ -334,7 +336,7 @@ namespace BrareLia.Forms
                     // column reflects the new database state.
                     if (recordLists.Count > 0)
                     {
-                        MessageBox.Show(LangService.Resources["Upload_Success"]);
+                        MessageBox.Show(ret ? LangService.Resources["Upload_Success"] : LangService.Resources["Upload_Failed"]);
                         thrRefresh = new Thread(RefreshDGV);
                         thrRefresh.Name = "RefreshDGV";
                         thrRefresh.IsBackground = true;
@@ -424,6 +426,7 @@ namespace BrareLia.Forms
                     // The pause runs after every chunk, including retries of a short read.
                     Thread.Sleep(50);
                 }
+                if (readDataStart < fileDataLength) return recordStuct;
                 var strRecord = System.Text.Encoding.UTF8.GetString(byteCacheStuct.ToArray());
                 // A decimal symbol index of "44" switches three things together: the bytes are
                 // decoded as UTF-16 instead of UTF-8, fields are split on tabs, and commas inside
@@ -1144,20 +1147,27 @@ namespace BrareLia.Forms
             {
                 // The grid is always reloaded afterwards so that the IsUpload column shows the new
                 // database state.
-                this.Invoke(new MethodInvoker(() =>
+                try
                 {
-                    thrRefresh = new Thread(RefreshDGV);
-                    thrRefresh.Name = "RefreshDGV";
-                    thrRefresh.IsBackground = true;
-                    thrRefresh.Start();
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        thrRefresh = new Thread(RefreshDGV);
+                        thrRefresh.Name = "RefreshDGV";
+                        thrRefresh.IsBackground = true;
+                        thrRefresh.Start();
 
-                    SetMenuBtnStatus(true);
-                    progressLable.Text = string.Empty;
-                    DGVDataInfo.Enabled = true;
-                    progressBar.Visible = false;
-                    progressLable.Visible = false;
-                    progressBar.Value = 0;
-                }));
+                        SetMenuBtnStatus(true);
+                        progressLable.Text = string.Empty;
+                        DGVDataInfo.Enabled = true;
+                        progressBar.Visible = false;
+                        progressLable.Visible = false;
+                        progressBar.Value = 0;
+                    }));
+                }
+                catch (Exception err)
+                {
+                    LogWrapper.Exception(err);
+                }
             }
         }
 
@@ -1173,10 +1183,13 @@ namespace BrareLia.Forms
                 {
                     return;
                 }
-                for (int i = 0; i < DGVDataInfo.Rows.Count; i++)
+                this.Invoke(new MethodInvoker(() =>
                 {
-                    DGVDataInfo.Rows[i].Selected = true;
-                }
+                    for (int i = 0; i < DGVDataInfo.Rows.Count; i++)
+                    {
+                        DGVDataInfo.Rows[i].Selected = true;
+                    }
+                }));
 
                 DoUpload(DGVDataInfo);
             }
@@ -1305,7 +1318,7 @@ namespace BrareLia.Forms
                 record.LogIIRecord.Counts = DataConverter.ICStringToInt32(recordStuct.DataLoggerFileInfo.JsonLoggerInfo.ActualCount);
                 // Start plus interval times count. With "0.5" and 1200 samples, the end is 600 s
                 // after the start.
-                record.LogIIRecord.EndDateTime = record.LogIIRecord.StartDateTime.AddSeconds(DataConverter.ICStringToDouble(record.LogIIRecord.CollectInterval) * record.LogIIRecord.Counts);
+                record.LogIIRecord.EndDateTime = record.LogIIRecord.StartDateTime.AddSeconds(Convert.ToDouble(record.LogIIRecord.CollectInterval) * record.LogIIRecord.Counts);
                 record.LogIIRecord.SID = 0;
                 record.LogIIRecord.MaxValue = record.LogIIRecord.AvgValue = record.LogIIRecord.MinValue = "---";
                 record.LogIIRecord.IsUpload = "1";
