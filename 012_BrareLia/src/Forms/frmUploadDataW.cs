@@ -26,6 +26,8 @@ namespace BrareLia.Forms
 
         public DPGWDataPicker DataPicker { get; set; }
 
+        private bool isUploading;
+
         #endregion
 
         #region 构造函数
@@ -109,6 +111,8 @@ namespace BrareLia.Forms
         /// <param name="e"></param>
         private void btnUpload_Click(object sender, EventArgs e)
         {
+            if (isUploading) return;
+            isUploading = true;
             try
             {
                 // The download is refused while the device is still logging. LoggingStatus is read
@@ -165,9 +169,6 @@ namespace BrareLia.Forms
                     else
                     {
                         item = new ItemW(logData[i], true, previousUnitString);
-                        // The unit used to decode the next record comes from the record just
-                        // before it, so records must be processed in logged order.
-                        previousUnitString = new ItemW(logData[i - 1], true, previousUnitString).Unit;
                     }
 
                     // The temperature is converted only for the Excel export. The database always
@@ -230,6 +231,10 @@ namespace BrareLia.Forms
                         // current group.
                         pressures = new List<float>();
                     }
+
+                    // The unit used to decode the next record comes from the record just
+                    // before it, so records must be processed in logged order.
+                    previousUnitString = item.Unit;
 
                     items.Add(item);
                     currentDataIndex++;
@@ -368,6 +373,7 @@ namespace BrareLia.Forms
                 btnUploadToDataBase.Enabled = true;
 
                 (this.MeterInfo.MachineInstance as DPGWMachine).DataReceiveEvent -= machine_DataReceiveEvent;
+                isUploading = false;
             }
         }
 
@@ -478,6 +484,7 @@ namespace BrareLia.Forms
             }
 
             System.Data.SQLite.SQLiteTransaction tran = null;
+            bool committed = false;
             DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter logIIPressureTableAdapter = new BrareLia.DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter();
             logIIPressureTableAdapter.Connection = SQLiteDatabase.Instance.Connection;
             DataAccess.BrareLiaDataSetTableAdapters.LogIIRecordTableAdapter logIIRecordTableAdapter = new BrareLia.DataAccess.BrareLiaDataSetTableAdapters.LogIIRecordTableAdapter();
@@ -511,6 +518,7 @@ namespace BrareLia.Forms
                     if (rlt > 0)
                     {
                         tran.Commit();
+                        committed = true;
                     }
                     else
                     {
@@ -532,6 +540,11 @@ namespace BrareLia.Forms
                     if (tran != null) tran.Rollback();
                 }
                 catch { }
+                throw;
+            }
+            if (!committed)
+            {
+                throw new InvalidOperationException("Rollback");
             }
         }
 
