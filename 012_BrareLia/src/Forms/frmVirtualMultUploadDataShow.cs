@@ -528,8 +528,8 @@ namespace BrareLia.Forms
 
         /// <summary>
         /// A name that is already taken gets "_" plus the index of its first match. For example,
-        /// "Temp", "Temp" becomes "Temp", "Temp_0". Only one pass is made, so the suffixed name
-        /// itself is not checked again.
+        /// "Temp", "Temp" becomes "Temp", "Temp_0". If the suffixed name is also taken, the
+        /// number is raised until the name is free.
         /// </summary>
         private string ReNameRecordname(string recordName)
         {
@@ -540,7 +540,12 @@ namespace BrareLia.Forms
                 {
                     if (AddedChannelNames[i].Equals(recordName))
                     {
-                        recordName = recordName + "_" + i.ToString();
+                        int n = i;
+                        while (AddedChannelNames.Contains(recordName + "_" + n.ToString()))
+                        {
+                            n++;
+                        }
+                        recordName = recordName + "_" + n.ToString();
                         return recordName;
                     }
                 }
