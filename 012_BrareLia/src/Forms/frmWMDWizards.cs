@@ -122,6 +122,7 @@ namespace BrareLia.Forms
                     else
                     {
                         FinishSettings();
+                        return;
                     }
                 }
 
