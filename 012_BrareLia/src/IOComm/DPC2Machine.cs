@@ -479,19 +479,21 @@ namespace BrareLia.IOComm
                             LogWrapper.Exception(new Exception(rs.GetContent(true, true)));
                         }
                         // When a batch comes back empty, one entry is requested instead. If that
-                        // also fails, AddRange throws, the inner catch logs it and the loop tries
-                        // the same offset again, so a file that never reads keeps this loop
-                        // running.
+                        // also comes back empty or fails, reading stops and the entries collected
+                        // so far are returned.
                         if (rs == null || rs.Result == null || rs.Result.Count == 0) {
                             readCounts = 1;
                             rs = this.DeviceInstance.GetDataLoggerInfos(dataLoggerFileInfos.Count, readCounts);
                         }
+                        if (rs == null || rs.Result == null || rs.Result.Count == 0)
+                            break;
                         dataLoggerFileInfos.AddRange(rs.Result);
                         // Sleeps 100 ms between batch requests to the device.
                         System.Threading.Thread.Sleep(100);
                     }
                     catch (Exception ex) {
                         LogWrapper.Exception(ex);
+                        break;
                     }
                 }
                 return dataLoggerFileInfos;
