@@ -184,11 +184,11 @@ using Selbera.Domain;
 
                 string data = ResolveMessage(receivedData, message, 0, 2);
                 LogWrapper.Debug("*NetDevice*ReadPressure:" + data);
-                // Only the first two characters of the resolved text are used: the first as the
-                // number and the second as the unit; the split result is unused.
+                // The resolved text is split on ':': the first field is the number and the second
+                // the unit.
                 var pressures = data.Split(':');
-                var unit = data[0];
-                return new Pressure(DataConverter.ICStringToDouble(unit.ToString()), Unit.Parse(data[1]));
+                var unit = pressures[0];
+                return new Pressure(DataConverter.ICStringToDouble(unit.ToString()), Unit.Parse(pressures[1]));
 
             }
         }
@@ -268,9 +268,9 @@ using Selbera.Domain;
 
                 if (result.Length >= 4)
                 {
-                    // Keeps only digits, dots and line-break characters, so unit text and any
-                    // minus sign are dropped before parsing.
-                    result[3] = System.Text.RegularExpressions.Regex.Replace(result[3], @"[^(\r\n)\d\.]*", "");
+                    // Keeps only digits, dots, minus signs and line-break characters, so unit text
+                    // is dropped before parsing.
+                    result[3] = System.Text.RegularExpressions.Regex.Replace(result[3], @"[^(\r\n)\d\.\-]*", "");
                 }
 
                 if (!DataConverter.ICStringToDouble(result[3], out value))
