@@ -225,7 +225,7 @@ namespace BrareLia.IOComm
             // returns an empty type.
             if(irdeviceName.IsCorrect && irdeviceName.Result.Contains("HPC"))
             {
-                string DevType = DeviceInstance.GetDevType().Result;
+                string DevType = DeviceInstance.GetDevType().Result ?? string.Empty;
                 // The INI application type decides which model family names apply: "ADT" gives the
                 // 760 names, and anything else gives the 810 names.
                 bool ADTB = Base.Utilities.ReadINIValue(GlobalParameters.SoftwareUpdateProfileFilePath, "SoftwareAppType", "Type") == "ADT";
@@ -237,7 +237,7 @@ namespace BrareLia.IOComm
                 }
                 else
                 {
-                    string IDN = DeviceInstance.IDN().Result;
+                    string IDN = DeviceInstance.IDN().Result ?? string.Empty;
                     if (IDN.Contains("P27"))
                     {
                         // "P27b" is checked before the plain "P27" match, because every "P27b"
