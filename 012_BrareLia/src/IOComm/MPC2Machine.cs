@@ -112,7 +112,7 @@ namespace BrareLia.IOComm
         }
 
         /// <summary>
-        /// Only the inner module (MODULE1) and external A (MODULE3) are queried; any other module
+        /// Only the inner module (MODULE0 or MODULE1, by model) and external A (MODULE3) are queried; any other module
         /// type leaves the range as PressureRange.Empty.
         /// </summary>
         internal override void ReadPressureRange(ref Gauge gauge)
@@ -124,7 +124,7 @@ namespace BrareLia.IOComm
                     PressureRange rangeOfGauge = PressureRange.Empty;
                     if (moduleType == ModuleType.Inner_Pressure)
                     {
-                        var range = DeviceInstance.GetPressureModuleRange(PressureModule.MODULE1);
+                        var range = DeviceInstance.GetPressureModuleRange(GetInnerPressureModule());
                         if (range.IsCorrect)
                         {
                             rangeOfGauge = GetUnionRange(range.Result);
@@ -370,7 +370,7 @@ namespace BrareLia.IOComm
                         if (!module.IsWorking)
                             continue;
                         // Refreshing uses ConvertModuleTypeToPressureModule, which maps the inner
-                        // module to MODULE1. Types with no mapping are skipped and record nothing
+                        // module to MODULE0 or MODULE1 by model. Types with no mapping are skipped and record nothing
                         // in the result.
                         var type = ConvertModuleTypeToPressureModule(module.Type);
                         if (type == PressureModule.NONE)
@@ -476,13 +476,28 @@ namespace BrareLia.IOComm
             switch (moduleType)
             {
                 case ModuleType.Inner_Pressure:
-                    module = PressureModule.MODULE1;
+                    module = GetInnerPressureModule();
                     break;
                 case ModuleType.ExternalA:
                     module = PressureModule.MODULE3;
                     break;
             }
             return module;
+        }
+
+        private PressureModule GetInnerPressureModule()
+        {
+            var model = DeviceInstance.GetDeviceModel();
+            if (model.IsCorrect &&
+                (model.Result == DeviceModel.ONE_MODULE_OF_LIQUID ||
+                 model.Result == DeviceModel.TWO_MODULE_OF_60C ||
+                 model.Result == DeviceModel.ONE_MODULE_OF_GAS ||
+                 model.Result == DeviceModel.ONE_MODULE_OF_HIGH_GAS ||
+                 model.Result == DeviceModel.ONE_MODULE_OF_5M ||
+                 model.Result == DeviceModel.TWO_MODULE_OF_OTHER ||
+                 model.Result == DeviceModel.ONE_MODULE_OF_7C))
+                return PressureModule.MODULE0;
+            return PressureModule.MODULE1;
         }
     }
 }
