@@ -595,7 +595,7 @@ namespace BrareLia.IOComm
             // The OFSPA reply gives, from field 3 on, the total byte count, which drives the
             // progress percentage, then the package count and the saved record count.
             if (!int.TryParse(sss[3], out byteCount) || !int.TryParse(sss[4], out allCount)  || !int.TryParse(sss[5], out saveDataCount)) {
-                LogWrapper.Debug("Result from \"R:OFSPA:\" : 4-" + sss[4] + " 5-" + sss[5] + " 6-" + sss[6]);
+                LogWrapper.Debug("Result from \"R:OFSPA:\" : 3-" + sss[3] + " 4-" + sss[4] + " 5-" + sss[5]);
                 return null;
             }
 
@@ -771,7 +771,7 @@ namespace BrareLia.IOComm
             sizeReceivePackageStruct = Marshal.SizeOf(TypesPackageStructureType);
             // The joined data is a byte stream of 13-byte header records, marked by EB A5 A5 A7,
             // each followed by 6-byte measurement records that reuse the most recent header.
-            for (int i = 0; (i < buffers.Length&&i+6<buffers.Length); )
+            for (int i = 0; (i < buffers.Length&&i+6<=buffers.Length); )
             {
                 if (buffers[i] == 0xEB && buffers[i + 1] == 0xA5 && buffers[i + 2] == 0xA5 && buffers[i + 3] == 0xA7)
                 {
