@@ -156,10 +156,12 @@ namespace BrareLia.IOComm
             {
                 //read P value
                 var vio = DeviceInstance.GetPressure(DPCEX.PressureModelType.Pressure);
-                // A failed request is only logged. Result is still read and returned, so callers
-                // get whatever the device layer put there.
+                // A failed request is logged and an empty string is returned.
                 if (!vio.IsCorrect)
+                {
                     LogWrapper.Exception(new Exception(vio.GetContent(include_detail: true, typeName: true)));
+                    return string.Empty;
+                }
                 return vio.Result.Value.ToString() + ":" + vio.Result.Unit.Symbol;
             }
         }
@@ -181,7 +183,10 @@ namespace BrareLia.IOComm
                 //read T value
                 var vio = DeviceInstance.GetDiagnosticATMTemperature();
                 if (!vio.IsCorrect)
+                {
                     LogWrapper.Exception(new Exception(vio.GetContent(include_detail: true, typeName: true)));
+                    return string.Empty;
+                }
                 return vio.Result.Value.ToString() + ":" + vio.Result.Unit.Symbol;
             }
         }
