@@ -223,13 +223,18 @@ namespace BrareLia.IOComm
 
         internal override void Open(string portName)
         {
+            // The name is set before the device is opened, and the device is rebuilt on it, so
+            // the device opens the requested port.
+            this.SerialPort.PortName = portName;
             if (this.DeviceInstance != null)
             {
+                this.DeviceInstance.Close();
+                this.DeviceInstance = new DPCEXDataLoggerDevice(portName);
+                this.DeviceInstance.Policy.RequestTimeOut = BrareLia.Base.GlobalParameters.RequestDelauMs;
+                this.DeviceInstance.Policy.ReceiveIdleTimeOut = BrareLia.Base.GlobalParameters.ReceiveDelayMs;
+                this.DeviceInstance.Policy.TryCount = BrareLia.Base.GlobalParameters.TryCount;
                 this.DeviceInstance.Open();
             }
-            // The name is set after the device is opened. The device keeps the port name it was
-            // built with.
-            this.SerialPort.PortName = portName;
         }
 
         internal override void Close()
@@ -416,7 +421,7 @@ namespace BrareLia.IOComm
                                 channelTypes.Add(LogIIChannelType.TCA);
                                 break;
                             case ChannelType.TCB:
-                                channelTypes.Add(LogIIChannelType.RTDA);
+                                channelTypes.Add(LogIIChannelType.TCB);
                                 break;
                             case ChannelType.EPMA:
                                 channelTypes.Add(LogIIChannelType.EPMA);
@@ -469,12 +474,16 @@ namespace BrareLia.IOComm
                         case LogIIChannelType.Unknown:
                             break;
                         case LogIIChannelType.TCA:
+                            channelTypess.Add(ChannelType.TCA);
                             break;
                         case LogIIChannelType.TCB:
+                            channelTypess.Add(ChannelType.TCB);
                             break;
                         case LogIIChannelType.RTDA:
+                            channelTypess.Add(ChannelType.RTDA);
                             break;
                         case LogIIChannelType.RTDB:
+                            channelTypess.Add(ChannelType.RTDB);
                             break;
                         case LogIIChannelType.DTM:
                             break;
@@ -483,30 +492,42 @@ namespace BrareLia.IOComm
                         case LogIIChannelType.EMHB:
                             break;
                         case LogIIChannelType.EPMA:
+                            channelTypess.Add(ChannelType.EPMA);
                             break;
                         case LogIIChannelType.EPMB:
+                            channelTypess.Add(ChannelType.EPMB);
                             break;
                         case LogIIChannelType.DPM:
+                            channelTypess.Add(ChannelType.DPM);
                             break;
                         case LogIIChannelType.IPM:
+                            channelTypess.Add(ChannelType.IPM);
                             break;
                         case LogIIChannelType.ATM:
+                            channelTypess.Add(ChannelType.ATM);
                             break;
                         case LogIIChannelType.TEMP:
                             break;
                         case LogIIChannelType.EM_V:
+                            channelTypess.Add(ChannelType.EM_V);
                             break;
                         case LogIIChannelType.EM_MV:
+                            channelTypess.Add(ChannelType.EM_MV);
                             break;
                         case LogIIChannelType.EM_MA:
+                            channelTypess.Add(ChannelType.EM_MA);
                             break;
                         case LogIIChannelType.EM_SW:
+                            channelTypess.Add(ChannelType.EM_SW);
                             break;
                         case LogIIChannelType.EM_PULSE:
+                            channelTypess.Add(ChannelType.EM_PULSE);
                             break;
                         case LogIIChannelType.EM_HZ:
+                            channelTypess.Add(ChannelType.EM_HZ);
                             break;
                         case LogIIChannelType.EM_HART:
+                            channelTypess.Add(ChannelType.EM_HART);
                             break;
                         default:
                             break;
