@@ -140,11 +140,11 @@ namespace BrareLia.IOComm
             lock (locker)
             {
                 iResponse<Pressure> retInfo = DeviceInstance.GetPressure(PressureModelType.PRESSUREMODEL_EXTERNAL_VACUUM_A);
-                // A failed response is only logged, and the value is still read from Result
-                // afterwards.
+                // A failed response is logged and gives an empty reading.
                 if (!retInfo.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(retInfo.GetContent(true, true)));
+                    return "";
                 }
                 return retInfo.Result.Value.ToString() + ":" + retInfo.Result.Unit.Symbol;
             }
@@ -338,8 +338,8 @@ namespace BrareLia.IOComm
         {
             lock (locker)
             {
-                // Zeroing uses external vacuum model B, while pressure reads here use model A.
-                PressureModelType modelType = PressureModelType.PRESSUREMODEL_EXTERNAL_VACUUM_B;
+                // Zeroing uses external vacuum model A, the same model the pressure reads here use.
+                PressureModelType modelType = PressureModelType.PRESSUREMODEL_EXTERNAL_VACUUM_A;
                 iResponse returnInfo = DeviceInstance.PressureZero(modelType);
                 if (returnInfo.IsCorrect)
                 {
@@ -808,7 +808,7 @@ namespace BrareLia.IOComm
         {
             // Removes the device reply prefix, any question marks and nulls so only the number is
             // left; replies without the prefix pass through unchanged.
-            if (realPressure.Result.StartsWith("1:F:OTEMP:"))
+            if (realPressure.Result != null && realPressure.Result.StartsWith("1:F:OTEMP:"))
             {
                 realPressure.Result = realPressure.Result.Replace("1:F:OTEMP:", "").Replace("?", "").Replace("\0", "").Trim();
             }
