@@ -139,6 +139,7 @@ namespace BrareLia.IOComm
                         if (this.AbortIOComm)
                         {
                             LogWrapper.Exception(new System.Exception("AbortIOComm......"));
+                            return string.Empty;
                         } 
 
                         //overtime judgment
