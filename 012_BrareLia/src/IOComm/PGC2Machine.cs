@@ -408,10 +408,10 @@ namespace BrareLia.IOComm
         {
             lock (locker)
             {
-                // The caller must pass exactly 14 digits as yyyyMMddhhmmss. "hh" is the 12-hour
-                // field, so hours 13 to 23 do not parse and throw. Date and time are set as two
+                // The caller must pass exactly 14 digits as yyyyMMddHHmmss. "HH" is the 24-hour
+                // field, so hours 00 to 23 parse. Date and time are set as two
                 // separate commands, and the method returns true only if both succeed.
-                DateTime t = DateTime.ParseExact(rtcTime, "yyyyMMddhhmmss", System.Globalization.CultureInfo.CurrentCulture);
+                DateTime t = DateTime.ParseExact(rtcTime, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
                 bool result = this.DeviceInstance.SetSystemDate(t).IsCorrect;
                 result &= this.DeviceInstance.SetSystemTime(t).IsCorrect;
                 return result;
