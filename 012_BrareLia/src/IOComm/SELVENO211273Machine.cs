@@ -258,10 +258,10 @@ namespace BrareLia.IOComm
                 LogWrapper.Debug("*NetDevice*ReadPressure:" + ret);
 
                 string[] strMsgs = ret.Split(new char[] { ':' });
-                // Only the first character of the resolved reply becomes the value and the second
-                // becomes the unit, so this depends on the shape that ResolveMessage returns.
-                char value = ret[0];
-                return new Pressure(DataConverter.ICStringToDouble(value.ToString()), Unit.Parse(ret[1]));
+                // The first field of the resolved reply becomes the value and the second becomes
+                // the unit, so this depends on the shape that ResolveMessage returns.
+                string value = strMsgs[0];
+                return new Pressure(DataConverter.ICStringToDouble(value), Unit.Parse(strMsgs[1]));
             }
         }
 
@@ -693,10 +693,10 @@ namespace BrareLia.IOComm
                 {
                     // Progress is reported only during the bulk OFSAP:1 read, as the percentage of
                     // byteCount received so far. byteCount must be set first (GetLoggingFile does
-                    // this), otherwise the division throws.
+                    // this), otherwise no progress is reported.
                     if (command.Contains(":W:OFSAP:1"))
                     {
-                        if (DataReceiveEvent != null)
+                        if (DataReceiveEvent != null && byteCount > 0)
                         {
                             DataReceiveEvent(contents.Count * 100 / byteCount);
                         }
@@ -890,9 +890,12 @@ namespace BrareLia.IOComm
             if (!result4) return null;
 
             //拼凑出总的数据
-            byte[] allBytes = new byte[80 * allPackages.Count];
-            for (int n = 1; n <= allPackages.Count; n++)
+            // Packages 1..totalCount are joined in order; numbers outside that range are ignored,
+            // and a missing one fails the download.
+            byte[] allBytes = new byte[80 * totalCount];
+            for (int n = 1; n <= totalCount; n++)
             {
+                if (!allPackages.ContainsKey(n)) return null;
                 Package pack = allPackages[n];
                 Array.Copy(pack.Data, 0, allBytes, (n - 1) * 80, pack.Data.Length);
             }
