@@ -364,7 +364,7 @@ namespace BrareLia.IOComm
         {
             lock (this)
             {
-                iResponse rsp;
+                iResponse rsp = null;
                 int startPos = 0;
                 int PageSize = 2048;
                 int len = (int)tag.Length;
@@ -389,7 +389,7 @@ namespace BrareLia.IOComm
                         rsp = response1;
                     }
                 }
-                rsp = new iResponse(null, true, new iErrorCode());
+                rsp = rsp ?? new iResponse(null, true, new iErrorCode());
                 if (!rsp.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(rsp.GetContent(true, true)));
