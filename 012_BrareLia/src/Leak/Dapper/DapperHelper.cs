@@ -129,8 +129,9 @@ namespace BrareLia.Leak.Dapper
                     return conn.Execute(sql, param);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                LogWrapper.Debug(e.ToString());
                 string A = CustomDbProfiler.Current.ProfilerContext.GetCommands();
                 // Failure returns 0 and so looks like a statement that matched no rows.
                 return 0;
