@@ -39,30 +39,29 @@ namespace BrareLia.Leak
             r3 += r;
             if (leakSetting != null)
             {
-                // The results of these later inserts are not stored, so r3 keeps adding the model
-                // insert's count.
-                DapperHelper<LeakModel>.Execute(@"insert into leakSetting(ID,LeakModel_ID,TestName,Note,SetPoint,AllowedErrorPercent,DurationTimeS,Internal)
+                // Each later insert stores its row count in r, which r3 then adds.
+                r = DapperHelper<LeakModel>.Execute(@"insert into leakSetting(ID,LeakModel_ID,TestName,Note,SetPoint,AllowedErrorPercent,DurationTimeS,Internal)
                 values (@ID,@LeakModel_ID,@TestName,@Note,@SetPoint,@AllowedErrorPercent,@DurationTimeS,@Internal)", leakSetting);
                 r2++;
                 r3 += r;
             }
             if (leakUUTInfo != null)
             {
-                DapperHelper<LeakUUTInfo>.Execute(@"insert into LeakUUTInfo(ID,LeakModel_ID,Model,SN,RangeUp,RangeDown,Unit,RangeUnit)
+                r = DapperHelper<LeakUUTInfo>.Execute(@"insert into LeakUUTInfo(ID,LeakModel_ID,Model,SN,RangeUp,RangeDown,Unit,RangeUnit)
                     values (@ID,@LeakModel_ID,@Model,@SN,@RangeUp,@RangeDown,@Unit,@RangeUnit)", leakUUTInfo);
                 r2++;
                 r3 += r;
             }
             if (leakProgressData != null)
             {
-                DapperHelper<LeakProgressData>.Execute(@"insert into LeakProgressData(ID,LeakModel_ID,LogStartTime,LogEndTime,StartValue,EndValue,WaitTimeS,StartTemperature,EndTemperature)
+                r = DapperHelper<LeakProgressData>.Execute(@"insert into LeakProgressData(ID,LeakModel_ID,LogStartTime,LogEndTime,StartValue,EndValue,WaitTimeS,StartTemperature,EndTemperature)
                     values (@ID,@LeakModel_ID,@LogStartTime,@LogEndTime,@StartValue,@EndValue,@WaitTimeS,@StartTemperature,@EndTemperature)", leakProgressData);
                 r2++;
                 r3 += r;
             }
             if (leakResultData != null)
             {
-                DapperHelper<LeakResultData>.Execute("insert into LeakResultData(ID,LeakModel_ID,Leakage,LeakRate) values (@ID,@LeakModel_ID,@Leakage,@LeakRate)", leakResultData);
+                r = DapperHelper<LeakResultData>.Execute("insert into LeakResultData(ID,LeakModel_ID,Leakage,LeakRate) values (@ID,@LeakModel_ID,@Leakage,@LeakRate)", leakResultData);
                 r2++;
                 r3 += r;
             }
@@ -242,7 +241,7 @@ namespace BrareLia.Leak
             if (dataList != null && dataList.Count > 0)
             {
                 m.DataList = dataList;
-                if (m.ProgressData != null && m.ProgressData.LeakStartTime.HasValue && m.ProgressData.LeakEndTime.HasValue)
+                if (m.ProgressData != null && m.ResultData != null && m.ProgressData.LeakStartTime.HasValue && m.ProgressData.LeakEndTime.HasValue)
                 {
                     // Example: a start at 10:00:00 and an end at 10:05:00 give 300 s.
                     double waiteTime = (m.ProgressData.LeakEndTime.Value - m.ProgressData.LeakStartTime.Value).TotalSeconds;
@@ -259,7 +258,7 @@ namespace BrareLia.Leak
                             // 101.3 minus start 100.1 gives 1.2, not 1.19999.
                             m.ResultData.Leakage = Convert.ToDouble(Convert.ToDecimal(endValue) - Convert.ToDecimal(startValue));
                             // Rate is change per second to 4 places: 1.2 over 300 s is 0.004.
-                            // ResultData must be present or this throws.
+                            // Results are only recomputed when ResultData is present.
                             m.ResultData.LeakRate = Math.Round((endValue - startValue) / waiteTime, 4);
                         }
                     }
@@ -319,10 +318,9 @@ namespace BrareLia.Leak
             newRecord.SerialNumber = leakModel.UUTInfo?.SN;
             newRecord.Model = leakModel.UUTInfo?.Model;
             newRecord.Range = $"({leakModel.UUTInfo?.RangeDown}-{leakModel.UUTInfo?.RangeUp}){leakModel.UUTInfo?.RangeUnit}";
-            // RangeDown and RangeUp throw when UUTInfo is null, because the null value cannot be
-            // cast to double.
-            newRecord.RangeDown = (double)(leakModel.UUTInfo?.RangeDown);
-            newRecord.RangeUp = (double)(leakModel.UUTInfo?.RangeUp);
+            // RangeDown and RangeUp take the default value when UUTInfo is null.
+            newRecord.RangeDown = (double)(leakModel.UUTInfo?.RangeDown).GetValueOrDefault();
+            newRecord.RangeUp = (double)(leakModel.UUTInfo?.RangeUp).GetValueOrDefault();
             // Missing times become the current time so the row always has valid dates.
             newRecord.StartDateTime = GetValidDatetime(leakModel.ProgressData?.LogStartTime);
             newRecord.EndDateTime = GetValidDatetime(leakModel.ProgressData?.LogEndTime);
