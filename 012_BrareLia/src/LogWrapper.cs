@@ -55,7 +55,7 @@ namespace BrareLia
             LogLevel level, bool autoclear, int days)
         {
             Initialize(
-                LogWrapper.OutputType.File, true, 30,
+                LogWrapper.OutputType.File, autoclear, days,
                 company, product,
                 level, true);
         }
@@ -66,7 +66,7 @@ namespace BrareLia
             bool isApplicationDataLogs)
         {
             Initialize(
-                LogWrapper.OutputType.File, true, 30,
+                LogWrapper.OutputType.File, autoclear, days,
                 company, product,
                 level, isApplicationDataLogs);
         }
@@ -126,17 +126,16 @@ namespace BrareLia
 
 
             string logPath;
-            logPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-                                                     company, product, "Logs");
-            // Cleanup uses a fixed 15 days on the Logs folder under LocalApplicationData, whatever
-            // logDir was passed. It removes files only when the output type is already File from
-            // an earlier setup.
+            logPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" +
+                company + "\\" + product + "\\" + logDir;
+            // Cleanup uses a fixed 15 days on the logDir folder that the targets above write to.
+            _OutputType = OutputType.File;
             ClearExpireDays(logPath, 15);
         }
 
 
         /// <summary>
-        /// The autoclear flag is not read here; days sets the cleanup age.
+        /// Cleanup runs only when autoclear is set; days sets the cleanup age.
         /// </summary>
         private static void Initialize(
             OutputType type, bool autoclear, int days,
@@ -266,7 +265,8 @@ namespace BrareLia
                                                      company, product, "Logs");
                 }
                 // This runs after enable is set, so failures during cleanup can be logged.
-                ClearExpireDays(logPath, days);
+                if (autoclear)
+                    ClearExpireDays(logPath, days);
 
             }
             catch (Exception ex)
@@ -386,12 +386,13 @@ namespace BrareLia
                 foreach (FileInfo file in files)
                 {
                     string fileName = Path.GetFileNameWithoutExtension(file.FullName);
-                    // Only the Debug_, Info_ and Error_ prefixes are stripped. Files named for
-                    // other levels keep their prefix, fail to parse as a date, and are never
-                    // deleted.
+                    // Each level prefix is stripped so the remaining date can be parsed.
                     string day = fileName.Replace("Debug_", "");
                     day = day.Replace("Info_", "");
                     day = day.Replace("Error_", "");
+                    day = day.Replace("Trace_", "");
+                    day = day.Replace("Warn_", "");
+                    day = day.Replace("Fatal_", "");
                     DateTime rqrq = DateTime.Now;
                     if (DateTime.TryParse(day, out rqrq))
                     {
