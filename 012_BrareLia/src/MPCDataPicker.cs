@@ -451,8 +451,8 @@ namespace BrareLia
                 {
                     LogWrapper.Debug(ex.ToString());
                 }
-            } while (!(pressureGauge.Status == MeterStatus.Online && !string.IsNullOrEmpty(strPressure)
-                && strPressure.Contains(":")) || strPressure.Length < 2);
+            } while (Running && !MeterControl.IsDisposed && (!(pressureGauge.Status == MeterStatus.Online && !string.IsNullOrEmpty(strPressure)
+                && strPressure.Contains(":")) || strPressure.Length < 2));
 
 
             while (true)
