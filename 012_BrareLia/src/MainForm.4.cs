@@ -461,7 +461,7 @@ namespace BrareLia
 
                 if (cl!=null&&cl.Length>0)
                 {
-                    pnlTop2.Controls.Remove(cl[0]);
+                    cl[0].Parent.Controls.Remove(cl[0]);
                 }
             }
             if (pnlTop2.Controls.Count > 0)
