@@ -45,10 +45,12 @@ namespace BrareLia
                         UcMeterBase meter = meterPanel.Controls[idx] as UcMeterBase;
                         if (meter.MeterInfo.MachineInstance == null)
                             continue;
-                        // Matching is a case-insensitive substring test, so "com3" matches a
-                        // machine whose PortName contains "COM3". Every meter that matches is
-                        // removed, not just the first.
-                        if (!meter.MeterInfo.MachineInstance.PortName.ToUpper().Contains(portName.ToUpper()))
+                        // Matching is a case-insensitive equality test, so "com3" matches a
+                        // machine whose PortName is "COM3"; an IP matches a network machine's
+                        // "IP:port". Every meter that matches is removed, not just the first.
+                        string machinePort = meter.MeterInfo.MachineInstance.PortName;
+                        if (!string.Equals(machinePort, portName, StringComparison.OrdinalIgnoreCase) &&
+                            !machinePort.StartsWith(portName + ":", StringComparison.OrdinalIgnoreCase))
                             continue;
 
                         // Each meter type keeps its own typed DataPickerInstance, so collection is
