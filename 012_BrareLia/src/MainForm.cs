@@ -592,6 +592,10 @@ namespace BrareLia
             //计量单位转换后修改设备与图表对应的计量单位
             foreach (UcMeterBase item in meterPanel.Controls)
             {
+                if (item.MeterInfo == null)
+                {
+                    continue;
+                }
                 LogIIPressureUnit profilePressureUnit = item.MeterInfo.DeviceProfile.TargetPressureUnit;
                 //如果保存的是单位是工程单位
                 if (profilePressureUnit != null && !profilePressureUnit.IsSystemUnit)
@@ -644,10 +648,15 @@ namespace BrareLia
         {
             
             // The start pressure is copied from the label text and parsed with the current
-            // culture, so a label that does not hold a number (such as "-----") makes Double.Parse
-            // throw here.
+            // culture, so a label that does not hold a number (such as "-----") leaves the test
+            // unstarted.
+            double initPressure;
+            if (!Double.TryParse(lblCurrentPValue.Text, out initPressure))
+            {
+                return;
+            }
             llLeakInitialPValue.Text = lblCurrentPValue.Text;
-            this.dropInitPressureValue = Double.Parse(llLeakInitialPValue.Text);
+            this.dropInitPressureValue = initPressure;
             lblLeakPressureDrop.Text = "0";
 
             // Baseline and stopwatch are seeded with the start pressure so the first rate is
