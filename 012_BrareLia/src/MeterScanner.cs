@@ -548,6 +548,11 @@ namespace BrareLia
                     {
                         apparatu.Dispose();
                     }
+
+                    if (apparatu.IsBLEConnect && !isAdd)
+                    {
+                        RemoveBLEExistedStatus(apparatu);
+                    }
                     
                     // 蓝牙连接状态重置
                     if (apparatu.IsBLEConnect)
@@ -1601,7 +1606,7 @@ namespace BrareLia
                             // already added for this port at the first rate.
                             if (value != CDPBaudrate)
                             {
-                                SerialPort.BaudRate = CDPBaudrate;
+                                SerialPort = new MySerialPort(portName, CDPBaudrate, Parity.None, 8, StopBits.Two);
 
                                 typeFun = GetTypeFun(SerialPort);
 
