@@ -620,7 +620,7 @@ namespace BrareLia.Model
                             RealTemperatureValue = realPressure;
 
                             _RealTemperature = String.Format("{0}", realPressure);
-                            RealTemperature = new Temperature(realPressure, Unit.Parse(pressInfoArr[1]));
+                            RealTemperature = new Temperature(realPressure, SoftwareTemperatureUnit);
                         }
 
                     }
