@@ -151,7 +151,7 @@ namespace BrareLia.Model
             {
                 // An all-zero range with an empty unit counts as unset and shows as an empty
                 // string.
-                if (RangeLow == 0 && RangeHigh == 0 && RangeUnit.Equals("")) return "";
+                if (RangeLow == 0 && RangeHigh == 0 && string.IsNullOrEmpty(RangeUnit)) return "";
                 else return String.Format("({0} - {1}) {2}", RangeLow, RangeHigh, RangeUnit);
             }
             set
