@@ -415,10 +415,9 @@ namespace BrareLia.Module
                         }
                         else
                         {
-                            // The lower limit is compared with Math.Abs(minMin), not minMin, so
-                            // whether it moves depends on the magnitude of the new value, not its
-                            // sign.
-                            if (PictrueZoom.ChartAreas[0].AxisY.Minimum > Math.Abs(minMin))
+                            // The lower limit is compared with minMin itself, so it moves down
+                            // whenever the new value is lower, including below zero.
+                            if (PictrueZoom.ChartAreas[0].AxisY.Minimum > minMin)
                             {
                                 if (this.InvokeRequired)
                                 {
