@@ -423,7 +423,7 @@ namespace BrareLia.Module
                 }
                 // The plotted value is rounded to the channel's Decimal places, the same figure
                 // shown in the label and sent to the log.
-                DataPoint dp = new DataPoint(CollectCount, Round(Value, ChartParaInistance.ChannelItem.Decimal));
+                DataPoint dp = new DataPoint(CollectCount, Math.Round(Value, ChartParaInistance.ChannelItem.Decimal));
                 dp.Tag = Unit;
                 if (this.InvokeRequired)
                 {
