@@ -425,7 +425,7 @@ namespace BrareLia.Module
                         }
                         else
                         {
-                            if (PictrueZoom.ChartAreas[0].AxisY.Minimum > Math.Abs(minMin))
+                            if (PictrueZoom.ChartAreas[0].AxisY.Minimum > minMin)
                             {
                                 if (this.InvokeRequired)
                                 {
