@@ -399,7 +399,7 @@ namespace BrareLia.Module
                 }
                 // Y is the rounded value parsed back from its display string, so the curve shows
                 // the same precision as the label. The unit rides along in Tag.
-                DataPoint point = new DataPoint(CollectCount, Round(Value, ChartParaInistance.ChannelItem.Decimal));
+                DataPoint point = new DataPoint(CollectCount, double.Parse(Round(Value, ChartParaInistance.ChannelItem.Decimal)));
                 point.Tag = Unit;
                 if(this.InvokeRequired)
                 {
