@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
@@ -354,7 +355,7 @@ namespace BrareLia.Module
         {
             var temp = Math.Round(value, dicamal);
             // Fixed-point format keeps trailing zeros, so 2 decimals of 20.5 gives "20.50".
-            var numStr = string.Format("{0:F" + dicamal + "}", temp);
+            var numStr = string.Format(CultureInfo.InvariantCulture, "{0:F" + dicamal + "}", temp);
             return numStr;
         }
 
@@ -420,7 +421,7 @@ namespace BrareLia.Module
                             // Once counts are past 0, the Y range only widens to take in new
                             // values and never narrows here. A tight reset happens only when the
                             // largest count is 0.
-                            if (PictrueZoom.ChartAreas[0].AxisY.Minimum > Math.Abs(minMin))
+                            if (PictrueZoom.ChartAreas[0].AxisY.Minimum > minMin)
                             {
                                 if (InvokeRequired)
                                 {
