@@ -399,7 +399,7 @@ namespace BrareLia.Module
                 }
                 // The point is rounded to the same decimals as the label so the chart and the
                 // displayed value agree; the unit rides along in Tag.
-                DataPoint i = new DataPoint(CollectCount, Round(Value, ChartParaInistance.ChannelItem.Decimal));
+                DataPoint i = new DataPoint(CollectCount, Math.Round(Value, ChartParaInistance.ChannelItem.Decimal));
                 i.Tag = Unit;
                 if (this.InvokeRequired)
                 {
