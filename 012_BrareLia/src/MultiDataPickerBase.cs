@@ -79,15 +79,17 @@ namespace BrareLia
             }
             else
             {
-                // CanExcute is a by-value parameter, so once false this loop never sees it change
-                // and never returns. The member-flag variants below are the ones that can resume.
+                // CanExcute is a by-value parameter, so once false this loop never sees it change;
+                // it waits about delayMS and returns false. The member-flag variants below are the ones that can resume.
+                int waitedMS = 0;
                 while (true)
                 {
-                    if (CanExcute)
+                    if (CanExcute || waitedMS >= delayMS)
                     {
                         break;
                     }
                     Thread.Sleep(10);
+                    waitedMS += 10;
                 }
                 return false;
             }
@@ -209,9 +211,9 @@ namespace BrareLia
         {
             LogIIRecordTableAdapter recordAdapter = new LogIIRecordTableAdapter();
             recordAdapter.Connection = SQLiteDatabase.Instance.Connection;
-            // Both adapters share the singleton connection. The data transaction is committed
-            // before the record update runs, so a failed record update leaves the channel rows
-            // stored without an updated summary.
+            // Both adapters share the singleton connection, on which the data transaction nests in
+            // the record transaction: the channel rows are stored only when the record transaction
+            // commits, and rolling back either one ends both.
             SQLiteTransaction transaction1 = recordAdapter.Connection.BeginTransaction();
             ADT760ChannelDataTableAdapter adapter = new ADT760ChannelDataTableAdapter();
             adapter.Connection = SQLiteDatabase.Instance.Connection;
@@ -236,19 +238,22 @@ namespace BrareLia
 
                     // The record summary uses the last buffered row's time and buffer.Count/count
                     // as its row count, for example 40 rows over 4 channels gives 10. A count of 0
-                    // throws, and the catch then rolls back both transactions even after the data
-                    // transaction has committed. An empty buffer makes Last() throw as well.
+                    // throws, and the catch then rolls back the record transaction and the rows
+                    // with it. An empty buffer makes Last() throw as well.
                     int result = recordAdapter.UpdateQuery(buffer.Last().CollectTime,buffer.Count/count,"---","---", unit,"---", recordID);
                     if (result > 0)
                     {
                         transaction1.Commit();
+                    }
+                    else
+                    {
+                        transaction1.Rollback();
                     }
                 }
                 else
                 {
                     LogWrapper.Info("Rollback");
                     transaction1.Rollback();
-                    transaction.Rollback();
                 }
             }
             catch (Exception e1)
@@ -260,7 +265,6 @@ namespace BrareLia
                 }
 
                 if (transaction1 != null) transaction1.Rollback();
-                if (transaction != null) transaction.Rollback();
             }
         }
 
@@ -325,10 +329,10 @@ namespace BrareLia
                 }
                 RecordUpdateData recordUpdateData = null;
                 Dictionary<string, RecordUpdateData> dataDic = new Dictionary<string, RecordUpdateData>();
-                // The data is grouped by RecordID, but only the last buffer entry's group reaches
-                // UpdateQuery below. Count is raised only when a RecordID is first seen, so it
-                // stays at 1 per record. The max, min, average, unit and time are taken from the
-                // last entry of each record, not aggregated.
+                // The data is grouped by RecordID, and each group reaches UpdateQuery below.
+                // Count is raised only when a RecordID is first seen, so it stays at 1 per
+                // record. The max, min, average, unit and time are taken from the last entry of
+                // each record, not aggregated.
                 foreach (BufferPressureData b in buffer)
                 {
                     if (!dataDic.ContainsKey(b.RecordID))
@@ -357,20 +361,26 @@ namespace BrareLia
                 if (resultCount > 0)
                 {
                     transaction.Commit();
-                    // recordUpdateData is null when the buffer is empty. That case reaches here
-                    // only if ConvertToChannelData produced rows, and the resulting exception is
-                    // handled in the catch.
-                    int result = recordAdapter.UpdateQuery(recordUpdateData.LastestUpdateTime, recordUpdateData.Count, recordUpdateData.MaxValue, recordUpdateData.MinValue, recordUpdateData.Unit, recordUpdateData.AvgValue, recordUpdateData.RecordID);
+                    // Each record in dataDic gets its own summary update. An empty buffer leaves
+                    // dataDic empty, so no update runs and the record transaction is rolled back.
+                    int result = 0;
+                    foreach (RecordUpdateData r in dataDic.Values)
+                    {
+                        result += recordAdapter.UpdateQuery(r.LastestUpdateTime, r.Count, r.MaxValue, r.MinValue, r.Unit, r.AvgValue, r.RecordID);
+                    }
                     if (result > 0)
                     {
                         transaction1.Commit();
+                    }
+                    else
+                    {
+                        transaction1.Rollback();
                     }
                 }
                 else
                 {
                     LogWrapper.Info("Rollback");
                     transaction1.Rollback();
-                    transaction.Rollback();
                 }
             }
             catch (Exception e)
@@ -384,7 +394,6 @@ namespace BrareLia
                 }
 
                 if (transaction1 != null) transaction1.Rollback();
-                if (transaction != null) transaction.Rollback();
             }
         }
 
