@@ -76,8 +76,8 @@ namespace BrareLia.NetConn
 
                 // 设置分组标准
                 int yushu = ListVirtualNet.Count % NetDeviceHelper.MaxThreadCount;
-                // The number of batches is based on MaxThreadCount, while each batch is filled
-                // using ParallelActionCount.
+                // The number of batches is based on MaxThreadCount, and each batch is filled
+                // using MaxThreadCount.
                 int beishu = ListVirtualNet.Count / NetDeviceHelper.MaxThreadCount;
 
                 if (beishu == 0)
@@ -91,7 +91,7 @@ namespace BrareLia.NetConn
                     for (int i = 0; i < beishu; i++)
                     {
                         List<NetDeviceHelper> netIPs = new List<NetDeviceHelper>();
-                        for (int j = i * NetDeviceHelper.ParallelActionCount; j < (i + 1) * NetDeviceHelper.ParallelActionCount; j++)
+                        for (int j = i * NetDeviceHelper.MaxThreadCount; j < (i + 1) * NetDeviceHelper.MaxThreadCount; j++)
                         {
                             netIPs.Add(ListVirtualNet[j]);
                         }
@@ -103,7 +103,7 @@ namespace BrareLia.NetConn
 
                         // The last partial batch starts right after the last full batch. For
                         // example, with 23 endpoints and batches of 10, it holds items 20 to 22.
-                        for (int j = beishu * NetDeviceHelper.ParallelActionCount; j < ListVirtualNet.Count; j++)
+                        for (int j = beishu * NetDeviceHelper.MaxThreadCount; j < ListVirtualNet.Count; j++)
                         {
 
                             NetIP.Add(ListVirtualNet[j]);
@@ -123,7 +123,16 @@ namespace BrareLia.NetConn
                     {
                         // j is used only as a label in the log output. The shared list is passed
                         // through, so every thread adds to the same list.
-                        MultiThreadParameter tempParameter = new MultiThreadParameter(netDeviceList[i][j], j, ref ListMachines);
+                        MultiThreadParameter tempParameter;
+                        try
+                        {
+                            tempParameter = new MultiThreadParameter(netDeviceList[i][j], j, ref ListMachines);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogWrapper.Exception(ex);
+                            continue;
+                        }
                         UnExistMulti.Add(tempParameter);
                         tempParameter.ThreadStart();
                     }
@@ -336,6 +345,8 @@ namespace BrareLia.NetConn
 
                 // Branches are checked in order and the first match wins. MPC2 and PCB are matched
                 // against the upper-cased reply, while the others use the reply as received.
+                lock (ListMachineS)
+                {
                 if (NetDeviceHelper.StrsContains(NetDeviceHelper.MachineReturnTypeMPC2, type.ToUpper()))
                 {
                     ListMachineS.Add(IOComm.MPC2Machine.CreateSocket(virtualDevice.IP, virtualDevice.Port));
@@ -387,6 +398,7 @@ namespace BrareLia.NetConn
                 else if (NetDeviceHelper.StrsContains(NetDeviceHelper.MachineReturnTypePPI, type))
                 {
                     ListMachineS.Add(new IOComm.PPIMachine(virtualDevice.IP, virtualDevice.Port, true));
+                }
                 }
 
                 // A reply that matches nothing is still logged and still marks the thread
