@@ -597,7 +597,7 @@ namespace BrareLia.NetConn
             byte[] dataSameBytes = null;
             packageType = typeof(DataItem);
             packageSize = Marshal.SizeOf(packageType);
-            for (int k = 0; k < dataBytes.Length && k + 6 < dataBytes.Length; )
+            for (int k = 0; k < dataBytes.Length && k + 6 <= dataBytes.Length; )
             {
                 // The marker EB A5 A5 A7 is followed by a 9-byte shared block. Bytes 3 to 8 of
                 // that block are packed BCD, so 0x59 becomes 59.
