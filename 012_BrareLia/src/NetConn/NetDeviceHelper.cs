@@ -257,7 +257,10 @@ namespace BrareLia.NetConn
         /// </summary>
         public static List<MachineBase> CreatNetMachinesWithoutExist(NetDeviceHelper temp, MainForm mainform)
         {
-            ListMachines.Clear();
+            lock (ListMachines)
+            {
+                ListMachines.Clear();
+            }
             List<IAsyncResult> asyncResults = new List<IAsyncResult>();
 
             DateTime dt = DateTime.Now;
@@ -276,13 +279,17 @@ namespace BrareLia.NetConn
 
                     // Busy-waits until the probe completes or the elapsed seconds exceed
                     // ReadTypeDelay. Ports are therefore probed one at a time.
-                    while (!asyncResult.IsCompleted)
+                    while (!((SingleNetDevice)asyncResult.AsyncState).IsDone)
                     {
                         ts = DateTime.Now - dt;
                         if (ts.TotalSeconds > NetDeviceHelper.ReadTypeDelay)
                         {
                             break;
                         }
+                    }
+                    lock (ListMachines)
+                    {
+                        ((SingleNetDevice)asyncResult.AsyncState).IsAdd = false;
                     }
                     flag = false;
                     return ListMachines;
@@ -302,13 +309,17 @@ namespace BrareLia.NetConn
                 dt = DateTime.Now;
                 IAsyncResult asyncResult1 = GetMachine(temp.IP, port, flag1);
 
-                while (!asyncResult1.IsCompleted)
+                while (!((SingleNetDevice)asyncResult1.AsyncState).IsDone)
                 {
                     ts = DateTime.Now - dt;
                     if (ts.TotalSeconds > NetDeviceHelper.ReadTypeDelay)
                     {
                         break;
                     }
+                }
+                lock (ListMachines)
+                {
+                    ((SingleNetDevice)asyncResult1.AsyncState).IsAdd = false;
                 }
                 flag1 = false;
                 port++;
@@ -366,32 +377,36 @@ namespace BrareLia.NetConn
             string typeStr = singleNetDevice.Handle.EndInvoke(asyncResult);
 
             // When IsAdd is false the reply is still collected but nothing is added.
-            if (singleNetDevice.IsAdd)
+            lock (ListMachines)
             {
-                // Only these four lists are checked. One reply can match several lists and so add
-                // several machines for the same port.
-                bool isType211 = StrsContains(MachineReturnType211, typeStr);
-                bool isType273 = StrsContains(MachineReturnType273, typeStr);
-                bool isTypeType273 = StrsContains(MachineReturnTypePGC2, typeStr);
-                bool isType760 = StrsContains(MachineReturnType760, typeStr);
+                if (singleNetDevice.IsAdd)
+                {
+                    // Only these four lists are checked. One reply can match several lists and so add
+                    // several machines for the same port.
+                    bool isType211 = StrsContains(MachineReturnType211, typeStr);
+                    bool isType273 = StrsContains(MachineReturnType273, typeStr);
+                    bool isTypeType273 = StrsContains(MachineReturnTypePGC2, typeStr);
+                    bool isType760 = StrsContains(MachineReturnType760, typeStr);
 
-                if (isType211)
-                {
-                    ListMachines.Add(new NetConn211(singleNetDevice.IP, singleNetDevice.Port));
-                }
-                if (isType273)
-                {
-                    ListMachines.Add(new NetConn273(singleNetDevice.IP, singleNetDevice.Port));
-                }
-                if (isTypeType273)
-                {
-                    ListMachines.Add(new PGC2Machine(singleNetDevice.IP, singleNetDevice.Port));
-                }
-                if (isType760)
-                {
-                    ListMachines.Add(new HPCMachine(singleNetDevice.IP, singleNetDevice.Port));
+                    if (isType211)
+                    {
+                        ListMachines.Add(new NetConn211(singleNetDevice.IP, singleNetDevice.Port));
+                    }
+                    if (isType273)
+                    {
+                        ListMachines.Add(new NetConn273(singleNetDevice.IP, singleNetDevice.Port));
+                    }
+                    if (isTypeType273)
+                    {
+                        ListMachines.Add(new PGC2Machine(singleNetDevice.IP, singleNetDevice.Port));
+                    }
+                    if (isType760)
+                    {
+                        ListMachines.Add(new HPCMachine(singleNetDevice.IP, singleNetDevice.Port));
+                    }
                 }
             }
+            singleNetDevice.IsDone = true;
         }
 
         /// <summary>
@@ -422,6 +437,8 @@ namespace BrareLia.NetConn
             public int Port { get; set; }
 
             public bool IsAdd { get; set; }
+
+            internal volatile bool IsDone;
 
             public SingleNetDevice(string ip, int port, CreatInstanceAndGetTypeHandler handle, bool isAdd)
             {
