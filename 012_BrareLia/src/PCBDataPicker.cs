@@ -296,6 +296,7 @@ namespace BrareLia
             bool isReadNow = false;
             bool hasSerialErr = false;
             bool iSGiveValue = false;
+            bool collectorDone = false;
             // IsokRead is true when either read failed, so the first cycle can already count as
             // "no value". Doing one read here means the loop has real values before the reader
             // thread has produced any.
@@ -311,7 +312,7 @@ namespace BrareLia
             ////此处开启一个线程，专门读取数据
             Thread tRead = new Thread(new ThreadStart(() =>
                 {
-                    while (true)
+                    while (!collectorDone)
                     {
                         Thread.Sleep(10);
                         if (meterOffline)
@@ -633,6 +634,7 @@ namespace BrareLia
                 }
 
             }
+            collectorDone = true;
             try
             {
                 // Cleanup runs once the loop exits, and the picker then reports stopped.
