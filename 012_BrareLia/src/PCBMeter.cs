@@ -328,7 +328,8 @@ namespace BrareLia.Module {
 
                     this.DataPickerInstance.Log();
                 }
-            } catch {
+            } catch (Exception ex) {
+                LogWrapper.Exception(ex);
             } finally {
                 this.Waitting = false;
             }
@@ -1139,7 +1140,13 @@ namespace BrareLia.Module {
                 // Minimum..Maximum. Otherwise setting Value would fall outside the range.
                 int value = (int)Math.Round(timeValue, 0);
                 if (value >= this.progressBarEx1.Minimum && value <= this.progressBarEx1.Maximum) {
-                    this.progressBarEx1.Value = value;
+                    if (this.InvokeRequired) {
+                        this.Invoke((MethodInvoker)(() => {
+                            this.progressBarEx1.Value = value;
+                        }));
+                    } else {
+                        this.progressBarEx1.Value = value;
+                    }
 
                     // The whole seconds are split into hours, minutes and seconds. For example,
                     // 3725 gives 1 h, 2 min and 5 s, shown as 00:01:02:05.
