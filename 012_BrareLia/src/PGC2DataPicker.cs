@@ -200,7 +200,7 @@ namespace BrareLia
                 {
                     LogWrapper.Exception(ex);
                 }
-            } while (this.pressureGauge.Status != MeterStatus.Online || string.IsNullOrEmpty(this.pressure) || !this.pressure.Contains(":") || this.pressure.Length < 2);
+            } while (this.Running && (this.pressureGauge.Status != MeterStatus.Online || string.IsNullOrEmpty(this.pressure) || !this.pressure.Contains(":") || this.pressure.Length < 2));
         }
 
         public override void CycleReadMeasure()
