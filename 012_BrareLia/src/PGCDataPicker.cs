@@ -379,7 +379,7 @@ namespace BrareLia
 					LogWrapper.Exception(ex);
 				}
 
-			} while (string.IsNullOrEmpty(readStr) || !readStr.Contains(":") || readStr.Length < 2);
+			} while (Running && !MeterControl.IsDisposed && (string.IsNullOrEmpty(readStr) || !readStr.Contains(":") || readStr.Length < 2));
 			LogWrapper.Info("ReadPressure:END");
 			while (true)
 			{
