@@ -198,8 +198,8 @@ namespace BrareLia
                     bool b1 = DataAccess.LogIIRecord.Instance.Add(record);
 
                     // Channel infos are kept on the picker because ConvertToChannelData later
-                    // looks up each channel's info ID here; a channel missing from this map throws
-                    // there.
+                    // looks up each channel's info ID here; a channel missing from this map is
+                    // skipped there.
                     this.ChannelInfos = this.ConvertToChannelInfo(gg, record);
 
                     bool b2 = true;
@@ -279,6 +279,8 @@ namespace BrareLia
                     this.MachineInstance.AbortIOComm = true;
                 }
 
+                this.Running = false;
+
                 bool result = true;
                 if (this.MachineInstance != null) this.MachineInstance.Dispose();
 
@@ -313,8 +315,8 @@ namespace BrareLia
 
                 this.CycleReadMeasure();
 
-                // DeviceChange runs only when the loop ends normally; if Open or the loop throws,
-                // the catch skips it and the machine is not disposed here.
+                // DeviceChange runs when the loop ends normally; if Open or the loop throws,
+                // the catch runs it and clears Running.
                 this.DeviceChange();
 
                 this.IsStop = true;
@@ -324,6 +326,8 @@ namespace BrareLia
             catch (Exception ex)
             {
                 LogWrapper.Exception(ex);
+                this.Running = false;
+                this.DeviceChange();
             }
         }
 
@@ -406,7 +410,7 @@ namespace BrareLia
 
                 // The three collections are cleared before they are refilled, so a channel that is
                 // missing from this read disappears from MeterInfo instead of keeping its old
-                // value. An exception later in the method leaves them partly filled.
+                // value. An exception in the method leaves them empty.
                 this.MeterControl.MeterInfo.Pressures.Clear();
                 this.MeterControl.MeterInfo.Temperatures.Clear();
                 this.MeterControl.MeterInfo.Humiditys.Clear();
@@ -439,6 +443,9 @@ namespace BrareLia
             catch (Exception ex)
             {
                 LogWrapper.Exception(ex);
+                this.MeterControl.MeterInfo.Pressures.Clear();
+                this.MeterControl.MeterInfo.Temperatures.Clear();
+                this.MeterControl.MeterInfo.Humiditys.Clear();
                 return false;
             }
         }
@@ -737,7 +744,7 @@ namespace BrareLia
                 IEnumerable<SelectChannelType> ps = this.MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.P);
                 foreach (SelectChannelType p in ps)
                 {
-                    if (this.MeterControl.DicChartPoints.ContainsKey(p.ChannelType) && gauge.Pressures.ContainsKey(p.ChannelType))
+                    if (this.MeterControl.DicChartPoints.ContainsKey(p.ChannelType) && gauge.Pressures.ContainsKey(p.ChannelType) && adt760.ChannelInfos.ContainsKey(p.ChannelType))
                     {
                         ChannelDataStruct channel = new ChannelDataStruct();
                         channel.ID = this.UpdateID();
@@ -752,7 +759,7 @@ namespace BrareLia
                 IEnumerable<SelectChannelType> ts = this.MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.T);
                 foreach (SelectChannelType t in ts)
                 {
-                    if (this.MeterControl.DicChartPoints.ContainsKey(t.ChannelType) && gauge.Temperatures.ContainsKey(t.ChannelType))
+                    if (this.MeterControl.DicChartPoints.ContainsKey(t.ChannelType) && gauge.Temperatures.ContainsKey(t.ChannelType) && adt760.ChannelInfos.ContainsKey(t.ChannelType))
                     {
                         ChannelDataStruct channel = new ChannelDataStruct();
                         channel.ID = this.UpdateID();
@@ -767,7 +774,7 @@ namespace BrareLia
                 IEnumerable<SelectChannelType> hs = this.MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.H);
                 foreach (SelectChannelType h in hs)
                 {
-                    if (this.MeterControl.DicChartPoints.ContainsKey(h.ChannelType) && gauge.Humiditys.ContainsKey(h.ChannelType))
+                    if (this.MeterControl.DicChartPoints.ContainsKey(h.ChannelType) && gauge.Humiditys.ContainsKey(h.ChannelType) && adt760.ChannelInfos.ContainsKey(h.ChannelType))
                     {
                         ChannelDataStruct channel = new ChannelDataStruct();
                         channel.ID = this.UpdateID();
