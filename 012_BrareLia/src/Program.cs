@@ -21,7 +21,7 @@ using System.IO;
 namespace BrareLia
 {
     /// <summary>
-    /// Startup sequence. Main ignores the results of the first five steps. Only ConfirmSignIn,
+    /// Startup sequence. Main ignores the results of the other steps. Only ConfirmSignIn,
     /// UpdateDatabase and CertificateSoftware can stop the start.
     /// </summary>
     static class Program
@@ -71,6 +71,8 @@ namespace BrareLia
             // localized message boxes.
             StartSoftware();
             InitializeLog();
+            if (!ConfirmSignIn())
+                return;
             MigrateDBAndConfig();
             InitializeLanguage();
             // The database restore runs before UpdateDatabase, so a restored file is upgraded like
@@ -79,10 +81,8 @@ namespace BrareLia
 
             InitializeMainform();
 
-            // The steps above run before the single-instance check, so a second copy also executes
-            // them.
-            if (!ConfirmSignIn())
-                return;
+            // Only the exception handler and log setup run before the single-instance check, so a
+            // second copy stops before touching any data.
             SetFilesNormalAttribute();
             if (!UpdateDatabase())
                 return;
@@ -399,6 +399,7 @@ namespace BrareLia
                 mutex = new Mutex(false, Assembly.GetExecutingAssembly().FullName);
                 if (!mutex.WaitOne(500))
                 {
+                    InitializeLanguage();
                     MessageBox.Show(LangService.Resources["Program_MultiOpenPrompt"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
