@@ -289,8 +289,9 @@ namespace BrareLia.Module
 	{
 	}
 	}
-	catch
+	catch (Exception ex)
 	{
+	LogWrapper.Exception(ex);
 	}
 	finally
 	{
@@ -1234,7 +1235,17 @@ namespace BrareLia.Module
 	int progressValue = (int)Math.Round(timeValue, 0);
 	if (progressValue >= progressBarEx1.Minimum && progressValue <= progressBarEx1.Maximum)
 	{
+	if (InvokeRequired)
+	{
+	Invoke(new MethodInvoker(() =>
+	{
 	progressBarEx1.Value = progressValue;
+	}));
+	}
+	else
+	{
+	progressBarEx1.Value = progressValue;
+	}
 	//日志时间显示日时分秒
 	int timespan = (int)timeValue;
 	// Splits elapsed seconds into hours, minutes and seconds, for example 3725 becomes 1, 2 and 5;
