@@ -329,13 +329,14 @@ namespace BrareLia
         }
 
         /// <summary>
-        /// Waits until a reading has the form value:unit. It does not check Running, so it keeps
-        /// polling for as long as the gauge sends no valid reply.
+        /// Waits until a reading has the form value:unit. It stops once Running is cleared, and
+        /// otherwise keeps polling for as long as the gauge sends no valid reply.
         /// </summary>
         public override void AdvanceReadMeasure()
         {
             do
             {
+                if (!Running) { break; }
                 try
                 {
                     System.Threading.Thread.Sleep(20);
