@@ -188,6 +188,7 @@ namespace BrareLia
             bool isReadNow = false;
             bool readPaused = false;
             bool isGivingValue = false;
+            object handOverLock = new object();
 
             // The first read happens synchronously so the loop below starts with data before the
             // background reader has produced anything; a failed read here sets isReadError and the
@@ -208,9 +209,8 @@ namespace BrareLia
             // progress.
             var readThread = new Thread(() =>
             {
-                // This reader loop never exits, even after Running goes false; it is a background
-                // thread, so it ends only with the process.
-                while (true)
+                // This reader loop ends once Running goes false or the meter control is disposed.
+                while (Running && !MeterControl.IsDisposed)
                 {
                     System.Threading.Thread.Sleep(10);
                     if (meterOffline)
@@ -254,18 +254,29 @@ namespace BrareLia
                     // The read is retried every 10 ms until the main loop is not copying values
                     // out, so a new read never overwrites the lists while they are being handed
                     // over.
-                    while (!isOk)
+                    while (!isOk && Running)
                     {
                         if (!isGivingValue)
                         {
+                            lock (handOverLock)
+                            {
                             #region  读取方法内容
                             isReadNow = true;
+                            try
+                            {
                             IsokRead = !MeterControl.IsCanGetValidChannelInfo(out newChannelListRead, out displayUnitReadNow)
                         || !MeterControl.IsCanGetAllChnnelsData(out allDataRead);
+                            }
+                            catch (Exception ex)
+                            {
+                                LogWrapper.Exception(ex);
+                                IsokRead = true;
+                            }
 
                             isOk = true;
                             isReadNow = false;
                             #endregion
+                            }
                         }
                         System.Threading.Thread.Sleep(10);
                     }
@@ -278,8 +289,10 @@ namespace BrareLia
                 System.Threading.Thread.Sleep(10);
                 // Results are taken over only when the reader is not in the middle of a read, so
                 // channel list, unit and data always come from the same read.
-                if (!isReadNow && !readPaused)
+                if (!isReadNow && !readPaused && Monitor.TryEnter(handOverLock))
                 {
+                    try
+                    {
                     isGivingValue = true;
                     isReadError = IsokRead;
                     channelList = newChannelListRead;
@@ -288,6 +301,11 @@ namespace BrareLia
                     // displayUnit and never in raw Celsius unless the unit is °C.
                     allData = convertCtoUnit(allDataRead, displayUnitReadNow, newChannelListRead);
                     isGivingValue = false;
+                    }
+                    finally
+                    {
+                        Monitor.Exit(handOverLock);
+                    }
                 }
                 try
                 {
@@ -478,8 +496,9 @@ namespace BrareLia
                     }
                 }
             }
-            // The device connection is released only after the loop ends, so the reader thread can
-            // still be using it right up to then.
+            // The device connection is released only after the loop ends and the reader thread has
+            // finished.
+            readThread.Join();
             try
             {
                 if (this.machine != null)
