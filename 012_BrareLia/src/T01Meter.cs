@@ -733,10 +733,9 @@ namespace BrareLia.Module
                     control.MinValue = value;
                 }
                 control.SumValue += value;
-                // SumValue is replaced by a rounded running figure: previous 20 + value 22 with
-                // Count 2 gives 21. The next point adds to 21, not to 42, so this is not a true
-                // sum.
-                control.SumValue = Math.Round(control.SumValue / source.Collection.Count, control.ChartParaInistance.ChannelItem.Decimal);
+                // AvgValue is the running sum over the series Count, rounded to the channel's
+                // decimals: previous 20 + value 22 with Count 2 gives 21.
+                control.AvgValue = Math.Round(control.SumValue / source.Collection.Count, control.ChartParaInistance.ChannelItem.Decimal);
             }
             // Non-short-circuit & on bools: both sides are evaluated, and the result is the same
             // as &&.
@@ -1450,7 +1449,17 @@ namespace BrareLia.Module
                 // ProgressBar.Value would throw for them.
                 if (nvalue >= progressBarEx1.Minimum && nvalue <= progressBarEx1.Maximum)
                 {
-                    progressBarEx1.Value = nvalue;
+                    if (this.InvokeRequired)
+                    {
+                        this.Invoke(new MethodInvoker(() =>
+                        {
+                            progressBarEx1.Value = nvalue;
+                        }));
+                    }
+                    else
+                    {
+                        progressBarEx1.Value = nvalue;
+                    }
                     int intLogDurationSeconds = (int)timeValue;
                     // Elapsed seconds split into h:m:s: 3725 s gives 1 h, 2 min, 5 s. The day
                     // field in the elapsed line is always 00.
