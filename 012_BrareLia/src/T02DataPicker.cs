@@ -503,7 +503,7 @@ namespace BrareLia
                 Thread.Sleep(delayMS);
                 return true;
             }
-            while (true)
+            while (CanExcute)
             {
                 if (CanExcute)
                 {
