@@ -38,7 +38,6 @@ namespace BrareLia.Module
         /// <param name="gauge">The gauge to display</param>
         public T02Meter(Gauge gauge):this()
         {
-            InitializeComponent();
             LoadDecimalSetting();
             SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             UpdateStyles();
