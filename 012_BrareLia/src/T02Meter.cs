@@ -764,7 +764,7 @@ namespace BrareLia.Module
         values.Reverse();
         int startIndex = 0;
         // Skips samples the line already has. Only ticks later than the last plotted point are
-        // kept. If none is later, startIndex stays 0 and the whole batch is taken again.
+        // kept. If none is later, the whole batch is skipped.
         if (linex.DataSource.Collection.Count > 0)
         {
           DateTime time = linex.DataSource.Collection.Last().TimeAt;
@@ -772,6 +772,10 @@ namespace BrareLia.Module
           if (nextTick != null)
           {
             startIndex = ticks.IndexOf(nextTick);
+          }
+          else
+          {
+            startIndex = ticks.Count;
           }
         }
 
