@@ -245,7 +245,7 @@ namespace BrareLia
                     // false.
                     Thread ReadThread = new Thread(() =>
                     {
-                        while (true)
+                        while (Running && !MeterControl.IsDisposed)
                         {
                             // The pacing here follows the main loop's pacing, so the reader polls
                             // about as often as the results are used.
