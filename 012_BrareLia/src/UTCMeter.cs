@@ -393,9 +393,25 @@ namespace BrareLia.Module
             if (LogFlag && this.DataPicker != null && this.DataPicker.CollectSetting != null && !this.DataPicker.CollectSetting.NoSetTestTime)
             {
                 int fromBusyValue = (int)Math.Round(timeValue, 0);
-                if (fromBusyValue >= this.progressBarEx1.Minimum && fromBusyValue <= this.progressBarEx1.Maximum)
+                bool inRange = false;
+                System.Windows.Forms.MethodInvoker setProgress = () =>
                 {
-                    this.progressBarEx1.Value = fromBusyValue;
+                    inRange = fromBusyValue >= this.progressBarEx1.Minimum && fromBusyValue <= this.progressBarEx1.Maximum;
+                    if (inRange)
+                    {
+                        this.progressBarEx1.Value = fromBusyValue;
+                    }
+                };
+                if (this.InvokeRequired)
+                {
+                    this.Invoke(setProgress);
+                }
+                else
+                {
+                    setProgress();
+                }
+                if (inRange)
+                {
 
                     // Elapsed seconds split into h:m:s, e.g. 3725 s gives 1 h, 2 min, 5 s, shown
                     // as "00:01:02:05". The leading 00 is a fixed day field, so values of 24 h or
@@ -1353,7 +1369,7 @@ namespace BrareLia.Module
                     control.MinValue = value;
                 }
                 control.SumValue += value;
-                control.SumValue = Math.Round((double)(control.SumValue) / source.Collection.Count, control.ChartParaInistance.ChannelItem.Decimal);
+                control.AvgValue = Math.Round((double)(control.SumValue) / source.Collection.Count, control.ChartParaInistance.ChannelItem.Decimal);
             }
 
 
