@@ -263,7 +263,7 @@ namespace BrareLia
                     // Maximum is whole minutes times 100, so Value steps in hundredths of a
                     // minute. The integer division drops partial minutes: TotalSeconds 150 gives 2
                     // * 100 = 200, not 250.
-                    progressBarEx1.Maximum = ((dataPicker.CollectSetting.TotalSeconds / 60) * 100);
+                    progressBarEx1.Maximum = (((dataPicker.CollectSetting ?? MainForm.CollectSetting).TotalSeconds / 60) * 100);
                     progressBarEx1.Value = 0;
                 }
                 else
@@ -681,7 +681,7 @@ namespace BrareLia
                     if (startup)
                     {
                         progressBarEx1.Minimum = 0;
-                        progressBarEx1.Maximum = ((dataPicker.CollectSetting.TotalSeconds / 60) * 100);
+                        progressBarEx1.Maximum = (((dataPicker.CollectSetting ?? MainForm.CollectSetting).TotalSeconds / 60) * 100);
                         progressBarEx1.Value = 0;
                         ClearCurve();
                         InitCurveScale();
@@ -716,7 +716,7 @@ namespace BrareLia
                     Waitting = true;
                     
                     progressBarEx1.Minimum = 0;
-                    progressBarEx1.Maximum = ((dataPicker.CollectSetting.TotalSeconds / 60) * 100);
+                    progressBarEx1.Maximum = (((dataPicker.CollectSetting ?? MainForm.CollectSetting).TotalSeconds / 60) * 100);
                     progressBarEx1.Value = 0;
                     ClearCurve();
                     InitCurveScale();
