@@ -552,8 +552,8 @@ namespace BrareLia
                     this.btnLog.Image = Properties.Resources.ballred;
 
                     this.progressBarEx1.Minimum = 0;
-                    // This sets the maximum in raw seconds, while Log, ReCollect and
-                    // ApplyChartStyle use TotalSeconds / 60 * 100.
+                    // This sets the maximum in raw seconds, as ReCollect and ApplyChartStyle do,
+                    // while Log uses TotalSeconds / 60 * 100.
                     this.progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                     this.progressBarEx1.Value = 0;
                 }
@@ -617,10 +617,9 @@ namespace BrareLia
                 if (LogFlag & reset)
                 {
                     this.progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
-                    // Integer division scales the bar as whole minutes times 100. For example, 150
-                    // s gives 2 * 100 = 200. The value is clamped first so it never exceeds the
-                    // new maximum.
-                    var maximum=(DataPickerInstance.CollectSetting.TotalSeconds/60)*100;
+                    // The bar is scaled in seconds, matching the elapsed-seconds values. The value
+                    // is clamped first so it never exceeds the new maximum.
+                    var maximum=DataPickerInstance.CollectSetting.TotalSeconds;
                     if (progressBarEx1.Value > maximum)
                     {
                         progressBarEx1.Value = maximum;
@@ -806,7 +805,7 @@ namespace BrareLia
                         ChartPressure.OriTime = DateTime.Now;
 
                         progressBarEx1.Minimum = 0;
-                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds/60*100;
+                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                         progressBarEx1.Value = 0;
 
                         ClearCurve();
