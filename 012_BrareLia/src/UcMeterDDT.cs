@@ -652,7 +652,7 @@ namespace BrareLia.Module
                 if (this.LogFlag & reset)
                 {
                     progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
-                    int max = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    int max = DataPickerInstance.CollectSetting.TotalSeconds;
                     // The value is clamped before the maximum is lowered, so a shorter test time
                     // never leaves Value above Maximum.
                     if (progressBarEx1.Value > max)
@@ -912,9 +912,10 @@ namespace BrareLia.Module
                 SelectChannelType selectChannelType = new SelectChannelType();
                 selectChannelType.ChannelType = channel;
                 selectChannelType.Checked = true;
-                // The colour is chosen by position in the list. There are 8 colours, so a device
-                // that reports more than 8 channels would index past the end.
-                selectChannelType.LineColor = System.Windows.Media.Color.FromArgb(colors[selectChannelTypes.Count].A, colors[selectChannelTypes.Count].R, colors[selectChannelTypes.Count].G, colors[selectChannelTypes.Count].B);
+                // The colour is chosen by position in the list. There are 8 colours, and they
+                // repeat from the first for any channel past the eighth.
+                Color lineColor = colors[selectChannelTypes.Count % colors.Count];
+                selectChannelType.LineColor = System.Windows.Media.Color.FromArgb(lineColor.A, lineColor.R, lineColor.G, lineColor.B);
                 switch (channel)
                 {
                     case LogIIChannelType.TCA:
