@@ -684,7 +684,7 @@ namespace BrareLia.Module
             if (this.LogFlag & reset)
             {
                 this.progressBarEx1.Visible = !this.DataPickerInstance.CollectSetting.NoSetTestTime;
-                int num = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                int num = this.DataPickerInstance.CollectSetting.TotalSeconds;
                 // Value is clamped before Maximum is lowered so it never lies above the new range.
                 // For example, at value 5000 with a new Maximum of 3000, the bar shows 3000.
                 if (this.progressBarEx1.Value > num)
@@ -1048,7 +1048,7 @@ namespace BrareLia.Module
                                 // unit differs, the old points are dropped and auto-trace is
                                 // switched on so the axis rescales for the new unit.
                                 TimeAxisLineChartPolyLine<TimeAxisLineChartPoint> lineChartPolyLine = this.ChartPressure.Lines.FirstOrDefault((x) => x.Name == LangService.Resources["ChartView_Pressure"] + "_" + LangService.Resources["AtmP"]);
-                                if (!string.IsNullOrEmpty(lineChartPolyLine.LastPointText))
+                                if (!string.IsNullOrEmpty(lineChartPolyLine.LastPointText) && pGauge.Pressures.ContainsKey(LogIIChannelType.ATM))
                                 {
                                     string unitName = lineChartPolyLine.LastPointText.Substring(lineChartPolyLine.LastPointText.IndexOf(' ') + 1);
                                     if (unitName != pGauge.Pressures[LogIIChannelType.ATM].Unit.Display)
