@@ -289,7 +289,7 @@ namespace BrareLia.Module
                 // This runs only while recording and when a reset is asked for. Otherwise the
                 // chart style is left unchanged.
                 this.progressBarEx1.Visible = !base.DataPickerInstance.CollectSetting.NoSetTestTime;
-                int maximum = (base.DataPickerInstance.CollectSetting.TotalSeconds / 60) * 100;
+                int maximum = base.DataPickerInstance.CollectSetting.TotalSeconds;
                 // Value is lowered before Maximum so it never sits above the new end of the range.
                 if (this.progressBarEx1.Value > maximum)
                 {
