@@ -278,6 +278,7 @@ namespace BrareLia.DBUpgrade
                     string errorSql = sr.ReadLine();
                     if (string.IsNullOrEmpty(errorSql))
                     {
+                        trans.Rollback();
                         return false;
                     }
                     while (!string.IsNullOrEmpty(errorSql))
