@@ -584,7 +584,7 @@ namespace BrareLia.BizLogic
             {
                 // Column 0 is the text to find and column 1 the replacement. This is a plain
                 // string replace over the whole Table XML, so keys must not occur elsewhere in it.
-                xmlTable.InnerXml = xmlTable.InnerXml.Replace(unregularData.Rows[i][0].ToString(), unregularData.Rows[i][1].ToString());
+                xmlTable.InnerXml = xmlTable.InnerXml.Replace(unregularData.Rows[i][0].ToString(), System.Security.SecurityElement.Escape(unregularData.Rows[i][1].ToString()));
             }
 
             //多Sheet导，复制一个空Sheet，以便后面循环新增
@@ -604,7 +604,6 @@ namespace BrareLia.BizLogic
                 //每导出65,000行，后导新的Sheet
                 if (i % MAX_EXPORTROWS == 0 && i != 0 && i + 1 != regularData.Rows.Count)//因为i最大值是dt.Rows.Count - 1
                 {
-                    i++;//防止生成两个Sheet.因为前一个Sheet刚导出i + 1行
                     int sheetCount = i / MAX_EXPORTROWS + 1;
                     XmlNode newSheet = worksheetTemplete.Clone();
                     newSheet.Attributes["ss:Name"].Value = "Sheet" + sheetCount.ToString();//设置Sheet名称
