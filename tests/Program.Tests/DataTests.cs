@@ -70,6 +70,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Upgrade_PastAScriptThatStartsWithABlankLine_AppliesTheScriptsAfterIt()
+        {
+            string scripts = Path.Combine(Dir, "blankscripts");
+            Directory.CreateDirectory(scripts);
+            foreach (string f in Directory.GetFiles(Scripts, "DataV2*.sql")) File.Copy(f, Path.Combine(scripts, Path.GetFileName(f)), true);
+            File.WriteAllText(Path.Combine(scripts, "DataV2_998.00.000.sql"), "\nINSERT INTO SystemSet (Name, Value, SubClass) VALUES ('Blank', '1', 'Probe');\n");
+            File.WriteAllText(Path.Combine(scripts, "DataV2_999.00.000.sql"), "INSERT INTO SystemSet (Name, Value, SubClass) VALUES ('Probe', '1', 'Probe');\n");
+
+            string file = NewDatabase("upgrade-blank.db3", scripts);
+            Assert.Equal("999.00.000", Scalar(file, "SELECT Value FROM T_DBVersions WHERE Name = @p0", "Version"));
+            Assert.Equal(1L, Scalar(file, "SELECT COUNT(*) FROM SystemSet WHERE Name = @p0", "Probe"));
+        }
+
+        [Fact]
         public void Record_WithReadings_IsReadBack_AndDeletedWithThem()
         {
             Biz.LogIIRecord record = new Biz.LogIIRecord { RecordID = "REC-1", SerialNumber = "SN1", StartDateTime = T0, EndDateTime = T0, Range = "(0-60)kPa" };

@@ -108,6 +108,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Xml_OfARecordNamedWithAnAmpersand_AndOfMoreThanOneSheetOfReadings_KeepsTheNameAndEveryReading()
+        {
+            DataTable info = AddRecord("EXP-3", "SN-X3");
+            info.Rows[4][1] = "Tank A&B <1>";
+            foreach (DataRow row in info.Rows) row[0] = "*_*" + row[0] + "*_*";
+            DataTable readings = new DataTable();
+            foreach (string c in Columns) readings.Columns.Add(c);
+            for (int i = 1; i <= ExportHelper.MAX_EXPORTROWS + 2; i++) readings.Rows.Add(i.ToString(), "t", "1.5", "kPa", "20.1");
+            string xml = Path.Combine(Host.Home, "split.xml");
+            File.Copy(Path.Combine(Templates, "XMLTemplatesEN.xml"), xml, true);
+
+            Assert.True(ExportHelper.DataTableToExcelXml(readings, info, Columns, xml));
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(xml);
+            Assert.Contains("Tank A&B <1>", doc.InnerText);
+            // Reading 65002 (row index 65001) starts the second sheet.
+            Assert.Contains(">" + (ExportHelper.MAX_EXPORTROWS + 2) + "<", File.ReadAllText(xml));
+        }
+
+        [Fact]
         public void MergedExport_OfTwoRecords_HasAReportWithItsChartsAndADataSheetForEach()
         {
             AddRecord("EXP-SNA", "SNA");
