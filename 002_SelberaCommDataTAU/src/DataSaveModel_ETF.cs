@@ -496,7 +496,7 @@ namespace Selbera.Comm.Data.TAU
         }
 
         private double _cjc = double.NaN;
-        [ProtoMember(4)]
+        [ProtoMember(4, IsRequired = true)]
         public double CJC
         {
             get { return _cjc; }

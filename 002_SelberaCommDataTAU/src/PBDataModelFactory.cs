@@ -470,7 +470,7 @@ namespace Selbera.Comm.Data.TAU
             _ref2Value = double.NaN;
         }
         private double _ref1Value = double.NaN;
-        [ProtoMember(1)]
+        [ProtoMember(1, IsRequired = true)]
         public double Ref1Value
         {
             get { return _ref1Value; }
@@ -479,7 +479,7 @@ namespace Selbera.Comm.Data.TAU
             private set { _ref1Value = value; }
         }
         private double _ref2Value = double.NaN;
-        [ProtoMember(2)]
+        [ProtoMember(2, IsRequired = true)]
         public double Ref2Value
         {
             get { return _ref2Value; }
