@@ -120,7 +120,7 @@ namespace BrareLia.BizLogic
            {
                // lang is a culture name such as "zh-CN". An unknown name makes the CultureInfo
                // constructor throw, which ends in an empty string here.
-               string str = Resources.ResourceManager.GetString(name, new CultureInfo(lang));
+               string str = (this.manager ?? Resources.ResourceManager).GetString(name, new CultureInfo(lang));
                return str;
            }
            catch (Exception ex)
@@ -140,7 +140,7 @@ namespace BrareLia.BizLogic
         {
             try
             {
-                return Resources.ResourceManager.GetString(name, culture);
+                return (this.manager ?? Resources.ResourceManager).GetString(name, culture);
             }
             catch (Exception ex)
             {
