@@ -108,23 +108,30 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Xml_OfARecordNamedWithAnAmpersand_AndOfMoreThanOneSheetOfReadings_KeepsTheNameAndEveryReading()
+        public void XmlExport_KeepsARecordFieldHoldingAnAmpersand_AndTheReadingAfterTheSheetSplit()
         {
-            DataTable info = AddRecord("EXP-3", "SN-X3");
-            info.Rows[4][1] = "Tank A&B <1>";
-            foreach (DataRow row in info.Rows) row[0] = "*_*" + row[0] + "*_*";
             DataTable readings = new DataTable();
             foreach (string c in Columns) readings.Columns.Add(c);
-            for (int i = 1; i <= ExportHelper.MAX_EXPORTROWS + 2; i++) readings.Rows.Add(i.ToString(), "t", "1.5", "kPa", "20.1");
-            string xml = Path.Combine(Host.Home, "split.xml");
-            File.Copy(Path.Combine(Templates, "XMLTemplatesEN.xml"), xml, true);
+            for (int i = 1; i <= 65002; i++) readings.Rows.Add("M" + i, "2024-06-01 09:00:00", "1.5", "kPa", "20.1");
+            DataTable marked = new DataTable();
+            marked.Columns.Add("C1");
+            marked.Columns.Add("C2");
+            marked.Rows.Add("*_*SerialNumber*_*", "SN-L A&B <1>");
 
-            Assert.True(ExportHelper.DataTableToExcelXml(readings, info, Columns, xml));
-            var doc = new System.Xml.XmlDocument();
-            doc.Load(xml);
-            Assert.Contains("Tank A&B <1>", doc.InnerText);
-            // Reading 65002 (row index 65001) starts the second sheet.
-            Assert.Contains(">" + (ExportHelper.MAX_EXPORTROWS + 2) + "<", File.ReadAllText(xml));
+            // Without and with the record's fields, as the data manager exports: a field keeps & and <, and sheet 2 starts
+            // after reading 65,001.
+            string plain = Path.Combine(Host.Home, "long.xml"), withFields = Path.Combine(Host.Home, "longfields.xml");
+            File.Copy(Path.Combine(Templates, "XMLTemplatesEN.xml"), plain, true);
+            File.Copy(Path.Combine(Templates, "XMLTemplatesEN.xml"), withFields, true);
+            Assert.True(ExportHelper.DataTableToExcelXml(readings, Columns, plain));
+            Assert.True(ExportHelper.DataTableToExcelXml(readings, marked, Columns, withFields));
+            foreach (string xml in new[] { plain, withFields })
+            {
+                string text = File.ReadAllText(xml);
+                Assert.Contains(">M65001<", text);
+                Assert.Contains(">M65002<", text);
+            }
+            Assert.Contains("SN-L A&amp;B &lt;1&gt;", File.ReadAllText(withFields));
         }
 
         [Fact]

@@ -98,6 +98,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Patrol_StoppedWhileDiscoveryIsPaused_Ends()
+        {
+            using (var form = new MainForm(BrareLia.Registeration.DeployVersionEnum.TrialDemo))
+            {
+                Field<RibbonButton>(form, "ribDiscover").Checked = false;
+                var scan = new WirelessScan(form);
+                var patrol = new System.Threading.Thread(scan.RuntimePatrol) { IsBackground = true };
+                patrol.Start();
+                DpgTests.Until(() => Field<bool>(scan, "Running"));
+                scan.StopPatrol();
+                Assert.True(patrol.Join(5000));
+            }
+        }
+
+        [Fact]
         public void Gauge_ReadsItsSerialRangeAndDriftingValue_AndItsMeterLogsIt()
         {
             DPGWMachine machine = DPGWMachine.GetInstance();
