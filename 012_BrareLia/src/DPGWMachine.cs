@@ -1301,10 +1301,9 @@ namespace BrareLia
             byte[] dataInfo = null;
             t = typeof(DataItemW);
             size = Marshal.SizeOf(t);
-            // Each record is 7 bytes, but the marker check reads up to i+3 and the header copy
-            // reads i+4..i+11, so the loop stops once fewer than 8 bytes remain. Any trailing
-            // record shorter than that is dropped.
-            for (int i = 0; i < data.Length && i + 7 < data.Length; )
+            // Each record is 7 bytes, so the loop stops once fewer than 7 bytes remain. Any
+            // trailing record shorter than that is dropped.
+            for (int i = 0; i < data.Length && i + 7 <= data.Length; )
             {
                 // A block of four fixed marker bytes starts a new header. The 8 bytes after it
                 // become the prefix of every following record until the next marker, and the whole

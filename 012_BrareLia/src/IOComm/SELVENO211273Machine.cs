@@ -906,7 +906,7 @@ namespace BrareLia.IOComm
             size = Marshal.SizeOf(packageType);
             for (int i = 0; i < allBytes.Length; )
             {
-                if (i + 6 >= allBytes.Length) break;
+                if (i + 6 > allBytes.Length) break;
                 // The marker EB A5 A5 A7 opens a 9-byte header that sets the date part for the
                 // records that follow. Header bytes 3 to 8 are BCD and are turned into binary, for
                 // example 0x59 becomes 5*10+9 = 59. Each header takes 13 bytes in total.
