@@ -756,11 +756,13 @@ namespace BrareLia.IOComm
 
             #region 依次将data添加到列表组成数据列表
 
-            byte[] buffers = new byte[80 * pgDictionary.Count];
-            // Packages are joined in order 1..Count by key, so this relies on the keys being
-            // exactly 1..allCount; a package number outside that range makes the lookup throw.
-            for (int i = 1; i <= pgDictionary.Count; i++)
+            byte[] buffers = new byte[80 * allCount];
+            // Packages are joined in order 1..allCount by key; numbers outside that range are
+            // ignored, and a missing one fails the download.
+            for (int i = 1; i <= allCount; i++)
             {
+                if (!pgDictionary.ContainsKey(i))
+                    return null;
                 Package pg = pgDictionary[i];
                 Array.Copy(pg.Data, 0, buffers, (i - 1) * 80, pg.Data.Length);
             }
