@@ -580,12 +580,16 @@ namespace BrareLia.NetConn
                 return null;
             }
 
-            // Payloads are joined in packet-number order starting at 1. This relies on the keys
-            // being exactly 1..Count, otherwise the dictionary lookup throws.
-            byte[] dataBytes = new byte[80 * packages.Count];
+            // Payloads are joined in packet-number order 1..packetCount; numbers outside that
+            // range are ignored, and a missing one fails the download.
+            byte[] dataBytes = new byte[80 * packetCount];
             int index = 1;
-            while (!(index > packages.Count))
+            while (!(index > packetCount))
             {
+                if (!packages.ContainsKey(index))
+                {
+                    return null;
+                }
                 Package package = packages[index];
                 Array.Copy(package.Data, 0, dataBytes, (index - 1) * 80, package.Data.Length);
                 index++;
