@@ -162,9 +162,9 @@ namespace BrareLia.IOComm
                 if (!ret.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(ret.GetContent()));
+                    return string.Empty;
                 }
-                // The value is formatted as "value:unit". When the read fails, ret.Result is still
-                // used after logging, and a null result throws to the caller.
+                // The value is formatted as "value:unit"; a failed read gives an empty string.
                 return string.Format("{0}:{1}", ret.Result.AtmosphereValue.Value, ret.Result.AtmosphereValue.Unit);
             }
         }
@@ -208,6 +208,7 @@ namespace BrareLia.IOComm
                 if (!ret.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(ret.GetContent()));
+                    return string.Empty;
                 }
                 return string.Format("{0}:{1}", ret.Result.Value, ret.Result.Unit);
             }

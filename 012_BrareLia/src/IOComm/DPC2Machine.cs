@@ -121,12 +121,13 @@ namespace BrareLia.IOComm
             lock (locker) {
                 iResponse<OnOFFLineState> response = this.DeviceInstance.GetBMPOnlineState();
                 // Returns an empty string when the barometric module is offline or its state
-                // cannot be read. If the pressure read fails, the error is logged and Result is
-                // still formatted as "value:unit".
+                // cannot be read. If the pressure read fails, the error is logged and an empty
+                // string is returned too.
                 if (response.IsCorrect && response.Result == OnOFFLineState.ON) {
                     iResponse<Pressure> pressure = this.DeviceInstance.GetDiagnosticBarosensor();
                     if (!pressure.IsCorrect) {
                         LogWrapper.Exception(new Exception(pressure.GetContent(true, true)));
+                        return String.Empty;
                     }
                     return string.Format("{0}:{1}", pressure.Result.Value, pressure.Result.Unit);
                 }
@@ -159,6 +160,7 @@ namespace BrareLia.IOComm
                 iResponse<Temperature> response = this.DeviceInstance.GetDiagnosticBarosensorTemperature();
                 if (!response.IsCorrect) {
                     LogWrapper.Exception(new Exception(response.GetContent(true, true)));
+                    return String.Empty;
                 }
                 return string.Format("{0}:{1}", response.Result.Value, response.Result.Unit);
             }

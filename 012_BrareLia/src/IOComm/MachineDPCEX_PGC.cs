@@ -148,13 +148,13 @@ namespace BrareLia.IOComm
         {
             lock (locker)
             {
-                // When the response is not correct the content is only logged; the result is still
-                // dereferenced, so a missing result surfaces as an exception to the caller instead
-                // of a logged failure.
+                // When the response is not correct the content is logged and an empty string is
+                // returned.
                 iResponse<Pressure> val = DeviceInstance.GetPressure(PressureModelType.Internal);
                 if (!val.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(val.GetContent()));
+                    return string.Empty;
                 }
                 return val.Result.Value + ":" + val.Result.Unit.Symbol;
             }
@@ -183,6 +183,7 @@ namespace BrareLia.IOComm
                 if (!val.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(val.GetContent()));
+                    return string.Empty;
                 }
                 return val.Result.Value + ":" + val.Result.Unit.Symbol;
             }

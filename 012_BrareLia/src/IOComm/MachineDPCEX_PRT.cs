@@ -125,11 +125,11 @@ namespace BrareLia.IOComm
             lock (locker)
             {
                 var value = DeviceInstance.GetPressure(PressureModelType.PressureValue4);
-                // A failed reply is only logged. Result is still read below, so the text comes
-                // from whatever Result holds, and a null Result throws to the caller.
+                // A failed reply is logged and gives an empty string.
                 if (!value.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(value.GetContent()));
+                    return string.Empty;
                 }
                 // The text has the form "value:symbol"; a value of 101.3 in kPa gives "101.3:kPa".
                 return value.Result.Value.ToString() + ":" + value.Result.Unit.Symbol;
@@ -157,6 +157,7 @@ namespace BrareLia.IOComm
                 if (!value.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(value.GetContent()));
+                    return string.Empty;
                 }
                 return value.Result.Value.ToString() + ":" + value.Result.Unit.Symbol;
             }

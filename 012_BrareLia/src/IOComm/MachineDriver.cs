@@ -174,6 +174,7 @@ namespace BrareLia.IOComm
                 if (!retInfo.IsCorrect)
                 {
                     LogWrapper.Exception(new Exception(retInfo.GetContent(true, true)));
+                    return "";
                 }
                 return retInfo.Result.Value.ToString() + ":" + retInfo.Result.Unit.Symbol;
             }
