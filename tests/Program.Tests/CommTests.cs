@@ -82,6 +82,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Dpc2FileList_FromAnInstrumentThatStopsAnswering_EndsWithTheEntriesRead()
+        {
+            // The DPC2 driver stand-in answers no request, as an instrument that stopped answering after its file count.
+            var dpc2 = new BrareLia.IOComm.DPC2Machine(0x2E19, 0x0D02, "USB\\VID_2E19&PID_0D02\\1");
+            var list = System.Threading.Tasks.Task.Run(() => dpc2.GetDataLoggerFileInfos(3));
+            Assert.True(list.Wait(10000));
+            Assert.Empty(list.Result);
+        }
+
+        [Fact]
         public void SilentInstrumentTimesOut()
         {
             using (var peer = new Peer((byte[])null))

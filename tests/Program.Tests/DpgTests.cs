@@ -341,5 +341,28 @@ namespace Program.Tests
                 Assert.Equal(readings[0].Pressure, book.GetSheet("Certificate").GetRow(13).GetCell(2).StringCellValue);
             }
         }
+
+        [Fact]
+        public void LoggerUpload_KeepsTheLastReading_WhenTheLogEndsExactlyAtTheEndOfItsLastPackage()
+        {
+            using (var dpg = new Attached("J4102"))
+            {
+                // Two logging runs of 4 and 5 readings: 2 headers of 13 bytes and 9 readings of 6 bytes fill one package.
+                lock (Field<object>(dpg.Gauge, "_lock"))
+                {
+                    var memory = Field<List<byte>>(dpg.Gauge, "_memory");
+                    memory.Clear();
+                    foreach (int run in new[] { 4, 5 })
+                    {
+                        memory.AddRange(new byte[] { 0xEB, 0xA5, 0xA5, 0xA7, 0, 0, 1, 0x26, 0x12, 0x14, 0x10, 0x00, 0x00 });
+                        for (int i = 1; i <= run; i++) memory.AddRange(BitConverter.GetBytes(300f + i).Concat(BitConverter.GetBytes((short)230)));
+                    }
+                    Set(dpg.Gauge, "_readings", 9);
+                }
+                var items = dpg.Machine.GetLoggingFile();
+                Assert.Equal(9, items.Count);
+                Assert.Equal(305f, items[8].Pressure);
+            }
+        }
     }
 }
