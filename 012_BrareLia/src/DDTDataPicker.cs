@@ -229,6 +229,7 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("Stop collecting data......");
+                Running = false;
                 if (MachineInstance != null)
                 {
                     MachineInstance.AbortIOComm = true;

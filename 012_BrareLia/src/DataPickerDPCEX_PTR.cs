@@ -237,6 +237,7 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("Stop collecting data......");
+                Running = false;
 
                 if (MachineInstance != null)
                 {
