@@ -455,7 +455,8 @@ namespace BrareLia
             else
             {
                 //置在线状态
-                MeterControl.MeterInfo.Status = MeterStatus.Online;
+                if (MeterControl.MeterInfo.Status != MeterStatus.Offline)
+                    MeterControl.MeterInfo.Status = MeterStatus.Online;
                 //清空有效读数历史记录
                 MeterControl.MeterInfo.NoValueTimes = 0;
             }

@@ -476,7 +476,8 @@ namespace BrareLia
             }
             else
             {
-                MeterControl.MeterInfo.Status = MeterStatus.Online;
+                if (MeterControl.MeterInfo.Status != MeterStatus.Offline)
+                    MeterControl.MeterInfo.Status = MeterStatus.Online;
                 MeterControl.MeterInfo.NoValueTimes = 0;
                 return true;
             }

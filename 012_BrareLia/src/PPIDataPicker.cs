@@ -512,16 +512,16 @@ namespace BrareLia
                 return false;
             }
 
-            this.MeterControl.MeterInfo.Status = MeterStatus.Online;
+            if (this.MeterControl.MeterInfo.Status != MeterStatus.Offline)
+                this.MeterControl.MeterInfo.Status = MeterStatus.Online;
             this.MeterControl.MeterInfo.NoValueTimes = 0;
             return true;
         }
 
         public override bool OfflineToOnline()
         {
-            // AdjustLogic runs earlier in the same cycle and sets the status to Online whenever
-            // values arrived, so this branch is reached only when the status was set Offline after
-            // that, for example by the serial port connection event.
+            // AdjustLogic runs earlier in the same cycle and leaves an Offline status as it is when
+            // values arrive, so this branch runs on the first values after an offline spell.
             if (this.MeterControl.MeterInfo.Status == MeterStatus.Offline)
             {
                 string pressureCode = this.MachineInstance.ReadPressureCode();
