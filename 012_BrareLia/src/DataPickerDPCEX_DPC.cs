@@ -813,7 +813,7 @@ namespace BrareLia
 
         /// <summary>
         /// Channel ids come from ChannelInfos on the control's picker, so Log must have run. A
-        /// missing key throws and is logged, leaving a partial list. All rows share one timestamp.
+        /// channel missing there is skipped. All rows share one timestamp.
         /// </summary>
         public override List<ChannelDataStruct> ConvertToChannelData(Gauge gauge)
         {
@@ -827,7 +827,7 @@ namespace BrareLia
                 foreach (var n in ns)
                 {
                     if (this.MeterControl.DicChartPoints.ContainsKey(n.ChannelType) &&
-                        gauge.Pressures.ContainsKey(n.ChannelType))
+                        gauge.Pressures.ContainsKey(n.ChannelType) && dataLog.ChannelInfos.ContainsKey(n.ChannelType))
                     {
                         ChannelDataStruct channelData = new ChannelDataStruct();
                         channelData.ID = UpdateID();
@@ -840,7 +840,7 @@ namespace BrareLia
                 IEnumerable<SelectChannelType> ns1 = this.MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.T);
                 foreach (var n in ns1)
                 {
-                    if (this.MeterControl.DicChartPoints.ContainsKey(n.ChannelType) && gauge.Temperatures.ContainsKey(n.ChannelType))
+                    if (this.MeterControl.DicChartPoints.ContainsKey(n.ChannelType) && gauge.Temperatures.ContainsKey(n.ChannelType) && dataLog.ChannelInfos.ContainsKey(n.ChannelType))
                     {
                         ChannelDataStruct channelData = new ChannelDataStruct();
                         channelData.ID = UpdateID();
@@ -854,7 +854,7 @@ namespace BrareLia
                 foreach (var n in ns2)
                 {
                     if (this.MeterControl.DicChartPoints.ContainsKey(n.ChannelType) &&
-                        gauge.Electricitys.ContainsKey(n.ChannelType))
+                        gauge.Electricitys.ContainsKey(n.ChannelType) && dataLog.ChannelInfos.ContainsKey(n.ChannelType))
                     {
                         ChannelDataStruct channelData = new ChannelDataStruct();
                         channelData.ID = UpdateID();

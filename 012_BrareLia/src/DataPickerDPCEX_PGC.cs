@@ -813,13 +813,12 @@ namespace BrareLia
                 var pressureTypes = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.P);
                 foreach (var pt in pressureTypes)
                 {
-                    if (MeterControl.DicChartPoints.ContainsKey(pt.ChannelType) && gauge.Pressures.ContainsKey(pt.ChannelType))
+                    if (MeterControl.DicChartPoints.ContainsKey(pt.ChannelType) && gauge.Pressures.ContainsKey(pt.ChannelType) && picker.ChannelInfos.ContainsKey(pt.ChannelType))
                     {
                         ChannelDataStruct info = new ChannelDataStruct();
                         info.ID = UpdateID();
-                        // Relies on ChannelInfos from Log holding the same channels. A channel
-                        // that gained a reading after Log throws KeyNotFoundException, which is
-                        // caught and returns the partial list.
+                        // Only channels that Log put into ChannelInfos are written; a channel
+                        // that gained a reading after Log is skipped.
                         info.ChannelInfoID = picker.ChannelInfos[pt.ChannelType].ID;
                         info.ChannelValue = gauge.Pressures[pt.ChannelType].Value;
                         info.CollectTime = dt;
@@ -829,7 +828,7 @@ namespace BrareLia
                 var temperTypes = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.T);
                 foreach (var pt in temperTypes)
                 {
-                    if (MeterControl.DicChartPoints.ContainsKey(pt.ChannelType) && gauge.Temperatures.ContainsKey(pt.ChannelType))
+                    if (MeterControl.DicChartPoints.ContainsKey(pt.ChannelType) && gauge.Temperatures.ContainsKey(pt.ChannelType) && picker.ChannelInfos.ContainsKey(pt.ChannelType))
                     {
                         ChannelDataStruct info = new ChannelDataStruct();
                         info.ID = UpdateID();
@@ -842,7 +841,7 @@ namespace BrareLia
                 var electricityTypes = MeterControl.selectChannelTypes.Where(x => x.Checked && x.Pthe == PTEH.E);
                 foreach (var pt in electricityTypes)
                 {
-                    if (MeterControl.DicChartPoints.ContainsKey(pt.ChannelType) && gauge.Electricitys.ContainsKey(pt.ChannelType))
+                    if (MeterControl.DicChartPoints.ContainsKey(pt.ChannelType) && gauge.Electricitys.ContainsKey(pt.ChannelType) && picker.ChannelInfos.ContainsKey(pt.ChannelType))
                     {
                         ChannelDataStruct info = new ChannelDataStruct();
                         info.ID = UpdateID();
