@@ -631,9 +631,15 @@ namespace BrareLia
         public override void CallWithTimeout(Action action, int timeoutMilliseconds)
         {
             Thread threadToKill = null;
+            object gate = new object();
+            bool timedOut = false;
             Action wrappedAction = () =>
             {
-                threadToKill = Thread.CurrentThread;
+                lock (gate)
+                {
+                    if (timedOut) { return; }
+                    threadToKill = Thread.CurrentThread;
+                }
                 action();
             };
 
@@ -644,9 +650,13 @@ namespace BrareLia
             }
             else
             {
-                // If the action does not finish in time, the thread running it is aborted. Its
-                // completion is not awaited.
-                threadToKill.Abort();
+                // If the action does not finish in time, the thread running it is aborted, or the
+                // action is skipped if it has not started. Its completion is not awaited.
+                lock (gate)
+                {
+                    timedOut = true;
+                    if (threadToKill != null) { threadToKill.Abort(); }
+                }
             }
         }
 
