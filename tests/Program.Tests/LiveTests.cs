@@ -87,5 +87,31 @@ namespace Program.Tests
             Assert.Equal("kPa", reading.Unit);
             Assert.Equal("(0-1000)kPa", Assert.Single(Dao.LogIIRecord.Instance.GetLogIIRecords(picker.RecordID)).Range);
         }
+
+        [Fact]
+        public void RemovingAnMpcMeterBeforeItsGaugeIsOnline_EndsItsReadingThread()
+        {
+            var server = new MpcServer(0) { SN = "L0003" };
+            MPCMachine machine = MPCMachine.CreateSocket("127.0.0.1", server.Start());
+            var gauge = new Gauge { Status = MeterStatus.Offline, MachineInstance = machine };
+            gauge.SN = (string)Read(machine, "ReadPressureCode");
+            Read(machine, "ReadPressureRange", gauge);
+            var meter = new UcMeterMPC(gauge);
+            MPCDataPicker picker = meter.DataPickerInstance;
+            picker.CollectSetting = new CollectionSetting();
+            try
+            {
+                // The picker waits for the gauge to come online; the meter is removed meanwhile.
+                picker.Start();
+                DpgTests.Until(() => !picker.IsStop);
+                picker.Stop();
+                DpgTests.Until(() => picker.IsStop);
+            }
+            finally
+            {
+                meter.Dispose();
+                server.Stop();
+            }
+        }
     }
 }
