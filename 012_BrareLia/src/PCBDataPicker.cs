@@ -296,6 +296,7 @@ namespace BrareLia
             bool isReadNow = false;
             bool hasSerialErr = false;
             bool iSGiveValue = false;
+            object handOverLock = new object();
             bool collectorDone = false;
             // IsokRead is true when either read failed, so the first cycle can already count as
             // "no value". Doing one read here means the loop has real values before the reader
@@ -355,11 +356,14 @@ namespace BrareLia
                             // overwritten halfway through that copy.
                             if (!iSGiveValue)
                             {
+                                lock (handOverLock)
+                                {
                                 isReadNow = true;
                                 IsokRead = !MeterControl.IsCanGetValidChannelInfo(out newChannelListRead, out ThisUnitRead)
                                   || !MeterControl.IsCanGetAllChnnelsData(out allDataRead);
                                 isOK = true;
                                 isReadNow = false;
+                                }
                             }
                             System.Threading.Thread.Sleep(10);
                         }
@@ -374,7 +378,7 @@ namespace BrareLia
 
                 // isReadNow guards the copy. iSGiveValue stops the reader thread from starting a
                 // new read until all four values are taken.
-                if (!isReadNow && !hasSerialErr)
+                if (!isReadNow && !hasSerialErr && Monitor.TryEnter(handOverLock))
                 {
                     iSGiveValue = true;
                     bNoValue = IsokRead;
@@ -384,6 +388,7 @@ namespace BrareLia
                     // for the next conversion.
                     allData = convertCtoUnit(allDataRead, ThisUnitRead, newChannelListRead);
                     iSGiveValue = false;
+                    Monitor.Exit(handOverLock);
                 }
                 DateTime now = DateTime.Now;
                 try

@@ -249,6 +249,7 @@ namespace BrareLia
             bool isReadNow = false;
             bool first_time = false;
             bool iSGiveValue = false;
+            object handOverLock = new object();
             // The name is misleading: this is true when either read fails, meaning "no value". It
             // is copied into IsNoValue.
             IsokRead = (!MeterControl.IsCanGetValidChannelInfo(out newChannelListRead, out ThisUnitRead) || !MeterControl.IsCanGetAllChnnelsData(out allDataRead));
@@ -312,10 +313,13 @@ namespace BrareLia
                     {
                         if (!iSGiveValue)
                         {
+                            lock (handOverLock)
+                            {
                             isReadNow = true;
                             IsokRead = (!MeterControl.IsCanGetValidChannelInfo(out newChannelListRead, out ThisUnitRead) || !MeterControl.IsCanGetAllChnnelsData(out allDataRead));
                             isAllOver = true;
                             isReadNow = false;
+                            }
                         }
                         Thread.Sleep(10);
                     }
@@ -329,7 +333,7 @@ namespace BrareLia
                     Thread.Sleep(10);
                     // Takes the latest reader results. The temperature is converted to the
                     // reported unit as it is copied.
-                    if (!isReadNow && !first_time)
+                    if (!isReadNow && !first_time && Monitor.TryEnter(handOverLock))
                     {
                         
                         iSGiveValue = true;
@@ -338,6 +342,7 @@ namespace BrareLia
                         Unit = ThisUnitRead;
                         AllCHGotValue = convertCtoUnit(allDataRead, ThisUnitRead, newChannelListRead);
                         iSGiveValue = false;
+                        Monitor.Exit(handOverLock);
                     }
 
                     DateTime now = DateTime.Now;

@@ -225,6 +225,7 @@ namespace BrareLia
                 string ThisUnitRead = "°C";
                     bool isReadNow = false;//线程1正常进行才有用
                     bool iSGiveValue = false;//读线程是否正在给值
+                    object handOverLock = new object();
 
                     // This first read runs synchronously so the shared fields already hold data
                     // before the reader thread starts. IsokRead is set to true when either read
@@ -294,6 +295,8 @@ namespace BrareLia
                             {
                                 if (iSGiveValue == false)
                                 {
+                                    lock (handOverLock)
+                                    {
                                     isReadNow = true;
                                     IsokRead = false;
 
@@ -306,6 +309,7 @@ namespace BrareLia
 
                                     isRead = true;
                                     isReadNow = false;
+                                    }
                                 }
                                 System.Threading.Thread.Sleep(10);
                             }
@@ -320,7 +324,7 @@ namespace BrareLia
                 // The snapshot is copied into the last* fields so the rest of the pass works on
                 // one set of values. The conversion happens here, so lastallData is always in the
                 // current unit.
-                if (isReadNow == false)
+                if (isReadNow == false && Monitor.TryEnter(handOverLock))
                 {
                     iSGiveValue = true;
                     lastError = IsokRead;
@@ -328,6 +332,7 @@ namespace BrareLia
                     lastjanUnit = ThisUnitRead;
                     lastallData = convertCtoUnit(allDataRead, ThisUnitRead, newChannelListRead);
                     iSGiveValue = false;
+                    Monitor.Exit(handOverLock);
                 }
                 DateTime AfterFactTek = DateTime.Now;
                 try
