@@ -156,6 +156,7 @@ namespace BrareLia
             //start thread to read the module data
             if (CollectDataThread != null && CollectDataThread.IsAlive) return;
             if (Running) return;
+            machine = MeterControl.MeterInfo.MachineInstance;
             // Stop leaves AbortIOComm set, so it must be cleared before a new thread polls the
             // device.
             machine.AbortIOComm = false;

@@ -205,6 +205,7 @@ namespace BrareLia
 
             if (Running)
                 return;
+            machine = MeterControl.MeterInfo.MachineInstance;
             // Cleared so commands are no longer cut short by an earlier Stop.
             machine.AbortIOComm = false;
             CollectDataThread = new Thread(ReadModuleData);
