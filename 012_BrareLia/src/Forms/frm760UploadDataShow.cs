@@ -299,7 +299,7 @@ namespace BrareLia.Forms
                     if (AddedChannelNames[i].Equals(recordName))
                     {
                         recordName = recordName+"_"+i.ToString();
-                        return recordName;
+                        return ReNameRecordname(recordName);
                     }
                 }
             }

@@ -544,7 +544,7 @@ namespace BrareLia.Forms
                     if (AddedChannelNames[i].Equals(recordName))
                     {
                         recordName = recordName + "_" + i.ToString();
-                        return recordName;
+                        return ReNameRecordname(recordName);
                     }
                 }
             }

@@ -472,7 +472,7 @@ namespace BrareLia.Forms
                         // which keeps DataTable column names unique. Channels A, B, A become A, B,
                         // A_0.
                         recordName = recordName + "_" + i;
-                        return recordName;
+                        return ReNameRecordname(recordName);
                     }
                 }
             }
