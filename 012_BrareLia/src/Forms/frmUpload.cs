@@ -1230,7 +1230,7 @@ namespace BrareLia.Forms
                 // The end time is the start plus interval times count. The interval used is the
                 // rounded "F1" text, so a device interval of 0.44 s is stored as "0.4", and 600
                 // samples give an end 240 s after the start.
-                record.LogIIRecord.EndDateTime = record.LogIIRecord.StartDateTime.AddSeconds(DataConverter.ICStringToDouble(record.LogIIRecord.CollectInterval) * record.LogIIRecord.Counts);
+                record.LogIIRecord.EndDateTime = record.LogIIRecord.StartDateTime.AddSeconds(Convert.ToDouble(record.LogIIRecord.CollectInterval) * record.LogIIRecord.Counts);
                 record.LogIIRecord.SID = 0;
                 record.LogIIRecord.MaxValue = record.LogIIRecord.AvgValue = record.LogIIRecord.MinValue = "---";
                 record.LogIIRecord.IsUpload = "1";
@@ -1421,7 +1421,7 @@ namespace BrareLia.Forms
                 record.LogIIRecord.StartDateTime = DateTime.Parse(recordStuct.DataLoggerFileInfo.JsonLoggerInfo.StartTime);
                 record.LogIIRecord.CollectInterval = (DataConverter.ICStringToDouble(recordStuct.DataLoggerFileInfo.JsonLoggerInfo.IntervalMilliSeconds) / 1000).ToString(); // 单位为毫秒
                 record.LogIIRecord.Counts = DataConverter.ICStringToInt32(recordStuct.DataLoggerFileInfo.JsonLoggerInfo.ActualCount);
-                record.LogIIRecord.EndDateTime = record.LogIIRecord.StartDateTime.AddSeconds(DataConverter.ICStringToDouble(record.LogIIRecord.CollectInterval) * record.LogIIRecord.Counts);
+                record.LogIIRecord.EndDateTime = record.LogIIRecord.StartDateTime.AddSeconds(Convert.ToDouble(record.LogIIRecord.CollectInterval) * record.LogIIRecord.Counts);
                 record.LogIIRecord.SID = 0;
                 record.LogIIRecord.MaxValue = record.LogIIRecord.AvgValue = record.LogIIRecord.MinValue = "---";
                 record.LogIIRecord.IsUpload = "1";
