@@ -20,7 +20,7 @@ using Biz = BrareLia.BizLogic;
 namespace Program.Tests
 {
     /// <summary>
-    /// The data manager's delete, backup and compact, and the update check of the help tab.
+    /// The data manager's record viewers, delete, backup and compact, and the update check of the help tab.
     /// </summary>
     public class DataManagerTests
     {
@@ -79,6 +79,52 @@ namespace Program.Tests
                 DataGridViewRow row = Assert.Single(Field<DataGridView>(manager, "dgvRecord").Rows.Cast<DataGridViewRow>());
                 Assert.Equal(new object[] { "REC-LIVE", LangService.Resources["No"], "" }, new[] { row.Cells["RecordID"].Value, row.Cells["IsUpload"].Value, row.Cells["VirtualGaugeTypeID"].Value });
                 Assert.All(tools, tool => Assert.True(Field<ToolStripButton>(manager, tool).Enabled));
+            }
+        }
+
+        [Fact]
+        public void RecordViewers_OpenARecordWithoutReadings_AndOneWithThreeChannelsOfTheSameName()
+        {
+            Assert.True(LogIIRecord.Instance.Add(new Biz.LogIIRecord { RecordID = "REC-EMPTY", SerialNumber = "SN1", Model = "Telveria822", StartDateTime = T0, EndDateTime = T0 }));
+            foreach (string id in new[] { "REC-3P-a", "REC-3P-b", "REC-3P-c" })
+            {
+                Assert.True(ADT760ChannelInfo.Instance.Add("P", "REC-3P", "kPa", id, 0, 1, 100));
+                Assert.True(ADT760ChannelData.Instance.Add(id, 1.5, T0));
+            }
+            try
+            {
+                using (var single = new BrareLia.Forms.frmSingleData("REC-EMPTY", "℃", false))
+                    Assert.Equal(0, Field<DataGridView>(single, "dgvMeasureData").Rows.Count);
+                using (var multi = new BrareLia.Forms.frmMultiData("REC-3P", T0.ToString(), "1", new System.Data.DataTable(), "SN2", "three", ""))
+                    Assert.Equal(5, Field<DataGridView>(multi, "DGVdataShow").Columns.Cast<DataGridViewColumn>().Select(c => c.Name).Distinct().Count());
+            }
+            finally
+            {
+                BrareLia.Base.GlobalParameters.IsNeedFhowAllDate = false;
+                LogIIRecord.Instance.Delete("REC-EMPTY");
+            }
+        }
+
+        [Fact]
+        public void T02RecordViewer_ShowsTheReadingsOfEachUploadedChannel()
+        {
+            // A TAU logger file as frm685Upload stores it: the record, one row per channel, the channel's readings.
+            Dictionary<string, string> channelIDs;
+            Biz.T02DataRecordHelper.WriteRecordInfo("REC-685", "t02", "SN685", "685", T0, "1", true);
+            Biz.T02DataRecordHelper.WriteChannelInfo("REC-685", new List<Selbera.Comm.Data.TAU.DIFunctionChannelConfig> { new Selbera.Comm.Data.TAU.DIFunctionChannelConfig { Name = "CH1", Label = "L1" } }, out channelIDs);
+            Biz.T02DataRecordHelper.WriteChannelData(T0, channelIDs["CH1"], 0, "12.5");
+            try
+            {
+                using (var viewer = new BrareLia.Forms.frm685UploadDataShow("REC-685", T0.ToString(), "1", new System.Data.DataTable(), "SN685", "t02", ""))
+                {
+                    DataGridViewRow row = Assert.Single(Field<DataGridView>(viewer, "DGVdataShow").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow));
+                    Assert.Equal(12.5, Convert.ToDouble(row.Cells["CH1"].Value));
+                }
+            }
+            finally
+            {
+                BrareLia.Base.GlobalParameters.IsNeedFhowAllDate = false;
+                Biz.T02DataRecordHelper.DeleteRecord("REC-685");
             }
         }
 
