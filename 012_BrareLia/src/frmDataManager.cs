@@ -2076,9 +2076,9 @@ namespace BrareLia {
     try {
      // A PDF target is saved as .xls under the same name first; conversion happens at the end of
      // the merge.
-     if (xBrowser.FileName.Contains(".PDF")) {
+     if (Path.GetExtension(xBrowser.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase)) {
       frmDataManager.IsChoosePDFExport = true;
-      xBrowser.FileName = xBrowser.FileName.Replace(".PDF", ".xls");
+      xBrowser.FileName = Path.ChangeExtension(xBrowser.FileName, ".xls");
      } else {
       frmDataManager.IsChoosePDFExport = false;
      }

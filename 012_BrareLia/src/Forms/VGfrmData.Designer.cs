@@ -481,10 +481,10 @@ namespace BrareLia.Forms
                     }
                     try
                     {
-                        if (saveFileDialog.FileName.Contains(".PDF"))
+                        if (System.IO.Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = System.IO.Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else
                         {

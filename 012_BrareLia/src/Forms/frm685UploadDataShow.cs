@@ -781,12 +781,12 @@ namespace BrareLia.Forms
                     //选择PDF时先导出xls文件，再转换为PDF
                     try
                     {
-                        // A PDF choice is written as .xls first, then converted. Only the
-                        // upper-case ".PDF" the filter adds is matched.
-                        if (saveFileDialog.FileName.Contains(".PDF"))
+                        // A PDF choice is written as .xls first, then converted. The
+                        // ".PDF" extension is matched in any letter case.
+                        if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else
                         {

@@ -530,12 +530,12 @@ namespace BrareLia.Forms
                     try
                     {
                         // The PDF path is first written as an .xls file under the same name and
-                        // converted afterward. The match is case-sensitive, so only the upper-case
-                        // ".PDF" extension from the filter is detected.
-                        if (saveFileDialog.FileName.Contains(".PDF"))
+                        // converted afterward. The ".PDF" extension is matched in any letter
+                        // case.
+                        if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else
                         {

@@ -166,12 +166,12 @@ namespace BrareLia.Forms
                     try
                     {
                         // The file type follows the extension the user picked, not the earlier
-                        // setting. The match is case-sensitive on ".PDF", and the workbook is
+                        // setting. The ".PDF" extension matches in any case, and the workbook is
                         // always written first as .xls.
-                        if (dlgSaveFile.FileName.Contains(".PDF"))
+                        if (Path.GetExtension(dlgSaveFile.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            dlgSaveFile.FileName = dlgSaveFile.FileName.Replace(".PDF", ".xls");
+                            dlgSaveFile.FileName = Path.ChangeExtension(dlgSaveFile.FileName, ".xls");
                         }
                         else
                         { 

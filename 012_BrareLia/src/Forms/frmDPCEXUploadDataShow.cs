@@ -184,12 +184,12 @@ namespace BrareLia.Forms
                         // The choice made in the dialog overrides the preferred format. The name
                         // is switched to .xls because the template is always copied as Excel. For
                         // example, "SN_Run.PDF" becomes "SN_Run.xls" and is converted back to
-                        // "SN_Run.PDF" below. The test is case-sensitive, so ".pdf" written in
-                        // lower case counts as Excel.
-                        if (ExportFileDialog.FileName.Contains(".PDF"))
+                        // "SN_Run.PDF" below. A ".pdf" written in lower case counts as PDF
+                        // too.
+                        if (Path.GetExtension(ExportFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            ExportFileDialog.FileName = ExportFileDialog.FileName.Replace(".PDF", ".xls");
+                            ExportFileDialog.FileName = Path.ChangeExtension(ExportFileDialog.FileName, ".xls");
                         }
                         else
                         {

@@ -287,13 +287,13 @@ namespace BrareLia.Forms
                     }
                     try
                     {
-                        // The match is case-sensitive on ".PDF", which is the extension the PDF
-                        // filter produces. For a PDF export, the workbook is first written under
+                        // The ".PDF" extension the PDF filter produces is matched in
+                        // any letter case. For a PDF export, the workbook is first written under
                         // the same name with ".xls" and converted afterwards.
-                        if (saveFileDialog.FileName.Contains(".PDF"))
+                        if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else
                         {

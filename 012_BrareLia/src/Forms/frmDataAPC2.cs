@@ -418,13 +418,13 @@ namespace BrareLia.Forms
                     }
                     try
                     {
-                        // The PDF is always produced by first writing an .xls at the same path and
-                        // converting it afterwards. The check is case-sensitive and matches ".PDF"
-                        // anywhere in the path, so a lower-case ".pdf" name is exported as Excel.
-                        if (saveFileDialog.FileName.Contains(".PDF"))
+                        // The PDF is always produced by first writing an .xls in the temp folder and
+                        // converting it afterwards. The ".PDF" extension is matched in any letter
+                        // case.
+                        if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else
                         {

@@ -482,9 +482,9 @@ namespace BrareLia.Forms {
                         // For PDF, the workbook is first written under the same name with an .xls
                         // extension, then converted, and the .xls file is deleted once conversion
                         // succeeds.
-                        if (saveFileDialog.FileName.Contains(".PDF")) {
+                        if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase)) {
                             IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else {
                             IsChoosePDFExport = false;

@@ -283,7 +283,7 @@ namespace BrareLia.Forms
                     }
                     try
                     {
-                        if (!saveFileDialog1.FileName.Contains(".PDF"))
+                        if (!Path.GetExtension(saveFileDialog1.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = false;
                         }
@@ -292,9 +292,9 @@ namespace BrareLia.Forms
                             IsChoosePDFExport = true;
                             // A ".PDF" name is turned into an ".xls" path because the workbook is
                             // always written first from the template; the PDF is produced from it
-                            // later and the .xls deleted only when conversion succeeds. The match
-                            // is case-sensitive, so a name ending in ".pdf" is exported as Excel.
-                            saveFileDialog1.FileName = saveFileDialog1.FileName.Replace(".PDF", ".xls");
+                            // later and the .xls deleted only when conversion succeeds. The ".PDF"
+                            // extension is matched in any letter case.
+                            saveFileDialog1.FileName = Path.ChangeExtension(saveFileDialog1.FileName, ".xls");
                         }
                     }
                     catch { }

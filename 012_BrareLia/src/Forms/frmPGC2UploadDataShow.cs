@@ -259,11 +259,11 @@ namespace BrareLia.Forms
                     try
                     {
                         // A PDF choice is first written as an .xls workbook under the same name
-                        // and converted afterwards; the match is case-sensitive on ".PDF".
-                        if (sfd.FileName.Contains(".PDF"))
+                        // and converted afterwards; ".PDF" is matched in any letter case.
+                        if (Path.GetExtension(sfd.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            sfd.FileName = sfd.FileName.Replace(".PDF", ".xls");
+                            sfd.FileName = Path.ChangeExtension(sfd.FileName, ".xls");
                         }
                         else
                         {

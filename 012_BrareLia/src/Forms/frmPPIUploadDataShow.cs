@@ -173,10 +173,10 @@ namespace BrareLia.Forms
                         // A PDF choice is built first as a spreadsheet under the same name with
                         // .xls and converted afterwards. The flag set here replaces the one the
                         // form started with.
-                        if (saveFileDialog.FileName.Contains(".PDF"))
+                        if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             this.IsChoosePDFExport = true;
-                            saveFileDialog.FileName = saveFileDialog.FileName.Replace(".PDF", ".xls");
+                            saveFileDialog.FileName = Path.ChangeExtension(saveFileDialog.FileName, ".xls");
                         }
                         else
                         {
