@@ -511,7 +511,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                    string fileName = this.ExportFile;
+                    string fileName = IsChoosePDFExport ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : this.ExportFile;
                     System.IO.File.Copy(templatePath, (fileName), true);
                     BrareLia.Base.Utilities.RemoveFileReadOnly(fileName);
                     int result = 0;
@@ -523,7 +523,7 @@ namespace BrareLia.Forms
                     {
                         string pdfaddress = saveFileDialog.FileName;
                         toOpenFileName = pdfaddress.Replace(".xls", ".PDF");
-                        if (BrareLia.BizLogic.ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, toOpenFileName) == true)
+                        if (BrareLia.BizLogic.ExportHelper.XLSConvertToPDF(fileName, toOpenFileName) == true)
                         {
                             if (System.IO.File.Exists(fileName))
                             {

@@ -824,7 +824,7 @@ namespace BrareLia.Forms
                     try
                     {
                         this.Cursor = Cursors.WaitCursor;
-                        string filePath = saveFileDialog.FileName;
+                        string filePath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
                         // The template copy overwrites an existing file at the chosen path before
                         // the data and charts are written into it.
                         File.Copy(srcTemplatePath, filePath, true);
@@ -853,7 +853,7 @@ namespace BrareLia.Forms
                             // The intermediate .xls is deleted only after a successful conversion.
                             // On failure it stays on disk and the method returns without offering
                             // to open it.
-                            if (ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, path))
+                            if (ExportHelper.XLSConvertToPDF(filePath, path))
                             {
                                 if (File.Exists(filePath))
                                 {

@@ -561,7 +561,7 @@ namespace BrareLia.Forms
                 {
                     Cursor = Cursors.WaitCursor;
 
-                    string fileName = saveFileDialog.FileName;
+                    string fileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
                     // The template is copied over the target file before anything is written, so
                     // an existing file with that name is replaced.
                     File.Copy(path, fileName, true);
@@ -593,7 +593,7 @@ namespace BrareLia.Forms
                         string xlsFileName = saveFileDialog.FileName;
                         // Replace affects every ".xls" in the path, not just the extension.
                         newFileName = xlsFileName.Replace(".xls", ".PDF");
-                        if (ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, newFileName))
+                        if (ExportHelper.XLSConvertToPDF(fileName, newFileName))
                         {
                             // The intermediate .xls file is deleted only after a successful
                             // conversion. If the delete fails, the file is left in place without

@@ -212,7 +212,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string str = ExportFileDialog.FileName;
+                    string str = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFileDialog.FileName;
                     // Overwrites any existing file, then clears read-only in case the template
                     // carried that attribute.
                     File.Copy(templatePath, str, true);
@@ -238,7 +238,7 @@ namespace BrareLia.Forms
                     {
                         strP = ExportFileDialog.FileName;
                         strP = strP.Replace(".xls", ".PDF");
-                        if (ExportHelper.XLSConvertToPDF(ExportFileDialog.FileName, strP))
+                        if (ExportHelper.XLSConvertToPDF(str, strP))
                         {
                             if (System.IO.File.Exists(str))
                             {

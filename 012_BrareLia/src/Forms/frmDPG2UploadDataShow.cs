@@ -288,13 +288,13 @@ namespace BrareLia.Forms
                 {
                     this.Cursor = Cursors.WaitCursor;
                     string path = saveFileDialog.FileName;
-                    // PDF output is made by filling an xlsx next to it first and converting it;
+                    // PDF output is made by filling an xlsx in the temp folder first and converting it;
                     // the choice made in the dialog overrides the preferred format for this
                     // export.
                     if (path.ToUpper().EndsWith(".PDF"))
                     {
                         IsChoosePDFExport = true;
-                        path = Path.ChangeExtension(path, ".xlsx");
+                        path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
                     }
                     else
                     {

@@ -358,7 +358,7 @@ namespace BrareLia.Forms
                     //打开文件之前强行更改光标
                     this.Cursor = Cursors.WaitCursor;
 
-                    string destFile = ExportFile;
+                    string destFile = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
                     // The template is copied over any existing file of that name. The read-only
                     // attribute is then removed so the workbook can be written.
                     System.IO.File.Copy(sourceFile, destFile, true);
@@ -380,12 +380,12 @@ namespace BrareLia.Forms
                     {
 
                         String fat = saveFileDialog.FileName;
-                        // The PDF is written next to the workbook under the same name with ".PDF".
+                        // The PDF is written under the chosen name with ".PDF".
                         exportFile = fat.Replace(".xls", ".PDF");
 
                         // If conversion fails, the intermediate .xls is left in place and nothing
                         // is opened.
-                        if (!ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, exportFile))
+                        if (!ExportHelper.XLSConvertToPDF(destFile, exportFile))
                         {
                             MessageBox.Show(LangService.Resources["DataManager_ExportFail"], "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             LogWrapper.Info("XLSConvertToPDF false");

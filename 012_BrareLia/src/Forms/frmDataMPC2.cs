@@ -510,7 +510,7 @@ namespace BrareLia.Forms {
                 try {
                     Cursor = Cursors.WaitCursor;
 
-                    string excelName = saveFileDialog.FileName;
+                    string excelName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
 
                     // The template is copied over the target path, overwriting any existing file.
                     // The copy has its read-only flag cleared so the data and chart sheets can be
@@ -543,7 +543,7 @@ namespace BrareLia.Forms {
                         fileName = temp.Replace(".xls", ".PDF");
                         // If conversion fails, the .xls file is kept and the success prompt is
                         // skipped.
-                        if (ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, fileName)) {
+                        if (ExportHelper.XLSConvertToPDF(excelName, fileName)) {
                             if (File.Exists(excelName)) {
                                 try {
                                     File.Delete(excelName);

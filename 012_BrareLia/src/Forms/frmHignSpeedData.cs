@@ -389,7 +389,7 @@ namespace BrareLia.Forms
                     this.Cursor = Cursors.WaitCursor;
 
                     //handle file path
-                    string filePath = ExportFile;
+                    string filePath = this.IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
 
                     // The template is copied over the target, replacing any existing file, and
                     // then filled in place. The read-only flag is cleared because a template copy
@@ -434,7 +434,7 @@ namespace BrareLia.Forms
                         // The intermediate .xls is deleted only after a successful conversion. On
                         // failure it is left behind and the method returns without the open
                         // prompt.
-                        if (ExportHelper.XLSConvertToPDF(diaSave.FileName, destinationName))
+                        if (ExportHelper.XLSConvertToPDF(filePath, destinationName))
                         {
                             if (System.IO.File.Exists(filePath))
                             {

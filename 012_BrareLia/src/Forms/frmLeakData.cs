@@ -340,7 +340,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string newFilePath = ExportFile;
+                    string newFilePath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
                     File.Copy(templateFromfile, newFilePath, true);
                     Utilities.RemoveFileReadOnly(newFilePath);
                     int currentRow = 0;
@@ -366,7 +366,7 @@ namespace BrareLia.Forms
                     {
                         string fileName = saveFileDialog1.FileName;
                         fileOpenPath = fileName.Replace(".xls", ".PDF");
-                        if (ExportHelper.XLSConvertToPDF(saveFileDialog1.FileName, fileOpenPath))
+                        if (ExportHelper.XLSConvertToPDF(newFilePath, fileOpenPath))
                         {
                             if (File.Exists(newFilePath))
                             {
@@ -374,7 +374,7 @@ namespace BrareLia.Forms
                                 {
                                     // The intermediate .xls is removed only after conversion
                                     // succeeded; a failed delete is ignored and leaves the .xls
-                                    // beside the PDF.
+                                    // in the temp folder.
                                     File.Delete(newFilePath);
                                 }
                                 catch

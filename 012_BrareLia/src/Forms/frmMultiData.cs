@@ -243,8 +243,8 @@ namespace BrareLia.Forms
                         {
                             // The PDF choice is read back from the chosen file name. The ".pdf"
                             // extension is matched in any letter case. The workbook
-                            // is then written under the same name with ".xls", converted, and
-                            // deleted afterwards.
+                            // is then written to the temp folder, converted, and deleted
+                            // afterwards.
                             if (Path.GetExtension(sfd.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                             {
                                 IsChoosePDFExport = true;
@@ -266,7 +266,7 @@ namespace BrareLia.Forms
                     }
 
                     string templateFileName = SetTemplatePath();
-                    string xlsFileName = sfd.FileName;
+                    string xlsFileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : sfd.FileName;
                     // The template is copied over any existing file at the target path, and the
                     // read-only flag is cleared so the export can write to the copy.
                     File.Copy(templateFileName, xlsFileName, true);
@@ -293,7 +293,7 @@ namespace BrareLia.Forms
                         exportFilepath = filename.Replace(".xls", ".PDF");
                         // The .xls file is deleted only after a successful conversion. On failure
                         // it is left on disk and the success prompt is skipped.
-                        if (ExportHelper.XLSConvertToPDF(sfd.FileName, exportFilepath))
+                        if (ExportHelper.XLSConvertToPDF(xlsFileName, exportFilepath))
                         {
                             if (File.Exists(xlsFileName))
                             {

@@ -170,8 +170,8 @@ namespace BrareLia.Forms
                     }
                     try
                     {
-                        // A PDF choice is built first as a spreadsheet under the same name with
-                        // .xls and converted afterwards. The flag set here replaces the one the
+                        // A PDF choice is built first as an .xls spreadsheet in the temp folder
+                        // and converted afterwards. The flag set here replaces the one the
                         // form started with.
                         if (Path.GetExtension(saveFileDialog.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
@@ -198,7 +198,7 @@ namespace BrareLia.Forms
                 {
                     this.Cursor = Cursors.WaitCursor;
 
-                    var s = saveFileDialog.FileName;
+                    var s = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
                     // The template is copied over any existing file. File.Copy keeps the
                     // template's attributes, so the read-only flag is cleared before the report is
                     // written into the copy.
@@ -225,7 +225,7 @@ namespace BrareLia.Forms
                         pdfFile = saveFileDialog.FileName.Replace(".xls", ".PDF");
                         // The intermediate .xls is removed only after a successful conversion. On
                         // failure it stays on disk, an error is shown and nothing is opened.
-                        if (BrareLia.BizLogic.ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, pdfFile))
+                        if (BrareLia.BizLogic.ExportHelper.XLSConvertToPDF(s, pdfFile))
                         {
                             if (File.Exists(s))
                             {

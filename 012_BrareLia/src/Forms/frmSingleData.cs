@@ -363,7 +363,7 @@ namespace BrareLia.Forms
                 try
                 {
                     Cursor = Cursors.WaitCursor;
-                    string xlsFileName = this.ExportFile;
+                    string xlsFileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : this.ExportFile;
                     // The template is copied over the target with overwrite on, and its read-only
                     // flag is cleared so that the later writes can open it.
                     System.IO.File.Copy(filePath, xlsFileName, true);
@@ -393,7 +393,7 @@ namespace BrareLia.Forms
                         // workbook is deleted only when conversion succeeds, so a failed
                         // conversion leaves the .xls file on disk.
                         pathFile = strPDFFileName.Replace(".xls", ".PDF");
-                        if (ExportHelper.XLSConvertToPDF(sfd.FileName, pathFile))
+                        if (ExportHelper.XLSConvertToPDF(xlsFileName, pathFile))
                         {
                             if (File.Exists(xlsFileName))
                             {

@@ -221,7 +221,7 @@ namespace BrareLia.Forms
                 {
                     this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 
-                    string xlsPath = saveFileDialog.FileName;
+                    string xlsPath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
                     string pdfPath = xlsPath;
 
                     //Copy模板文件到excel文件路径  
@@ -242,7 +242,7 @@ namespace BrareLia.Forms
                         // "123_Run.PDF" became "123_Run.xls" for the workbook, and this gives back
                         // "123_Run.PDF" for the converted file.
                         pdfPath = saveFileDialog.FileName.Replace(".xls", ".PDF");
-                        if (ExportHelper.XLSConvertToPDF(saveFileDialog.FileName, pdfPath))
+                        if (ExportHelper.XLSConvertToPDF(xlsPath, pdfPath))
                         {
                             // After a successful conversion only the PDF is kept. A failure to
                             // delete the .xls is logged and does not stop the export.
