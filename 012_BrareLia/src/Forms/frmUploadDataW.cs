@@ -540,10 +540,13 @@ namespace BrareLia.Forms
                     if (tran != null) tran.Rollback();
                 }
                 catch { }
+                foreach (string recordID in updateSet.Keys) LogIIRecord.Instance.Delete(recordID);
                 throw;
             }
             if (!committed)
             {
+                // The record header written before this call is removed again.
+                foreach (string recordID in updateSet.Keys) LogIIRecord.Instance.Delete(recordID);
                 throw new InvalidOperationException("Rollback");
             }
         }
