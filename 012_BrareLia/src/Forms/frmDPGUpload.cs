@@ -142,7 +142,7 @@ namespace BrareLia.Forms
                 // Readings are split into groups by their stamped time. Readings that share a
                 // stamp get a cumulative offset. For example, with interval 5, three readings
                 // stamped T become T+5s, T+10s and T+15s. A reading with a new stamp starts a new
-                // group and keeps its own stamp unchanged.
+                // group and is offset the same way.
                 for (int i = 0; i < items.Count; i++)
                 {
                     Item newItem = new Item(items[i]);
@@ -156,7 +156,8 @@ namespace BrareLia.Forms
                     else
                     {
                         tempDate = newItem.Time;
-                        tempInterval = 0;
+                        tempInterval = newItem.Interval;
+                        newItem.Time = newItem.Time.AddSeconds(tempInterval);
                         // The finished group is stored before a new list replaces it. The group
                         // count is taken after the add, so the second group gets the suffix "_1",
                         // the third "_2", and so on.
