@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BrareLia;
+using BrareLia.Base;
 using BrareLia.DataAccess;
 using BrareLia.Forms;
 using BrareLia.IOComm;
@@ -84,6 +85,34 @@ namespace Program.Tests
                 Invoke(form, "RemoveDeviceThoroughly", "127.0.0.1");
                 Assert.Equal(0, form.GetOnlineDeviceCounts());
                 Assert.DoesNotContain(own, scan.ExistedPorts);
+            }
+        }
+
+        [Fact]
+        public void AlarmLimits_WithDifferentUnits_LoadEachItsOwnUnit()
+        {
+            // J29: the upper and lower alarm units are stored apart and shown apart.
+            var gauge = new Gauge { SN = "SN-ALARM" };
+            string[] keys = { "upValue", "upUnit", "downValue", "downUnit" };
+            string[] values = { "10", "psi", "2", "bar" };
+            for (int i = 0; i < keys.Length; i++)
+                Utilities.WriteINIValue(GlobalParameters.AlarmFilePath, gauge.SN, keys[i], values[i]);
+            try
+            {
+                using (var settings = new frmCollectSetting((MeterScanner)null))
+                {
+                    // The alarm boxes are on the gauge profile page, which a meter's settings keep.
+                    Field<TabControl>(settings, "tabControl1").TabPages.Add(Field<TabPage>(settings, "tabGaugeProfile"));
+                    Assert.NotEqual(IntPtr.Zero, settings.Handle);
+                    Invoke(settings, "InitializeWarn", gauge);
+                    Assert.Equal("psi", Field<ComboBox>(settings, "cboUpUnit").Text);
+                    Assert.Equal("bar", Field<ComboBox>(settings, "cboLowUnit").Text);
+                }
+            }
+            finally
+            {
+                foreach (string key in keys)
+                    Utilities.WriteINIValue(GlobalParameters.AlarmFilePath, gauge.SN, key, "");
             }
         }
 
