@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -355,7 +356,7 @@ namespace BrareLia.Module
             double d = Math.Round(value, dicamal);
             // Example: 3.14159 with dicamal 2 gives "3.14". A negative dicamal makes Math.Round
             // throw ArgumentOutOfRangeException.
-            string ds = string.Format("{0:F" + dicamal.ToString() + "}", d);
+            string ds = string.Format(CultureInfo.InvariantCulture, "{0:F" + dicamal.ToString() + "}", d);
             return ds;
         }
 

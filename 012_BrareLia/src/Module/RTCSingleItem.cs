@@ -480,9 +480,9 @@ namespace BrareLia.Module
                     if (pictureBox1.Visible) pictureBox1.Visible = false;
                 }
 
-                // X is the caller's collect count, not time. Y goes in as the rounded string, the
-                // same text the label shows, and the unit rides along in Tag.
-                DataPoint point = new DataPoint(CollectCount, Round(Value, ChartParaInistance.ChannelItem.Decimal));
+                // X is the caller's collect count, not time. Y is the value rounded as the label
+                // shows it, and the unit rides along in Tag.
+                DataPoint point = new DataPoint(CollectCount, Math.Round(Value, ChartParaInistance.ChannelItem.Decimal));
                 point.Tag = Unit;
 
                 if (this.InvokeRequired)

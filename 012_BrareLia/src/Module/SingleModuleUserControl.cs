@@ -725,7 +725,7 @@ namespace BrareLia.Module
             catch { }
 
             // The seed point sits at x = 0, matching the count-based X axis that restarts at 0.
-            var p = new DataPoint(0, this.SingleModule.ValueStringShow);
+            var p = new DataPoint(0, double.Parse(this.SingleModule.ValueStringShow));
             p.Tag = this.SingleModule.UnitShow;
             this.PictrueZoom.Series["Pressure"].Points.Add(p);
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
@@ -318,7 +319,7 @@ namespace BrareLia.Module
         private string Round(double value, int dicamal)
         {
             double value1 = Math.Round(value, dicamal);
-            string value2 = string.Format("{0:F" + dicamal.ToString() + "}", value1);
+            string value2 = string.Format(CultureInfo.InvariantCulture, "{0:F" + dicamal.ToString() + "}", value1);
             return value2;
         }
 
