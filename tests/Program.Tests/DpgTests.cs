@@ -267,6 +267,13 @@ namespace Program.Tests
                     box.Checked = true;
                     Press(multi.selectChannelUserControl, "button_Ok");
                     Until(() => multi.DicChartPoints[channel].Collection.Count > 0);
+                    // Selecting the tile during a timed log keeps the progress bar's end at the test time in seconds,
+                    // the unit its timer counts.
+                    multi.DataPickerInstance.CollectSetting = new BrareLia.Configuration.CollectionSetting { NoSetTestTime = false };
+                    multi.OnLogFlagChanging(true);
+                    multi.SelectMe();
+                    Assert.Equal(600, Field<BrareLia.Controls.ProgressBarEx>(multi, "progressBarEx1").Maximum);
+                    multi.OnLogFlagChanging(false);
                 }
                 finally
                 {

@@ -10,6 +10,9 @@ using BrareLia.Model;
 using BrareLia.Module;
 using BrareLia.NetConn;
 using InstrumentServer;
+using Microsoft.Research.DynamicDataDisplay.DataSources;
+using Selbera.DynamicDataDisplay.Controls.Points;
+using System.Windows.Forms.DataVisualization.Charting;
 using Xunit;
 using Dao = BrareLia.DataAccess;
 
@@ -111,6 +114,37 @@ namespace Program.Tests
             {
                 meter.Dispose();
                 server.Stop();
+            }
+        }
+
+        /// <summary>A channel tile of a multi-channel board as its meter makes it, without the meter.</summary>
+        static T Tile<T>(Series series, object channel)
+        {
+            var ctor = typeof(T).GetConstructors().Single();
+            var color = Activator.CreateInstance(ctor.GetParameters()[4].ParameterType);
+            return (T)ctor.Invoke(new object[] { null, series, new ObservableDataSource<TimeAxisLineChartPoint>(), 2, color, channel });
+        }
+
+        [Fact]
+        public void ChannelTiles_PlotTheReadingWithItsFraction_UnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Series pcb = new Series(), utc = new Series(), t01 = new Series();
+                var pcbTile = Tile<PCBSingleItem>(pcb, new PCBChannelItme(Selbera.Comm.Devices.PCB.Data.T01ChannelType.CH3, default(Selbera.Comm.Devices.PCB.Data.ElectricityItemType), 2));
+                var utcTile = Tile<UTCSingleItem>(utc, new UTCChannelItme(Selbera.Comm.Devices.ATCU.Data.T01ChannelType.CH3, default(Selbera.Comm.Devices.ATCU.Data.ElectricityItemType), 2));
+                var t01Tile = Tile<T01SingleItem>(t01, new T01ChannelItme(Selbera.Comm.Devices.ATC.Data.T01ChannelType.CH3, default(Selbera.Comm.Devices.ATC.Data.ElectricityItemType), 2));
+                pcbTile.Value = utcTile.Value = t01Tile.Value = 12.34;
+                pcbTile.UpdateControlChartValue(1);
+                utcTile.UpdateControlChartValue(1);
+                t01Tile.UpdateControlChartValue(1);
+                Assert.Equal(new[] { 12.34, 12.34, 12.34 }, new[] { pcb, utc, t01 }.Select(s => s.Points.Last().YValues[0]));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
     }
