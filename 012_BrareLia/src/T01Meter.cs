@@ -409,8 +409,9 @@ namespace BrareLia.Module
                         DataPickerInstance.Log();
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    LogWrapper.Exception(ex);
                 }
                 finally
                 {

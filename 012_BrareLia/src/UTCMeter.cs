@@ -273,7 +273,7 @@ namespace BrareLia.Module
                 try
                 {
                     // Waitting guards against re-entry while the log starts. The finally block
-                    // clears it even though the catch swallows every exception.
+                    // clears it even when the catch logs an exception.
                     this.Waitting = true;
 
                     if (startup)
@@ -310,7 +310,10 @@ namespace BrareLia.Module
                         DataPickerInstance.Log();
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    LogWrapper.Exception(ex);
+                }
                 finally
                 {
                     this.Waitting = false;
