@@ -597,7 +597,7 @@ namespace BrareLia.Module
                         ChartHumidity.OriTime = dtActive;
 
                         this.progressBarEx1.Minimum = 0;
-                        this.progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                        this.progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                         this.progressBarEx1.Value = 0;
 
                         ClearCurve();

@@ -629,7 +629,7 @@ namespace BrareLia.Module
                         DateTime.Now;
 
                     this.progressBarEx1.Minimum = 0;
-                    this.progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    this.progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds;
                     this.progressBarEx1.Value = 0;
                     this.ClearCurve();
                     this.InitCurveScale();

@@ -644,7 +644,7 @@ namespace BrareLia.Module
                     {
                         base.ChartElectricity.OriTime = base.ChartTemperature.OriTime = base.ChartPressure.OriTime = DateTime.Now;
                         this.progressBarEx1.Minimum = 0;
-                        this.progressBarEx1.Maximum = (base.DataPickerInstance.CollectSetting.TotalSeconds / 60) * 100;
+                        this.progressBarEx1.Maximum = base.DataPickerInstance.CollectSetting.TotalSeconds;
                         this.progressBarEx1.Value = 0;
                         base.ClearCurve();
                         base.InitializeCurve();
