@@ -432,7 +432,7 @@ namespace BrareLia.Module
                 {
                     ChartElectricity.OriTime = ChartTemperature.OriTime = ChartPressure.OriTime = DateTime.Now;
                     this.progressBarEx1.Minimum = 0;
-                    this.progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    this.progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                     this.progressBarEx1.Value = 0;
 
                     ClearCurve();
@@ -528,7 +528,7 @@ namespace BrareLia.Module
                     this.progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
                     // When the test time changes during a run, Value is clamped first, because
                     // lowering Maximum below the current Value would be rejected by the bar.
-                    int new_value = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    int new_value = DataPickerInstance.CollectSetting.TotalSeconds;
                     if (this.progressBarEx1.Value > new_value)
                     {
                         this.progressBarEx1.Value = new_value;

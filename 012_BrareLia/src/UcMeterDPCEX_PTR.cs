@@ -511,7 +511,7 @@ namespace BrareLia.Module
                         {
                             this.ChartElectricity.OriTime = this.ChartTemperature.OriTime = this.ChartPressure.OriTime = DateTime.Now;
                             progressBarEx1.Minimum = 0;
-                            progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                            progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds;
                             progressBarEx1.Value = 0;
                             ClearCurve();
                             InitializeCurve();
@@ -616,7 +616,7 @@ namespace BrareLia.Module
                     //测试的时候先不要进度条
                     progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
 
-                    var val = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    var val = DataPickerInstance.CollectSetting.TotalSeconds;
                     // Value is clamped before the maximum is lowered, so it always stays within
                     // the new range.
                     if (progressBarEx1.Value > val)

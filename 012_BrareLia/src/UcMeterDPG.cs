@@ -303,7 +303,7 @@ namespace BrareLia.Module {
                         ChartTemperature.OriTime = ChartPressure.OriTime = DateTime.Now;
                         //realcurve有关
                         progressBarEx1.Minimum = 0;
-                        progressBarEx1.Maximum = DataPicker.CollectSetting.TotalSeconds / 60 * 100;
+                        progressBarEx1.Maximum = DataPicker.CollectSetting.TotalSeconds;
                         progressBarEx1.Value = 0;
                         ClearCurve();
                         InitCurveScale();
@@ -389,7 +389,7 @@ namespace BrareLia.Module {
                 // Only a reset during recording adjusts the progress bar.
                 if (LogFlag & reset) {
                     progressBarEx1.Visible = !DataPicker.CollectSetting.NoSetTestTime;
-                    int max = DataPicker.CollectSetting.TotalSeconds / 60 * 100;
+                    int max = DataPicker.CollectSetting.TotalSeconds;
                     // Value is clamped before Maximum is lowered so it never lies outside the new
                     // range.
                     if (progressBarEx1.Value > max) {

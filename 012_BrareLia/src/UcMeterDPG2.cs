@@ -953,10 +953,10 @@ namespace BrareLia.Module
                 {
                     progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
 
-                    // Here the maximum is TotalSeconds / 60 * 100, which is hundredths of a
-                    // minute. Integer division truncates first, so 90 s gives 1 * 100 = 100. Value
-                    // is clamped before Maximum is lowered so it never sits above the new Maximum.
-                    int newMax = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    // Here the maximum is TotalSeconds, the unit of the elapsed seconds in Value.
+                    // Value is clamped before Maximum is lowered so it never sits above the new
+                    // Maximum.
+                    int newMax = DataPickerInstance.CollectSetting.TotalSeconds;
                     if (progressBarEx1.Value > newMax)
                     {
                         progressBarEx1.Value = newMax;
@@ -1107,9 +1107,9 @@ namespace BrareLia.Module
                     if (startup == true)
                     {
                         progressBarEx1.Minimum = 0;
-                        // This uses the same scale as ApplyChartStyle and ReCollect.
-                        // OnLogFlagChanging instead sets Maximum to TotalSeconds, so whichever
-                        // runs last decides the scale.
+                        // This uses minutes × 100. OnLogFlagChanging, ApplyChartStyle and
+                        // ReCollect instead set Maximum to TotalSeconds, so whichever runs last
+                        // decides the scale.
                         progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
                         progressBarEx1.Value = 0;
 
@@ -1217,7 +1217,7 @@ namespace BrareLia.Module
                         ChartTemperature.OriTime = DateTime.Now;
                         ChartAtm.OriTime = DateTime.Now;
                         progressBarEx1.Minimum = 0;
-                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                         progressBarEx1.Value = 0;
                         ClearCurve();
 

@@ -563,7 +563,7 @@ namespace BrareLia.Module
 					ChartPressure.OriTime = System.DateTime.Now;
 					ChartTemperature.OriTime = System.DateTime.Now;
 					progressBarEx1.Minimum = 0;
-					progressBarEx1.Maximum = dataPicker.CollectSetting.TotalSeconds / 60 * 100;
+					progressBarEx1.Maximum = dataPicker.CollectSetting.TotalSeconds;
 					progressBarEx1.Value = 0;
 					ClearCurve();
 					InitCurveScale();
@@ -700,7 +700,7 @@ namespace BrareLia.Module
                 this.progressBarEx1.Visible = !dataPicker.CollectSetting.NoSetTestTime;
                 // This keeps Value at or below the new Maximum before lowering Maximum. Setting a
                 // Maximum below the current Value would otherwise throw.
-                int maximum = dataPicker.CollectSetting.TotalSeconds / 60 * 100;
+                int maximum = dataPicker.CollectSetting.TotalSeconds;
                 if (progressBarEx1.Value > maximum)
                 {
                     progressBarEx1.Value = maximum;

@@ -278,7 +278,7 @@ namespace BrareLia.Module
                     // Both charts share a single time origin so that their X values line up.
                     ChartTemperature.OriTime = ChartPressure.OriTime = DateTime.Now;
                     progressBarEx1.Minimum = 0;
-                    progressBarEx1.Maximum = this.DataPicker.CollectSetting.TotalSeconds / 60 * 100;
+                    progressBarEx1.Maximum = this.DataPicker.CollectSetting.TotalSeconds;
                     progressBarEx1.Value = 0;
                     // In high-speed mode the push buffer is emptied before pressure upload is
                     // requested again, so old data is not mixed into the new session.
@@ -387,7 +387,7 @@ namespace BrareLia.Module
                 if (this.LogFlag & reset)
                 {
                     this.progressBarEx1.Visible = !this.DataPicker.CollectSetting.NoSetTestTime;
-                    int maximum = this.DataPicker.CollectSetting.TotalSeconds / 60 * 100;
+                    int maximum = this.DataPicker.CollectSetting.TotalSeconds;
 
                     // Value is clamped first so that it never exceeds the new, possibly smaller,
                     // Maximum.
@@ -444,8 +444,8 @@ namespace BrareLia.Module
                 {
                     this.btnLog.Image = Properties.Resources.ballred;
                     this.progressBarEx1.Minimum = 0;
-                    // Here the maximum is in seconds, whereas Log and ReCollect set it as minutes
-                    // × 100.
+                    // Here the maximum is in seconds, as in ReCollect, whereas Log sets it as
+                    // minutes × 100.
                     this.progressBarEx1.Maximum = this.DataPicker.CollectSetting.TotalSeconds;
                     this.progressBarEx1.Value = 0;
                 }

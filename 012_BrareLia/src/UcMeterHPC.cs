@@ -587,8 +587,8 @@ namespace BrareLia.Module
                 {
                     this.btnLog.Image = global::BrareLia.Properties.Resources.ballred;
                     progressBarEx1.Minimum = 0;
-                    // The maximum here is TotalSeconds. Log and ApplyChartStyle use (TotalSeconds
-                    // / 60) * 100 instead, so whichever runs last decides the scale.
+                    // The maximum here is TotalSeconds, as in ApplyChartStyle. Log uses
+                    // (TotalSeconds / 60) * 100 instead, so whichever runs last decides the scale.
                     progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                     progressBarEx1.Value = 0;
                 }
@@ -793,7 +793,7 @@ namespace BrareLia.Module
             if (LogFlag && reset)
             {
                 progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
-                int max = (DataPickerInstance.CollectSetting.TotalSeconds / 60) * 100;
+                int max = DataPickerInstance.CollectSetting.TotalSeconds;
                 if (progressBarEx1.Value > max)
                     progressBarEx1.Value = max;
                 progressBarEx1.Maximum = max;

@@ -795,7 +795,7 @@ namespace BrareLia.Module
                 btnLog.Image = Resources.ballred;
                 progressBarEx1.Minimum = 0;
                 // On this path the maximum is TotalSeconds itself, not the minutes × 100 used by
-                // Log and ApplyChartStyle.
+                // Log.
                 progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                 progressBarEx1.Value = 0;
             }
@@ -1065,7 +1065,7 @@ namespace BrareLia.Module
                 {
                     progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
                     //设置进度条最大值
-                    int maxValue = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    int maxValue = DataPickerInstance.CollectSetting.TotalSeconds;
                     // The value is clamped before the maximum is lowered, so Value never exceeds
                     // Maximum.
                     if (progressBarEx1.Value > maxValue)
@@ -1316,7 +1316,7 @@ namespace BrareLia.Module
                         ChartTemperature.OriTime = DateTime.Now;
 
                         progressBarEx1.Minimum = 0;
-                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                         progressBarEx1.Value = 0;
                         ClearCurve();
                         InitCurveScale();

@@ -684,9 +684,8 @@ namespace BrareLia.Module
                 if (LogFlag & reset)
                 {
                     progressBarEx1.Visible = !DataPickerInstance.CollectSetting.NoSetTestTime;
-                    // This uses the same minutes * 100 scale as Log, for example 7200 s gives
-                    // 12000.
-                    int maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    // This uses seconds, as OnLogFlagChanging and the elapsed time in Value do.
+                    int maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                     // The value is clamped first so that it never exceeds the new, smaller
                     // maximum.
                     if (progressBarEx1.Value > maximum)

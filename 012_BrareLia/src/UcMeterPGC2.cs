@@ -874,9 +874,8 @@ namespace BrareLia
             if (this.LogFlag && reset)
             {
                 progressBarEx1.Visible = !this.DataPickerInstance.CollectSetting.NoSetTestTime;
-                // Integer division works in whole minutes, times 100. For example, 150 s gives
-                // 150/60 = 2, so the maximum is 200, and anything under 60 s gives 0.
-                int max = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                // The maximum is in seconds, as the elapsed time written into Value.
+                int max = this.DataPickerInstance.CollectSetting.TotalSeconds;
                 // The value is lowered first, so it never sits above the new maximum.
                 if (progressBarEx1.Value > max)
                 {
@@ -1004,8 +1003,7 @@ namespace BrareLia
                 if (startup)//开始记录
                 {
                     this.progressBarEx1.Minimum = 0;
-                    // Same minute-based maximum as in ApplyChartStyle: TotalSeconds / 60 * 100 in
-                    // integer arithmetic.
+                    // A minute-based maximum, TotalSeconds / 60 * 100 in integer arithmetic.
                     progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
                     this.progressBarEx1.Value = 0;
                     // The curves are cleared before the scales are reinitialised, because
@@ -1066,7 +1064,7 @@ namespace BrareLia
                         ChartElectricity.OriTime = DateTime.Now;
                     }
                     progressBarEx1.Minimum = 0;
-                    progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                    progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                     progressBarEx1.Value = 0;
 
                     ClearCurve();
@@ -1161,8 +1159,8 @@ namespace BrareLia
             {
                 btnLog.Image = Properties.Resources.ballred;
                 progressBarEx1.Minimum = 0;
-                // This maximum is in seconds, unlike the minute-based maximum set in Log and
-                // ApplyChartStyle.
+                // This maximum is in seconds, as in ApplyChartStyle and ReCollect, unlike the
+                // minute-based maximum set in Log.
                 progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds;
                 progressBarEx1.Value = 0;
             }

@@ -364,7 +364,7 @@ namespace BrareLia
                     {
                         this.ChartElectricity.OriTime = (this.ChartTemperature.OriTime = (this.ChartPressure.OriTime = DateTime.Now));
                         this.progressBarEx1.Minimum = 0;
-                        this.progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                        this.progressBarEx1.Maximum = this.DataPickerInstance.CollectSetting.TotalSeconds;
                         this.progressBarEx1.Value = 0;
                         this.ClearCurve();
                         this.InitializeCurve();
@@ -449,7 +449,7 @@ namespace BrareLia
             if (this.LogFlag && reset)
             {
                 this.progressBarEx1.Visible = !(this.DataPickerInstance.CollectSetting.NoSetTestTime);
-                int maxValue = this.DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                int maxValue = this.DataPickerInstance.CollectSetting.TotalSeconds;
                 // The value is clamped before Maximum is lowered so that Value never sits above
                 // Maximum.
                 if (this.progressBarEx1.Value > maxValue)

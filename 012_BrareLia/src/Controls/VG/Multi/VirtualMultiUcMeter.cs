@@ -402,7 +402,7 @@ namespace BrareLia.Controls.VG.Multi
                     {
                         this.ChartElectricity.OriTime = this.ChartTemperature.OriTime = this.ChartPressure.OriTime = DateTime.Now;
                         progressBarEx1.Minimum = 0;
-                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds / 60 * 100;
+                        progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                         progressBarEx1.Value = 0;
                         ClearCurve();
                         InitializeCurve();
