@@ -147,5 +147,24 @@ namespace Program.Tests
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void AtcAndUtcChannelStatistics_AreTheSumAndTheAverageOfTheReadings()
+        {
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (var kind in new[] { Tuple.Create(typeof(T01Meter), typeof(T01SingleItem), (object)new T01ChannelItme(Selbera.Comm.Devices.ATC.Data.T01ChannelType.CH1, Selbera.Comm.Devices.ATC.Data.ElectricityItemType.MA, 2)),
+                Tuple.Create(typeof(UTCMeter), typeof(UTCSingleItem), (object)new UTCChannelItme(Selbera.Comm.Devices.ATCU.Data.T01ChannelType.CH1, Selbera.Comm.Devices.ATCU.Data.ElectricityItemType.mA, 2)) })
+            {
+                // A meter and one channel of it with its big-chart line (the line colour is left at its default).
+                object meter = Activator.CreateInstance(kind.Item1, true);
+                var source = new Microsoft.Research.DynamicDataDisplay.DataSources.ObservableDataSource<Selbera.DynamicDataDisplay.Controls.Points.TimeAxisLineChartPoint>();
+                ConstructorInfo ctor = kind.Item2.GetConstructors().Single();
+                dynamic item = ctor.Invoke(new[] { meter, new System.Windows.Forms.DataVisualization.Charting.Series(), source, 1, Activator.CreateInstance(ctor.GetParameters()[4].ParameterType), kind.Item3 });
+                foreach (double reading in new[] { 20d, 22d, 27d })
+                    kind.Item1.GetMethod("UpdateGaintChartValue", flags).Invoke(meter, new object[] { item, source, reading, "mA", false, true });
+                Assert.Equal(69d, (double)item.SumValue);
+                Assert.Equal(23d, (double)item.AvgValue);
+            }
+        }
     }
 }
