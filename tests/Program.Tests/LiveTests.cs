@@ -62,17 +62,24 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>An MPC meter over the stand-in, its gauge read as the scan reads it (SN and range).</summary>
+        static UcMeterMPC MpcMeter(MpcServer server, MeterStatus status, out MPCMachine machine, out Gauge gauge)
+        {
+            machine = MPCMachine.CreateSocket("127.0.0.1", server.Start());
+            gauge = new Gauge { Status = status, MachineInstance = machine };
+            gauge.SN = (string)Read(machine, "ReadPressureCode");
+            Read(machine, "ReadPressureRange", gauge);
+            var meter = new UcMeterMPC(gauge);
+            meter.DataPickerInstance.CollectSetting = new CollectionSetting();
+            return meter;
+        }
+
         [Fact]
         public void LoggingTheMpc_StoresItsReadingUnderANewRecord()
         {
             var server = new MpcServer(0) { SN = "L0002" };
-            MPCMachine machine = MPCMachine.CreateSocket("127.0.0.1", server.Start());
-            var gauge = new Gauge { Status = MeterStatus.Online, MachineInstance = machine };
-            gauge.SN = (string)Read(machine, "ReadPressureCode");
-            Read(machine, "ReadPressureRange", gauge);
-            var meter = new UcMeterMPC(gauge);
+            UcMeterMPC meter = MpcMeter(server, MeterStatus.Online, out MPCMachine machine, out Gauge gauge);
             MPCDataPicker picker = meter.DataPickerInstance;
-            picker.CollectSetting = new CollectionSetting();
             // One pass of the picker's collect loop (the loop itself needs the main window): it
             // takes the meter's gauge, reads it, and at log start makes the record and buffers a row.
             picker.pressureGauge = meter.MeterInfo;
@@ -95,13 +102,8 @@ namespace Program.Tests
         public void RemovingAnMpcMeterBeforeItsGaugeIsOnline_EndsItsReadingThread()
         {
             var server = new MpcServer(0) { SN = "L0003" };
-            MPCMachine machine = MPCMachine.CreateSocket("127.0.0.1", server.Start());
-            var gauge = new Gauge { Status = MeterStatus.Offline, MachineInstance = machine };
-            gauge.SN = (string)Read(machine, "ReadPressureCode");
-            Read(machine, "ReadPressureRange", gauge);
-            var meter = new UcMeterMPC(gauge);
+            UcMeterMPC meter = MpcMeter(server, MeterStatus.Offline, out _, out _);
             MPCDataPicker picker = meter.DataPickerInstance;
-            picker.CollectSetting = new CollectionSetting();
             try
             {
                 // The picker waits for the gauge to come online; the meter is removed meanwhile.
