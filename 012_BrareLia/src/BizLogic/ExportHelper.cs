@@ -156,6 +156,15 @@ namespace BrareLia.BizLogic
 
         #region aspose
         /// <summary>
+        /// A new file name in the temp folder for the workbook that a PDF export writes before converting it, so no file
+        /// under the chosen name is overwritten.
+        /// </summary>
+        public static string TempWorkbookPath(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
+        }
+
+        /// <summary>
         /// Converts an existing workbook file to the format implied by targetPath through Aspose.
         /// It returns false and logs the error instead of throwing.
         /// </summary>

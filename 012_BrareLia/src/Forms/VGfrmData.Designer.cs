@@ -511,7 +511,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                    string fileName = IsChoosePDFExport ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : this.ExportFile;
+                    string fileName = IsChoosePDFExport ? BrareLia.BizLogic.ExportHelper.TempWorkbookPath(".xls") : this.ExportFile;
                     System.IO.File.Copy(templatePath, (fileName), true);
                     BrareLia.Base.Utilities.RemoveFileReadOnly(fileName);
                     int result = 0;

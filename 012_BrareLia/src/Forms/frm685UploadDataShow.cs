@@ -824,7 +824,7 @@ namespace BrareLia.Forms
                     try
                     {
                         this.Cursor = Cursors.WaitCursor;
-                        string filePath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
+                        string filePath = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : saveFileDialog.FileName;
                         // The template copy overwrites an existing file at the chosen path before
                         // the data and charts are written into it.
                         File.Copy(srcTemplatePath, filePath, true);

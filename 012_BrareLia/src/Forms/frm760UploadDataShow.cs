@@ -561,7 +561,7 @@ namespace BrareLia.Forms
                 {
                     Cursor = Cursors.WaitCursor;
 
-                    string fileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
+                    string fileName = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : saveFileDialog.FileName;
                     // The template is copied over the target file before anything is written, so
                     // an existing file with that name is replaced.
                     File.Copy(path, fileName, true);

@@ -191,7 +191,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string filepath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : dlgSaveFile.FileName;
+                    string filepath = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : dlgSaveFile.FileName;
                     // pdfPath starts equal to the .xls path, so a plain Excel export opens the
                     // workbook at the end.
                     string pdfPath = filepath;

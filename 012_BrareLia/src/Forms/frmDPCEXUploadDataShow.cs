@@ -212,7 +212,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string str = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFileDialog.FileName;
+                    string str = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : ExportFileDialog.FileName;
                     // Overwrites any existing file, then clears read-only in case the template
                     // carried that attribute.
                     File.Copy(templatePath, str, true);

@@ -294,7 +294,7 @@ namespace BrareLia.Forms
                     if (path.ToUpper().EndsWith(".PDF"))
                     {
                         IsChoosePDFExport = true;
-                        path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+                        path = ExportHelper.TempWorkbookPath(".xlsx");
                     }
                     else
                     {

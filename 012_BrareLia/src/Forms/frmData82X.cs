@@ -358,7 +358,7 @@ namespace BrareLia.Forms
                     //打开文件之前强行更改光标
                     this.Cursor = Cursors.WaitCursor;
 
-                    string destFile = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
+                    string destFile = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : ExportFile;
                     // The template is copied over any existing file of that name. The read-only
                     // attribute is then removed so the workbook can be written.
                     System.IO.File.Copy(sourceFile, destFile, true);

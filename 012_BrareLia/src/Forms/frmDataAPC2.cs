@@ -457,7 +457,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string fileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
+                    string fileName = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : ExportFile;
                     // The template is copied over the target so the export starts from the
                     // template layout, overwriting any existing file with the same name.
                     File.Copy(tempFileName, fileName, true);

@@ -510,7 +510,7 @@ namespace BrareLia.Forms {
                 try {
                     Cursor = Cursors.WaitCursor;
 
-                    string excelName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
+                    string excelName = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : saveFileDialog.FileName;
 
                     // The template is copied over the target path, overwriting any existing file.
                     // The copy has its read-only flag cleared so the data and chart sheets can be

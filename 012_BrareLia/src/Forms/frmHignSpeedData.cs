@@ -389,7 +389,7 @@ namespace BrareLia.Forms
                     this.Cursor = Cursors.WaitCursor;
 
                     //handle file path
-                    string filePath = this.IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
+                    string filePath = this.IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : ExportFile;
 
                     // The template is copied over the target, replacing any existing file, and
                     // then filled in place. The read-only flag is cleared because a template copy

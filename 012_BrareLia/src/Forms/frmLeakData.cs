@@ -340,7 +340,7 @@ namespace BrareLia.Forms
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
-                    string newFilePath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : ExportFile;
+                    string newFilePath = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : ExportFile;
                     File.Copy(templateFromfile, newFilePath, true);
                     Utilities.RemoveFileReadOnly(newFilePath);
                     int currentRow = 0;

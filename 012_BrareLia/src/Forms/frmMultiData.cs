@@ -266,7 +266,7 @@ namespace BrareLia.Forms
                     }
 
                     string templateFileName = SetTemplatePath();
-                    string xlsFileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : sfd.FileName;
+                    string xlsFileName = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : sfd.FileName;
                     // The template is copied over any existing file at the target path, and the
                     // read-only flag is cleared so the export can write to the copy.
                     File.Copy(templateFileName, xlsFileName, true);

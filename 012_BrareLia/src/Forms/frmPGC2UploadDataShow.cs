@@ -311,7 +311,7 @@ namespace BrareLia.Forms
                 try
                 {
                     Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                    string newFilePath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : sfd.FileName;
+                    string newFilePath = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : sfd.FileName;
                     // The template is copied over any existing file at the target path and its
                     // read-only flag cleared before data is written into it.
                     File.Copy(destTemplatePath, newFilePath, true);

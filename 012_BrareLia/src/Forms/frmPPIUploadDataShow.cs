@@ -198,7 +198,7 @@ namespace BrareLia.Forms
                 {
                     this.Cursor = Cursors.WaitCursor;
 
-                    var s = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
+                    var s = IsChoosePDFExport ? BrareLia.BizLogic.ExportHelper.TempWorkbookPath(".xls") : saveFileDialog.FileName;
                     // The template is copied over any existing file. File.Copy keeps the
                     // template's attributes, so the read-only flag is cleared before the report is
                     // written into the copy.

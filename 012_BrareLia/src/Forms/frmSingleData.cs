@@ -363,7 +363,7 @@ namespace BrareLia.Forms
                 try
                 {
                     Cursor = Cursors.WaitCursor;
-                    string xlsFileName = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : this.ExportFile;
+                    string xlsFileName = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : this.ExportFile;
                     // The template is copied over the target with overwrite on, and its read-only
                     // flag is cleared so that the later writes can open it.
                     System.IO.File.Copy(filePath, xlsFileName, true);

@@ -221,7 +221,7 @@ namespace BrareLia.Forms
                 {
                     this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 
-                    string xlsPath = IsChoosePDFExport ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls") : saveFileDialog.FileName;
+                    string xlsPath = IsChoosePDFExport ? ExportHelper.TempWorkbookPath(".xls") : saveFileDialog.FileName;
                     string pdfPath = xlsPath;
 
                     //Copy模板文件到excel文件路径  
