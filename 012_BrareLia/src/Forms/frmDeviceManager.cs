@@ -26,10 +26,6 @@ namespace BrareLia.Forms
         /// </summary>
         static int unitSetting = 1;
         /// <summary>
-        /// Set by UpdateToDatabase; true only when its transaction was committed.
-        /// </summary>
-        private bool updateCommitted;
-        /// <summary>
         /// 压力显示的单位制 用于计算采集精度
         /// </summary>
         public string PressureUnit
@@ -251,8 +247,7 @@ namespace BrareLia.Forms
                         // This stops a second upload while the records are written. The finally
                         // block enables the button again.
                         btnUploadToDataBase.Enabled = false;
-                        UpdateToDatabase(subItem);
-                        allCommitted &= updateCommitted;
+                        allCommitted &= UpdateToDatabase(subItem);
                     }
                     if (allCommitted)
                         MessageBox.Show(LangService.Resources["Upload_Success"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -386,8 +381,9 @@ namespace BrareLia.Forms
         /// <summary>
         /// Writes one record's readings and updates its summary row in a single transaction. The
         /// summary row must already exist, because it was added by LogIIRecord beforehand.
+        /// Returns true only when the transaction was committed.
         /// </summary>
-        public void UpdateToDatabase(List<BufferPressureData> bufferDataList)
+        public bool UpdateToDatabase(List<BufferPressureData> bufferDataList)
         {
             Dictionary<string, RecordUpdateData> recordDetail = new Dictionary<string, RecordUpdateData>();
             BrareLiaDataSet.LogIIPressureDataTable logIIPressureDataTable = new BrareLia.DataAccess.BrareLiaDataSet.LogIIPressureDataTable();
@@ -434,7 +430,7 @@ namespace BrareLia.Forms
             #region 开启事务更新
 
             SQLiteTransaction trans = null;
-            updateCommitted = false;
+            bool committed = false;
 
             DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter dataAdapter = new DataAccess.BrareLiaDataSetTableAdapters.LogIIPressureTableAdapter();
             dataAdapter.Connection = SQLiteDatabase.Instance.Connection;
@@ -472,7 +468,7 @@ namespace BrareLia.Forms
                     if (_update_log_result_ > 0)
                     {
                         trans.Commit();
-                        updateCommitted = true;
+                        committed = true;
                     }
                     else
                     {
@@ -499,7 +495,7 @@ namespace BrareLia.Forms
             }
 
             #endregion
-
+            return committed;
         }
         /// <summary>
         /// 机器数据接受事件
