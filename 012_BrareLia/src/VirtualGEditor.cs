@@ -192,6 +192,11 @@ namespace BrareLia
 
             }
 
+            // With no gauge connected there is nothing to build from: the dialog stays open, so a
+            // gauge can be connected and Refresh pressed, and the stored names are left as they are.
+            if (CurrentGiInfo == null || CurrentGiInfo.Count < 1)
+                return;
+
             VirtualGaugeType vt = VgtList.FirstOrDefault(t => t.ShowNameInCombox == cboVirtualType.SelectedItem.ToString());
             if (vt != null)
             {
@@ -333,7 +338,7 @@ namespace BrareLia
                 {
                     if (dgvGaugeInfo.SelectedRows[0].Cells[Index_LoadGaugeInfo].EditedFormattedValue.Equals(true))
                     {
-                        BrareLia.Module.SingleUcMeterBase gf = CurrentGiInfo.FirstOrDefault(t => t.getMeterName() == (dgvGaugeInfo.SelectedRows[0].Cells[Index_Gauge] as DataGridViewComboBoxCell).Value.ToString());
+                        BrareLia.Module.SingleUcMeterBase gf = CurrentGiInfo.FirstOrDefault(t => t.getMeterName() + "(" + t.MeterInfo.SN + ")" == (dgvGaugeInfo.SelectedRows[0].Cells[Index_Gauge] as DataGridViewComboBoxCell).Value.ToString());
                         if (gf != null)
                         {
                             LoadGaugeInfo(gf.MeterInfo);
@@ -458,7 +463,7 @@ namespace BrareLia
                         (dgvGaugeInfo.Rows[i].Cells[Index_DataType] as DataGridViewComboBoxCell).DataSource =
                                                GetListByEnmu(Enum.GetValues(typeof(VGDataType))).Select(t => LangService.Resources[t]).ToList();
                     }
-                    else
+                    else if (CurrentGiInfo != null && CurrentGiInfo.Count > 0)
                     {
                         dgvGaugeInfo.Rows.Add(i + 1,
                                            vt.PramName.Count >= (i + 1) ? vt.PramName[i] : string.Empty,
@@ -490,6 +495,8 @@ namespace BrareLia
         {
             //增加行
             VirtualGaugeType vt = VgtList.FirstOrDefault(t => t.ShowNameInCombox == cboVirtualType.SelectedItem.ToString());
+            if (CurrentGiInfo == null || CurrentGiInfo.Count < 1)
+                return;
             // A new row's default name is the first parameter name plus its row number. For
             // example, with "P" and two existing rows, the new row is "P3". A temporary name is
             // used if one exists at that index and differs from the default.
