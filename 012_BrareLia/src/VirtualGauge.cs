@@ -247,6 +247,7 @@ namespace BrareLia
             catch (Exception e)
             {
                 LogWrapper.Exception(e);
+                IsOK = false;
                 return string.Empty;
             }
             #endregion
