@@ -2493,6 +2493,7 @@ namespace BrareLia {
     }
    } catch (Exception ex) {
     LogWrapper.Exception(ex);
+    throw;
    }
   }
 
@@ -2591,6 +2592,8 @@ namespace BrareLia {
      }
     } catch (Exception ex) {
      LogWrapper.Exception(ex);
+     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+     throw;
     }
 
    }
