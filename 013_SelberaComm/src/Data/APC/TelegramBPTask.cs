@@ -23,8 +23,16 @@ namespace Selbera.Comm.Data.APC
 			// The buffer size follows the marshalled size of obj, not of this struct.
 			int size = Marshal.SizeOf(obj);
 			var arr = new byte[size];
-			System.IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(arr, 0);
-			Marshal.StructureToPtr(obj, ptr, true);
+			GCHandle handle = GCHandle.Alloc(arr, GCHandleType.Pinned);
+			try
+			{
+				System.IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(arr, 0);
+				Marshal.StructureToPtr(obj, ptr, true);
+			}
+			finally
+			{
+				handle.Free();
+			}
 			return arr;
 		}
 	}
