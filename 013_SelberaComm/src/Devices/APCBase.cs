@@ -656,7 +656,7 @@ namespace Selbera.Comm.Devices
       buf[buf.Length - 2] = (byte)(sum >> 8);
 
       // 将总数据按下位机每包最大（45字节数据）字节截断传输
-      int div = (totalLen - 1) / 45 + 1;
+      int div = (buf.Length - 1) / 45 + 1;
       for (int i = 0; i < div; i++)
       {
         int offset = i * 45;
@@ -879,7 +879,7 @@ namespace Selbera.Comm.Devices
       buf[buf.Length - 2] = (byte)(sum >> 8);
 
       // 将总数据按下位机每包最大（45字节数据）字节截断传输
-      int div = (totalLen - 1) / 45 + 1;
+      int div = (buf.Length - 1) / 45 + 1;
       for (int i = 0; i < div; i++)
       {
         int offset = i * 45;
