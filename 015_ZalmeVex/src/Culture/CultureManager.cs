@@ -65,6 +65,16 @@ namespace ZalmeVex.Culture
 		public static void SetLang(string lang)
 		{
             LanguageBase.Instance.SetLang(lang);
+
+            //清除缓存
+			IDictionaryEnumerator dict = InstanceCollections.GetEnumerator();
+			while(dict.MoveNext())
+			{
+				if(dict.Value == null) continue;
+
+				ResourceWrapper wrapper = dict.Value as ResourceWrapper;
+				wrapper.ClearCache();
+			}
 		}
 
 		/// <summary>
