@@ -352,9 +352,13 @@ namespace Selbera.IO.BGM210
         /// </summary>
         public bool Connect()
         {
-            // ExetuteNonQuery takes the same lock; callers inside Execute already hold it, and
+            // The probe is written under the same lock; callers inside Execute already hold it, and
             // Monitor locks are re-entrant on the same thread.
-            ExetuteNonQuery(new iTextCommand("@\r\n")); // 의미 없는 데이터를 전송하여 상태를 확인.
+            lock (_lock)
+            {
+                ClearAllBuffer();
+                Write(new iTextCommand("@\r\n").Data); // 의미 없는 데이터를 전송하여 상태를 확인.
+            }
             System.Threading.Thread.Sleep(1000);
             return IsOpen;
         }
