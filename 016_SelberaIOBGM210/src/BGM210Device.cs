@@ -188,9 +188,13 @@ namespace Selbera.IO.BGM210
                 case 0x000600A0:
                     break;
                 case 0x010600A0:
-                    // This runs on the event task without a lock, and Connect and DisConnect
-                    // change the list on other threads.
-                    var conn0 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionClosedEvent.connection);
+                    // This runs on the event task, and Connect and DisConnect change the list on
+                    // other threads, so the lookup is taken under the list lock.
+                    BGM210CommClient conn0;
+                    lock (this._writerLok)
+                    {
+                        conn0 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionClosedEvent.connection);
+                    }
                     if (conn0 != null)
                     {
                         // The client is marked closed but stays in the list. It is only removed by
@@ -200,11 +204,19 @@ namespace Selbera.IO.BGM210
 
                     break;
                 case 0x020600A0:
-                    var conn1 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionParametersEvent.connection);
+                    BGM210CommClient conn1;
+                    lock (this._writerLok)
+                    {
+                        conn1 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionParametersEvent.connection);
+                    }
                     conn1?.ChangeConnectParameters(eventMessage.data.connectionParametersEvent);
                     break;
                 case 0x040900A0:
-                    var conn2 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.gattCharacteristicValueEvent.connection);
+                    BGM210CommClient conn2;
+                    lock (this._writerLok)
+                    {
+                        conn2 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.gattCharacteristicValueEvent.connection);
+                    }
                     if (conn2 != null)
                     {
                         conn2.CharacteristicReceivedData(eventMessage.data.gattCharacteristicValueEvent.value.GetData(), eventMessage.data.gattCharacteristicValueEvent.characteristic);
@@ -600,14 +612,17 @@ namespace Selbera.IO.BGM210
                     client.SetCommSettings(settings);
                     // One client is kept per MAC. A stale entry from an earlier connection to the
                     // same device is dropped before the new one is added.
-                    var oPeripheral = this._connectedStations.FirstOrDefault(p => p.DeviceHandle.MAC == client.DeviceHandle.MAC);
-                    if (oPeripheral != null)
+                    lock (this._writerLok)
                     {
-                        Trace.WriteLine($"oldClient {oPeripheral.DeviceHandle.MAC} Remove out List");
-                        this._connectedStations.Remove(oPeripheral);
-                    }
+                        var oPeripheral = this._connectedStations.FirstOrDefault(p => p.DeviceHandle.MAC == client.DeviceHandle.MAC);
+                        if (oPeripheral != null)
+                        {
+                            Trace.WriteLine($"oldClient {oPeripheral.DeviceHandle.MAC} Remove out List");
+                            this._connectedStations.Remove(oPeripheral);
+                        }
 
-                    this._connectedStations.Add(client);
+                        this._connectedStations.Add(client);
+                    }
                     Trace.WriteLine($"{client.DeviceHandle.MAC} Added to List");
                 }
 
@@ -757,10 +772,13 @@ namespace Selbera.IO.BGM210
             var result = this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, 0x010600A0, () => Connection.ConnectionClose(commClient.DeviceHandle.Connection));
             if (result)
             {
-                var oPeripheral = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == commClient.DeviceHandle.Connection);
-                if (oPeripheral != null)
+                lock (this._writerLok)
                 {
-                    this._connectedStations.Remove(oPeripheral);
+                    var oPeripheral = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == commClient.DeviceHandle.Connection);
+                    if (oPeripheral != null)
+                    {
+                        this._connectedStations.Remove(oPeripheral);
+                    }
                 }
             }
         }
@@ -788,10 +806,13 @@ namespace Selbera.IO.BGM210
             var result = this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, 0x010600A0, () => Connection.ConnectionClose(commClient.DeviceHandle.Connection));
             if (result)
             {
-                var oPeripheral = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == commClient.DeviceHandle.Connection);
-                if (oPeripheral != null)
+                lock (this._writerLok)
                 {
-                    this._connectedStations.Remove(oPeripheral);
+                    var oPeripheral = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == commClient.DeviceHandle.Connection);
+                    if (oPeripheral != null)
+                    {
+                        this._connectedStations.Remove(oPeripheral);
+                    }
                 }
             }
 
@@ -818,9 +839,9 @@ namespace Selbera.IO.BGM210
         {
             lock (this._discoveryLock)
             {
-                // The live list is returned, not a copy. The lock only covers the read of the
-                // reference, and the list keeps changing while scanning.
-                return this._scanedSlaveStations;
+                // A copy taken under the lock is returned, so it does not change while the caller
+                // reads it during scanning.
+                return this._scanedSlaveStations.ToList();
             }
         }
 
@@ -1241,18 +1262,18 @@ namespace Selbera.IO.BGM210
             Regex regex = new Regex("^([0-9A-Fa-f]{2}[:-]){5}([0-9A-Fa-f]{2})$");
             if (regex.IsMatch(macAddress))
             {
-                // Bytes are taken in the order they are written, with no reversal, unlike the
-                // display form produced by GetDeviceMac.
+                // Bytes are taken in reverse of the written order, matching the display form
+                // produced by GetDeviceMac.
                 string[] data = macAddress.Split(':', '-');
 
                 bd_addr bd_Addr = new bd_addr
                 {
-                    data1 = byte.Parse(data[0], NumberStyles.HexNumber),
-                    data2 = byte.Parse(data[1], NumberStyles.HexNumber),
-                    data3 = byte.Parse(data[2], NumberStyles.HexNumber),
-                    data4 = byte.Parse(data[3], NumberStyles.HexNumber),
-                    data5 = byte.Parse(data[4], NumberStyles.HexNumber),
-                    data6 = byte.Parse(data[5], NumberStyles.HexNumber),
+                    data1 = byte.Parse(data[5], NumberStyles.HexNumber),
+                    data2 = byte.Parse(data[4], NumberStyles.HexNumber),
+                    data3 = byte.Parse(data[3], NumberStyles.HexNumber),
+                    data4 = byte.Parse(data[2], NumberStyles.HexNumber),
+                    data5 = byte.Parse(data[1], NumberStyles.HexNumber),
+                    data6 = byte.Parse(data[0], NumberStyles.HexNumber),
                 };
 
                 return this.Excute(() => SecurityManager.AddToWhitelist(bd_Addr, addressType));
