@@ -241,6 +241,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void VirtualGaugeEditor_TickingLoadGaugeInfo_PutsThatGaugesSerialInTheSNBox()
+        {
+            CommandsTests.MakeFormulaTypes();
+            using (var dpg = new Attached("J2302"))
+            {
+                // J23: ticking a row's load box takes that row's gauge serial into the SN box.
+                string sn = null;
+                OnDialog(editor =>
+                {
+                    var grid = Field<DataGridView>(editor, "dgvGaugeInfo");
+                    Field<TextBox>(editor, "txtSN").Text = "";
+                    grid.CurrentCell = grid.Rows[0].Cells[5];
+                    typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(5, 0) });
+                    sn = Field<TextBox>(editor, "txtSN").Text;
+                    Press(editor, "btnCancle");
+                });
+                Invoke(dpg.Form, "VirtualGEditorFun");
+                Assert.Equal("J2302", sn);
+            }
+        }
+
+        [Fact]
         public void AVirtualMultiChannelGaugeOverTheDpg_ShowsTheChannelsChosen()
         {
             using (var dpg = new Attached("J2401"))
