@@ -161,5 +161,24 @@ namespace Program.Tests
             foreach (string report in new[] { "SNAReport", "SNBReport" })
                 Assert.Equal(2, ((HSSFPatriarch)book.GetSheet(report).DrawingPatriarch).Children.Count(shape => shape is HSSFPicture));
         }
+
+        [Fact]
+        public void MergedExport_WhoseWorkbookCannotBeWritten_FailsInsteadOfGoingOnToTheSuccessPrompt()
+        {
+            AddRecord("EXP-SNC", "SNC");
+            // The folder chosen in the save dialog is gone by the time the merged workbook is written.
+            SaveFileDialog target = new SaveFileDialog { FileName = Path.Combine(Host.Home, "gone", "merged.xls") };
+            using (frmDataManager manager = DataManagerTests.ShowWithSelected("EXP-SNC"))
+            {
+                object[] check = { TempletStyleType.Unkbown, false };
+                Assert.True((bool)Host.Invoke(manager, "IsMeetMergeExport", check));
+                Host.Invoke(manager, "DeleteCacheAndCreateFolder");
+                var files = new List<string>();
+                var parts = new List<ExportHelper>();
+                Host.Invoke(manager, "CovertDataToExcel", check[0], files, new Dictionary<string, List<string>>(), parts);
+                // The merged export shows the error and stops when this step throws.
+                Assert.Throws<TargetInvocationException>(() => Host.Invoke(manager, "SummaryExcel", check[0], target, files, parts, false));
+            }
+        }
     }
 }
