@@ -37,8 +37,16 @@ namespace Selbera.Comm.Data.APC
 		public static byte[] ToBytes(object obj)
 		{
 			var arr = new byte[Marshal.SizeOf(obj)];
-			System.IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(arr, 0);
-			Marshal.StructureToPtr(obj, ptr, true);
+			GCHandle handle = GCHandle.Alloc(arr, GCHandleType.Pinned);
+			try
+			{
+				System.IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(arr, 0);
+				Marshal.StructureToPtr(obj, ptr, true);
+			}
+			finally
+			{
+				handle.Free();
+			}
 			return arr;
 		}
 	}
