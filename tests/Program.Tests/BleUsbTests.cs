@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using DalviLin.DataTransport;
+using Selbera.Comm.Commander;
 using Selbera.Comm.Core;
 using Selbera.Drivers.DriverInstaller.Forms;
 using Selbera.IO.BGM210;
@@ -73,6 +74,22 @@ namespace Program.Tests
                 Assert.True(device.DisConnectWithResult(client));
                 // The gauge serves the DPG2 service, not the 0xFFE1 one asked for: the default characteristic is not found.
                 Assert.Null(device.ConnectAndOpenDefaultCharacteristic(station, settings));
+            }
+        }
+
+        [Fact]
+        public void Read_AfterTheGaugeDropsTheLink_ReturnsNoReply()
+        {
+            File.WriteAllText(_ini, "[Gauge]\nFamily=DPG2\nBle=DPG2A0001\nVid=2E19\nPid=02A0\nMac=C0:FF:EE:00:00:21\n");
+            using (var device = Scan(new BGM210Device(new NoPort())))
+            {
+                var settings = new BLECommSettings("af661820-d14a-4b21-90f8-54d58f8614f0", "1b6b9415-ff0d-47c2-9444-a5032f727b2d", "1b6b9415-ff0d-47c2-9444-a5032f727b2d");
+                var client = (BGM210CommClient)device.ConnectAndOpenDefaultCharacteristic(device.GetScanedStations().Single(), settings);
+                // The gauge leaves the dongle's range: the dongle reports the link closed.
+                Assert.True(device.Excute(() => DalviLin.Connection.Connection.ConnectionClose(client.DeviceHandle.Connection)));
+                DpgTests.Until(() => !client.IsOpen);
+                // A read then tries to reconnect once and gives up (it used to recurse until the stack overflowed).
+                Assert.Null(client.Execute(new iTextCommand("255:R:OVER\r\n"), new iPolicy(1000, 500, 1)).Data);
             }
         }
 
