@@ -1780,28 +1780,14 @@ namespace BrareLia.Module
             dtAtm.YValue = pGauge.RealAtmValue;
             sourceAtm.Collection.Add(dtAtm);
 
-            // This overwrites pGauge.RealTemperatureValue in place with the converted value, so
-            // the gauge object holds the display unit afterwards. The same Gauge fed in twice
-            // would be converted twice.
-            switch (SystemSet.Instance["TemperatureUnit"])
-            {
-                case "℉":
-                    // Celsius to Fahrenheit, for example 25 °C * 9 / 5 + 32 = 77 °F.
-                    pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue * 9 / 5.0 + 32, 2);
-                    break;
-
-                case "K":
-                    pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue + 273.15, 2);
-                    break;
-
-                default:
-                    pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue, 2);
-                    break;
-            }
+            // The temperature is plotted as the label shows it: the reading in the unit setting.
+            // The value is kept in a local, so the gauge object is left as it is and a paused
+            // backlog replayed on resume is not converted again.
+            double shownTemperature = DataConverter.RoundDouble(Selbera.Domain.Thermology.Temperature.ConvertTo(pGauge.RealTemperature, pGauge.SoftwareTemperatureUnit).Value, 2);
             TimeAxisLineChartPoint dt_temperature = new TimeAxisLineChartPoint();
             dt_temperature.TimeAt = now;
             dt_temperature.TimeLong = now - ChartPressure.OriTime;
-            dt_temperature.YValue = pGauge.RealTemperatureValue;
+            dt_temperature.YValue = shownTemperature;
             sourceTemperature.Collection.Add(dt_temperature);
 
             // The temperature and atmosphere points above are added even when the pressure reading
