@@ -1645,30 +1645,14 @@ namespace BrareLia
 
             //Temperature
             ChartTemperature.LeftTitleText = Selbera.Domain.Thermology.TemperatureUnit.Parse(SystemSet.Instance["TemperatureUnit"]).Symbol;
-            // The reading is converted in place on the gauge and rounded to 2 decimals. For
-            // example, 20 becomes 68 in °F or 293.15 in K, and any other unit only rounds.
-            switch (SystemSet.Instance["TemperatureUnit"])
-            {
-                case "°F":
-                    {
-                        pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue * 9 / 5 + 32, 2);
-                        break;
-                    }
-                case "K":
-                    {
-                        pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue + 273.15, 2);
-                        break;
-                    }
-                default:
-                    {
-                        pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue, 2);
-                        break;
-                    }
-            }
+            // The temperature is plotted as the label shows it: the reading in the unit setting,
+            // rounded to 2 decimals. The value is kept in a local, so the gauge object is left as
+            // it is and a paused backlog replayed on resume is not converted again.
+            double shownTemperature = DataConverter.RoundDouble(Temperature.ConvertTo(pGauge.RealTemperature, pGauge.SoftwareTemperatureUnit).Value, 2);
             TimeAxisLineChartPoint tpTemperature = new TimeAxisLineChartPoint();
             tpTemperature.TimeAt = d;
             tpTemperature.TimeLong = d - ChartPressure.OriTime;
-            tpTemperature.YValue = pGauge.RealTemperatureValue;
+            tpTemperature.YValue = shownTemperature;
             sourceTemperature.Collection.Add(tpTemperature);
 
             // The side charts still receive a point for a NaN pressure; only the progress update
