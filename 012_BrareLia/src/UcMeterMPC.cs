@@ -945,23 +945,26 @@ namespace BrareLia.Module
             sourcePressure.Collection.Add(pressurePoint);
 
             //获取温度相关的数据
+            // The converted value is kept in a local, so the gauge object is left in its original
+            // unit and a paused backlog replayed on resume is not converted again.
+            double shownTemperature;
             switch (SystemSet.Instance["TemperatureUnit"])
             {
                 case "℉":
-                    pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue * 9 / 5 + 32, 2);
+                    shownTemperature = DataConverter.RoundDouble(pGauge.RealTemperatureValue * 9 / 5 + 32, 2);
                     break;
                 case "K":
-                    pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue + 273.15, 2);
+                    shownTemperature = DataConverter.RoundDouble(pGauge.RealTemperatureValue + 273.15, 2);
                     break;
 
                 default:
-                    pGauge.RealTemperatureValue = DataConverter.RoundDouble(pGauge.RealTemperatureValue, 2);
+                    shownTemperature = DataConverter.RoundDouble(pGauge.RealTemperatureValue, 2);
                     break;
             }
             TimeAxisLineChartPoint temperaturePoint = new TimeAxisLineChartPoint();
             temperaturePoint.TimeAt = time;
             temperaturePoint.TimeLong = time - ChartPressure.OriTime;
-            temperaturePoint.YValue = pGauge.RealTemperatureValue;
+            temperaturePoint.YValue = shownTemperature;
             sourceTemperature.Collection.Add(temperaturePoint);
 
             // A NaN pressure is still added to both sources above. Only the progress update below
