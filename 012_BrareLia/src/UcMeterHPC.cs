@@ -670,20 +670,21 @@ namespace BrareLia.Module
                     {
                     }
                 }
-                catch
+                catch (Exception e)
                 {
+                    LogWrapper.Exception(e);
                 }
                 finally
                 {
                     Waitting = false;
 
                     // Every button except Log is disabled while logging and re-enabled when
-                    // logging stops, even if starting failed.
-                    this.btnSet.Enabled = !startup;
-                    this.btnClear.Enabled = !startup;
-                    this.btnUnit.Enabled = !startup;
-                    this.btnUpload.Enabled = !startup;
-                    this.btnExport.Enabled = !startup;
+                    // logging stops, following the log flag also when starting failed.
+                    this.btnSet.Enabled = !LogFlag;
+                    this.btnClear.Enabled = !LogFlag;
+                    this.btnUnit.Enabled = !LogFlag;
+                    this.btnUpload.Enabled = !LogFlag;
+                    this.btnExport.Enabled = !LogFlag;
                 }
             }
         }
@@ -741,7 +742,11 @@ namespace BrareLia.Module
             // display.
             if (this.Selected)
             {
-                this.OnShowMultiValue(GetSingleModuleUserControlByModuleType(CurrentType).SingleModule.ValueStringShow, GetSingleModuleUserControlByModuleType(CurrentType).SingleModule.UnitShow, this);
+                var ut = GetSingleModuleUserControlByModuleType(CurrentType);
+                if (ut == null)
+                    this.OnShowMultiValue(ValueShow, UnitShow, this);
+                else
+                    this.OnShowMultiValue(ut.SingleModule.ValueStringShow, ut.SingleModule.UnitShow, this);
             }
         }
         /// <summary>

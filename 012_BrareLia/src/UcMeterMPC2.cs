@@ -458,8 +458,8 @@ namespace BrareLia.Module
                 {
                     btnLog.Image = Resources.ballred;
                     progressBarEx1.Minimum = 0;
-                    // Here the maximum is set straight to TotalSeconds, which is a different scale
-                    // from the one Log and ApplyChartStyle use.
+                    // Here the maximum is set straight to TotalSeconds, the scale ApplyChartStyle
+                    // uses; Log's minute-based maximum set just before is replaced by it.
                     progressBarEx1.Maximum = DataPickerInstance.CollectSetting.TotalSeconds;
                     progressBarEx1.Value = 0; 
                 }
@@ -570,18 +570,19 @@ namespace BrareLia.Module
                         DataPickerInstance.NewLog();
                     }
                 }
-                catch
+                catch (Exception e)
                 {
+                    LogWrapper.Exception(e);
                 }
                 finally
                 {
-                    // The finally block runs even when an exception is swallowed. The buttons are
+                    // The finally block runs even when an exception is logged. The buttons are
                     // then locked while logging and freed otherwise, whatever the outcome.
                     Waitting = false;
-                    btnSet.Enabled = !startup;
-                    btnClear.Enabled = !startup;
-                    btnUnit.Enabled = !startup;
-                    btnExport.Enabled = !startup;
+                    btnSet.Enabled = !LogFlag;
+                    btnClear.Enabled = !LogFlag;
+                    btnUnit.Enabled = !LogFlag;
+                    btnExport.Enabled = !LogFlag;
                 }
             }
            
