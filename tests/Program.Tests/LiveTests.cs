@@ -119,6 +119,21 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void ASelectedHpcMeterGoingOfflineBeforeItsFirstModuleRow_ShowsItsOfflineValueAndIsDisabled()
+        {
+            // As MainForm.AddOneDevice makes it; no module has reported yet, so no row is shown.
+            var meter = new UcMeterHPC(new GaugeWithMultiModule { MachineInstance = new HPCMachine("127.0.0.1", 1) });
+            string shown = null;
+            meter.ShowPressureValue += (value, unit, m) => shown = value;
+            meter.Selected = true;
+            // The picker's device-change path, which only updates the display.
+            meter.DataPickerInstance.SetlineShow(false, false);
+            Assert.Equal("---", shown);
+            Assert.False(meter.Enabled);
+            meter.Dispose();
+        }
+
         /// <summary>A channel tile of a multi-channel board as its meter makes it, without the meter.</summary>
         static T Tile<T>(Series series, object channel)
         {
