@@ -19,7 +19,7 @@ namespace Selbera.Comm.Data.APC
 	{
 		public bool IsValidTelegram
 		{
-			get { return DataLength == Marshal.SizeOf(typeof(Task)) && TelegramCrc.IsValid(CRC, TelegramCrc.ToBytes(Task)); }
+			get { return DataLength == Marshal.SizeOf(typeof(Task)) && TelegramCrc.IsValid(CRC, default(TelegramBPTask).StructToBytes(Task)); }
 		}
 	}
 
@@ -32,22 +32,6 @@ namespace Selbera.Comm.Data.APC
 		{
 			var sum = (ushort)new CRCEntity(CRCCoding.SumCRC).Sum(data);
 			return (ushort)((crc << 8) | (crc >> 8)) == sum;
-		}
-
-		public static byte[] ToBytes(object obj)
-		{
-			var arr = new byte[Marshal.SizeOf(obj)];
-			GCHandle handle = GCHandle.Alloc(arr, GCHandleType.Pinned);
-			try
-			{
-				System.IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(arr, 0);
-				Marshal.StructureToPtr(obj, ptr, true);
-			}
-			finally
-			{
-				handle.Free();
-			}
-			return arr;
 		}
 	}
 }
