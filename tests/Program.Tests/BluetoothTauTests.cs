@@ -80,19 +80,22 @@ namespace Program.Tests
             }
         }
 
-        [Fact]
-        public void ScannerBlePath_ConnectsTheSavedGauge_AndItsMeterShowsSnRangeAndReading()
+        /// <summary>
+        /// DPG2 gauge n over the dongle stand-in, saved as the Bluetooth page saves it (with the shipped DPG2 entry of
+        /// the BLE configuration) and found by one pass of the scanner's Bluetooth thread with automatic scan off;
+        /// check gets its meter, then the dongle, the saved gauge and the setting are put back.
+        /// </summary>
+        void WithScannedDpg2(int n, Action<UcMeterDPG2> check)
         {
             Host.Call("BrareLia.Program", "InitializeLanguage");
-            File.WriteAllText(_ini, "[Dongle]\nFamily=BGM210\nVid=2458\nPid=0001\nPort=COM13\n[Gauge]\nFamily=DPG2\nSN=B0001\nBle=DPG2A0001\nVid=2E19\nPid=02A0\nRange=0,700,kPa\nMac=C0:FF:EE:00:00:21\n");
+            File.WriteAllText(_ini, "[Dongle]\nFamily=BGM210\nVid=2458\nPid=0001\nPort=COM13\n[Gauge]\nFamily=DPG2\nSN=B000" + n + "\nBle=DPG2A000" + n + "\nVid=2E19\nPid=02A0\nRange=0,700,kPa\nMac=C0:FF:EE:00:00:2" + n + "\n");
             iProfile.SetValue("Bluetooth", "IsBGM", "True", GlobalParameters.ProfileFilePath);
-            // The gauge as the Bluetooth page saves it, with the shipped DPG2 entry of the BLE configuration.
             var config = new XmlDocument();
             config.Load(Path.Combine(Path.GetDirectoryName(typeof(MeterScanner).Assembly.Location), "Config", "BLE", "BLEConfig.xml"));
             XmlAttributeCollection dpg2 = config.SelectSingleNode("BLEConfig/DPG2").Attributes;
             BluetoothHelper.Write(new List<BluetoothHelper.BluetoothCommunicationSetting> { new BluetoothHelper.BluetoothCommunicationSetting
             {
-                MAC = "C0:FF:EE:00:00:21", Name = "DPG2A0001", Enabled = true, deviceType = "DPG2", ServiceUuid = dpg2["ServiceUuid"].Value,
+                MAC = "C0:FF:EE:00:00:2" + n, Name = "DPG2A000" + n, Enabled = true, deviceType = "DPG2", ServiceUuid = dpg2["ServiceUuid"].Value,
                 CharacteristicUuid = dpg2["CharacteristicUuid"].Value, WriteCharacteristicUuid = dpg2["WriteCharacteristicUuid"].Value,
             } });
             FieldInfo shared = typeof(BGM210CommClient).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic);
@@ -103,14 +106,8 @@ namespace Program.Tests
                 Assert.NotEqual(IntPtr.Zero, form.Handle);
                 var scanner = new MeterScanner(form);
                 DpgTests.Set(scanner, "Running", true);
-                // One pass of the scanner's Bluetooth thread with automatic scan off.
                 Invoke(scanner, "VerifyApparatus", Invoke(scanner, "GetAllBlueToothWithoutExist", false));
-
-                var meter = Assert.IsType<UcMeterDPG2>(Assert.Single(Field<Panel>(form, "meterPanel").Controls.Cast<Control>()));
-                Assert.Equal("B0001", meter.MeterInfo.SN);
-                Assert.Equal(700, meter.MeterInfo.RangeHigh);
-                DpgTests.Until(() => meter.MeterInfo.RealValue > 300 && meter.MeterInfo.RealValue < 400);
-                meter.DataPickerInstance.Stop();
+                check(Assert.IsType<UcMeterDPG2>(Assert.Single(Field<Panel>(form, "meterPanel").Controls.Cast<Control>())));
             }
             finally
             {
@@ -123,52 +120,43 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ScannerBlePath_ConnectsTheSavedGauge_AndItsMeterShowsSnRangeAndReading()
+        {
+            WithScannedDpg2(1, meter =>
+            {
+                Assert.Equal("B0001", meter.MeterInfo.SN);
+                Assert.Equal(700, meter.MeterInfo.RangeHigh);
+                DpgTests.Until(() => meter.MeterInfo.RealValue > 300 && meter.MeterInfo.RealValue < 400);
+                meter.DataPickerInstance.Stop();
+            });
+        }
+
+        [Fact]
         public void Dpg2TemperatureCurve_InFahrenheit_PlotsTheLabelsValue_AlsoForReadingsReplayedAfterAPause()
         {
-            Host.Call("BrareLia.Program", "InitializeLanguage");
-            File.WriteAllText(_ini, "[Dongle]\nFamily=BGM210\nVid=2458\nPid=0001\nPort=COM13\n[Gauge]\nFamily=DPG2\nSN=B0002\nBle=DPG2A0002\nVid=2E19\nPid=02A0\nRange=0,700,kPa\nMac=C0:FF:EE:00:00:22\n");
-            iProfile.SetValue("Bluetooth", "IsBGM", "True", GlobalParameters.ProfileFilePath);
-            var config = new XmlDocument();
-            config.Load(Path.Combine(Path.GetDirectoryName(typeof(MeterScanner).Assembly.Location), "Config", "BLE", "BLEConfig.xml"));
-            XmlAttributeCollection dpg2 = config.SelectSingleNode("BLEConfig/DPG2").Attributes;
-            BluetoothHelper.Write(new List<BluetoothHelper.BluetoothCommunicationSetting> { new BluetoothHelper.BluetoothCommunicationSetting
-            {
-                MAC = "C0:FF:EE:00:00:22", Name = "DPG2A0002", Enabled = true, deviceType = "DPG2", ServiceUuid = dpg2["ServiceUuid"].Value,
-                CharacteristicUuid = dpg2["CharacteristicUuid"].Value, WriteCharacteristicUuid = dpg2["WriteCharacteristicUuid"].Value,
-            } });
-            FieldInfo shared = typeof(BGM210CommClient).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic);
-            shared.SetValue(null, new BGM210Device(new BleUsbTests.NoPort()));
             string unit = SystemSet.Instance["TemperatureUnit"];
             SystemSet.Instance["TemperatureUnit"] = "℉";
-            var form = new MainForm(DeployVersionEnum.TrialDemo);
             try
             {
-                Assert.NotEqual(IntPtr.Zero, form.Handle);
-                var scanner = new MeterScanner(form);
-                DpgTests.Set(scanner, "Running", true);
-                Invoke(scanner, "VerifyApparatus", Invoke(scanner, "GetAllBlueToothWithoutExist", false));
-                var meter = Assert.IsType<UcMeterDPG2>(Assert.Single(Field<Panel>(form, "meterPanel").Controls.Cast<Control>()));
-                var curve = Field<Microsoft.Research.DynamicDataDisplay.DataSources.ObservableDataSource<Selbera.DynamicDataDisplay.Controls.Points.TimeAxisLineChartPoint>>(meter, "sourceTemperature");
-                var paused = Field<System.Collections.IList>(meter, "PauseCollection");
-                DpgTests.Until(() => curve.Collection.Count > 0);
-                // Pause, let readings pile up, go on: the backlog is drawn on resume.
-                Invoke(meter, "BtnPause_Click", null, EventArgs.Empty);
-                DpgTests.Until(() => paused.Count >= 2);
-                Invoke(meter, "BtnPause_Click", null, EventArgs.Empty);
-                DpgTests.Until(() => paused.Count == 0);
-                meter.DataPickerInstance.Stop();
-                // The gauge reads 23 °C; the label shows it as 73.4 ℉, and so does every point.
-                Assert.Contains("73.40", Field<Label>(meter, "lblTemperature").Text);
-                Assert.All(curve.Collection.ToList(), point => Assert.Equal(73.4, point.YValue));
+                WithScannedDpg2(2, meter =>
+                {
+                    var curve = Field<Microsoft.Research.DynamicDataDisplay.DataSources.ObservableDataSource<Selbera.DynamicDataDisplay.Controls.Points.TimeAxisLineChartPoint>>(meter, "sourceTemperature");
+                    var paused = Field<System.Collections.IList>(meter, "PauseCollection");
+                    DpgTests.Until(() => curve.Collection.Count > 0);
+                    // Pause, let readings pile up, go on: the backlog is drawn on resume.
+                    Invoke(meter, "BtnPause_Click", null, EventArgs.Empty);
+                    DpgTests.Until(() => paused.Count >= 2);
+                    Invoke(meter, "BtnPause_Click", null, EventArgs.Empty);
+                    DpgTests.Until(() => paused.Count == 0);
+                    meter.DataPickerInstance.Stop();
+                    // The gauge reads 23 °C; the label shows it as 73.4 ℉, and so does every point.
+                    Assert.Contains("73.40", Field<Label>(meter, "lblTemperature").Text);
+                    Assert.All(curve.Collection.ToList(), point => Assert.Equal(73.4, point.YValue));
+                });
             }
             finally
             {
-                form.Dispose();
                 SystemSet.Instance["TemperatureUnit"] = unit;
-                ((IDisposable)shared.GetValue(null)).Dispose();
-                shared.SetValue(null, null);
-                File.Delete(GlobalParameters.BLEFilePath);
-                iProfile.SetValue("Bluetooth", "IsBGM", "", GlobalParameters.ProfileFilePath);
             }
         }
 
