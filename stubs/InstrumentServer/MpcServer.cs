@@ -1,6 +1,6 @@
 // Stand-in for an MPC pressure controller reached over TCP (the instrument is not here). It listens on
 // 127.0.0.1:<port> and answers what LogII sends that family (NetConn/GetNetDeviceHelper, IOComm/MPCMachine
-// over 004 MPCBase / SCPIBaseDevice):
+// over MPCBase / SCPIBaseDevice):
 // - the network probe, a ConST telegram closed by NUL ("255:OVER\0"): the type text, closed by NUL;
 // - SCPI lines closed by CR LF, several commands joined by ";:" and answered "a;b": *IDN?
 //   ("maker,model,serial,version"; the program takes an MPC by an answer starting "MPC"), DIAGnostic:MODel?

@@ -39,7 +39,7 @@ namespace Program.Tests
             using (var cmd = SQLiteDatabase.Instance.Connection2.CreateCommand())
             {
                 cmd.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(CommandsTests).Assembly.Location),
-                    "..", "..", "..", "012_BrareLia", "Config", "SQLScripts", "VGModel.sql"));
+                    "..", "..", "..", "BrareLia", "Config", "SQLScripts", "VGModel.sql"));
                 cmd.ExecuteNonQuery();
             }
         }
