@@ -18,7 +18,7 @@ namespace Program.Tests
         [Fact]
         public void NetworkDeviceAdd_ReadsTheNewRowsNumber_ThenSavesTheRowUnderANumberOfTheDatabase()
         {
-            // J28: the input dialog passes a new row's NetID to UpdateByID, the settings window adds the row.
+            // The input dialog passes a new row's NetID to UpdateByID, the settings window adds the row.
             var table = NetDeviceConfig.Instance.GetTable();
             var row = table.NewNetDeviceConfigRow();
             row.IP = "127.0.0.9";
@@ -47,7 +47,7 @@ namespace Program.Tests
         [Fact]
         public void VirtualGaugeEditor_ListsEveryStoredTypeUnderItsOwnName()
         {
-            // J23: the editor fills its type box with these names and finds the type again by name.
+            // The editor fills its type box with these names and finds the type again by name.
             MakeFormulaTypes();
             var names = VirtualGaugeType.GetAllVirtualGaugeComputedModels().Select(t => t.ShowNameInCombox).ToList();
             Assert.Equal(3, names.Count);

@@ -165,7 +165,7 @@ namespace Program.Tests
             using (var dpg = new Attached("J2101"))
             {
                 Press(dpg.Meter, "btnLeak");
-                OnDialog(setting => { Field<TextBox>(setting, "txtTestName").Text = "J21 leak"; Field<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
+                OnDialog(setting => { Field<TextBox>(setting, "txtTestName").Text = "Leak run"; Field<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
                 Press(dpg.Meter, "btnLog");
                 Assert.True(dpg.Meter.LogFlag);
                 string id = dpg.Meter.DataPicker.RecordID;
@@ -188,7 +188,7 @@ namespace Program.Tests
                 var manager = new frmDataManager(dpg.Meter.MeterInfo.SN);
                 Invoke(manager, "Seek", dpg.Meter.MeterInfo.SN);
                 var listed = ((List<BrareLiaDataSet.LogIIRecordRow>)Field<DataGridView>(manager, "dgvRecord").DataSource).Single(r => r.RecordID == id);
-                Assert.Equal("J21 leak", listed.RecordName);
+                Assert.Equal("Leak run", listed.RecordName);
             }
         }
 
@@ -246,7 +246,7 @@ namespace Program.Tests
             CommandsTests.MakeFormulaTypes();
             using (var dpg = new Attached("J2302"))
             {
-                // J23: ticking a row's load box takes that row's gauge serial into the SN box.
+                // Ticking a row's load box takes that row's gauge serial into the SN box.
                 string sn = null;
                 OnDialog(editor =>
                 {

@@ -27,7 +27,7 @@ namespace Program.Tests
         [Fact]
         public void NetworkDeviceEdit_ReadsTheRowsEnabledBox_AndSavesTheNewAddress()
         {
-            // J28: the settings grid shows the stored row; Edit opens the input dialog on it, OK saves.
+            // The settings grid shows the stored row; Edit opens the input dialog on it, OK saves.
             Assert.True(NetDeviceConfig.Instance.Insert("127.0.0.8", 5790, null, true));
             long id = NetDeviceConfig.Instance.GetTable().Single(r => r.IP == "127.0.0.8").NetID;
             using (var settings = new frmCollectSetting((MeterScanner)null))
@@ -75,7 +75,7 @@ namespace Program.Tests
         [Fact]
         public void DisablingANetworkDevice_RemovesItsMeterAndItsOwnScanEntry_SoTheScanFindsItAgain()
         {
-            // J28: another port of the same IP is listed before the meter's own.
+            // Another port of the same IP is listed before the meter's own.
             var server = new MpcServer(0) { SN = "N0001" };
             using (MainForm form = WithNetworkMpc(server, out NetScan scan))
             {
@@ -91,7 +91,7 @@ namespace Program.Tests
         [Fact]
         public void AlarmLimits_WithDifferentUnits_LoadEachItsOwnUnit()
         {
-            // J29: the upper and lower alarm units are stored apart and shown apart.
+            // The upper and lower alarm units are stored apart and shown apart.
             var gauge = new Gauge { SN = "SN-ALARM" };
             string[] keys = { "upValue", "upUnit", "downValue", "downUnit" };
             string[] values = { "10", "psi", "2", "bar" };
@@ -119,7 +119,7 @@ namespace Program.Tests
         [Fact]
         public void ACustomUnit_IsNotInUse_ByANetworkMpcMeter()
         {
-            // J31: the unit window asks the main window before it deletes a unit.
+            // The unit window asks the main window before it deletes a unit.
             var server = new MpcServer(0) { SN = "N0002" };
             using (MainForm form = WithNetworkMpc(server, out NetScan scan))
             {
@@ -133,7 +133,7 @@ namespace Program.Tests
         [Fact]
         public void AfterChoosingChinese_TheMainWindowAndTheStringTableAreChinese()
         {
-            // J51/J03: the restarted program runs in the chosen UI culture and finds its satellites.
+            // The restarted program runs in the chosen UI culture and finds its satellites.
             CultureInfo before = CultureInfo.CurrentUICulture;
             CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
             try
