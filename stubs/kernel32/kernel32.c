@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Windows kernel32 profile functions GetPrivateProfileString and
  * WritePrivateProfileString, which Mono lacks. The program reads and writes its INI files through
- * them (012 Base/Utilities.cs, LogWrapper.cs; 015 CSTINI.cs, Culture/LanguageBase.cs).
+ * them (BrareLia Base/Utilities.cs, LogWrapper.cs; ZalmeVex CSTINI.cs, Culture/LanguageBase.cs).
  * Built as libkernel32.so; Mono finds it beside the calling assembly for [DllImport("kernel32")].
  * Strings arrive as UTF-8. Backslashes in the path are taken as '/'. Sections and keys match
  * without regard to case; the first matching section is used. Lines are written with CRLF.

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Windows user32 functions the program calls (012 BizLogic/HotKey.cs,
+ * Stand-in for the Windows user32 functions the program calls (BrareLia BizLogic/HotKey.cs,
  * MainForm.cs, T02Meter.cs, VirtualGEditor.cs, Dpi/Display.cs), which Mono lacks. Built as libuser32.so.
  * Mono's WinForms window handles are not Windows windows: no system-wide hot key can be
  * registered, no window style can be read, and window messages to native edit controls go
