@@ -132,14 +132,12 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
 static int save(const char *path, const char *buf, size_t len, const char *a, const char *b, const char *ins)
 {
     FILE *f = fopen(path, "wb");
-    int ok;
     if (!f) return 0;
     fwrite(buf, 1, a - buf, f);
     if (a > buf && a[-1] != '\n' && *ins) fputs("\r\n", f);
     fputs(ins, f);
     fwrite(b, 1, buf + len - b, f);
-    ok = fclose(f) == 0;
-    return ok;
+    return fclose(f) == 0;
 }
 
 long WritePrivateProfileString(const char *section, const char *key, const char *val, const char *file)
