@@ -121,9 +121,9 @@ namespace Program.Tests
         [Fact]
         public void TheScanFindsTheGauge_AndItsMeterShowsTheLiveValue()
         {
-            using (var dpg = new Attached("J1301"))
+            using (var dpg = new Attached("D0002"))
             {
-                Assert.Equal("J1301", dpg.Meter.MeterInfo.SN);
+                Assert.Equal("D0002", dpg.Meter.MeterInfo.SN);
                 Assert.Equal("(0~700) kPa", dpg.Meter.MeterInfo.Range);
                 Assert.InRange(dpg.Meter.MeterInfo.RealValue, 300, 400);
                 Until(() => Field<Label>(dpg.Meter, "lblPressure").Text == dpg.Meter.MeterInfo.RealPressure);
@@ -137,7 +137,7 @@ namespace Program.Tests
             SystemSet.Instance.IsAskSyncDeviceRec = true;
             try
             {
-                using (var dpg = new Attached("J1901"))
+                using (var dpg = new Attached("D0003"))
                 {
                     bool asked = false;
                     OnDialog(box => { asked = true; Click(box, "Yes"); });
@@ -162,7 +162,7 @@ namespace Program.Tests
             // The leak store and the records share the program's database (DataTests points the records at the tests' one).
             foreach (Type row in new[] { typeof(LeakModel), typeof(LeakUUTInfo), typeof(LeakProgressData), typeof(LeakResultData), typeof(LeakData), typeof(int) })
                 typeof(DapperHelper<>).MakeGenericType(row).GetField("connectionString", Any).SetValue(null, "data source=" + SQLiteDatabase.Instance.DBFileName);
-            using (var dpg = new Attached("J2101"))
+            using (var dpg = new Attached("D0004"))
             {
                 Press(dpg.Meter, "btnLeak");
                 OnDialog(setting => { Field<TextBox>(setting, "txtTestName").Text = "Leak run"; Field<TextBox>(setting, "txtSetPoint").Text = "350"; Press(setting, "btnOK"); });
@@ -197,7 +197,7 @@ namespace Program.Tests
         {
             string profile = GlobalParameters.ProfileFilePath;
             Utilities.WriteINIValue(profile, "ZeroFunction", "Zero", "1");
-            using (var dpg = new Attached("J2201"))
+            using (var dpg = new Attached("D0005"))
             {
                 bool zeroPage = false;
                 OnDialog(settings =>
@@ -223,7 +223,7 @@ namespace Program.Tests
         public void AFormulaVirtualGaugeOverTheDpg_ComputesFromItsReading()
         {
             CommandsTests.MakeFormulaTypes();
-            using (var dpg = new Attached("J2301"))
+            using (var dpg = new Attached("D0006"))
             {
                 OnDialog(editor => Press(editor, "btnOK"));
                 Invoke(dpg.Form, "VirtualGEditorFun");
@@ -244,7 +244,7 @@ namespace Program.Tests
         public void VirtualGaugeEditor_TickingLoadGaugeInfo_PutsThatGaugesSerialInTheSNBox()
         {
             CommandsTests.MakeFormulaTypes();
-            using (var dpg = new Attached("J2302"))
+            using (var dpg = new Attached("D0007"))
             {
                 // Ticking a row's load box takes that row's gauge serial into the SN box.
                 string sn = null;
@@ -258,14 +258,14 @@ namespace Program.Tests
                     Press(editor, "btnCancle");
                 });
                 Invoke(dpg.Form, "VirtualGEditorFun");
-                Assert.Equal("J2302", sn);
+                Assert.Equal("D0007", sn);
             }
         }
 
         [Fact]
         public void AVirtualMultiChannelGaugeOverTheDpg_ShowsTheChannelsChosen()
         {
-            using (var dpg = new Attached("J2401"))
+            using (var dpg = new Attached("D0008"))
             {
                 OnDialog(editor => Press(editor, "btnOK"));
                 Invoke(dpg.Form, "VirtualMultiGEditorFun");
@@ -307,7 +307,7 @@ namespace Program.Tests
         [Fact]
         public void LoggerWindow_SetsIntervalAndClock_StartsStopsAndDeletesTheInstrumentsLog()
         {
-            using (var dpg = new Attached("J4201"))
+            using (var dpg = new Attached("D0009"))
             {
                 bool done = false;
                 OnDialog(upload =>
@@ -340,8 +340,8 @@ namespace Program.Tests
         [Fact]
         public void LoggerWindow_UploadsWhatTheInstrumentLogged_ToTheDatabaseAndToExcel()
         {
-            string file = Path.Combine(Host.Home, "J4101.xls");
-            using (var dpg = new Attached("J4101"))
+            string file = Path.Combine(Host.Home, "D0010.xls");
+            using (var dpg = new Attached("D0010"))
             {
                 bool done = false;
                 OnDialog(upload =>
@@ -361,7 +361,7 @@ namespace Program.Tests
                 Press(dpg.Meter, "btnUpload");
                 Assert.True(done);
                 // Each reading the instrument logged, under one record of the upload.
-                var record = LogIIRecord.Instance.GetLogIIRecords(DateTime.Today, DateTime.Now.AddDays(1), "J4101").Cast<BrareLiaDataSet.LogIIRecordRow>().Single();
+                var record = LogIIRecord.Instance.GetLogIIRecords(DateTime.Today, DateTime.Now.AddDays(1), "D0010").Cast<BrareLiaDataSet.LogIIRecordRow>().Single();
                 var readings = LogIIPressure.Instance.GetDataByRecordID(record.RecordID);
                 Assert.True(readings.Count >= 3);
                 Assert.Equal(readings.Count, record.Counts);
@@ -374,7 +374,7 @@ namespace Program.Tests
         [Fact]
         public void LoggerUpload_KeepsTheLastReading_WhenTheLogEndsExactlyAtTheEndOfItsLastPackage()
         {
-            using (var dpg = new Attached("J4102"))
+            using (var dpg = new Attached("D0011"))
             {
                 // Two logging runs of 4 and 5 readings: 2 headers of 13 bytes and 9 readings of 6 bytes fill one package.
                 lock (Field<object>(dpg.Gauge, "_lock"))
