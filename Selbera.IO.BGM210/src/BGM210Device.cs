@@ -175,7 +175,7 @@ namespace Selbera.IO.BGM210
             // have no case here as well.
             switch (eventMessage.GetEventId())
             {
-                case 0x010500A0:
+                case BlueToothApiMessage.ScannerScanReport:
                     var report = eventMessage.data.scannerScanReportEvent;
                     var discoverType = (DiscoveryType)report.packetType;
                     var mac = new MAC(report.address.GetData());
@@ -185,9 +185,9 @@ namespace Selbera.IO.BGM210
                     break;
                 // This id is the one Connect waits for through its filter. It needs no handling
                 // here, and the case keeps it out of any later default handling.
-                case 0x000600A0:
+                case BlueToothApiMessage.ConnectionOpened:
                     break;
-                case 0x010600A0:
+                case BlueToothApiMessage.ConnectionClosed:
                     // This runs on the event task, and Connect and DisConnect change the list on
                     // other threads, so the lookup is taken under the list lock.
                     BGM210CommClient conn0;
@@ -203,7 +203,7 @@ namespace Selbera.IO.BGM210
                     }
 
                     break;
-                case 0x020600A0:
+                case BlueToothApiMessage.ConnectionParameters:
                     BGM210CommClient conn1;
                     lock (this._writerLok)
                     {
@@ -211,7 +211,7 @@ namespace Selbera.IO.BGM210
                     }
                     conn1?.ChangeConnectParameters(eventMessage.data.connectionParametersEvent);
                     break;
-                case 0x040900A0:
+                case BlueToothApiMessage.GattCharacteristicValue:
                     BGM210CommClient conn2;
                     lock (this._writerLok)
                     {
@@ -223,15 +223,15 @@ namespace Selbera.IO.BGM210
                     }
 
                     break;
-                case 0x060900A0:
+                case BlueToothApiMessage.GattProcedureCompleted:
                     this.ProcedureCompletedEvent?.Invoke(eventMessage.data.gattProcedureCompletedEvent.connection, eventMessage.data.gattProcedureCompletedEvent.result);
                     break;
-                case 0x010900A0:
+                case BlueToothApiMessage.GattService:
                     // The UUID bytes are reversed before they are raised, because
                     // GetUUIDByBleStandard builds the GUID text from the first byte onward.
                     this.ServiceEvent?.Invoke(eventMessage.data.gattServiceEvent.connection, eventMessage.data.gattServiceEvent.service, eventMessage.data.gattServiceEvent.uuid.GetData().Reverse().ToArray());
                     break;
-                case 0x020900A0:
+                case BlueToothApiMessage.GattCharacteristic:
                     // The reversal matters here too: the UUID becomes the key in
                     // DicCharacteristicHandle, which OpenNotify and DisableNotify look up by GUID.
                     this.CharacteristicEvent?.Invoke(eventMessage.data.gattCharacteristicEvent.connection, eventMessage.data.gattCharacteristicEvent.characteristic, eventMessage.data.gattCharacteristicEvent.properties, eventMessage.data.gattCharacteristicEvent.uuid.GetData().Reverse().ToArray());
@@ -595,7 +595,7 @@ namespace Selbera.IO.BGM210
             // ConnectionOpen has filled it in through its ref parameter.
             bool ConnectionFilter(BlueToothApiMessage eventMessage)
             {
-                return eventMessage.GetEventId() == 0x000600A0 && eventMessage.GetConnectionByEventId() == connection;
+                return eventMessage.GetEventId() == BlueToothApiMessage.ConnectionOpened && eventMessage.GetConnectionByEventId() == connection;
             }
 
             if (this.ExcuteWithCompletedEvent(() =>
@@ -636,7 +636,7 @@ namespace Selbera.IO.BGM210
                 int num = 0;
                 while (num < _retryMaxNumber)
                 {
-                    if (this.ExcuteWithCompletedEvent(connection, 0x010600A0, () => Connection.ConnectionClose(connection)))
+                    if (this.ExcuteWithCompletedEvent(connection, BlueToothApiMessage.ConnectionClosed, () => Connection.ConnectionClose(connection)))
                     {
                         break;
                     }
@@ -681,7 +681,7 @@ namespace Selbera.IO.BGM210
             {
                 // Success means the module reported the new parameters for this connection. A call
                 // that is accepted but never followed by that event still returns false.
-                return eventMessage.GetEventId() == 0x020600A0 && eventMessage.GetConnectionByEventId() == commClient.DeviceHandle.Connection;
+                return eventMessage.GetEventId() == BlueToothApiMessage.ConnectionParameters && eventMessage.GetConnectionByEventId() == commClient.DeviceHandle.Connection;
             }
 
             return this.ExcuteWithCompletedEvent(() =>
@@ -769,7 +769,7 @@ namespace Selbera.IO.BGM210
 
             // The client is removed from the list only once the module confirms the close. On
             // timeout it stays in the list.
-            var result = this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, 0x010600A0, () => Connection.ConnectionClose(commClient.DeviceHandle.Connection));
+            var result = this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, BlueToothApiMessage.ConnectionClosed, () => Connection.ConnectionClose(commClient.DeviceHandle.Connection));
             if (result)
             {
                 lock (this._writerLok)
@@ -803,7 +803,7 @@ namespace Selbera.IO.BGM210
                 return false;
             }
 
-            var result = this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, 0x010600A0, () => Connection.ConnectionClose(commClient.DeviceHandle.Connection));
+            var result = this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, BlueToothApiMessage.ConnectionClosed, () => Connection.ConnectionClose(commClient.DeviceHandle.Connection));
             if (result)
             {
                 lock (this._writerLok)
@@ -1089,7 +1089,7 @@ namespace Selbera.IO.BGM210
 
             // Completion is taken from the procedure-completed event for this connection, and its
             // result code is not inspected.
-            return this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, 0x060900A0, () => Gatt.SetCharacteristicNotification(commClient.DeviceHandle.Connection, handle, ClientConfigFlag.gatt_notification));
+            return this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, BlueToothApiMessage.GattProcedureCompleted, () => Gatt.SetCharacteristicNotification(commClient.DeviceHandle.Connection, handle, ClientConfigFlag.gatt_notification));
         }
 
         /// <summary>
@@ -1121,7 +1121,7 @@ namespace Selbera.IO.BGM210
                 throw new Exception($"DicCharacteristicHandle does not contain current characteristic,please execute getCharacteristics method first.");
             }
 
-            return this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, 0x060900A0, () => Gatt.SetCharacteristicNotification(commClient.DeviceHandle.Connection, handle, ClientConfigFlag.gatt_disable));
+            return this.ExcuteWithCompletedEvent(commClient.DeviceHandle.Connection, BlueToothApiMessage.GattProcedureCompleted, () => Gatt.SetCharacteristicNotification(commClient.DeviceHandle.Connection, handle, ClientConfigFlag.gatt_disable));
         }
 
         /// <summary>
