@@ -375,11 +375,10 @@ namespace Selbera.IO.BGM210
             var data = new byte[] { 0x03, 0x42, 0x47, 0x4D, 0x32, 0x31, 0x30, 0x50, 0x41, 0x32, 0x32, 0x4A, 0x49, 0x41, 0x32 };
             uint responseLength = 0;
             byte[] responseData = new byte[20];
-            bool result = this.Excute(() =>
+            return this.Excute(() =>
             {
                 return UserAPI.UserMessageToTarget((uint)15, data, 0xFF, ref responseLength, responseData);
             });
-            return result;
         }
 
         /// <summary>
@@ -390,11 +389,10 @@ namespace Selbera.IO.BGM210
             var data = new byte[] { 0x03, 0x42, 0x47, 0x4D, 0x32, 0x31, 0x30, 0x50, 0x42, 0x32, 0x32, 0x4A, 0x49, 0x41, 0x32 };
             uint responseLength = 0;
             byte[] responseData = new byte[20];
-            bool result = this.Excute(() =>
+            return this.Excute(() =>
             {
                 return UserAPI.UserMessageToTarget((uint)15, data, 0xFF, ref responseLength, responseData);
             });
-            return result;
         }
 
         /// <summary>
@@ -407,13 +405,12 @@ namespace Selbera.IO.BGM210
         {
             uint responseLength = 0;
             byte[] responseData = new byte[20];
-            bool result = this.Excute(() =>
+            return this.Excute(() =>
             {
                 // dataLength is passed straight through as the message length. The caller must
                 // keep it consistent with data.
                 return UserAPI.UserMessageToTarget(dataLength, data, 0xFF, ref responseLength, responseData);
             });
-            return result;
         }
 
         /// <summary>
@@ -424,11 +421,10 @@ namespace Selbera.IO.BGM210
             byte[] data = new byte[] { 0x03, 0x44, 0x46, 0x55, 0x20, 0x45, 0x4E, 0x44 };
             uint responseLength = 0;
             byte[] responseData = new byte[20];
-            bool result = this.Excute(() =>
+            return this.Excute(() =>
             {
                 return UserAPI.UserMessageToTarget((uint)0x08, data, 0xFF, ref responseLength, responseData);
             });
-            return result;
         }
 
         #endregion
@@ -552,8 +548,7 @@ namespace Selbera.IO.BGM210
         /// <returns>The bool.</returns>
         public bool StopDiscoveryWithResult()
         {
-            var success = this.Excute(() => DalviLin.Scanner.Scanner.StopScan());
-            return success;
+            return this.Excute(() => DalviLin.Scanner.Scanner.StopScan());
         }
 
         /// <summary>
@@ -1325,8 +1320,7 @@ namespace Selbera.IO.BGM210
         public bool DeleteWhiteListHandle(uint handleIndex)
         {
             // The index is narrowed to a byte, so values above 255 wrap.
-            var success = this.Excute(() => SecurityManager.DeleteBonding((byte)handleIndex));
-            return success;
+            return this.Excute(() => SecurityManager.DeleteBonding((byte)handleIndex));
         }
 
         /// <summary>
@@ -1335,8 +1329,7 @@ namespace Selbera.IO.BGM210
         /// <returns>The bool.</returns>
         public bool ClearWhiteList()
         {
-            var success = this.Excute(SecurityManager.DeleteBondings);
-            return success;
+            return this.Excute(SecurityManager.DeleteBondings);
         }
 
         /// <summary>
@@ -1390,8 +1383,7 @@ namespace Selbera.IO.BGM210
                 throw new ArgumentOutOfRangeException();
             }
 
-            bool result = (b & (1 << index)) != 0;
-            return result;
+            return (b & (1 << index)) != 0;
         }
 
         /// <summary>
