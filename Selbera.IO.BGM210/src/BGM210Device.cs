@@ -628,15 +628,15 @@ namespace Selbera.IO.BGM210
                 // If the open fails or times out, a close is attempted up to _retryMaxNumber
                 // times, 100 ms apart. A half-open link on the module is torn down this way, and
                 // null is still returned.
-                int num = 0;
-                while (num < _retryMaxNumber)
+                int closeAttempts = 0;
+                while (closeAttempts < _retryMaxNumber)
                 {
                     if (this.ExcuteWithCompletedEvent(connection, BlueToothApiMessage.ConnectionClosed, () => Connection.ConnectionClose(connection)))
                     {
                         break;
                     }
 
-                    num++;
+                    closeAttempts++;
                     Thread.Sleep(100);
                 }
 
