@@ -396,7 +396,7 @@ namespace Selbera.IO.BGM210
         {
             if (characteristic == null)
                 throw new Exception("Characteristic not initialized!");
-            Client.Excute(() => WriteCharacteristicValue(DeviceHandle.Connection, (ushort)characteristic.Characteristic, (uint)data.Length, data));
+            Client.Excute(() => WriteCharacteristicValue(DeviceHandle.Connection, characteristic.Characteristic, (uint)data.Length, data));
         }
         /// <summary>
         /// The check is on CharacteristicList, but the write goes to WriteCharacteristic.
@@ -407,7 +407,7 @@ namespace Selbera.IO.BGM210
                 throw new Exception("Characteristic not initialized!");
             // Writes go through the device's Excute wrapper using the connection from
             // DeviceHandle.
-            Client.Excute(() => WriteCharacteristicValue(DeviceHandle.Connection, (ushort)WriteCharacteristic.Characteristic, (uint)data.Length, data));
+            Client.Excute(() => WriteCharacteristicValue(DeviceHandle.Connection, WriteCharacteristic.Characteristic, (uint)data.Length, data));
         }
 
         public void Write(Byte[] data, int offset)
