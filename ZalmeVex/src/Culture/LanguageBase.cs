@@ -123,9 +123,8 @@ namespace ZalmeVex.Culture
         {
             // Read before the existence check; a missing file or key yields an empty string.
             string language = ReadINI(langFile, "Setting", "Lang");
-            bool langIsOK = File.Exists(langFile);
 
-            if (!langIsOK)
+            if (!File.Exists(langFile))
             {
                 SetLanguageName();
             }
@@ -183,8 +182,7 @@ namespace ZalmeVex.Culture
             {
                 // A missing resource file or name is reported as an empty string rather than an
                 // exception.
-                string text = manager.GetString(name);
-                return text;
+                return manager.GetString(name);
             }
             catch
             {
@@ -198,8 +196,7 @@ namespace ZalmeVex.Culture
             try
             {
                 // Looks up text for an explicit language without changing the thread's culture.
-                string ovalue = manager.GetString(name, this[lang]);
-                return ovalue;
+                return manager.GetString(name, this[lang]);
             }
             catch
             {
@@ -350,14 +347,13 @@ namespace ZalmeVex.Culture
             if (item != null)
             {
                 resources.ApplyResources(item, item.Name);
-                ToolStripMenuItem opt11 = item;
 
-                if (opt11.DropDownItems.Count > 0)
+                if (item.DropDownItems.Count > 0)
                 {
 
                     // The cast assumes every drop-down entry is a ToolStripMenuItem; a separator
                     // there throws InvalidCastException.
-                    foreach (ToolStripMenuItem o in opt11.DropDownItems)
+                    foreach (ToolStripMenuItem o in item.DropDownItems)
                     {
                         AppLang(o, resources);
                     }
