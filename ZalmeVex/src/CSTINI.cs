@@ -32,7 +32,7 @@ namespace ZalmeVex
             // Values longer than 254 characters are cut off; a missing key reads as an empty
             // string.
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(section, key, "", temp, 255, filename);
+            GetPrivateProfileString(section, key, "", temp, 255, filename);
             return temp.ToString();
         }
 

@@ -392,7 +392,7 @@ namespace ZalmeVex.Culture
         {
             // Values longer than 254 characters are cut off by the 255-character buffer.
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(section, key, "", temp, 255, @filename);
+            GetPrivateProfileString(section, key, "", temp, 255, @filename);
             return temp.ToString();
         }
         #endregion
