@@ -122,7 +122,7 @@ namespace Selbera.DynamicDataDisplay.Controls.ToolBars
             // and the next line throws.
             var plotter = chartPlotter as TimeAxisLineChart;
             _ChartPlotter = plotter;
-            (plotter.plotter as Plotter).CentralGrid.Children.Add(this);
+            plotter.plotter.CentralGrid.Children.Add(this);
 
             // Docks at the right edge at full height, 300 wide as set in Initialize, to slide over
             // the chart.
@@ -137,7 +137,7 @@ namespace Selbera.DynamicDataDisplay.Controls.ToolBars
         {
             var plotter = chartPlotter as TimeAxisLineChart;
             // The flyout is removed from the plotter's central grid and the reference is cleared.
-            (plotter.plotter as Plotter).CentralGrid.Children.Remove(this);
+            plotter.plotter.CentralGrid.Children.Remove(this);
             _ChartPlotter = null;
         }
 
