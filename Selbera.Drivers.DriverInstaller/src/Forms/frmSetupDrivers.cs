@@ -72,9 +72,9 @@ namespace Selbera.Drivers.DriverInstaller.Forms
                         dgvDeviceList.Rows[i].Cells["ColDriverState"].Value = Properties.Resources.Installing;
                         // Runs on the UI thread, so the form does not repaint until each install
                         // returns.
-                        bool boolean = installer.AutoInstallDriver();
-                        dgvDeviceList.Rows[i].Cells["Image"].Value = boolean ? Properties.Resources.SelectionAll1 : Properties.Resources.SelectionError;
-                        dgvDeviceList.Rows[i].Cells["ColDriverState"].Value = boolean ? Properties.Resources.FinishInstaling : Properties.Resources.FaildInstaling;
+                        bool installed = installer.AutoInstallDriver();
+                        dgvDeviceList.Rows[i].Cells["Image"].Value = installed ? Properties.Resources.SelectionAll1 : Properties.Resources.SelectionError;
+                        dgvDeviceList.Rows[i].Cells["ColDriverState"].Value = installed ? Properties.Resources.FinishInstaling : Properties.Resources.FaildInstaling;
                     }
                 }
             }
@@ -157,8 +157,8 @@ namespace Selbera.Drivers.DriverInstaller.Forms
             {
                 if ((DateTime.Now - dt).TotalSeconds > 1)
                 {
-                    Thread rus = new Thread(DoRun);
-                    rus.Start();
+                    Thread runThread = new Thread(DoRun);
+                    runThread.Start();
                     delay = true;
                 }
             }
@@ -186,9 +186,9 @@ namespace Selbera.Drivers.DriverInstaller.Forms
                             if (device.IsHasCommonDriver)
                             {
                                 dgvDeviceList.Rows[i].Cells["ColDriverState"].Value = Properties.Resources.Installing;
-                                bool boolean = installer.AutoInstallDriver();
-                                dgvDeviceList.Rows[i].Cells["Image"].Value = boolean ? Properties.Resources.SelectionAll1 : Properties.Resources.SelectionError;
-                                dgvDeviceList.Rows[i].Cells["ColDriverState"].Value = boolean ? Properties.Resources.FinishInstaling : Properties.Resources.FaildInstaling;
+                                bool installed = installer.AutoInstallDriver();
+                                dgvDeviceList.Rows[i].Cells["Image"].Value = installed ? Properties.Resources.SelectionAll1 : Properties.Resources.SelectionError;
+                                dgvDeviceList.Rows[i].Cells["ColDriverState"].Value = installed ? Properties.Resources.FinishInstaling : Properties.Resources.FaildInstaling;
                             }
                         }
                     }
