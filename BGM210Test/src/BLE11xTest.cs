@@ -127,17 +127,13 @@ namespace BGM210Test
         {
             Thread.Sleep(500);
 
-            BLEStation station = null;
-
             var stations = device.GetScanedStations();
-            var number = stations.Count;
-            for (int i = 0; i < number; i++)
+            for (int i = 0; i < stations.Count; i++)
             {
                 var station630 = stations.ElementAt(i);
                 if (Is630(station630))
                 {
-                    station = station630;
-                    return station;
+                    return station630;
                 }
             }
 
@@ -147,8 +143,7 @@ namespace BGM210Test
         public static List<BLEStation> FindStionList(List<string> deviceFeatures, List<string> deviceVid, IList<BLEStation> stations)
         {
             var stationsList = new List<BLEStation>();
-            int num = stations.Count;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < stations.Count; i++)
             {
                 // Advertisement keys are AD types: 0x09 is the complete local name, 0x07 the
                 // complete 128-bit service list and 0xFF manufacturer-specific data.
@@ -257,8 +252,7 @@ namespace BGM210Test
              * 服务特征值，读取特征值，返回特征值。
              * */
 
-            var client = device.ConnectAndOpenDefaultCharacteristic(station, blesettings);
-            return client;
+            return device.ConnectAndOpenDefaultCharacteristic(station, blesettings);
         }
 
         private static void Communication(ICommClient client)
