@@ -190,36 +190,36 @@ namespace Selbera.IO.BGM210
                 case BlueToothApiMessage.ConnectionClosed:
                     // This runs on the event task, and Connect and DisConnect change the list on
                     // other threads, so the lookup is taken under the list lock.
-                    BGM210CommClient conn0;
+                    BGM210CommClient closedClient;
                     lock (this._writerLok)
                     {
-                        conn0 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionClosedEvent.connection);
+                        closedClient = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionClosedEvent.connection);
                     }
-                    if (conn0 != null)
+                    if (closedClient != null)
                     {
                         // The client is marked closed but stays in the list. It is only removed by
                         // DisConnect, or replaced when the same MAC connects again.
-                        conn0.IsOpen = false;
+                        closedClient.IsOpen = false;
                     }
 
                     break;
                 case BlueToothApiMessage.ConnectionParameters:
-                    BGM210CommClient conn1;
+                    BGM210CommClient parametersClient;
                     lock (this._writerLok)
                     {
-                        conn1 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionParametersEvent.connection);
+                        parametersClient = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.connectionParametersEvent.connection);
                     }
-                    conn1?.ChangeConnectParameters(eventMessage.data.connectionParametersEvent);
+                    parametersClient?.ChangeConnectParameters(eventMessage.data.connectionParametersEvent);
                     break;
                 case BlueToothApiMessage.GattCharacteristicValue:
-                    BGM210CommClient conn2;
+                    BGM210CommClient receivingClient;
                     lock (this._writerLok)
                     {
-                        conn2 = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.gattCharacteristicValueEvent.connection);
+                        receivingClient = this._connectedStations.FirstOrDefault(t => t.DeviceHandle.Connection == eventMessage.data.gattCharacteristicValueEvent.connection);
                     }
-                    if (conn2 != null)
+                    if (receivingClient != null)
                     {
-                        conn2.CharacteristicReceivedData(eventMessage.data.gattCharacteristicValueEvent.value.GetData(), eventMessage.data.gattCharacteristicValueEvent.characteristic);
+                        receivingClient.CharacteristicReceivedData(eventMessage.data.gattCharacteristicValueEvent.value.GetData(), eventMessage.data.gattCharacteristicValueEvent.characteristic);
                     }
 
                     break;
