@@ -273,8 +273,7 @@ namespace Selbera.Comm.Devices
 					int value2 = 0;
 					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2))
 					{
-						bool flag = Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit);
-						if (flag)
+						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
 						{
 							pressure = new Pressure(value, unit);
 							return true;
@@ -303,8 +302,7 @@ namespace Selbera.Comm.Devices
 					int value2 = 0;
 					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2))
 					{
-						bool flag = Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit);
-						if (flag)
+						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
 						{
 							pressure = new Pressure(value, unit);
 							return true;
@@ -333,8 +331,7 @@ namespace Selbera.Comm.Devices
 					int value2 = 0;
 					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2))
 					{
-						bool flag = Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit);
-						if (flag)
+						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
 						{
 							pressure = new Pressure(value, unit);
 							return true;
@@ -394,58 +391,57 @@ namespace Selbera.Comm.Devices
 				{
 					DeviceModelEnum modelFunc;
 					string text = array[0].Trim();
-					string text2;
-					if ((text2 = text) != null)
+					if (text != null)
 					{
-						if (text2 == "MelvoNor-7M")
+						if (text == "MelvoNor-7M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_7M;
 						}
-						else if (text2 == "MelvoNor-2.5M")
+						else if (text == "MelvoNor-2.5M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_2_5M;
 						}
-						else if (text2 == "MelvoNor-4M")
+						else if (text == "MelvoNor-4M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_4M;
 						}
-						else if (text2 == "MelvoNor-6M")
+						else if (text == "MelvoNor-6M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_6M;
 						}
-						else if (text2 == "MelvoNor-LLP")
+						else if (text == "MelvoNor-LLP")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_LLP;
 						}
-						else if (text2 == "MelvoNor-UP")
+						else if (text == "MelvoNor-UP")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_U;
 						}
-						else if (text2 == "MelvoNor-D")
+						else if (text == "MelvoNor-D")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_D;
 						}
-						else if (text2 == "MelvoNor-BP")
+						else if (text == "MelvoNor-BP")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_BP;
 						}
-						else if (text2 == "ADT761A-BP")
+						else if (text == "ADT761A-BP")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_BP;
 						}
-						else if (text2 == "ADT761A-1K")
+						else if (text == "ADT761A-1K")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_1K;
 						}
-						else if (text2 == "ADT761A-D")
+						else if (text == "ADT761A-D")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_D;
 						}
-						else if (text2 == "ADT761A-500")
+						else if (text == "ADT761A-500")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_500;
 						}
-						else if (text2 == "ADT761A-LLP")
+						else if (text == "ADT761A-LLP")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_LLP;
 						}
@@ -697,8 +693,7 @@ namespace Selbera.Comm.Devices
 					else
 					{
 						double value;
-						bool flag = Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array[0], out value);
-						if (flag)
+						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array[0], out value))
 						{
 							result.CurrentPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
 						}
@@ -706,17 +701,15 @@ namespace Selbera.Comm.Devices
 						{
 							','
 						});
-						flag = Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array2[0], out value);
-						if (flag)
+						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array2[0], out value))
 						{
 							// The target pressure takes its unit from section 0's unit code. Any
 							// unit field in section 1 is not read.
 							result.TargetPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
 						}
-						string text = list[2];
 						// Only the exact text "1" counts as stable. Any other value, including an
 						// empty field, is treated as still running.
-						result.StableState = ((text == "1") ? PressureStableState.Completed : PressureStableState.Running);
+						result.StableState = ((list[2] == "1") ? PressureStableState.Completed : PressureStableState.Running);
 						string text2 = list[3];
 						if (text2.Equals("CONTROL"))
 						{
@@ -857,8 +850,7 @@ namespace Selbera.Comm.Devices
 					else
 					{
 						double value;
-						bool flag = Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array[0], out value);
-						if (flag)
+						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array[0], out value))
 						{
 							all.CurrentPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
 						}
@@ -866,13 +858,11 @@ namespace Selbera.Comm.Devices
 						{
 							','
 						});
-						flag = Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array2[0], out value);
-						if (flag)
+						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array2[0], out value))
 						{
 							all.TargetPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
 						}
-						string text = list[2];
-						all.StableState = ((text == "1") ? PressureStableState.Completed : PressureStableState.Running);
+						all.StableState = ((list[2] == "1") ? PressureStableState.Completed : PressureStableState.Running);
 						string text2 = list[3];
 						if (text2.Equals("CONTROL"))
 						{
@@ -2298,8 +2288,7 @@ namespace Selbera.Comm.Devices
 
 		public bool SetIsAutoExport(bool isAutoExportPDF)
 		{
-			int num = isAutoExportPDF ? 1 : 0;
-			string commandText = string.Format("TASK:REPO {0}", num);
+			string commandText = string.Format("TASK:REPO {0}", isAutoExportPDF ? 1 : 0);
 			return this.vi.Operate(commandText);
 		}
 
@@ -2429,12 +2418,11 @@ namespace Selbera.Comm.Devices
 						return false;
 					}
 					dITResultInfo.BarometricUnit = Selbera.Domain.Unit.Parse(num);
-					DITResultInfo dITResultInfo2 = dITResultInfo;
 					// A field 18 that is not a number returns false straight away, before the pass
 					// flag and the fields after it are read.
 					if (!int.TryParse(array[18].Trim(), out num))
 					{
-						result = dITResultInfo2;
+						result = dITResultInfo;
 						return false;
 					}
 					dITResultInfo.IsAllPass = String.Equals(array[18].Trim(), "1");
