@@ -270,10 +270,10 @@ namespace Selbera.Comm.Devices
 				{
 					double value = double.NaN;
 					Selbera.Domain.Unit unit = Selbera.Domain.Mechanics.PressureUnit.unknown;
-					int value2 = 0;
-					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2))
+					int unitCode = 0;
+					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out unitCode))
 					{
-						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
+						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(unitCode, out unit))
 						{
 							pressure = new Pressure(value, unit);
 							return true;
@@ -299,10 +299,10 @@ namespace Selbera.Comm.Devices
 				{
 					double value = double.NaN;
 					Selbera.Domain.Unit unit = Selbera.Domain.Mechanics.PressureUnit.unknown;
-					int value2 = 0;
-					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2))
+					int unitCode = 0;
+					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out unitCode))
 					{
-						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
+						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(unitCode, out unit))
 						{
 							pressure = new Pressure(value, unit);
 							return true;
@@ -328,10 +328,10 @@ namespace Selbera.Comm.Devices
 				{
 					double value = double.NaN;
 					Selbera.Domain.Unit unit = Selbera.Domain.Mechanics.PressureUnit.unknown;
-					int value2 = 0;
-					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2))
+					int unitCode = 0;
+					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out unitCode))
 					{
-						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
+						if (Selbera.Domain.Mechanics.PressureUnit.TryParse(unitCode, out unit))
 						{
 							pressure = new Pressure(value, unit);
 							return true;
@@ -390,58 +390,58 @@ namespace Selbera.Comm.Devices
 				if (array.Length >= 4)
 				{
 					DeviceModelEnum modelFunc;
-					string text = array[0].Trim();
-					if (text != null)
+					string modelName = array[0].Trim();
+					if (modelName != null)
 					{
-						if (text == "MelvoNor-7M")
+						if (modelName == "MelvoNor-7M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_7M;
 						}
-						else if (text == "MelvoNor-2.5M")
+						else if (modelName == "MelvoNor-2.5M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_2_5M;
 						}
-						else if (text == "MelvoNor-4M")
+						else if (modelName == "MelvoNor-4M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_4M;
 						}
-						else if (text == "MelvoNor-6M")
+						else if (modelName == "MelvoNor-6M")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_6M;
 						}
-						else if (text == "MelvoNor-LLP")
+						else if (modelName == "MelvoNor-LLP")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_LLP;
 						}
-						else if (text == "MelvoNor-UP")
+						else if (modelName == "MelvoNor-UP")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_U;
 						}
-						else if (text == "MelvoNor-D")
+						else if (modelName == "MelvoNor-D")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_D;
 						}
-						else if (text == "MelvoNor-BP")
+						else if (modelName == "MelvoNor-BP")
 						{
 							modelFunc = DeviceModelEnum.MelvoNor_BP;
 						}
-						else if (text == "ADT761A-BP")
+						else if (modelName == "ADT761A-BP")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_BP;
 						}
-						else if (text == "ADT761A-1K")
+						else if (modelName == "ADT761A-1K")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_1K;
 						}
-						else if (text == "ADT761A-D")
+						else if (modelName == "ADT761A-D")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_D;
 						}
-						else if (text == "ADT761A-500")
+						else if (modelName == "ADT761A-500")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_500;
 						}
-						else if (text == "ADT761A-LLP")
+						else if (modelName == "ADT761A-LLP")
 						{
 							modelFunc = DeviceModelEnum.ADT761A_LLP;
 						}
@@ -454,31 +454,31 @@ namespace Selbera.Comm.Devices
 					{
 						modelFunc = DeviceModelEnum.MelvoNor_7M;
 					}
-					bool flag;
-					if (bool.TryParse(array[1].Trim(), out flag))
+					bool isLimitExist;
+					if (bool.TryParse(array[1].Trim(), out isLimitExist))
 					{
-						if (flag)
+						if (isLimitExist)
 						{
-							double value = double.NaN;
-							double value2 = double.NaN;
-							if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[2].Trim(), out value) && Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[3].Trim(), out value2))
+							double lowerLimit = double.NaN;
+							double upperLimit = double.NaN;
+							if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[2].Trim(), out lowerLimit) && Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[3].Trim(), out upperLimit))
 							{
-								setting = new ModelLimitSetting(modelFunc, flag, value, value2);
+								setting = new ModelLimitSetting(modelFunc, isLimitExist, lowerLimit, upperLimit);
 								return true;
 							}
 							// One limit failed to parse. The setting is still returned with
 							// whatever values were parsed, NaN for the other, marked as failed.
-							setting = new ModelLimitSetting(modelFunc, flag, value, value2);
+							setting = new ModelLimitSetting(modelFunc, isLimitExist, lowerLimit, upperLimit);
 							return false;
 						}
 						else
 						{
 							if (array[2].Trim().Contains("-OL") && array[3].Trim().Contains("+OL"))
 							{
-								setting = new ModelLimitSetting(modelFunc, flag, double.NaN, double.NaN);
+								setting = new ModelLimitSetting(modelFunc, isLimitExist, double.NaN, double.NaN);
 								return true;
 							}
-							setting = new ModelLimitSetting(modelFunc, flag, double.NaN, double.NaN);
+							setting = new ModelLimitSetting(modelFunc, isLimitExist, double.NaN, double.NaN);
 							return false;
 						}
 					}
@@ -503,8 +503,8 @@ namespace Selbera.Comm.Devices
 				{
 					double value = double.NaN;
 					Selbera.Domain.Unit unit = Selbera.Domain.Mechanics.PressureUnit.unknown;
-					int value2 = 0;
-					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out value2) && Selbera.Domain.Mechanics.PressureUnit.TryParse(value2, out unit))
+					int unitCode = 0;
+					if (Selbera.Domain.DataProcessing.DataConverter.ICStringToDouble(array[0].Trim(), out value) && int.TryParse(array[1].Trim(), out unitCode) && Selbera.Domain.Mechanics.PressureUnit.TryParse(unitCode, out unit))
 					{
 						pressure = new Pressure(value, unit);
 						return true;
@@ -534,14 +534,14 @@ namespace Selbera.Comm.Devices
 		public static PumpTestState PumpTestState(string state)
 		{
 			PumpTestState result = new PumpTestState(state);
-			int num = state.IndexOf(PumpTestItem.OutletValveOn);
-			int num2 = state.IndexOf(PumpTestItem.InletValveOn);
-			int num3 = state.IndexOf(PumpTestItem.OutletValveOff);
-			int num4 = state.IndexOf(PumpTestItem.InletValveOff);
-			result.OutletValveOnState = ((num > -1) ? new State(PumpTestItem.OutletValveOn, state.Substring(num + PumpTestItem.OutletValveOn.Length + 2, 14)) : null);
-			result.InletValveOnState = ((num2 > -1) ? new State(PumpTestItem.InletValveOn, state.Substring(num2 + PumpTestItem.InletValveOn.Length + 2, 14)) : null);
-			result.OutletValveOffState = ((num3 > -1) ? new State(PumpTestItem.OutletValveOff, state.Substring(num3 + PumpTestItem.OutletValveOff.Length + 2, 7)) : null);
-			result.InletValveOffState = ((num4 > -1) ? new State(PumpTestItem.InletValveOff, state.Substring(num4 + PumpTestItem.InletValveOff.Length + 2, 7)) : null);
+			int outletOnIndex = state.IndexOf(PumpTestItem.OutletValveOn);
+			int inletOnIndex = state.IndexOf(PumpTestItem.InletValveOn);
+			int outletOffIndex = state.IndexOf(PumpTestItem.OutletValveOff);
+			int inletOffIndex = state.IndexOf(PumpTestItem.InletValveOff);
+			result.OutletValveOnState = ((outletOnIndex > -1) ? new State(PumpTestItem.OutletValveOn, state.Substring(outletOnIndex + PumpTestItem.OutletValveOn.Length + 2, 14)) : null);
+			result.InletValveOnState = ((inletOnIndex > -1) ? new State(PumpTestItem.InletValveOn, state.Substring(inletOnIndex + PumpTestItem.InletValveOn.Length + 2, 14)) : null);
+			result.OutletValveOffState = ((outletOffIndex > -1) ? new State(PumpTestItem.OutletValveOff, state.Substring(outletOffIndex + PumpTestItem.OutletValveOff.Length + 2, 7)) : null);
+			result.InletValveOffState = ((inletOffIndex > -1) ? new State(PumpTestItem.InletValveOff, state.Substring(inletOffIndex + PumpTestItem.InletValveOff.Length + 2, 7)) : null);
 			return result;
 		}
 
@@ -676,7 +676,7 @@ namespace Selbera.Comm.Devices
 				{
 					return false;
 				}
-				bool result2;
+				bool parsed;
 				try
 				{
 					// Section 0 has the form "value,unitcode". If the unit code does not parse,
@@ -685,17 +685,17 @@ namespace Selbera.Comm.Devices
 					{
 						','
 					});
-					int num;
-					if (!int.TryParse(array[1], out num))
+					int unitCode;
+					if (!int.TryParse(array[1], out unitCode))
 					{
-						result2 = false;
+						parsed = false;
 					}
 					else
 					{
 						double value;
 						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array[0], out value))
 						{
-							result.CurrentPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
+							result.CurrentPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(unitCode));
 						}
 						string[] array2 = list[1].Split(new char[]
 						{
@@ -705,25 +705,25 @@ namespace Selbera.Comm.Devices
 						{
 							// The target pressure takes its unit from section 0's unit code. Any
 							// unit field in section 1 is not read.
-							result.TargetPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
+							result.TargetPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(unitCode));
 						}
 						// Only the exact text "1" counts as stable. Any other value, including an
 						// empty field, is treated as still running.
 						result.StableState = ((list[2] == "1") ? PressureStableState.Completed : PressureStableState.Running);
-						string text2 = list[3];
-						if (text2.Equals("CONTROL"))
+						string modeText = list[3];
+						if (modeText.Equals("CONTROL"))
 						{
 							result.ControlMode = PressureControlMode.Control;
 						}
-						else if (text2.Equals("VENT"))
+						else if (modeText.Equals("VENT"))
 						{
 							result.ControlMode = PressureControlMode.Venting;
 						}
-						else if (text2.Equals("MEASURE"))
+						else if (modeText.Equals("MEASURE"))
 						{
 							result.ControlMode = PressureControlMode.Meausure;
 						}
-						else if (text2.Equals("EXHAUST"))
+						else if (modeText.Equals("EXHAUST"))
 						{
 							result.ControlMode = PressureControlMode.Exhaust;
 						}
@@ -741,11 +741,11 @@ namespace Selbera.Comm.Devices
 						ElectricMeasureFunction electricMeasureFunction = (ElectricMeasureFunction)Convert.ToInt32(array3[0]);
 						if (electricMeasureFunction == ElectricMeasureFunction.CURR || electricMeasureFunction == ElectricMeasureFunction.MVOL || electricMeasureFunction == ElectricMeasureFunction.VOL)
 						{
-							if (int.TryParse(array3[2], out num))
+							if (int.TryParse(array3[2], out unitCode))
 							{
 								// Here the unit is stored as its Display text. GetElecPowerAllData
 								// stores ToString() of the same unit instead.
-								result.ElectricalUnit = Selbera.Domain.Unit.Parse(num).Display;
+								result.ElectricalUnit = Selbera.Domain.Unit.Parse(unitCode).Display;
 								if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array3[1], out value))
 								{
 									result.ElectricalValue = value;
@@ -798,15 +798,15 @@ namespace Selbera.Comm.Devices
 						}
 						result.IsBusy = false;
 						result.IsError = false;
-						result2 = true;
+						parsed = true;
 					}
 				}
 				catch
 				{
 					result = default(PressureControllerData_AllData);
-					result2 = false;
+					parsed = false;
 				}
-				return result2;
+				return parsed;
 			}), out all);
 			all.PanelDecimalDigits = panelDecimalDigits;
 			return all;
@@ -835,24 +835,24 @@ namespace Selbera.Comm.Devices
 				{
 					return false;
 				}
-				bool result2;
+				bool parsed;
 				try
 				{
 					string[] array = list[0].Split(new char[]
 					{
 						','
 					});
-					int num;
-					if (!int.TryParse(array[1], out num))
+					int unitCode;
+					if (!int.TryParse(array[1], out unitCode))
 					{
-						result2 = false;
+						parsed = false;
 					}
 					else
 					{
 						double value;
 						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array[0], out value))
 						{
-							all.CurrentPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
+							all.CurrentPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(unitCode));
 						}
 						string[] array2 = list[1].Split(new char[]
 						{
@@ -860,23 +860,23 @@ namespace Selbera.Comm.Devices
 						});
 						if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array2[0], out value))
 						{
-							all.TargetPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(num));
+							all.TargetPressure = new Pressure(value, Selbera.Domain.Mechanics.PressureUnit.Parse(unitCode));
 						}
 						all.StableState = ((list[2] == "1") ? PressureStableState.Completed : PressureStableState.Running);
-						string text2 = list[3];
-						if (text2.Equals("CONTROL"))
+						string modeText = list[3];
+						if (modeText.Equals("CONTROL"))
 						{
 							all.ControlMode = PressureControlMode.Control;
 						}
-						else if (text2.Equals("VENT"))
+						else if (modeText.Equals("VENT"))
 						{
 							all.ControlMode = PressureControlMode.Venting;
 						}
-						else if (text2.Equals("MEASURE"))
+						else if (modeText.Equals("MEASURE"))
 						{
 							all.ControlMode = PressureControlMode.Meausure;
 						}
-						else if (text2.Equals("EXHAUST"))
+						else if (modeText.Equals("EXHAUST"))
 						{
 							all.ControlMode = PressureControlMode.Exhaust;
 						}
@@ -891,9 +891,9 @@ namespace Selbera.Comm.Devices
 						ElectricMeasureFunction electricMeasureFunction = (ElectricMeasureFunction)Convert.ToInt32(array3[0]);
 						if (electricMeasureFunction == ElectricMeasureFunction.CURR || electricMeasureFunction == ElectricMeasureFunction.MVOL || electricMeasureFunction == ElectricMeasureFunction.VOL)
 						{
-							if (int.TryParse(array3[2], out num))
+							if (int.TryParse(array3[2], out unitCode))
 							{
-								all.ElectricalUnit = Selbera.Domain.Unit.Parse(num).ToString();
+								all.ElectricalUnit = Selbera.Domain.Unit.Parse(unitCode).ToString();
 								if (Selbera.Comm.Data.Common.iAnalyzer.ICStringToDouble(array3[1], out value))
 								{
 									all.ElectricalValue = value;
@@ -944,15 +944,15 @@ namespace Selbera.Comm.Devices
 						all.IsBusy = false;
 						all.IsError = false;
 						result = all;
-						result2 = true;
+						parsed = true;
 					}
 				}
 				catch
 				{
 					result = all;
-					result2 = false;
+					parsed = false;
 				}
-				return result2;
+				return parsed;
 			}), out all);
 			all.PanelDecimalDigits = panelDecimalDigits;
 			return all;
@@ -980,13 +980,13 @@ namespace Selbera.Comm.Devices
 					electricControllerInfo.Name = array[0].Trim();
 					electricControllerInfo.Version = array[1].Trim();
 					electricControllerInfo.SerialNumber = array[2].Trim();
-					int num;
-					if (!int.TryParse(array[3].Trim(), out num))
+					int deviceTypeCode;
+					if (!int.TryParse(array[3].Trim(), out deviceTypeCode))
 					{
 						result = electricControllerInfo;
 						return false;
 					}
-					electricControllerInfo.DeviceType = (DeviceType)num;
+					electricControllerInfo.DeviceType = (DeviceType)deviceTypeCode;
 					electricControllerInfo.IPAddress = array[4].Trim();
 					// For the filters, "1" or "ON" means Open. For the power state, "1" or
 					// "RUNNING" means Open. For the line state, "1" or "REMOTE" means Online.
@@ -995,18 +995,18 @@ namespace Selbera.Comm.Devices
 					electricControllerInfo.SMIFilterStatus = ((array[6].Trim().Equals("1") || array[6].Trim().ToUpper().Equals("ON")) ? OpenCloseState.Open : OpenCloseState.Close);
 					electricControllerInfo.PowerState = ((array[7].Trim().Equals("1") || array[7].Trim().ToUpper().Equals("RUNNING")) ? OpenCloseState.Open : OpenCloseState.Close);
 					electricControllerInfo.OnOffLineState = ((array[8].Trim().Equals("1") || array[8].Trim().ToUpper().Equals("REMOTE")) ? OnOFFLineState.Online : OnOFFLineState.Offline);
-					string a;
-					if ((a = array[9].Trim()) != null)
+					string powerTypeText;
+					if ((powerTypeText = array[9].Trim()) != null)
 					{
-						if (a.Equals("Voltage"))
+						if (powerTypeText.Equals("Voltage"))
 						{
 							electricControllerInfo.PowerType = PowerType.Voltage;
 						}
-						else if (a.Equals("Current"))
+						else if (powerTypeText.Equals("Current"))
 						{
 							electricControllerInfo.PowerType = PowerType.Current;
 						}
-						else if (a.Equals("Pressure"))
+						else if (powerTypeText.Equals("Pressure"))
 						{
 							electricControllerInfo.PowerType = PowerType.Pressure;
 						}
@@ -1176,7 +1176,7 @@ namespace Selbera.Comm.Devices
 		{
 			string scpi = string.Format(":INST:PV {0}", (int)option);
 			bool success = false;
-			bool result2 = this.vi.CheckOperateTaskSuccess<double>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<double>((string[] returnValue, double parameter) => returnValue[0].Length > 0), out result, out success);
+			bool checkResult = this.vi.CheckOperateTaskSuccess<double>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<double>((string[] returnValue, double parameter) => returnValue[0].Length > 0), out result, out success);
 			if (success)
 			{
 				result = result * 1000.0;
@@ -1185,7 +1185,7 @@ namespace Selbera.Comm.Devices
 			{
 				result = 0.0;
 			}
-			return result2;
+			return checkResult;
 		}
 
 		/// <summary>
@@ -1198,15 +1198,15 @@ namespace Selbera.Comm.Devices
 			string scpi = ":INST:PRAM:UNIT?";
 			bool success = false;
 			bool result;
-			bool flag = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
+			bool checkResult = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
 			if (success)
 			{
-				result = flag;
+				result = checkResult;
 			}
 			else
 			{
 				value = new ValueAndUnit();
-				result = flag;
+				result = checkResult;
 			}
 			return result;
 		}
@@ -1216,15 +1216,15 @@ namespace Selbera.Comm.Devices
 			string scpi = ":INST:SARM:UNIT?";
 			bool success = false;
 			bool result;
-			bool flag = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
+			bool checkResult = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
 			if (success)
 			{
-				result = flag;
+				result = checkResult;
 			}
 			else
 			{
 				value = new ValueAndUnit();
-				result = flag;
+				result = checkResult;
 			}
 			return result;
 		}
@@ -1234,15 +1234,15 @@ namespace Selbera.Comm.Devices
 			string scpi = ":INST:TRAV:UNIT?";
 			bool success = false;
 			bool result;
-			bool flag = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
+			bool checkResult = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
 			if (success)
 			{
-				result = flag;
+				result = checkResult;
 			}
 			else
 			{
 				value = new ValueAndUnit();
-				result = flag;
+				result = checkResult;
 			}
 			return result;
 		}
@@ -1252,15 +1252,15 @@ namespace Selbera.Comm.Devices
 			string scpi = ":INST:FVAR:UNIT?";
 			bool success = false;
 			bool result;
-			bool flag = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
+			bool checkResult = this.vi.CheckOperateTaskSuccess<ValueAndUnit>(scpi, this.delayForQuery, new AnalyseReturnValueHandler_Check<ValueAndUnit>((string[] returnValue, ValueAndUnit parameter) => returnValue[0].Length > 0), out value, out success);
 			if (success)
 			{
-				result = flag;
+				result = checkResult;
 			}
 			else
 			{
 				value = new ValueAndUnit();
-				result = flag;
+				result = checkResult;
 			}
 			return result;
 		}
@@ -1941,11 +1941,11 @@ namespace Selbera.Comm.Devices
             List<DITTaskHeader> output;
             this.vi.Query<List<DITTaskHeader>>(":TASK:ALL?", this.delayForQuery, new AnalyseReturnValueHandler<List<DITTaskHeader>>((string[] returnValue, out List<DITTaskHeader> result) =>
             {
-                bool result2;
+                bool parsed;
                 if (returnValue[0].Length <= 0)
                 {
                     result = null;
-                    result2 = false;
+                    parsed = false;
                 }
                 else
                 {
@@ -1973,9 +1973,9 @@ namespace Selbera.Comm.Devices
                         }
                     }
                     result = list;
-                    result2 = true;
+                    parsed = true;
                 }
-                return result2;
+                return parsed;
             }), out output);
             return output;
         }
@@ -2095,11 +2095,11 @@ namespace Selbera.Comm.Devices
 						','
 					});
 					cals = new DITGroup(array[0], array[1]);
-					int num = 2;
-					while (num < array.Length - 2)
+					int fieldIndex = 2;
+					while (fieldIndex < array.Length - 2)
 					{
-						DITCalibration item = new DITCalibration(array[num], array[num + 1], array[num + 2]);
-						num += 3;
+						DITCalibration item = new DITCalibration(array[fieldIndex], array[fieldIndex + 1], array[fieldIndex + 2]);
+						fieldIndex += 3;
 						cals.Calibrations.Add(item);
 					}
 					result = cals;
@@ -2136,11 +2136,11 @@ namespace Selbera.Comm.Devices
 						result = temp;
 						return false;
 					}
-					int num = 2;
-					while (num < array.Length - 2)
+					int fieldIndex = 2;
+					while (fieldIndex < array.Length - 2)
 					{
-						DITCalibration item = new DITCalibration(array[num], array[num + 1], array[num + 2]);
-						num += 3;
+						DITCalibration item = new DITCalibration(array[fieldIndex], array[fieldIndex + 1], array[fieldIndex + 2]);
+						fieldIndex += 3;
 						temp.Calibrations.Add(item);
 					}
 					result = temp;
@@ -2625,7 +2625,7 @@ namespace Selbera.Comm.Devices
             this.vi.SendScpi(":MEM:WRIT " + fileName_ + "\n");
             string str;
 
-            int num = 0;
+            int tries = 0;
             do
             {
                
@@ -2635,10 +2635,10 @@ namespace Selbera.Comm.Devices
                 str = this.vi.Query("++read eoi");
                 if (str.Contains("+0,No error"))
                     break;
-                ++num;
+                ++tries;
                 this.vi.Delay(50);
             }
-            while (num < 100);
+            while (tries < 100);
 
             this.vi.SetTimeOut(timeout);
             this.vi.SetObsOnWithClear(obsQ, obsEsr);
