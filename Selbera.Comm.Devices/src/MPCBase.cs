@@ -170,7 +170,7 @@ namespace Selbera.Comm.Devices
         {
             // The CPPI frame is Base64-encoded so that binary data can travel inside a text SCPI
             // diagnostic command.
-            string cmd = string.Format("DIAGnostic:CONTroller:COMMand {0}", Convert.ToBase64String(((iCommand)command).Data));
+            string cmd = string.Format("DIAGnostic:CONTroller:COMMand {0}", Convert.ToBase64String(command.Data));
             iPolicy policy = new iPolicy(3000, 600, 5);
             // The whole clear/query/retry sequence runs under ExecuteLock, so that no other
             // command can slip in between and leave its reply or error in the queue.
