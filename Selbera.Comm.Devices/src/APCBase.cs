@@ -241,7 +241,7 @@ namespace Selbera.Comm.Devices
       const string Kind = "OHARTPARASET";
       var buff = new List<iResult>();
       iErrorCode err = new iErrorCode();
-      int u = -1;
+      int unitCode = -1;
       // Unit codes differ by device model, so the model is read first. If that read fails, nothing
       // is written.
       var xmodelresult = this.GetDeviceModel();
@@ -253,21 +253,21 @@ namespace Selbera.Comm.Devices
           // A unit missing from the model's code table is rejected with Fault4000 before anything
           // is sent.
           if (UnitIDConverter.UnitCodeDictionary_BP.ContainsKey(unit))
-            u = UnitIDConverter.UnitCodeDictionary_BP[unit];
+            unitCode = UnitIDConverter.UnitCodeDictionary_BP[unit];
           else
             return new iResponse<bool>(buff, iErrorCode.Fault4000, false);
         }
         else if (xmodelresult.Result ==  DeviceModel.LLP)
         {
           if (UnitIDConverter.UnitCodeDictionary_LLP.ContainsKey(unit))
-            u = UnitIDConverter.UnitCodeDictionary_LLP[unit];
+            unitCode = UnitIDConverter.UnitCodeDictionary_LLP[unit];
           else
             return new iResponse<bool>(buff, iErrorCode.Fault4000, false);
         }
         else
         {
           if (UnitIDConverter.UnitCodeDictionary.ContainsKey(unit))
-            u = UnitIDConverter.UnitCodeDictionary[unit];
+            unitCode = UnitIDConverter.UnitCodeDictionary[unit];
           else
             return new iResponse<bool>(buff, iErrorCode.Fault4000, false);
         }
@@ -278,7 +278,7 @@ namespace Selbera.Comm.Devices
       for (int i = 0; ; i++)    // 重试次数循环
       {
         // The numeric unit code is sent, not the unit name.
-        var result = this.Execute(RWMark.W, Kind + ":1", u.ToString());
+        var result = this.Execute(RWMark.W, Kind + ":1", unitCode.ToString());
         buff.Add(result);
         string ret;
         if (this.AnalyseResult(out ret, out err, result, Kind, 4, 3))
@@ -307,25 +307,25 @@ namespace Selbera.Comm.Devices
       const string Kind = "OHARTPARASET";
       var buff = new List<iResult>();
       iErrorCode err = new iErrorCode();
-      int c = 0;
-      // c is the number of colon-separated fields the device returns for each index. An index
+      int fieldCount = 0;
+      // fieldCount is the number of colon-separated fields the device returns for each index. An index
       // outside 0–4 is rejected before anything is sent.
       switch (index)
       {
         case 0:
-          c = 6;
+          fieldCount = 6;
           break;
         case 1:
-          c = 3;
+          fieldCount = 3;
           break;
         case 2:
-          c = 6;
+          fieldCount = 6;
           break;
         case 3:
-          c = 8;
+          fieldCount = 8;
           break;
         case 4:
-          c = 2;
+          fieldCount = 2;
           break;
         default:
           return new iResponse<string>(buff, iErrorCode.Fault4000);
@@ -335,12 +335,12 @@ namespace Selbera.Comm.Devices
         var result = this.Execute(RWMark.R, Kind + ":" + index.ToString());
         buff.Add(result);
         string[] resu;
-        if (this.AnalyseResult(out resu, out err, result, Kind, c + 4, 4, c))
+        if (this.AnalyseResult(out resu, out err, result, Kind, fieldCount + 4, 4, fieldCount))
         {
           string resul = resu[0];
           // The fields are joined back with ':'. For example, index 1 with fields a, b, c gives
           // "a:b:c".
-          for (int v = 1; v < c; v++)
+          for (int v = 1; v < fieldCount; v++)
           {
             resul = resul + ":" + resu[v];
           }

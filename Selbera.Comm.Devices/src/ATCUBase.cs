@@ -717,7 +717,7 @@ namespace Selbera.Comm.Devices
             Result = new TemperatureTestData();
             if (str.Length != 0)
             {
-                bool b = true;
+                bool allParsed = true;
                 Int32 count = 0;
                 // If the count does not parse, count stays 0, so the loop adds no items and the
                 // method returns false.
@@ -727,7 +727,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
                 List<TemperatureTestItem> temperaturelis = new List<TemperatureTestItem>();
 
@@ -744,7 +744,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     double extvalue;
@@ -754,7 +754,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     double refvalue;
@@ -764,12 +764,12 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
                     temperaturelis.Add(item);
                 }
                 Result.DataList = temperaturelis;
-                if (b)
+                if (allParsed)
                 {
                     return true;
                 }
@@ -852,7 +852,7 @@ namespace Selbera.Comm.Devices
             string[] data = returnValue[0].Split(';');
             if (data.Length >= 2)
             {
-                bool b = true;
+                bool allParsed = true;
                 //厂家标定
                 string[] value = data[0].Split(',');
                 ManufacturerTemperatureCalibrationData manifacturecalibration = new ManufacturerTemperatureCalibrationData();
@@ -863,7 +863,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
 
                 int count = 0;
@@ -873,7 +873,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
 
                 int year, month, day;
@@ -892,7 +892,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     double temperatureValue = 0;
@@ -902,7 +902,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
                     standardCalibration.Add(item);
                 }
@@ -912,11 +912,11 @@ namespace Selbera.Comm.Devices
                 // The date is always read from the last three fields, however many points come
                 // before it.
                 if (!Int32.TryParse(value[value.Length - 3], out year))
-                    b = false;
+                    allParsed = false;
                 if (!Int32.TryParse(value[value.Length - 2], out month))
-                    b = false;
+                    allParsed = false;
                 if (!Int32.TryParse(value[value.Length - 1], out day))
-                    b = false;
+                    allParsed = false;
 
                 // new DateTime throws ArgumentOutOfRangeException when the fields do not form a
                 // valid date. This includes year, month or day left at 0 after a failed parse, so
@@ -933,7 +933,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
 
                 double loadhigh;
@@ -943,7 +943,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
 
                 double ambienttemperature;
@@ -953,7 +953,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
 
                 int axiscount;
@@ -963,7 +963,7 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    b = false;
+                    allParsed = false;
                 }
 
                 List<CalibrationDataItem> CalibrationItems = new List<CalibrationDataItem>();
@@ -981,7 +981,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     double CTDValue = 0;
@@ -991,7 +991,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     double khValue = 0;
@@ -1001,7 +1001,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     double klValue = 0;
@@ -1011,7 +1011,7 @@ namespace Selbera.Comm.Devices
                     }
                     else
                     {
-                        b = false;
+                        allParsed = false;
                     }
 
                     CalibrationItems.Add(item);
@@ -1021,20 +1021,20 @@ namespace Selbera.Comm.Devices
                 // As in the manufacturer record, the axial date is the last three fields of its
                 // own record.
                 if (!Int32.TryParse(value2[value2.Length - 3], out year))
-                    b = false;
+                    allParsed = false;
                 if (!Int32.TryParse(value2[value2.Length - 2], out month))
-                    b = false;
+                    allParsed = false;
                 if (!Int32.TryParse(value2[value2.Length - 1], out day))
-                    b = false;
+                    allParsed = false;
 
                 axiscalibration.Date = new DateTime(year, month, day);
 
                 Result.AxialCalibrationDataItem = axiscalibration;
-                // Both records are assigned even when b is false, so the caller receives partially
+                // Both records are assigned even when allParsed is false, so the caller receives partially
                 // filled data along with the false result.
                 Result.CorrectionData = manifacturecalibration;
 
-                if (b)
+                if (allParsed)
                 {
                     return true;
                 }
@@ -1054,19 +1054,19 @@ namespace Selbera.Comm.Devices
             Result = new CalibrationInterfaceData();
             if (str.Length != 0)
             {
-                bool b = true;
+                bool allParsed = true;
                 Int32 count = 0;
                 Int32 untiv = 0;             
                 // The reply is one comma list: point count, unit code, then twelve blocks of count
                 // values each. The block for field k starts at 2 + k*count. With count 3, set
                 // points are at 2..4, difference values at 5..7, and the current values at 35..37.
-                if (Int32.TryParse(str[0],out count))   Result.PointCount = count;else b = false;
-                if (Int32.TryParse(str[1],out untiv))   Result.TemUnit = Unit.Parse(untiv);else b = false;
+                if (Int32.TryParse(str[0],out count))   Result.PointCount = count;else allParsed = false;
+                if (Int32.TryParse(str[1],out untiv))   Result.TemUnit = Unit.Parse(untiv);else allParsed = false;
              
                 Result.CalibrationDataList =new List<CalibrationInterfaceDataItem>();
 
                 // Each item takes one value from every block at the same offset i. A count that
-                // fails to parse stays 0, so the list comes back empty and b is already false.
+                // fails to parse stays 0, so the list comes back empty and allParsed is already false.
                 for (int i = 0; i < count; i++)
                 {
                     double SetPointTemperature = 0;
@@ -1083,22 +1083,22 @@ namespace Selbera.Comm.Devices
                     double ElectricCurrent = 0;
                     CalibrationInterfaceDataItem item = new CalibrationInterfaceDataItem();
 
-                    if (iAnalyzer.ICStringToDouble(str[i + 2], out SetPointTemperature))  item.SetPoint = SetPointTemperature;else b = false;          
-                    if (iAnalyzer.ICStringToDouble(str[count + i + 2], out DifferenceValue))  item.DifferenceValue = DifferenceValue;else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 2 + i + 2], out RefTemperature))  item.RefTemperature = RefTemperature;else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 3 + i + 2], out TgrdTemperature))  item.TgrdTemperature = TgrdTemperature;else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 4 + i + 2], out InternalTemperature)) item.InternalTemperature = InternalTemperature; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 5 + i + 2], out DifferenceTemperature))   item.DifferenceTemperature = DifferenceTemperature; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 6 + i + 2], out AmbientTemperature))  item.AmbientTemperature = AmbientTemperature; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 7 + i + 2], out UpperPower))  item.UpperPower = UpperPower; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 8 + i + 2], out LowerPower)) item.LowerPower = LowerPower; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 9 + i + 2], out FanPower))   item.FanPower = FanPower; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 10 + i + 2], out Voltage)) item.Voltage = Voltage; else b = false;
-                    if (iAnalyzer.ICStringToDouble(str[count * 11 + i + 2], out ElectricCurrent)) item.ElectricCurrent = ElectricCurrent; else b = false;
+                    if (iAnalyzer.ICStringToDouble(str[i + 2], out SetPointTemperature))  item.SetPoint = SetPointTemperature;else allParsed = false;          
+                    if (iAnalyzer.ICStringToDouble(str[count + i + 2], out DifferenceValue))  item.DifferenceValue = DifferenceValue;else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 2 + i + 2], out RefTemperature))  item.RefTemperature = RefTemperature;else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 3 + i + 2], out TgrdTemperature))  item.TgrdTemperature = TgrdTemperature;else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 4 + i + 2], out InternalTemperature)) item.InternalTemperature = InternalTemperature; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 5 + i + 2], out DifferenceTemperature))   item.DifferenceTemperature = DifferenceTemperature; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 6 + i + 2], out AmbientTemperature))  item.AmbientTemperature = AmbientTemperature; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 7 + i + 2], out UpperPower))  item.UpperPower = UpperPower; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 8 + i + 2], out LowerPower)) item.LowerPower = LowerPower; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 9 + i + 2], out FanPower))   item.FanPower = FanPower; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 10 + i + 2], out Voltage)) item.Voltage = Voltage; else allParsed = false;
+                    if (iAnalyzer.ICStringToDouble(str[count * 11 + i + 2], out ElectricCurrent)) item.ElectricCurrent = ElectricCurrent; else allParsed = false;
                     Result.CalibrationDataList.Add(item);
                 }
               
-                if (b)
+                if (allParsed)
                 {
                     return true;
                 }

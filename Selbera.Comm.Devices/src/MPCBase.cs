@@ -43,12 +43,12 @@ namespace Selbera.Comm.Devices
             string cmd = "APP:PROFIBUS:ONLDEVice:PROCess? " + item.ToString();
             AnalyseReturnValueHandler<ValueAndUnit> handler = delegate(string[] returnValue, out ValueAndUnit result)
             {
-                bool flag = true;
+                bool parsed = true;
                 result = ValueAndUnit.Empty;
                 string[] valueAndUnit = returnValue[0].Split(',');
                 if (valueAndUnit.Length < 2)
                 {
-                    flag = false;
+                    parsed = false;
                 }
                 else
                 {
@@ -56,11 +56,11 @@ namespace Selbera.Comm.Devices
                     Unit unit = PressureUnit.unknown;
                     if (!iAnalyzer.ICStringToDouble(valueAndUnit[0], out value)
                         || !PressureUnit.TryParse(valueAndUnit[1], out unit))
-                        flag = false;
+                        parsed = false;
                     else
                         result = new ValueAndUnit(value, unit.ToString());
                 }
-                return flag;
+                return parsed;
             };
             return this.OnExecute(handler, new iPolicy(4000, 50, 1, Policy.Eof), cmd);
         }
@@ -87,7 +87,7 @@ namespace Selbera.Comm.Devices
             iCPPICommand cmd = new iCPPICommand(1, 0x0205, new byte[] { });
             AnalyseReturnValueHandler_Byte<ControllerRunData> handler = delegate(byte[] returnValue, out ControllerRunData result)
             {
-                bool flag = true;
+                bool parsed = true;
                 result = new ControllerRunData();
                 const int oneCmdByteLength = 12;
                 int index = 0;
@@ -96,7 +96,7 @@ namespace Selbera.Comm.Devices
                 // length fails the parse.
                 if (returnValue.Length != returnValue[0] * oneCmdByteLength + 6)
                 {
-                    flag = false;
+                    parsed = false;
                 }
                 else
                 {
@@ -114,7 +114,7 @@ namespace Selbera.Comm.Devices
                         string batchname = UnicodeEncoding.Unicode.GetString(returnValue, index + 1, returnValue[index]);
                         if (batchname == null)
                         {
-                            flag = false;
+                            parsed = false;
                         }
                         else
                             result.BatchName = batchname;
@@ -136,7 +136,7 @@ namespace Selbera.Comm.Devices
                             result.BatchOption = 2;
                             break;
                         default:
-                            flag = false;
+                            parsed = false;
                             break;
                     }
                     index += 1;
@@ -158,7 +158,7 @@ namespace Selbera.Comm.Devices
 
                     index += 3;
                 }
-                return flag;
+                return parsed;
             };
             return this.ControlTransmissionInstruction(cmd, handler);
         }
@@ -370,9 +370,9 @@ namespace Selbera.Comm.Devices
                 double value = 0;
                 // The reply carries no unit, so the unit given by the caller is attached. A failed
                 // parse returns false, and the result then holds the pressure built from 0.
-                bool flag = iAnalyzer.ICStringToDouble(returnValue[0], out value);
+                bool parsed = iAnalyzer.ICStringToDouble(returnValue[0], out value);
                 result = value.ToPressure(unit);
-                return flag;
+                return parsed;
             };
             return this.OnExecute(handler, cmd);
         }
@@ -431,7 +431,7 @@ namespace Selbera.Comm.Devices
         {
             AnalyseReturnValueHandler<OpenCloseState> handler = delegate(string[] returnValue, out OpenCloseState result)
             {
-                bool flag = true;
+                bool parsed = true;
                 result = OpenCloseState.Open;
                 // In the device's encoding, "0" means open and "1" means closed. Any other reply
                 // fails, leaving the result at Open.
@@ -445,9 +445,9 @@ namespace Selbera.Comm.Devices
                 }
                 else
                 {
-                    flag = false;
+                    parsed = false;
                 }
-                return flag;
+                return parsed;
             };
             return this.OnExecute(handler, cmd);
         }
