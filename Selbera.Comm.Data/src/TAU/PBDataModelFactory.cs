@@ -226,57 +226,56 @@ namespace Selbera.Comm.Data.TAU
         public override string GetCsvFromPB()
         {
             var str = new StringBuilder();
-            var thiO = this;
             // Stability data and uniformity data share one model, and this flag picks the report
             // layout. Stability mode writes only Ref1 and the x/y points from DataItems, and
             // ignores Data, TestCount and RecordCount.
-            if (thiO.IsStabilityTestData)
+            if (this.IsStabilityTestData)
             {
                 str.Append(string.Format("{0}:\t", "Documenting_Name"));
-                str.Append(thiO.TestName);
+                str.Append(this.TestName);
                 str.Append("\t");
                 
 
                 str.Append(string.Format("{0}:\t", "Operator"));
-                str.Append(thiO.Operator);
+                str.Append(this.Operator);
                 str.Append("\t");
 
                 str.Append(string.Format("{0}:\t", "TAU_Note"));
-                str.Append(thiO.Note);
+                str.Append(this.Note);
                 str.Append("\n");
                 str.Append(string.Format("{0}:\t", "StartTime"));
                 // Invariant fixed pattern for both timestamps. It uses local time as stored, with
                 // no offset written.
-                str.Append(thiO.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                str.Append(this.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 str.Append("\t");
                 str.Append(string.Format("{0}:\t", "EndTime"));
-                str.Append(thiO.LastUpdateTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                str.Append(this.LastUpdateTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 str.Append("\n");
                 
-                if (!string.IsNullOrEmpty(thiO.Ref1Name))
+                if (!string.IsNullOrEmpty(this.Ref1Name))
                 {
                     str.Append("Ref:\t");
-                    str.Append(thiO.Ref1Name);
+                    str.Append(this.Ref1Name);
 
                     str.Append("\t");
-                    str.Append(thiO.Ref1ConfigInfo);
+                    str.Append(this.Ref1ConfigInfo);
                     str.Append("\t");
-                    str.Append(thiO.Ref1SensorInfo);
+                    str.Append(this.Ref1SensorInfo);
                     str.Append("\t");
                 }
                 // The source serial number starts a new line only when the source is enabled;
                 // otherwise the line is omitted even if TemperatureSourceSN is set.
-                if (thiO.TempSourceEnable)
+                if (this.TempSourceEnable)
                 {
                     str.Append("\n");
                     str.Append(string.Format("{0}:\t", "Temperature_Sources"));
-                    str.Append(thiO.TemperatureSourceSN);
+                    str.Append(this.TemperatureSourceSN);
                 }
                 str.Append("\n");
                 str.Append(string.Format("{0}(min):\t", "TAU_Apps_TestDuration"));
                 // Uses current-culture formatting, so the decimal separator depends on the machine
                 // doing the export.
-                str.Append(thiO.TestDurationMinute.ToString());
+                str.Append(this.TestDurationMinute.ToString());
                 str.Append("\n");
                 str.Append("\n");
 
@@ -284,13 +283,13 @@ namespace Selbera.Comm.Data.TAU
                 // Column header for the point table. Its second column is titled with the Ref1
                 // name, which may be empty.
                 str.Append(string.Format("{0}\t", "x"));
-                str.Append(thiO.Ref1Name);
+                str.Append(this.Ref1Name);
                 
                 str.Append("\n");
 
 
                 #region 数据
-                var items = thiO.DataItems;
+                var items = this.DataItems;
                 // Points from all items are concatenated with no separator between items, one
                 // "X<tab>Y" line per point.
                 foreach (StatbilityTestDataItem item in items)
@@ -313,53 +312,53 @@ namespace Selbera.Comm.Data.TAU
             else
             {
                 str.Append(string.Format("{0}:\t", "Documenting_Name"));
-                str.Append(thiO.TestName);
+                str.Append(this.TestName);
                 str.Append("\t");
                 
 
                 str.Append(string.Format("{0}:\t", "Operator"));
-                str.Append(thiO.Operator);
+                str.Append(this.Operator);
                 str.Append("\t");
 
                 str.Append(string.Format("{0}:\t", "TAU_Note"));
-                str.Append(thiO.Note);
+                str.Append(this.Note);
                 str.Append("\n");
                 str.Append(string.Format("{0}:\t", "StartTime"));
-                str.Append(thiO.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                str.Append(this.StartTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 str.Append("\t");
                 str.Append(string.Format("{0}:\t", "EndTime"));
-                str.Append(thiO.LastUpdateTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                str.Append(this.LastUpdateTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 str.Append("\n");
                 
 
-                if (!string.IsNullOrEmpty(thiO.Ref1Name))//标准
+                if (!string.IsNullOrEmpty(this.Ref1Name))//标准
                 {
                     str.Append("Ref-1:\t");
-                    str.Append(thiO.Ref1Name);
+                    str.Append(this.Ref1Name);
 
                     str.Append("\t");
-                    str.Append(thiO.Ref1ConfigInfo);
+                    str.Append(this.Ref1ConfigInfo);
                     str.Append("\t");
-                    str.Append(thiO.Ref1SensorInfo);
+                    str.Append(this.Ref1SensorInfo);
                 }
                 // Ref-2 is appended on the same line as Ref-1, so with no Ref-1 the line starts
                 // with a tab.
-                if (!string.IsNullOrEmpty(thiO.Ref2Name))//比较
+                if (!string.IsNullOrEmpty(this.Ref2Name))//比较
                 {
                     str.Append("\t");
                     str.Append("Ref-2:\t");
-                    str.Append(thiO.Ref2Name);//比较通道名称.
+                    str.Append(this.Ref2Name);//比较通道名称.
                     str.Append("\t");
-                    str.Append(thiO.Ref2ConfigInfo);
+                    str.Append(this.Ref2ConfigInfo);
                     str.Append("\t");
-                    str.Append(thiO.Ref2SensorInfo);
+                    str.Append(this.Ref2SensorInfo);
 
                 }
-                if (thiO.TempSourceEnable)//温度源
+                if (this.TempSourceEnable)//温度源
                 {
                     str.Append("\n");
                     str.Append(string.Format("{0}:\t", "Temperature_Sources"));
-                    str.Append(thiO.TemperatureSourceSN);
+                    str.Append(this.TemperatureSourceSN);
                 }
                 str.Append("\n");
                 str.Append("\n");
@@ -370,15 +369,15 @@ namespace Selbera.Comm.Data.TAU
                 str.Append("\t");
 
 
-                str.Append(thiO.Ref1Name);
+                str.Append(this.Ref1Name);
                 str.Append("\t");
-                str.Append(thiO.Ref2Name);
+                str.Append(this.Ref2Name);
                 str.Append("\t");
                 str.Append("\n");
 
-                for (int i = 0; i < thiO.TestCount; i++)//孔数
+                for (int i = 0; i < this.TestCount; i++)//孔数
                 {
-                    for (int j = 0; j < thiO.RecordCount; j++)//每孔读数次序
+                    for (int j = 0; j < this.RecordCount; j++)//每孔读数次序
                     {
                         // Wells are labelled by letter from 'a' (97) upward: well 0 is "a", well 7
                         // is "h". Past 26 wells the label runs into characters after 'z', such as
@@ -388,7 +387,7 @@ namespace Selbera.Comm.Data.TAU
                         // Throws KeyNotFoundException unless Data holds an inner dictionary for
                         // every well 0..TestCount-1 and a reading for every index 0..RecordCount-1
                         // in each; a partially filled result cannot be exported in this mode.
-                        var record = thiO.Data[i][j];
+                        var record = this.Data[i][j];
                         // Readings that were never updated stay NaN, so they reach the report as
                         // whatever iAnalyzer.Round returns for NaN rather than as an empty cell.
                         str.Append(iAnalyzer.Round(record.Ref1Value, 5));
