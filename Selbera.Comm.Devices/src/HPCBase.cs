@@ -72,8 +72,7 @@ namespace Selbera.Comm.Devices
         public iResponse<OpenCloseState> GetElectricityState()
         {
             var cmd = "DIAGnostic:FEATures:ELECtrical?";
-            iResponse<OpenCloseState> response = InnerGetOpenCloseState(cmd);
-            return response;
+            return InnerGetOpenCloseState(cmd);
         }
 
         /// <summary> 
