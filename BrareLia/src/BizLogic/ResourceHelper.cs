@@ -102,8 +102,7 @@ namespace BrareLia.BizLogic
             {
                 // An instance created from an assembly has a null culture, and the lookup then
                 // falls back to the current thread's UI culture.
-                string str = (this.manager ?? Resources.ResourceManager).GetString(name, this.culture);
-                return str;
+                return (this.manager ?? Resources.ResourceManager).GetString(name, this.culture);
             }
             catch (Exception ex)
             {
@@ -120,8 +119,7 @@ namespace BrareLia.BizLogic
            {
                // lang is a culture name such as "zh-CN". An unknown name makes the CultureInfo
                // constructor throw, which ends in an empty string here.
-               string str = (this.manager ?? Resources.ResourceManager).GetString(name, new CultureInfo(lang));
-               return str;
+               return (this.manager ?? Resources.ResourceManager).GetString(name, new CultureInfo(lang));
            }
            catch (Exception ex)
            {

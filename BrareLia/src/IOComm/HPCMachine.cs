@@ -127,9 +127,7 @@ namespace BrareLia.IOComm
                     string unitStr = pressure.Unit.Display.ToString();
                     // The result has the form "value:unit". The colon is the separator that
                     // callers split on.
-                    string str = valueStr + ":" + unitStr;
-
-                    return str;
+                    return valueStr + ":" + unitStr;
                 }
             }
             else if (this.moduleType == ModuleType.ExternalA)
@@ -140,9 +138,7 @@ namespace BrareLia.IOComm
                     Pressure pressure = response.Result;
                     string valueStr = pressure.Value.ToString();
                     string unitStr = pressure.Unit.Display.ToString();
-                    string str = valueStr + ":" + unitStr;
-
-                    return str;
+                    return valueStr + ":" + unitStr;
                 }
             }
             else if (this.moduleType == ModuleType.ExternalB)
@@ -153,9 +149,7 @@ namespace BrareLia.IOComm
                     Pressure pressure = response.Result;
                     string valueStr = pressure.Value.ToString();
                     string unitStr = pressure.Unit.Display.ToString();
-                    string str = valueStr + ":" + unitStr;
-
-                    return str;
+                    return valueStr + ":" + unitStr;
                 }
             }
 

@@ -668,8 +668,7 @@ namespace BrareLia.IOComm
             this.DeviceInstance.Policy.TryCount = BrareLia.NetConn.NetDeviceHelper.TryCount;
             // The port name is taken from the two characters at offset 8 of the location string,
             // so location must be at least 10 characters or this throws.
-            string str = location.Substring(8, 2);
-            this.PortName = "UPort" + str;
+            this.PortName = "UPort" + location.Substring(8, 2);
             this.Location = location;
         }
 

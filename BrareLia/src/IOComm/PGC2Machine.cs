@@ -605,15 +605,13 @@ namespace BrareLia.IOComm
 
         private static string ConvertDateStringToJsonDate(System.Text.RegularExpressions.Match match)
         {
-            string result = string.Empty;
             // Parsed as local time and converted to UTC, then measured from 1970-01-01. For
             // example, 1970-01-01 08:00:00 on a UTC+8 machine becomes 0 ms. The "+0800" suffix is
             // fixed text.
             DateTime dt = DateTime.Parse(match.Groups[0].Value);
             dt = dt.ToUniversalTime();
             TimeSpan ts = dt - DateTime.Parse("1970-01-01");
-            result = string.Format(@"\/Date({0}+0800)\/", ts.TotalMilliseconds);
-            return result;
+            return string.Format(@"\/Date({0}+0800)\/", ts.TotalMilliseconds);
         }
     }
 }

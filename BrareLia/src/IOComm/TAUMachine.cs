@@ -424,8 +424,7 @@ namespace BrareLia.IOComm
                     string[] strs = respons.Split(',');
                     if (strs.Length == 2)
                     {
-                        string text = strs[0];
-                        byte[] buffer = Convert.FromBase64String(text);
+                        byte[] buffer = Convert.FromBase64String(strs[0]);
                         if (isVerify && buffer.Length != count)
                         {
                             result = null;

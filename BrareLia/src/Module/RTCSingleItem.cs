@@ -456,8 +456,7 @@ namespace BrareLia.Module
             // Example: 19.646 with 2 gives "19.65", and 3 with 2 gives "3.00". A negative dicamal
             // makes Math.Round throw.
             double dbltemp = Math.Round(value, dicamal);
-            string result = string.Format("{0:F" + dicamal.ToString() + "}", dbltemp);
-            return (result);
+            return string.Format("{0:F" + dicamal.ToString() + "}", dbltemp);
         }
 
 

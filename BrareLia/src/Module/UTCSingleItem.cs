@@ -371,8 +371,7 @@ namespace BrareLia.Module
             double v = Math.Round(value, dicamal);            
             // The format pads to exactly the requested decimals, so 19.6 with 2 decimals becomes
             // "19.60"; a negative decimal count makes Math.Round throw.
-            string result = string.Format("{0:F" + dicamal.ToString() + "}", v);
-            return result;
+            return string.Format("{0:F" + dicamal.ToString() + "}", v);
         }
          
         public void UpdateControlChartValue(int CollectCount)

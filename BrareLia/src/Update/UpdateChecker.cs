@@ -63,8 +63,7 @@ namespace BrareLia.Update
                 // Only the text after the last space is parsed, so a value such as "V 1.2.3" is
                 // read as 1.2.3; an unparsable value throws and falls into the catch.
                 Version ServerVersion = new Version(server_version.Substring(server_version.LastIndexOf(" ") + 1));
-                int result = localVersion.CompareTo(ServerVersion);
-                if (result < 0)
+                if (localVersion.CompareTo(ServerVersion) < 0)
                 {
                     return true;
                 }
