@@ -706,11 +706,11 @@ namespace BrareLia.BizLogic
                                 string strCmdFun = string.Format("update  [Sheet0$] set F2='{0}' where F1='{1}'", fun, "Channel" + (i + 1).ToString() + "Name");
                                 string strCmdUnit = string.Format("update  [Sheet0$] set F2='{0}' where F1='{1}'", unit, "Channel" + (i + 1).ToString() + "Unit");
                                 myCmd.CommandText = strCmdRange;
-                                int res1 = myCmd.ExecuteNonQuery();
+                                myCmd.ExecuteNonQuery();
                                 myCmd.CommandText = strCmdFun;
-                                int res2 = myCmd.ExecuteNonQuery();
+                                myCmd.ExecuteNonQuery();
                                 myCmd.CommandText = strCmdUnit;
-                                int res3 = myCmd.ExecuteNonQuery();
+                                myCmd.ExecuteNonQuery();
                             }
                         }
 

@@ -123,7 +123,7 @@ namespace BrareLia.DataAccess
         {
             try
             {
-                int num = this.adapter.Update(newtable);
+                this.adapter.Update(newtable);
                 return true;
             }
             catch (Exception ex)

@@ -495,7 +495,7 @@ namespace BrareLia
                     }
                     else
                     {
-                        bool result = UpdateMeasureValue(true);
+                        UpdateMeasureValue(true);
                     }
 
                     // While the control is waiting, the reading is taken but not validated, saved

@@ -112,7 +112,7 @@ using Selbera.Domain;
                 SerialPort.Close();
                 SerialPort.BaudRate = BaudRate;
                 SerialPort.Open();
-                string gg = ReadPressure();
+                ReadPressure();
 
             }
             catch (Exception ex)

@@ -189,7 +189,7 @@ namespace BrareLia.NetConn
 
                 }
                 row.Enabled = true;
-                int result = NetDeviceConfig.Instance.UpdateByID(row.IP, row.FirstPort, row.EndPort, row.Enabled, row.NetID);
+                NetDeviceConfig.Instance.UpdateByID(row.IP, row.FirstPort, row.EndPort, row.Enabled, row.NetID);
             }
         }
 
