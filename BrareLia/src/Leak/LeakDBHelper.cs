@@ -319,8 +319,8 @@ namespace BrareLia.Leak
             newRecord.Model = leakModel.UUTInfo?.Model;
             newRecord.Range = $"({leakModel.UUTInfo?.RangeDown}-{leakModel.UUTInfo?.RangeUp}){leakModel.UUTInfo?.RangeUnit}";
             // RangeDown and RangeUp take the default value when UUTInfo is null.
-            newRecord.RangeDown = (double)(leakModel.UUTInfo?.RangeDown).GetValueOrDefault();
-            newRecord.RangeUp = (double)(leakModel.UUTInfo?.RangeUp).GetValueOrDefault();
+            newRecord.RangeDown = (leakModel.UUTInfo?.RangeDown).GetValueOrDefault();
+            newRecord.RangeUp = (leakModel.UUTInfo?.RangeUp).GetValueOrDefault();
             // Missing times become the current time so the row always has valid dates.
             newRecord.StartDateTime = GetValidDatetime(leakModel.ProgressData?.LogStartTime);
             newRecord.EndDateTime = GetValidDatetime(leakModel.ProgressData?.LogEndTime);

@@ -217,7 +217,7 @@ namespace BrareLia.Module
             }
             else
             {
-                MessageBox.Show(LangService.Resources["MoreDeviceLoggingPrompt"], (string)LangService.Resources["Info"],
+                MessageBox.Show(LangService.Resources["MoreDeviceLoggingPrompt"], LangService.Resources["Info"],
                            MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
@@ -333,7 +333,7 @@ namespace BrareLia.Module
                             {
                                 this.LblValueShow.Text = SingleM.ValueStringShow + SingleM.UnitShow;
                             }
-                            this.LblModuleRange.Text = (string)LangService.Resources[this.ModuleType.ToString()] + "   (" + SingleM.DownString + "-" + SingleM.UpString + ")" + SingleM.UnitShow;
+                            this.LblModuleRange.Text = LangService.Resources[this.ModuleType.ToString()] + "   (" + SingleM.DownString + "-" + SingleM.UpString + ")" + SingleM.UnitShow;
                         }
 
                         // Exceptions from either chart update are swallowed, so one bad sample

@@ -230,10 +230,10 @@ namespace BrareLia.Module
                 // Both extremes come from the whole series, so one old spike keeps the band from
                 // being applied on its side until Recollect clears the points.
                 double max = ChartParaInistance.SourceChart.Points.Count == 0 ?
-                    0 : ChartParaInistance.SourceChart.Points.Max(T => (double)T.YValues[0]);
+                    0 : ChartParaInistance.SourceChart.Points.Max(T => T.YValues[0]);
 
                 double min = ChartParaInistance.SourceChart.Points.Count == 0 ?
-                    0 : ChartParaInistance.SourceChart.Points.Min(T => (double)T.YValues[0]);
+                    0 : ChartParaInistance.SourceChart.Points.Min(T => T.YValues[0]);
 
                 GetThisValueYLimitValue(ChartParaInistance, ref AxisYMin, ref AxisYMax);
 

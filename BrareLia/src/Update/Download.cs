@@ -77,14 +77,14 @@ namespace BrareLia.Update
                 Stream so = new FileStream(Filename, FileMode.Create);
                 long totalDownloadedByte = 0;
                 byte[] by = new byte[1024];
-                int osize = st.Read(by, 0, (int)by.Length);
+                int osize = st.Read(by, 0, by.Length);
                 while (osize > 0)
                 {
 
                     totalDownloadedByte = osize + totalDownloadedByte;
 
                     so.Write(by, 0, osize);
-                    osize = st.Read(by, 0, (int)by.Length);
+                    osize = st.Read(by, 0, by.Length);
                     System.Windows.Forms.Application.DoEvents();
                 }
                 so.Close();
@@ -110,14 +110,14 @@ namespace BrareLia.Update
                 Stream so = new FileStream(Filename, FileMode.Create);
                 double totalDownloadedByte = 0;
                 byte[] by = new byte[1024];
-                int osize = st.Read(by, 0, (int)by.Length);
+                int osize = st.Read(by, 0, by.Length);
                 while (osize > 0)
                 {
 
                     totalDownloadedByte = osize + totalDownloadedByte;
 
                     so.Write(by, 0, osize);
-                    osize = st.Read(by, 0, (int)by.Length);
+                    osize = st.Read(by, 0, by.Length);
 
                     worker.ReportProgress((int) (totalDownloadedByte/totalBytes),  totalDownloadedByte * 100 / totalBytes);
                     System.Windows.Forms.Application.DoEvents();

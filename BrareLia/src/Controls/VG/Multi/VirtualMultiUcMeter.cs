@@ -171,7 +171,7 @@ namespace BrareLia.Controls.VG.Multi
 
                 // The elapsed seconds are split into h:m:s, for example 3725 gives 01:02:05. The
                 // days field is always shown as 00.
-                int t3 = (int)value;
+                int t3 = value;
                 var h3 = t3 / 3600;
                 var min3 = (t3 - h3 * 3600) / 60;
                 var ss3 = t3 - h3 * 3600 - min3 * 60;
