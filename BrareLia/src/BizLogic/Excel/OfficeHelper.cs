@@ -21,11 +21,11 @@ namespace BrareLia.BizLogic.Excel
             int officeVersion = (int)OfficeVersionHelper.GetOfficeVerson(OfficeAppType.Excel);
 
             //office2010,office2013,office2016
-            if (officeVersion > 12)
+            if (officeVersion > (int)OfficeVersion.Office2007)
             {
                 return true;
             }
-            else if (officeVersion == 12 && OfficeVersionHelper.IsInstallOffice2007PDFAndXPSComponent())
+            else if (officeVersion == (int)OfficeVersion.Office2007 && OfficeVersionHelper.IsInstallOffice2007PDFAndXPSComponent())
             {//office2007，且已经安装pdf插件
                 return true;
             }
