@@ -428,12 +428,12 @@ namespace BrareLia.DBUpgrade
         private static bool UpdateDBVersion(IDbConnection conn, string version)
         {
             version = version.ToLower();
-            bool flag = true;//true代表sql 做添加操作
-            string str = "";
+            bool isInsert = true;//true代表sql 做添加操作
+            string sql = "";
             IDbCommand cmd = conn.CreateCommand();
 
-            str = string.Format("SELECT COUNT(*) FROM {0} WHERE Name='Version'", DBVersionTableName);
-            cmd.CommandText = str;
+            sql = string.Format("SELECT COUNT(*) FROM {0} WHERE Name='Version'", DBVersionTableName);
+            cmd.CommandText = sql;
 
             // If the version row exists it is updated, otherwise inserted. The value is passed as
             // a parameter, while the table name is a fixed field.
@@ -444,15 +444,15 @@ namespace BrareLia.DBUpgrade
                 {
                     int count = int.Parse(objResult.ToString());
                     if (count > 0)
-                        flag = false;//false代表sql 做更新操作
+                        isInsert = false;//false代表sql 做更新操作
                 }
             }
             catch { }
 
-            if (!flag)
-                str = string.Format("UPDATE {0} SET Value=@Version where Name='Version'", DBVersionTableName);
+            if (!isInsert)
+                sql = string.Format("UPDATE {0} SET Value=@Version where Name='Version'", DBVersionTableName);
             else
-                str = string.Format("INSERT INTO {0} (Name,Value) VALUES('Version',@Version)", DBVersionTableName);
+                sql = string.Format("INSERT INTO {0} (Name,Value) VALUES('Version',@Version)", DBVersionTableName);
 
             IDbDataParameter versionParam = cmd.CreateParameter();
             versionParam.ParameterName = "@Version";
@@ -462,7 +462,7 @@ namespace BrareLia.DBUpgrade
             int result = 0;
             try
             {
-                cmd.CommandText = str;
+                cmd.CommandText = sql;
                 result = cmd.ExecuteNonQuery();
             }
             catch (Exception ex)

@@ -495,13 +495,13 @@ namespace BrareLia.IOComm
                 // The gauge returns a two-digit year, so 20 is prefixed; the field must hold at
                 // least 12 digits (yyMMddHHmmss) or Substring throws.
                 s1 = string.Format("20{0}", ss[3]);
-                string s2 = s1.Substring(0, 4);
-                string s3 = s1.Substring(4, 2);
-                string s4 = s1.Substring(6, 2);
-                string s5 = s1.Substring(8, 2);
-                string s6 = s1.Substring(10, 2);
-                string s7 = s1.Substring(12, 2);
-                s1 = $"{s2}-{s3}-{s4} {s5}:{s6}:{s7}";
+                string year = s1.Substring(0, 4);
+                string month = s1.Substring(4, 2);
+                string day = s1.Substring(6, 2);
+                string hour = s1.Substring(8, 2);
+                string minute = s1.Substring(10, 2);
+                string second = s1.Substring(12, 2);
+                s1 = $"{year}-{month}-{day} {hour}:{minute}:{second}";
             }
             return s1;
         }
@@ -783,10 +783,10 @@ namespace BrareLia.IOComm
                     // becomes 23.
                     for (int j = 3; j < commHex.Length; j++)
                     {
-                        int tt = (int)commHex[j];
-                        int s1111 = (tt >> 4 & 0x0F) * 10 + (tt & 0x0F);
+                        int bcd = (int)commHex[j];
+                        int number = (bcd >> 4 & 0x0F) * 10 + (bcd & 0x0F);
                        
-                        commHex[j] = (byte)s1111;
+                        commHex[j] = (byte)number;
                     }
                     i += 13;
                 }

@@ -916,9 +916,9 @@ namespace BrareLia.IOComm
                     Array.Copy(allBytes, i + 4, dateArray, 0, dateArray.Length);
                     for (int j = 3; j < dateArray.Length; j++)
                     {
-                        int temp = dateArray[j];
-                        int temp1 = (temp >> 4) * 10 + (temp & 15);
-                        dateArray[j] = (byte)temp1;
+                        int bcd = dateArray[j];
+                        int number = (bcd >> 4) * 10 + (bcd & 15);
+                        dateArray[j] = (byte)number;
                     }
                     i += 13;
                 }

@@ -29,44 +29,44 @@ namespace BrareLia.Leak
             LeakProgressData leakProgressData = leakModel.ProgressData;
             LeakResultData leakResultData = leakModel.ResultData;
             int r = 0;
-            int r2 = 0;
-            int r3 = 0;
+            int statementCount = 0;
+            int affectedRows = 0;
             #region Insert
             r = DapperHelper<LeakModel>.Execute(@"insert into LeakModel(ID) values (@ID)", leakModel);
-            // r2 counts the attempted inserts and r3 sums row counts; the result is true when each
+            // statementCount counts the attempted inserts and affectedRows sums row counts; the result is true when each
             // insert is taken to have added one row.
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             if (leakSetting != null)
             {
-                // Each later insert stores its row count in r, which r3 then adds.
+                // Each later insert stores its row count in r, which affectedRows then adds.
                 r = DapperHelper<LeakModel>.Execute(@"insert into leakSetting(ID,LeakModel_ID,TestName,Note,SetPoint,AllowedErrorPercent,DurationTimeS,Internal)
                 values (@ID,@LeakModel_ID,@TestName,@Note,@SetPoint,@AllowedErrorPercent,@DurationTimeS,@Internal)", leakSetting);
-                r2++;
-                r3 += r;
+                statementCount++;
+                affectedRows += r;
             }
             if (leakUUTInfo != null)
             {
                 r = DapperHelper<LeakUUTInfo>.Execute(@"insert into LeakUUTInfo(ID,LeakModel_ID,Model,SN,RangeUp,RangeDown,Unit,RangeUnit)
                     values (@ID,@LeakModel_ID,@Model,@SN,@RangeUp,@RangeDown,@Unit,@RangeUnit)", leakUUTInfo);
-                r2++;
-                r3 += r;
+                statementCount++;
+                affectedRows += r;
             }
             if (leakProgressData != null)
             {
                 r = DapperHelper<LeakProgressData>.Execute(@"insert into LeakProgressData(ID,LeakModel_ID,LogStartTime,LogEndTime,StartValue,EndValue,WaitTimeS,StartTemperature,EndTemperature)
                     values (@ID,@LeakModel_ID,@LogStartTime,@LogEndTime,@StartValue,@EndValue,@WaitTimeS,@StartTemperature,@EndTemperature)", leakProgressData);
-                r2++;
-                r3 += r;
+                statementCount++;
+                affectedRows += r;
             }
             if (leakResultData != null)
             {
                 r = DapperHelper<LeakResultData>.Execute("insert into LeakResultData(ID,LeakModel_ID,Leakage,LeakRate) values (@ID,@LeakModel_ID,@Leakage,@LeakRate)", leakResultData);
-                r2++;
-                r3 += r;
+                statementCount++;
+                affectedRows += r;
             }
             #endregion
-            return r2.Equals(r3);
+            return statementCount.Equals(affectedRows);
         }
 
         /// <summary>
@@ -76,15 +76,15 @@ namespace BrareLia.Leak
         public static bool AddDataAndUpdateResult(LeakData leakData)
         {
             int r = 0;
-            int r2 = 0;
-            int r3 = 0;
+            int statementCount = 0;
+            int affectedRows = 0;
             r = DapperHelper<LeakData>.Execute("insert into leakData(ID,LeakModel_ID,DateTime,Value,Temperature) values (@ID,@LeakModel_ID,@DateTime,@Value,@Temperature)", leakData);
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             r = DapperHelper<LeakProgressData>.Execute("update LeakProgressData set LogEndTime=@LogEndTime where LeakModel_ID=@LeakModel_ID", new { LogEndTime = DateTime.Now, LeakModel_ID = leakData.LeakModel_ID });
-            r2++;
-            r3 += r;
-            return r2.Equals(r3);
+            statementCount++;
+            affectedRows += r;
+            return statementCount.Equals(affectedRows);
         }
 
         /// <summary>
@@ -284,29 +284,29 @@ namespace BrareLia.Leak
         public static bool DeleteLeakRecord(string id)
         {
             int r = 0;
-            int r2 = 0;
-            int r3 = 0;
+            int statementCount = 0;
+            int affectedRows = 0;
             r = DapperHelper<int>.Execute("delete from LeakModel where ID=@ID", new { ID = id });
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             DapperHelper<int>.Execute("delete from LeakSetting where LeakModel_ID=@ID", new { ID = id });
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             DapperHelper<int>.Execute("delete from LeakUUTInfo where LeakModel_ID=@ID", new { ID = id });
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             DapperHelper<LeakProgressData>.Execute("delete from LeakProgressData where LeakModel_ID=@ID", new { ID = id });
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             DapperHelper<LeakResultData>.Execute("delete from LeakResultData where LeakModel_ID=@ID", new { ID = id });
-            r2++;
-            r3 += r;
+            statementCount++;
+            affectedRows += r;
             DapperHelper<int>.Execute("delete from LeakData where LeakModel_ID=@ID", new { ID = id });
-            r2++;
+            statementCount++;
             // The last step counts r as at most 1, so many deleted rows still match the per-step
             // count.
-            r3 += r > 0 ? 1 : 0;
-            return r2.Equals(r3);
+            affectedRows += r > 0 ? 1 : 0;
+            return statementCount.Equals(affectedRows);
         }
 
         public static BrareLiaDataSet.LogIIRecordRow ConvertLeakModelToDBRow(LeakModel leakModel)

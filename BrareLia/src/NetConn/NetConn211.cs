@@ -611,12 +611,12 @@ namespace BrareLia.NetConn
                     Array.Copy(dataBytes, k + 4, dataSameBytes, 0, dataSameBytes.Length);
                     for (int n = 3; n < dataSameBytes.Length; n++)
                     {
-                        int num = dataSameBytes[n];
-                        int v = num >> 4;
-                        int v1 = num & 0x0f;
+                        int bcd = dataSameBytes[n];
+                        int tens = bcd >> 4;
+                        int units = bcd & 0x0f;
 
-                        int v2 = v * 10 + v1;
-                        dataSameBytes[n] = (byte)v2;
+                        int number = tens * 10 + units;
+                        dataSameBytes[n] = (byte)number;
                     }
                     k = k + 4 + 9;
                 }

@@ -265,7 +265,7 @@ namespace BrareLia.NetConn
 
             DateTime dt = DateTime.Now;
             TimeSpan ts = new TimeSpan(0);
-            bool flag = true;
+            bool isAdd = true;
             switch (temp.Ports.Count)
             {
                 case 0://没有端口
@@ -275,7 +275,7 @@ namespace BrareLia.NetConn
                     {
                         return ListMachines;
                     }
-                    IAsyncResult asyncResult = GetMachine(temp.IP, temp.Ports[0], flag);
+                    IAsyncResult asyncResult = GetMachine(temp.IP, temp.Ports[0], isAdd);
 
                     // Busy-waits until the probe completes or the elapsed seconds exceed
                     // ReadTypeDelay. Ports are therefore probed one at a time.
@@ -291,7 +291,7 @@ namespace BrareLia.NetConn
                     {
                         ((SingleNetDevice)asyncResult.AsyncState).IsAdd = false;
                     }
-                    flag = false;
+                    isAdd = false;
                     return ListMachines;
             }
             //多端口
@@ -299,7 +299,7 @@ namespace BrareLia.NetConn
             // The end port is inclusive, so the range 8000 to 8002 probes three ports.
             while (port <= temp.Ports[1])
             {
-                bool flag1 = true;
+                bool portIsAdd = true;
                 //如果该端口已经配置上了直接返回，不会弹出已配置的仪器
                 if (mainform.IsAssignedPort(temp.IP + ":" + port.ToString()))
                 {
@@ -307,7 +307,7 @@ namespace BrareLia.NetConn
                     continue;
                 }
                 dt = DateTime.Now;
-                IAsyncResult asyncResult1 = GetMachine(temp.IP, port, flag1);
+                IAsyncResult asyncResult1 = GetMachine(temp.IP, port, portIsAdd);
 
                 while (!((SingleNetDevice)asyncResult1.AsyncState).IsDone)
                 {
@@ -321,7 +321,7 @@ namespace BrareLia.NetConn
                 {
                     ((SingleNetDevice)asyncResult1.AsyncState).IsAdd = false;
                 }
-                flag1 = false;
+                portIsAdd = false;
                 port++;
             }
             return ListMachines;
