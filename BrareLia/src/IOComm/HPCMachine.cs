@@ -413,7 +413,7 @@ namespace BrareLia.IOComm
 
         public List<ADT760DataLoggerRecord> GetAllLogRecord(string name, string man, string note, bool IsTimeWorked, DateTime startTime, DateTime stopTime)
         {
-            int num = 0;
+            int recordCount = 0;
             List<ADT760DataLoggerRecord> data = new List<ADT760DataLoggerRecord>();
             // With no filter and no time range, all records are listed. Otherwise the device-side
             // query is used.
@@ -421,8 +421,8 @@ namespace BrareLia.IOComm
             {
                 iResponse<int> count = this.DeviceInstance.GetDataLoggerCount();
                 if (!count.IsCorrect) return data;
-                num = count.Result;
-                if (num == 0)
+                recordCount = count.Result;
+                if (recordCount == 0)
                 {
                     return data;
                 }
@@ -431,8 +431,8 @@ namespace BrareLia.IOComm
                 int loopNum = 5;
                 int remainNum = 0;
                 int humberNum = 0;
-                humberNum = num / loopNum;
-                remainNum = num - humberNum * loopNum;
+                humberNum = recordCount / loopNum;
+                remainNum = recordCount - humberNum * loopNum;
                 if (humberNum > 0)
                 {
                     for (int i = 0; i < humberNum; i++)
@@ -444,9 +444,9 @@ namespace BrareLia.IOComm
                         {
                             foreach (var item in briefInfos.Result)
                             {
-                                ADT760DataLoggerRecord frm = new ADT760DataLoggerRecord();
-                                frm.LoggerBriefInfo = item;
-                                data.Add(frm);
+                                ADT760DataLoggerRecord record = new ADT760DataLoggerRecord();
+                                record.LoggerBriefInfo = item;
+                                data.Add(record);
                             }
                         }
                     }
@@ -458,9 +458,9 @@ namespace BrareLia.IOComm
                     {
                         foreach (var item in briefInfos.Result)
                         {
-                            ADT760DataLoggerRecord frm = new ADT760DataLoggerRecord();
-                            frm.LoggerBriefInfo = item;
-                            data.Add(frm);
+                            ADT760DataLoggerRecord record = new ADT760DataLoggerRecord();
+                            record.LoggerBriefInfo = item;
+                            data.Add(record);
                         }
                     }
                 }
@@ -485,16 +485,16 @@ namespace BrareLia.IOComm
                 // offsets match the filtered result set.
                 iResponse<int> count = this.DeviceInstance.GetQueryLoggerCount(conditions);
                 if (!count.IsCorrect) return data;
-                num = count.Result;
-                if (num == 0)
+                recordCount = count.Result;
+                if (recordCount == 0)
                 {
                     return data;
                 }
                 int loopNum = 5;
                 int remainNum = 0;
                 int humberNum = 0;
-                humberNum = num / loopNum;
-                remainNum = num - humberNum * loopNum;
+                humberNum = recordCount / loopNum;
+                remainNum = recordCount - humberNum * loopNum;
                 if (humberNum > 0)
                 {
                     for (int i = 0; i < humberNum; i++)
@@ -504,9 +504,9 @@ namespace BrareLia.IOComm
                         {
                             foreach (var item in briefInfos.Result)
                             {
-                                ADT760DataLoggerRecord frm = new ADT760DataLoggerRecord();
-                                frm.LoggerBriefInfo = item;
-                                data.Add(frm);
+                                ADT760DataLoggerRecord record = new ADT760DataLoggerRecord();
+                                record.LoggerBriefInfo = item;
+                                data.Add(record);
                             }
                         }
                     }
@@ -518,9 +518,9 @@ namespace BrareLia.IOComm
                     {
                         foreach (var item in briefInfos.Result)
                         {
-                            ADT760DataLoggerRecord frm = new ADT760DataLoggerRecord();
-                            frm.LoggerBriefInfo = item;
-                            data.Add(frm);
+                            ADT760DataLoggerRecord record = new ADT760DataLoggerRecord();
+                            record.LoggerBriefInfo = item;
+                            data.Add(record);
                         }
                     }
                 }
