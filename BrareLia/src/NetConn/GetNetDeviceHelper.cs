@@ -15,7 +15,7 @@ namespace BrareLia.NetConn
         /// <summary>
         /// A running counter that tags each scan in the thread-timing log.
         /// </summary>
-        public static int nn = 1;
+        public static int ScanLogCount = 1;
 
 
         /// <summary>
@@ -67,8 +67,8 @@ namespace BrareLia.NetConn
                 #region 配置多线程条件
                 if (NetDeviceHelper.IsThreadLogTime)
                 {
-                    LogWrapper.Debug(nn.ToString() +"---------------------------------------------------------------------------------------------");
-                    nn++;
+                    LogWrapper.Debug(ScanLogCount.ToString() +"---------------------------------------------------------------------------------------------");
+                    ScanLogCount++;
                 }
                 // 获取能够打开的网络端口
                 List<List<NetDeviceHelper>> netDeviceList = new List<List<NetDeviceHelper>>();
