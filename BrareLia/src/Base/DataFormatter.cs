@@ -655,8 +655,8 @@ namespace BrareLia.Base
                 if (gndc > 0 && decimal.Truncate(gndc) == gndc)
                 {
                     isHaveInteger = true;
-                    string te = decimal.Truncate(gndc).ToString("F0");
-                    ip100 = Convert.ToDecimal(Math.Pow(10, Convert.ToDouble(te.Length)));
+                    string integerText = decimal.Truncate(gndc).ToString("F0");
+                    ip100 = Convert.ToDecimal(Math.Pow(10, Convert.ToDouble(integerText.Length)));
                     //ip100单位为万个十万个等等
                     gnd /= ip100;
                     //gnd =  0.67715,-0.67715
@@ -665,12 +665,12 @@ namespace BrareLia.Base
                 }
                 //计算gndc的小数位数
                 int dat = 0;
-                decimal aa = gndc;
+                decimal shiftedStep = gndc;
                 // Counts the step's decimal places. Example: 0.01 gives 2. An integer step gives
                 // 0.
-                while ((decimal.Truncate(aa) - aa) < 0)
+                while ((decimal.Truncate(shiftedStep) - shiftedStep) < 0)
                 {
-                    aa = aa * 10;
+                    shiftedStep = shiftedStep * 10;
                     dat++;
                 }
                 //gnd = 0.67715

@@ -603,12 +603,12 @@ using Selbera.Domain;
             {
                 if (Version.StartsWith("DPS-EX"))
                 {
-                    string[] aa = Version.Split('.');
-                    if (aa.Count() > 1)
+                    string[] versionParts = Version.Split('.');
+                    if (versionParts.Count() > 1)
                     {
                         // With "DPS-EX...a.b", support needs b above 21 or a above 0; a
                         // non-numeric part throws and is logged as unsupported.
-                        if (int.Parse(aa[aa.Count() - 1]) > 21 || int.Parse(aa[aa.Count() - 2]) > 0)
+                        if (int.Parse(versionParts[versionParts.Count() - 1]) > 21 || int.Parse(versionParts[versionParts.Count() - 2]) > 0)
                             return true;
                     }
                     return false;
