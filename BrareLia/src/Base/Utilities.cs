@@ -62,7 +62,7 @@ namespace BrareLia.Base
                 Directory.CreateDirectory(directoryName);
             }
 
-            int suc = WritePrivateProfileString(Section, Key, Value, FilePath);
+            WritePrivateProfileString(Section, Key, Value, FilePath);
         }
 
         public static void DeleteINIKey(string FilePath, string Section, string Key)

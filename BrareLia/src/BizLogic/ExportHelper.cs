@@ -734,7 +734,7 @@ namespace BrareLia.BizLogic
                             string strInsert = GetInsertSQL(regulardatatable, currLineIndex, sheetName, exportColumns, sheetTable);
                             currLineIndex++;
                             myCmd.CommandText = strInsert;
-                            int res = myCmd.ExecuteNonQuery();
+                            myCmd.ExecuteNonQuery();
                         }
                     }
 

@@ -212,7 +212,7 @@ namespace BrareLia.Controls.VG.Multi
                     {
                         // A drag starts only once per press. IsDragging blocks repeat drags until
                         // the next MouseDown or MouseUp.
-                        var result = (DoDragDrop(this, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll));
+                        DoDragDrop(this, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll);
                         IsDragging = true;
                     }
                     else
