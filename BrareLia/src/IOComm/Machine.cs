@@ -585,8 +585,8 @@ namespace BrareLia.IOComm
             #region 发送指令获取总列表数目（package）和总数目（data）
 
             string ss = this.Send(new CommandInfo(portSetting.Address, string.Format(":R:OFSPA:"), 600, 3, ""));
-            string[] sss = ss.Split(':');
-            if (sss.Length < 6) {
+            string[] replyFields = ss.Split(':');
+            if (replyFields.Length < 6) {
                 LogWrapper.Debug("Result from \"R:OFSPA:\" : " + ss);
                 return null;
             }
@@ -594,8 +594,8 @@ namespace BrareLia.IOComm
             int saveDataCount = 0;
             // The OFSPA reply gives, from field 3 on, the total byte count, which drives the
             // progress percentage, then the package count and the saved record count.
-            if (!int.TryParse(sss[3], out byteCount) || !int.TryParse(sss[4], out allCount)  || !int.TryParse(sss[5], out saveDataCount)) {
-                LogWrapper.Debug("Result from \"R:OFSPA:\" : 3-" + sss[3] + " 4-" + sss[4] + " 5-" + sss[5]);
+            if (!int.TryParse(replyFields[3], out byteCount) || !int.TryParse(replyFields[4], out allCount)  || !int.TryParse(replyFields[5], out saveDataCount)) {
+                LogWrapper.Debug("Result from \"R:OFSPA:\" : 3-" + replyFields[3] + " 4-" + replyFields[4] + " 5-" + replyFields[5]);
                 return null;
             }
 
