@@ -244,12 +244,11 @@ namespace BrareLia
                     // always true unless an exception occurs.
                     MachineInstance.AbortIOComm = true;
                 }
-                bool flag = true;
                 if (MachineInstance != null)
                 {
                     MachineInstance.Dispose();
                 }
-                return flag;
+                return true;
             }
             catch (Exception e)
             {
@@ -364,7 +363,7 @@ namespace BrareLia
 
                     // The result is unused. An empty read is caught later by AdjustLogic because
                     // the dictionaries were cleared.
-                    bool flag = this.UpdateMeasureValue(true);
+                    this.UpdateMeasureValue(true);
                     // While the control waits, values are read but neither saved nor drawn.
                     if (MeterControl.Waitting)
                     {
@@ -404,10 +403,10 @@ namespace BrareLia
         /// </summary>
         public override bool UpdateMeasureValue(bool isExist)
         {
-            bool flag;
+            bool isUpdated;
             if (!isExist)
             {
-                flag = false;
+                isUpdated = false;
             }
             else
             {
@@ -436,15 +435,15 @@ namespace BrareLia
                         if (dictionary.ContainsKey(n.ChannelType))
                             MeterControl.MeterInfo.Electricitys[n.ChannelType] = new PhysicalQuantity(dictionary[n.ChannelType].Value, Unit.Parse(dictionary[n.ChannelType].Unit));
                     }
-                    flag = true;
+                    isUpdated = true;
                 }
                 catch (Exception ex)
                 {
                     LogWrapper.Exception(ex);
-                    flag = false;
+                    isUpdated = false;
                 }
             }
-            return flag;
+            return isUpdated;
         }
 
         /// <summary>
@@ -537,16 +536,16 @@ namespace BrareLia
         public override bool ReCollectData()
         {
             //单位发生变化，重新测量数据
-            bool flag = false;
+            bool isReCollect = false;
             // Throws if ATM has no pressure entry. A unit mismatch that is not "UNKNOWN" triggers
             // a fresh read and resets Count.
             string mu = MeterControl.MeterInfo.Pressures[LogIIChannelType.ATM].Unit.Display.ToUpper();
             if (!mu.Equals(MeterControl.MeterInfo.TargetUnit.ToUpper()) &&
                 !mu.Equals("UNKNOWN"))
             {
-                flag = true;
+                isReCollect = true;
             }
-            if (flag)
+            if (isReCollect)
             {
                 MeterControl.MeterInfo.RealPressure = MachineInstance.ReadPressure();
                 MeterControl.UpdateUI(true, false, false, 0, 0, MeterControl.MeterInfo);
