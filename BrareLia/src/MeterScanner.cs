@@ -219,7 +219,7 @@ namespace BrareLia
                 NetScan.Stop();
                 Running = false;
 
-                bool flag = true;
+                bool stoppedInTime = true;
 
                 if (MachineBase != null)
                 {
@@ -235,7 +235,7 @@ namespace BrareLia
                     Thread.Sleep(10);
                     if ((DateTime.Now - now).TotalMilliseconds > 100.0)
                     {
-                        flag = false;
+                        stoppedInTime = false;
                         break;
                     }
                 }
@@ -245,7 +245,7 @@ namespace BrareLia
                     MachineBase.Dispose();
                 }
 
-                return flag;
+                return stoppedInTime;
             }
             catch (Exception e)
             {
@@ -793,25 +793,25 @@ namespace BrareLia
             int count = stations.Count;
             for (int i = 0; i < count; i++)
             {
-                bool num = stations[i].Advertisement.ContainsKey(9);
-                bool flag = stations[i].Advertisement.ContainsKey(7);
-                bool flag2 = stations[i].Advertisement.ContainsKey(byte.MaxValue);
-                if (!num)
+                bool hasLocalName = stations[i].Advertisement.ContainsKey(9);
+                bool hasServiceUuid = stations[i].Advertisement.ContainsKey(7);
+                bool hasManufacturerData = stations[i].Advertisement.ContainsKey(byte.MaxValue);
+                if (!hasLocalName)
                 {
                     continue;
                 }
-                if (!flag && !flag2)
+                if (!hasServiceUuid && !hasManufacturerData)
                 {
                     continue;
                 }
-                if (flag)
+                if (hasServiceUuid)
                 {
-                    byte[] array = stations[i].Advertisement[7];
+                    byte[] uuidBytes = stations[i].Advertisement[7];
                     // Advertised UUID bytes come least significant byte first, so they are
                     // reversed into the order Guid.Parse expects. The reversal is done in place,
                     // so the station's stored advertisement bytes change too.
-                    Array.Reverse(array, 0, array.Length);
-                    Guid guid = Guid.Parse(BitConverter.ToString(array, 0).Replace("-", string.Empty).ToLower());
+                    Array.Reverse(uuidBytes, 0, uuidBytes.Length);
+                    Guid guid = Guid.Parse(BitConverter.ToString(uuidBytes, 0).Replace("-", string.Empty).ToLower());
                     // Only stations advertising this exact service UUID go on to the name check.
                     // Any other UUID drops the station, whatever its manufacturer data holds.
                     if (guid != Guid.Parse("41444449-5445-4C42-4C45-4D4F44554C45"))
@@ -838,38 +838,38 @@ namespace BrareLia
                     }
                     continue;
                 }
-                byte[] array2 = stations[i].Advertisement[byte.MaxValue];
+                byte[] manufacturerData = stations[i].Advertisement[byte.MaxValue];
                 // Manufacturer data shorter than 11 bytes cannot hold the smallest layout (2 + 2 +
                 // 1 + 6), so it is ignored.
-                if (array2 == null || array2.Length < 11)
+                if (manufacturerData == null || manufacturerData.Length < 11)
                 {
                     continue;
                 }
-                byte[] dst = new byte[2];
-                byte[] dst2 = new byte[2];
+                byte[] vidBytes = new byte[2];
+                byte[] pidBytes = new byte[2];
                 byte[] dst3 = new byte[1];
                 byte[] dst4 = new byte[6];
                 // The first two bytes are always the vendor id, whichever layout follows.
-                Array.Copy(array2, 0, dst, 0, 2);
+                Array.Copy(manufacturerData, 0, vidBytes, 0, 2);
                 // A 13-byte payload holds 2 bytes of vid, a 4-byte ASCII pid and 6 bytes at offset
                 // 6. Any other length of 11 or more is read as 2 bytes of vid, a 2-byte binary
                 // pid, 1 byte, and 6 bytes at offset 5.
-                if (array2.Length == 13)
+                if (manufacturerData.Length == 13)
                 {
-                    dst2 = new byte[4];
-                    Array.Copy(array2, 2, dst2, 0, 4);
-                    Array.Copy(array2, 6, dst4, 0, 6);
+                    pidBytes = new byte[4];
+                    Array.Copy(manufacturerData, 2, pidBytes, 0, 4);
+                    Array.Copy(manufacturerData, 6, dst4, 0, 6);
                 }
                 else
                 {
-                    Array.Copy(array2, 2, dst2, 0, 2);
-                    Array.Copy(array2, 4, dst3, 0, 1);
-                    Array.Copy(array2, 5, dst4, 0, 6);
+                    Array.Copy(manufacturerData, 2, pidBytes, 0, 2);
+                    Array.Copy(manufacturerData, 4, dst3, 0, 1);
+                    Array.Copy(manufacturerData, 5, dst4, 0, 6);
                 }
                 // BitConverter reads the bytes in machine order, which is little-endian on
                 // Windows. For example, bytes 0x34 0x12 give 0x1234 and the text "1234". Config
                 // Vid values must be written as four uppercase hex digits to compare equal.
-                string vid = BitConverter.ToUInt16(dst, 0).ToString("X4");
+                string vid = BitConverter.ToUInt16(vidBytes, 0).ToString("X4");
                 // A station is dropped unless its vid is exactly equal to one of the configured
                 // Vid strings.
                 if (deviceVid.All((string t) => vid != t))
@@ -877,16 +877,16 @@ namespace BrareLia
                     continue;
                 }
                 string pid;
-                if (array2.Length == 13)
+                if (manufacturerData.Length == 13)
                 {
                     // In the 13-byte layout the pid is taken as text, for example the bytes of
                     // "P26c". In the short layout it is formatted as four uppercase hex digits,
                     // like the vid.
-                    pid = Encoding.ASCII.GetString(dst2);
+                    pid = Encoding.ASCII.GetString(pidBytes);
                 }
                 else
                 {
-                    pid = BitConverter.ToUInt16(dst2, 0).ToString("X4");
+                    pid = BitConverter.ToUInt16(pidBytes, 0).ToString("X4");
                 }
                 // Vid and Pid are written back onto the station, because
                 // GetAllBlueToothWithoutExist later matches them against config nodes.
@@ -1868,7 +1868,7 @@ namespace BrareLia
                     serialPort.Open();
                 }
 
-                int num = 0;
+                int attempt = 0;
                 int maxRetryTimes = 3;
 
                 string value;
@@ -1876,7 +1876,7 @@ namespace BrareLia
                 // The command is sent at most three times, stopping at the first non-empty reply.
                 // The loop body is empty because all of the work happens in the for header. If
                 // every attempt is empty, value stays empty and the result is Unknown.
-                for (value = string.Empty; string.IsNullOrEmpty(value) && num++ < maxRetryTimes; value = serialPort.SendCommand("255:R:OVER", "\0", maxRetryTimes, 50))
+                for (value = string.Empty; string.IsNullOrEmpty(value) && attempt++ < maxRetryTimes; value = serialPort.SendCommand("255:R:OVER", "\0", maxRetryTimes, 50))
                 {
                 }
 
@@ -1906,21 +1906,21 @@ namespace BrareLia
                         // With four or more fields but no P26 prefix, the method falls through and
                         // returns Unknown, not DPG4. DPG4 is returned only when there are three or
                         // fewer fields, or when the query throws.
-                        string[] array = serialPort.SendCommand("*idn?", "\0", maxRetryTimes, 50).Split(',');
+                        string[] idnFields = serialPort.SendCommand("*idn?", "\0", maxRetryTimes, 50).Split(',');
 
-                        if (array.Count() > 3)
+                        if (idnFields.Count() > 3)
                         {
-                            if (array[3].StartsWith("P26b"))
+                            if (idnFields[3].StartsWith("P26b"))
                             {
                                 return GaugeType.P26b;
                             }
 
-                            if (array[3].StartsWith("P26c"))
+                            if (idnFields[3].StartsWith("P26c"))
                             {
                                 return GaugeType.P26c;
                             }
 
-                            if (array[3].StartsWith("P26d"))
+                            if (idnFields[3].StartsWith("P26d"))
                             {
                                 return GaugeType.P26d;
                             }
