@@ -310,12 +310,12 @@ namespace BrareLia.Module
             {
                 if (e.Button == System.Windows.Forms.MouseButtons.Left && this.radius > 0)
                 {
-                    int num = this.moveStartX - e.X;
-                    int num2 = this.moveStartY - e.Y;
+                    int dx = this.moveStartX - e.X;
+                    int dy = this.moveStartY - e.Y;
                     // This compares the squared distance with radius directly, so radius acts as a
                     // squared threshold. With radius 25, a move of 3 px right and 4 px down gives
                     // 9 + 16 = 25, which is not enough; 6 px right gives 36 and starts the drag.
-                    if (num * num + num2 * num2 > this.radius)
+                    if (dx * dx + dy * dy > this.radius)
                     {
                         this.DoDragDrop(this, System.Windows.Forms.DragDropEffects.Copy | System.Windows.Forms.DragDropEffects.Move | System.Windows.Forms.DragDropEffects.Link | System.Windows.Forms.DragDropEffects.Scroll);
                         this.IsDragging = true;
@@ -347,18 +347,18 @@ namespace BrareLia.Module
                 && !this.DataPickerInstance.CollectSetting.NoSetTestTime)
             {
                 // Integer division: any Interval below 1000 ms would add 0 and freeze the bar.
-                int num = this.progressBarEx1.Value + this.timer1.Interval / 1000;
-                if (num >= this.progressBarEx1.Minimum
-                    && num <= this.progressBarEx1.Maximum)
+                int nextValue = this.progressBarEx1.Value + this.timer1.Interval / 1000;
+                if (nextValue >= this.progressBarEx1.Minimum
+                    && nextValue <= this.progressBarEx1.Maximum)
                 {
-                    this.progressBarEx1.Value = num;
+                    this.progressBarEx1.Value = nextValue;
                     // Splits the elapsed count into hours, minutes and seconds. For example, 3725
                     // gives 1 h, (3725 - 3600) / 60 = 2 min, and 3725 - 3600 - 120 = 5 s, shown as
                     // 00:01:02:05.
-                    int num2 = num;
-                    int num3 = num2 / 3600;
-                    int num4 = (num2 - num3 * 3600) / 60;
-                    int num5 = num2 - num3 * 3600 - num4 * 60;
+                    int elapsedSeconds = nextValue;
+                    int hours = elapsedSeconds / 3600;
+                    int minutes = (elapsedSeconds - hours * 3600) / 60;
+                    int seconds = elapsedSeconds - hours * 3600 - minutes * 60;
                     // The inner Format builds the total duration as days:hours:minutes:00. The
                     // outer Format is called with no arguments, so the result must not contain
                     // unmatched braces from the resource text.
@@ -372,13 +372,13 @@ namespace BrareLia.Module
                     text += string.Format("{0}: 00:{1:D2}:{2:D2}:{3:D2}", new object[]
 					{
 						LangService.Resources["ElapsedTime"],
-						num3,
-						num4,
-						num5
+						hours,
+						minutes,
+						seconds
 					});
                     this.toolTip.SetToolTip(this.progressBarEx1, text);
                 }
-                else if (num > this.progressBarEx1.Maximum)
+                else if (nextValue > this.progressBarEx1.Maximum)
                 {
                     this.Log(false);
                 }
@@ -408,39 +408,39 @@ namespace BrareLia.Module
                     g.FillRectangle(linearGradientBrush2, rect);
                 }
             }
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            int snDiff = 0;
+            int statusDiff = 0;
+            int rowDiff = 0;
             int differenceColumnValue = 0;
             // Per-language pixel offsets come from the resources. A missing or non-numeric entry
             // counts as 0, so the text falls back to its base position.
-            if (!int.TryParse(LangService.Resources["UcMeter_SN_DIFF"], out num))
+            if (!int.TryParse(LangService.Resources["UcMeter_SN_DIFF"], out snDiff))
             {
-                num = 0;
+                snDiff = 0;
             }
-            if (!int.TryParse(LangService.Resources["UcMeter_ROW_DIFF"], out num3))
+            if (!int.TryParse(LangService.Resources["UcMeter_ROW_DIFF"], out rowDiff))
             {
-                num3 = 0;
+                rowDiff = 0;
             }
             if (!int.TryParse(LangService.Resources["UcMeter_COL_DIFF"], out differenceColumnValue))
             {
                 differenceColumnValue = 0;
             }
-            if (!int.TryParse(LangService.Resources["UcMeter_Status_DIFF"], out num2))
+            if (!int.TryParse(LangService.Resources["UcMeter_Status_DIFF"], out statusDiff))
             {
-                num2 = 0;
+                statusDiff = 0;
             }
-            int num4 = 0;
-            if (!int.TryParse(LangService.Resources["UcMeter_SN_DIFF"], out num4))
+            int lineDiff = 0;
+            if (!int.TryParse(LangService.Resources["UcMeter_SN_DIFF"], out lineDiff))
             {
-                num4 = 0;
+                lineDiff = 0;
             }
-            int num5 = 0;
-            if (!int.TryParse(LangService.Resources["UcMeter_ench_Diff"], out num5))
+            int enchDiff = 0;
+            if (!int.TryParse(LangService.Resources["UcMeter_ench_Diff"], out enchDiff))
             {
-                num5 = 0;
+                enchDiff = 0;
             }
-            string text = MeterInfo.Status.ToString();
+            string statusText = MeterInfo.Status.ToString();
             if (MeterInfo.Status == MeterStatus.Online)
             {
                 this.btnLog.Enabled = true;
@@ -449,7 +449,7 @@ namespace BrareLia.Module
                 this.btnExport.Enabled = !this.LogFlag;
                 this.btnUpload.Enabled = !this.LogFlag;
                 this.btnHelper.Enabled = !this.LogFlag;
-                text = LangService.Resources["OnlineStatus"];
+                statusText = LangService.Resources["OnlineStatus"];
             }
             else
             {
@@ -459,14 +459,14 @@ namespace BrareLia.Module
                 this.btnExport.Enabled = false;
                 this.btnUpload.Enabled = false;
                 this.btnHelper.Enabled = false;
-                text = LangService.Resources["Offlinestatus"];
+                statusText = LangService.Resources["Offlinestatus"];
             }
             // Status text is placed at x = 55 + column offset and y = 70 + row offset + the offset
             // read from UcMeter_ench_Diff. For example, offsets 5, 3 and 2 put it at (60, 75).
-            g.DrawString(text, this.panel1.Font, System.Drawing.Brushes.Black, (float)(55 + differenceColumnValue), (float)(70 + num3 + num5));
+            g.DrawString(statusText, this.panel1.Font, System.Drawing.Brushes.Black, (float)(55 + differenceColumnValue), (float)(70 + rowDiff + enchDiff));
             if (this.Scaled)
             {
-                g.DrawString(string.Format("[{0}]", LangService.Resources["ScaledMarker"]), this.ScaledFont, System.Drawing.Brushes.Black, (float)(112 + differenceColumnValue), (float)(7 + num3));
+                g.DrawString(string.Format("[{0}]", LangService.Resources["ScaledMarker"]), this.ScaledFont, System.Drawing.Brushes.Black, (float)(112 + differenceColumnValue), (float)(7 + rowDiff));
             }
         }
 
@@ -684,14 +684,14 @@ namespace BrareLia.Module
             if (this.LogFlag & reset)
             {
                 this.progressBarEx1.Visible = !this.DataPickerInstance.CollectSetting.NoSetTestTime;
-                int num = this.DataPickerInstance.CollectSetting.TotalSeconds;
+                int totalSeconds = this.DataPickerInstance.CollectSetting.TotalSeconds;
                 // Value is clamped before Maximum is lowered so it never lies above the new range.
                 // For example, at value 5000 with a new Maximum of 3000, the bar shows 3000.
-                if (this.progressBarEx1.Value > num)
+                if (this.progressBarEx1.Value > totalSeconds)
                 {
-                    this.progressBarEx1.Value = num;
+                    this.progressBarEx1.Value = totalSeconds;
                 }
-                this.progressBarEx1.Maximum = num;
+                this.progressBarEx1.Maximum = totalSeconds;
             }
         }
 
@@ -1287,14 +1287,14 @@ namespace BrareLia.Module
                 {
                     // The bar uses timeValue rounded, while the elapsed text uses it truncated.
                     // For example, 59.6 moves the bar to 60 but shows 00:00:59.
-                    int num = (int)Math.Round(timeValue, 0);
-                    if(num>=progressBarEx1.Minimum && num <= progressBarEx1.Maximum)
+                    int progressValue = (int)Math.Round(timeValue, 0);
+                    if(progressValue>=progressBarEx1.Minimum && progressValue <= progressBarEx1.Maximum)
                     {
-                        this.progressBarEx1.Value = num;
-                        int num2 = (int)timeValue;
-                        int num3 = num2 / 3600;
-                        int num4 = (num2 - num3 * 3600) / 60;
-                        int num5 = num2 - num3 * 3600 - num4 * 60;
+                        this.progressBarEx1.Value = progressValue;
+                        int elapsedSeconds = (int)timeValue;
+                        int hours = elapsedSeconds / 3600;
+                        int minutes = (elapsedSeconds - hours * 3600) / 60;
+                        int seconds = elapsedSeconds - hours * 3600 - minutes * 60;
                         string text = string.Format(string.Format("{0}: {1:D2}:{2:D2}:{3:D2}:00\r\n", new object[]
                         {
                         LangService.Resources["Logduration"],
@@ -1305,9 +1305,9 @@ namespace BrareLia.Module
                         text += string.Format("{0}: 00:{1:D2}:{2:D2}:{3:D2}", new object[]
                         {
                         LangService.Resources["ElapsedTime"],
-                        num3,
-                        num4,
-                        num5
+                        hours,
+                        minutes,
+                        seconds
                         });
                         this.toolTip.SetToolTip(this.progressBarEx1, text);
                     }
@@ -1362,20 +1362,20 @@ namespace BrareLia.Module
         /// </summary>
         private void SetConSTChartTimeScale(bool refresh)
         {
-            double num = 1.0;
+            double timeScale = 1.0;
             if (this.DataPickerInstance.CollectSetting == null)
             {
-                num = 0.01666666753590107 * (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
+                timeScale = 0.01666666753590107 * (double)BrareLia.MainForm.CollectSetting.TotalIntervalSeconds;
             }
             else
             {
-                num = 0.01666666753590107 * (double)this.DataPickerInstance.CollectSetting.TotalIntervalSeconds;
+                timeScale = 0.01666666753590107 * (double)this.DataPickerInstance.CollectSetting.TotalIntervalSeconds;
             }
-            if (num < 0.02)
+            if (timeScale < 0.02)
             {
-                num = 0.02;
+                timeScale = 0.02;
             }
-            num = Math.Round(num, 2);
+            timeScale = Math.Round(timeScale, 2);
         }
 
         /// <summary>
