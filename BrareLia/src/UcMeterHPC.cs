@@ -422,13 +422,13 @@ namespace BrareLia.Module
                 {
                     if (this.radius > 0)
                     {
-                        int num1 = this.moveStartX - e.X;
-                        int num2 = this.moveStartY - e.Y;
+                        int dx = this.moveStartX - e.X;
+                        int dy = this.moveStartY - e.Y;
                         // This compares the squared distance with radius. A value of 40 starts a
                         // drag after about 6.3 px of movement (√40), not 40 px.
-                        if (((num1 * num1) + (num2 * num2)) > this.radius)
+                        if (((dx * dx) + (dy * dy)) > this.radius)
                         {
-                            DragDropEffects builder1 = this.DoDragDrop(this, (DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll));
+                            this.DoDragDrop(this, (DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll));
                             this.isDragging = true;
                         }
                         else
