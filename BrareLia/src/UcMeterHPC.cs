@@ -871,7 +871,7 @@ namespace BrareLia.Module
                                         uc.DataShowStartTime = DateTime.Now;
                                     }
                                     //check the boundaryure to set the new boundary,make the environment controllor easily to read.
-                                    if (uc.SingleModule.CollectCount > uc.AlarmXaxisPointMainFormDistance - (int)MultiUcMeterBase.AlarmPointOverRealLimit)
+                                    if (uc.SingleModule.CollectCount > uc.AlarmXaxisPointMainFormDistance - MultiUcMeterBase.AlarmPointOverRealLimit)
                                     {
                                         uc.AlarmXaxisPointMainFormDistance *= 2;
                                         uc.SetAlarmLine();
