@@ -638,9 +638,9 @@ namespace BrareLia.Module
                     {
                         base.PauseCollection.Clear();
                     }
-                    bool flag = false;
-                    // The loop body runs exactly once, because flag is set to true at its end.
-                    while (!flag)
+                    bool done = false;
+                    // The loop body runs exactly once, because done is set to true at its end.
+                    while (!done)
                     {
                         base.ChartElectricity.OriTime = base.ChartTemperature.OriTime = base.ChartPressure.OriTime = DateTime.Now;
                         this.progressBarEx1.Minimum = 0;
@@ -658,7 +658,7 @@ namespace BrareLia.Module
                             base.DataPickerInstance.SetInitPickPara();
                             base.DataPickerInstance.Log();
                         }
-                        flag = true;
+                        done = true;
                     }
                 }
                 catch (Exception ex)

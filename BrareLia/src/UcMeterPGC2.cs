@@ -1051,9 +1051,9 @@ namespace BrareLia
                     this.PauseCollection.Clear();
                 }
 
-                // This loop body runs exactly once: flag1 starts false and becomes true after the
+                // This loop body runs exactly once: done starts false and becomes true after the
                 // first pass.
-                for (bool flag1 = false; flag1 == false; flag1 = true)
+                for (bool done = false; done == false; done = true)
                 {
                     ChartPressure.OriTime = DateTime.Now;
                     ChartTemperature.OriTime = DateTime.Now;
