@@ -173,10 +173,10 @@ namespace BrareLia
 
             var devInfo = MeterControl.MeterInfo as BizLogic.GaugeWithMultiModule;
 
-            DateTime aDes = DateTime.Now;
-            DateTime a1004 = DateTime.Now;
-            DateTime a275 = DateTime.Now;
-            DateTime a2005 = DateTime.Now;
+            DateTime lastTemperatureShow = DateTime.Now;
+            DateTime lastBarChartUpdate = DateTime.Now;
+            DateTime lastPlot2Update = DateTime.Now;
+            DateTime lastOfflineTime = DateTime.Now;
             bool isReadError = false;
             List<T01ChannelItme> channelList = new List<T01ChannelItme>();
             AllElectricityData allData = new AllElectricityData();
@@ -371,9 +371,9 @@ namespace BrareLia
                         if (retCount > 1)
                         {
                             MeterControl.MeterInfo.Status = BizLogic.MeterStatus.Offline;
-                            if (!meterOffline || (DateTime.Now - a2005).TotalSeconds > 0.3)
+                            if (!meterOffline || (DateTime.Now - lastOfflineTime).TotalSeconds > 0.3)
                             {
-                                a2005 = DateTime.Now;
+                                lastOfflineTime = DateTime.Now;
                             }
                             meterOffline = true;
                             MeterControl.SetOnOfflineShow(false);
@@ -449,26 +449,26 @@ namespace BrareLia
                     System.Threading.Thread.Sleep(rand.Next(10, 20));
 
                     //每隔0.3s刷新一次，可以快些
-                    if ((System.DateTime.Now - aDes).TotalSeconds > 0.3)
+                    if ((System.DateTime.Now - lastTemperatureShow).TotalSeconds > 0.3)
                     {
                         isMeterTemperatureShow = true;
-                        aDes = System.DateTime.Now;
+                        lastTemperatureShow = System.DateTime.Now;
                     }
 
                     //每间隔1秒刷新一次，只联一个设备时0.5秒
-                    if ((System.DateTime.Now - a1004).TotalSeconds > 1 ||
-                        onlineDev == 1 && (System.DateTime.Now - a1004).TotalSeconds > 0.5)
+                    if ((System.DateTime.Now - lastBarChartUpdate).TotalSeconds > 1 ||
+                        onlineDev == 1 && (System.DateTime.Now - lastBarChartUpdate).TotalSeconds > 0.5)
                     {
                         isUpdateCBarChart = true;
-                        a1004 = DateTime.Now;
+                        lastBarChartUpdate = DateTime.Now;
                     }
 
                     //每间隔两秒钟刷新一次，只联一个设备时1秒
-                    if ((System.DateTime.Now - a275).TotalSeconds > 2 ||
-                        onlineDev == 1 && (System.DateTime.Now - a275).TotalSeconds > 1)
+                    if ((System.DateTime.Now - lastPlot2Update).TotalSeconds > 2 ||
+                        onlineDev == 1 && (System.DateTime.Now - lastPlot2Update).TotalSeconds > 1)
                     {
                         isPlot2Cycle = true;
-                        a275 = DateTime.Now;
+                        lastPlot2Update = DateTime.Now;
                     }
 
                     // The UI is updated only when at least one of the refresh timers or a log tick

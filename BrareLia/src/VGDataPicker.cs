@@ -287,9 +287,9 @@ namespace BrareLia
                         LogWrapper.Debug("Waitting Status...");
                         continue;
                     }
-                    bool flag1 = false;
-                    bool flag2 = false;
-                    bool flag3 = false;
+                    bool isUpdateChart = false;
+                    bool isUpdateAllChart = false;
+                    bool isUpdateText = false;
                     double currentSeconds = (DateTime.Now - StartDateTime).TotalSeconds;
                     // Taken before logging; a measure ID of 0 means no row yet since Log(), so the
                     // first row is written at once instead of after a full interval.
@@ -360,23 +360,23 @@ namespace BrareLia
                     Thread.Sleep(rand.Next(10, 20));
                     if ((DateTime.Now - t1).TotalSeconds > 0.3)
                     {
-                        flag3 = true;
+                        isUpdateText = true;
                         t1 = DateTime.Now;
                     }
-                    // UI refresh flags: flag3 about every 0.3 s, flag2 every 1 s and flag1 every 2
-                    // s. With one device online, flag2 and flag1 run at 0.5 s and 1 s.
+                    // UI refresh flags: isUpdateText about every 0.3 s, isUpdateAllChart every 1 s and isUpdateChart every 2
+                    // s. With one device online, isUpdateAllChart and isUpdateChart run at 0.5 s and 1 s.
                     if ((DateTime.Now - t2).TotalSeconds > 1 || (onlineDevCounts == 1 && (DateTime.Now - t2).TotalSeconds > 0.5))
                     {
-                        flag2 = true;
+                        isUpdateAllChart = true;
                         t2 = DateTime.Now;
                     }
                     if ((DateTime.Now - t3).TotalSeconds > 2 || (onlineDevCounts == 1 && (DateTime.Now - t3).TotalSeconds > 1))
                     {
-                        flag1 = true;
+                        isUpdateChart = true;
                         t3 = DateTime.Now;
                     }
 
-                    if ((flag3 || flag2 || flag1))
+                    if ((isUpdateText || isUpdateAllChart || isUpdateChart))
                     {
                         // A recollect request resets the sample counter before the UI uses it, so
                         // the chart starts counting from zero.
@@ -386,7 +386,7 @@ namespace BrareLia
                             MeterControl.IsRecollect = false;
                         }
 
-                        MeterControl.UpdateUI(flag3, flag2, flag1, this.Count, currentSeconds, MeterControl.PGAUGE);
+                        MeterControl.UpdateUI(isUpdateText, isUpdateAllChart, isUpdateChart, this.Count, currentSeconds, MeterControl.PGAUGE);
                     }
                     this.Count++;
                 }
