@@ -89,11 +89,11 @@ namespace BrareLia
             {
                 foreach (UcMeterBase ucMeter in meterPanel.Controls)
                 {
-                    bool flag = !ucMeter.LogFlag;
-                    ucMeter.Log(flag);
+                    bool logOn = !ucMeter.LogFlag;
+                    ucMeter.Log(logOn);
                     // A red ball means logging was just switched on, and a green ball means it was
                     // switched off.
-                    ribLog.Image = flag ? Properties.Resources.ballred : Properties.Resources.ballgreen;
+                    ribLog.Image = logOn ? Properties.Resources.ballred : Properties.Resources.ballgreen;
                     Thread.Sleep(5);
                 }
             }

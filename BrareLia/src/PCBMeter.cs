@@ -742,21 +742,21 @@ namespace BrareLia.Module {
                     listPB[0].BringToFront();
                 }
                 var listSingle = this.GetRTCSingleControls();
-                var temp1 = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.INT);
-                if (temp1 != null) {
-                    temp1.BringToFront();
+                var intItem = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.INT);
+                if (intItem != null) {
+                    intItem.BringToFront();
                 }
-                var temp3 = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.EXT);
-                if (temp3 != null) {
-                    temp3.BringToFront();
+                var extItem = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.EXT);
+                if (extItem != null) {
+                    extItem.BringToFront();
                 }
-                var temp4 = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.CH1);
-                if (temp4 != null) {
-                    temp4.BringToFront();
+                var ch1Item = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.CH1);
+                if (ch1Item != null) {
+                    ch1Item.BringToFront();
                 }
-                var temp5 = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.CH2);
-                if (temp5 != null) {
-                    temp5.BringToFront();
+                var ch2Item = listSingle.Find(t => t.ChartParaInistance.ChannelItem.ChannelType == T01ChannelType.CH2);
+                if (ch2Item != null) {
+                    ch2Item.BringToFront();
                 }
             }
 
@@ -1490,15 +1490,15 @@ namespace BrareLia.Module {
         /// <returns></returns>
         private bool IsFixedControlExist(out PCBMultiItem  control) {
             control = null;
-            bool flag = false;
+            bool found = false;
             foreach (var item in this.PanelToPutAllModule.Controls) {
                 if (item is PCBMultiItem ) {
-                    flag = true;
+                    found = true;
                     control = item as PCBMultiItem;
                     break;
                 }
             }
-            return flag;
+            return found;
         }
 
         /// <summary>

@@ -195,14 +195,14 @@ namespace BrareLia
                         RealUnit = this.MeterControl.MeterInfo.TargetUnit
                     };
 
-                    bool b1 = DataAccess.LogIIRecord.Instance.Add(record);
+                    bool recordAdded = DataAccess.LogIIRecord.Instance.Add(record);
 
                     // Channel infos are kept on the picker because ConvertToChannelData later
                     // looks up each channel's info ID here; a channel missing from this map is
                     // skipped there.
                     this.ChannelInfos = this.ConvertToChannelInfo(gg, record);
 
-                    bool b2 = true;
+                    bool channelsAdded = true;
 
                     foreach (var item in this.ChannelInfos.ToArray())
                     {
@@ -217,13 +217,13 @@ namespace BrareLia
                             Up = item.Value.Up
                         };
 
-                        // The && stops any further adds once one channel insert fails, and b2
+                        // The && stops any further adds once one channel insert fails, and channelsAdded
                         // stays false.
-                        b2 = b2 && DataAccess.ADT760ChannelInfo.Instance.Add(info);
+                        channelsAdded = channelsAdded && DataAccess.ADT760ChannelInfo.Instance.Add(info);
                     }
 
                     // If failed to save record, initialize status to false.
-                    if (!(b1 && b2))
+                    if (!(recordAdded && channelsAdded))
                     {
                         this.MeterControl.OnLogFlagChanging(false);
                     }
@@ -640,13 +640,13 @@ namespace BrareLia
 
         public override BufferPressureData GetData(DateTime current)
         {
-            string buf1 = "---";
-            string buf3 = "---";
-            string buf5 = "---";
+            string maxValue = "---";
+            string minValue = "---";
+            string avgValue = "---";
 
             // Every value field is filled with "---", so this row carries no reading, only the
             // record, measure, unit and time.
-            BufferPressureData bufferPressureData = new BufferPressureData(this.RecordID, this.MeasureID, "---", this.MeterControl.MeterInfo.TargetUnit, "---", current, buf1, buf3, buf5);
+            BufferPressureData bufferPressureData = new BufferPressureData(this.RecordID, this.MeasureID, "---", this.MeterControl.MeterInfo.TargetUnit, "---", current, maxValue, minValue, avgValue);
 
             if (this.MeterControl.IsLeakTest)
             {

@@ -814,10 +814,10 @@ namespace BrareLia.Module
                 foreach (var item1 in GetUTCMixControls())
                 {
                     var fixedSingleItem = item1;
-                    var bool1 = true;
+                    var isOK = true;
                     // The IsOK result is not used; an invalid value simply leaves the mix control
                     // without a new point for that channel.
-                    UpdateFixedControlsValue(fixedSingleItem, singleItem.ChartParaInistance.ChannelItem, allData, CollectCount, unit, out bool1);
+                    UpdateFixedControlsValue(fixedSingleItem, singleItem.ChartParaInistance.ChannelItem, allData, CollectCount, unit, out isOK);
                 }
             }
             //从最终的CommonControls值更新MixChart

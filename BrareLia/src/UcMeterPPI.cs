@@ -135,11 +135,11 @@ namespace BrareLia
                 // Each tick adds the timer interval in whole seconds, so the 1000 ms interval from
                 // the designer adds 1; an interval under 1000 would add 0 and the bar would never
                 // move.
-                int num = this.progressBarEx1.Value + this.timer1.Interval / 1000;
-                if (num >= this.progressBarEx1.Minimum && num <= this.progressBarEx1.Maximum)
+                int nextValue = this.progressBarEx1.Value + this.timer1.Interval / 1000;
+                if (nextValue >= this.progressBarEx1.Minimum && nextValue <= this.progressBarEx1.Maximum)
                 {
-                    this.progressBarEx1.Value = num;
-                    int val = num;
+                    this.progressBarEx1.Value = nextValue;
+                    int val = nextValue;
                     int hour = val / 3600;
                     int minute = (val - hour * 3600) / 60;
                     int second = val - hour * 3600 - minute * 60;
@@ -149,7 +149,7 @@ namespace BrareLia
                     toolTip += string.Format("{0}: 00:{1:D2}:{2:D2}:{3:D2}", LangService.Resources["ElapsedTime"], hour, minute, second);
                     this.toolTip.SetToolTip(this.progressBarEx1, toolTip);
                 }
-                else if (num > this.progressBarEx1.Maximum)
+                else if (nextValue > this.progressBarEx1.Maximum)
                 {
                     this.Log(false);
                 }
