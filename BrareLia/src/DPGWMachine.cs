@@ -308,8 +308,7 @@ namespace BrareLia
         public string GetMasterVersion()
         {
             string value = string.Format("RFD:900");
-            string str1 = SendCmd(value, 1000, 20);
-            return str1;
+            return SendCmd(value, 1000, 20);
 
         }
 

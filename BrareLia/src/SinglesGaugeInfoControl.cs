@@ -64,8 +64,7 @@ namespace BrareLia
                     }
                 }
                 
-                string text = string.Format("{0} {1}", temperature, SystemSet.Instance["TemperatureUnit"]);
-                lblValue.Text = text;
+                lblValue.Text = string.Format("{0} {1}", temperature, SystemSet.Instance["TemperatureUnit"]);
             }
             chkIsShowChart.Checked = gaugeInfo.IsShowChart;
         }
