@@ -2121,7 +2121,7 @@ namespace BrareLia {
    for (int i = 0; i < dgvRecord.SelectedRows.Count; i++) {
     string SN = dgvRecord.SelectedRows[i].Cells["SerialNumber"].Value.ToString();
     int ctn = 1;
-    bool tt = false;
+    bool nameChosen = false;
     // Each record's temp workbook is named by serial number; repeats get -1, -2, e.g. two records
     // from one serial give SN and SN-1.
     string tempFileName = GlobalParameters.ExportTempFolderDir + "\\" + SN;
@@ -2129,14 +2129,14 @@ namespace BrareLia {
     if (!ListFileName.Exists(temper => temper.Equals(tempFileName))) {
      ListFileName.Add(tempFileName);
      eh.FilePath = tempFileName;
-     tt = true;
+     nameChosen = true;
     } else {
-     while (!tt) {
+     while (!nameChosen) {
       tempFileName = string.Format("{0}\\{1}", GlobalParameters.ExportTempFolderDir, SN + "-" + ctn.ToString());
       if (!ListFileName.Exists(temper => temper.Equals(tempFileName))) {
        ListFileName.Add(tempFileName);
        eh.FilePath = tempFileName;
-       tt = true;
+       nameChosen = true;
       }
       ctn++;
      }
