@@ -572,10 +572,10 @@ namespace BrareLia.Forms
                         channelNames.Add(tableGlobal.Columns[n].ColumnName);
                     }
 
-                    // num is passed by ref and may be changed by DataTable760ExcelbookNPOI. It is
+                    // sheetCount is passed by ref and may be changed by DataTable760ExcelbookNPOI. It is
                     // not used afterward in this method.
-                    int num = 1;
-                    ExportHelper.DataTable760ExcelbookNPOI(tableChannelInfo, tableGlobal, tableChannelData, channelNames.ToArray(), fileName, "ADT760Upload", ref num);
+                    int sheetCount = 1;
+                    ExportHelper.DataTable760ExcelbookNPOI(tableChannelInfo, tableGlobal, tableChannelData, channelNames.ToArray(), fileName, "ADT760Upload", ref sheetCount);
 
                     #region   导出Excel曲线图                       
 
