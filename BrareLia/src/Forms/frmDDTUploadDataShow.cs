@@ -155,8 +155,7 @@ namespace BrareLia.Forms
                         // RecordNumber keeps the generated value even if the update fails, so this
                         // export still prints it. Only RecordNumberResult reports a number that
                         // was actually stored.
-                        bool flag = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
-                        if (flag)
+                        if (DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber))
                         {
                             cert.CertNumber = cert.CertNumber + 1;
                             cert.Save();
@@ -679,8 +678,7 @@ namespace BrareLia.Forms
                     CertificateNumber cert = new CertificateNumber();
                     cert.LoadSetting();
                     RecordNumber = cert.ToString();
-                    bool flag = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
-                    if (flag)
+                    if (DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber))
                     {
                         cert.CertNumber = cert.CertNumber + 1;
                         cert.Save();

@@ -160,8 +160,7 @@ namespace BrareLia.Forms
                         BrareLia.Base.CertificateNumber number = new BrareLia.Base.CertificateNumber();
                         number.LoadSetting();
                         this.RecordNumber = number.ToString();
-                        bool flag = BrareLia.DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
-                        if (flag)
+                        if (BrareLia.DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber))
                         {
                             number.CertNumber++;
                             number.Save();
