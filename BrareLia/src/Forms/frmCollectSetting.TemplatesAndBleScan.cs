@@ -226,11 +226,11 @@ namespace BrareLia.Forms
                             MethodInfo GetScanedStationsMethod = _TypeObj.GetMethod("GetScanedStations");
                             // Stops any earlier discovery, scans for one second, then stops with
                             // results so that GetScanedStations returns this pass only.
-                            StopDiscoveryMethod.Invoke((Object)_Instance, null);
-                            StartDiscoveryMethod.Invoke((Object)_Instance, null);
+                            StopDiscoveryMethod.Invoke(_Instance, null);
+                            StartDiscoveryMethod.Invoke(_Instance, null);
                             Thread.Sleep(1000);
-                            StopDiscoveryWithResultMethod.Invoke((Object)_Instance, null);
-                            IList<BLEStation> list = GetScanedStationsMethod.Invoke((Object)_Instance, null) as IList<BLEStation>;
+                            StopDiscoveryWithResultMethod.Invoke(_Instance, null);
+                            IList<BLEStation> list = GetScanedStationsMethod.Invoke(_Instance, null) as IList<BLEStation>;
                             // The dongle path filters with fixed feature and Vid lists. The config
                             // is used only when adding matches.
                             var filterList = FindStionList(new List<string>() { "9D44", "7612", "2821", "02A0", "02AD", "02A1", "P26b", "P26c", "P26d", "P26e" },
@@ -245,7 +245,7 @@ namespace BrareLia.Forms
                         {
                             // The system radio scanner filters with the Pid and Vid lists read
                             // from the config.
-                            List<BLEStation> deviceList = (FindStationListMethod.Invoke((Object)_Instance, new object[] { listPID, listVID }) as List<BLEStation>);
+                            List<BLEStation> deviceList = (FindStationListMethod.Invoke(_Instance, new object[] { listPID, listVID }) as List<BLEStation>);
 
                             deviceList.ForEach(t =>
                             {

@@ -350,7 +350,7 @@ namespace BrareLia.Forms
                     {
                         if (DataConverter.ICStringToDouble(dt[i].Temperature, out pressue))
                         {
-                            switch ((string)this.temperatureUnit)
+                            switch (this.temperatureUnit)
                             {
                                 case "℃":
                                     {
@@ -587,7 +587,7 @@ namespace BrareLia.Forms
                     {
                         if (DataConverter.ICStringToDouble(dt[i].Temperature, out pressue))
                         {
-                            switch ((string)this.temperatureUnit)
+                            switch (this.temperatureUnit)
                             {
                                 case "℃":
                                     {
