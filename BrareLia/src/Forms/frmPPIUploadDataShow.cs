@@ -125,20 +125,20 @@ namespace BrareLia.Forms
                 }
 
                 saveFileDialog.InitialDirectory = defaultDirectory;
-                string str1 = string.Empty;
-                string str2 = "Excel Files(*.xls)|*.xls";
-                string str3 = "PDF File(*.PDF)|*.PDF";
+                string filter = string.Empty;
+                string excelFilter = "Excel Files(*.xls)|*.xls";
+                string pdfFilter = "PDF File(*.PDF)|*.PDF";
                 // The preferred format is listed first so that it becomes the dialog's default
                 // filter.
                 if (!this.IsChoosePDFExport)
                 {
-                    str1 = str2 + "|" + str3;
+                    filter = excelFilter + "|" + pdfFilter;
                 }
                 else
                 {
-                    str1 = str3 + "|" + str2;
+                    filter = pdfFilter + "|" + excelFilter;
                 }
-                saveFileDialog.Filter = str1;
+                saveFileDialog.Filter = filter;
                 saveFileDialog.Title = LangService.Resources["DataManager_ExportFile"];
                 if (string.IsNullOrEmpty(this.RecordName))
                 {
@@ -148,7 +148,7 @@ namespace BrareLia.Forms
                 {
                     saveFileDialog.FileName = this.SN + "_" + this.RecordName;
                 }
-                string str4;
+                string templatePath;
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // A certificate number is assigned only on the first export of a record. The
@@ -192,7 +192,7 @@ namespace BrareLia.Forms
                     return;
                 }
 
-                str4 = SetTemplatePath();
+                templatePath = SetTemplatePath();
                 try
                 {
                     this.Cursor = Cursors.WaitCursor;
@@ -201,7 +201,7 @@ namespace BrareLia.Forms
                     // The template is copied over any existing file. File.Copy keeps the
                     // template's attributes, so the read-only flag is cleared before the report is
                     // written into the copy.
-                    File.Copy(str4,s , true);
+                    File.Copy(templatePath,s , true);
                     Base.Utilities.RemoveFileReadOnly(s);
 
                     List<string> ColumnNames = new List<string>();
@@ -311,13 +311,13 @@ namespace BrareLia.Forms
                 }
                 if (!string.IsNullOrEmpty(recordID))
                 {
-                    List<string> list = new List<string>();
-                    List<BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable> list2 = new List<BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable>();
+                    List<string> channelInfoIDs = new List<string>();
+                    List<BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable> channelDataTables = new List<BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable>();
                     var channelInfo = BrareLia.DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
-                    List<string> list3 = new List<string>();
+                    List<string> channelRanges = new List<string>();
                     for (int i = 0; i < channelInfo.Rows.Count; i++)
                     {
-                        list.Add(channelInfo.Rows[i].ItemArray[0].ToString());
+                        channelInfoIDs.Add(channelInfo.Rows[i].ItemArray[0].ToString());
                         string item = channelInfo.Rows[i].ItemArray[5].ToString();
                         string name = ReNameRecordname(item);
                         // The renamed name is what gets recorded, so later names are compared
@@ -329,35 +329,35 @@ namespace BrareLia.Forms
                         // Columns 2 and 3 hold the range and column 4 the unit, so a range of 0 to
                         // 100 in kPa yields "(0-100)kPa". The chart later reads the unit back from
                         // after the ')'.
-                        string str4 = "(" + channelInfo.Rows[i].ItemArray[2].ToString() + "-" + channelInfo.Rows[i].ItemArray[3].ToString() + ")" + channelInfo.Rows[i].ItemArray[4].ToString();
-                        list3.Add(str4);
+                        string range = "(" + channelInfo.Rows[i].ItemArray[2].ToString() + "-" + channelInfo.Rows[i].ItemArray[3].ToString() + ")" + channelInfo.Rows[i].ItemArray[4].ToString();
+                        channelRanges.Add(range);
                     }
-                    for (int j = 0; j < list.Count; j++)
+                    for (int j = 0; j < channelInfoIDs.Count; j++)
                     {
-                        var adt760DataTable = BrareLia.DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(list[j]);
-                        list2.Add(adt760DataTable);
+                        var adt760DataTable = BrareLia.DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoIDs[j]);
+                        channelDataTables.Add(adt760DataTable);
                     }
 
                     // The row count comes from the first channel only, and every other channel is
                     // read with the same row index. Each channel must therefore have at least as
-                    // many rows as the first. With no channels, list[0] throws and the catch below
+                    // many rows as the first. With no channels, channelInfoIDs[0] throws and the catch below
                     // leaves the grid empty.
-                    BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable table3 = BrareLia.DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(list[0]);
+                    BrareLia.DataAccess.BrareLiaDataSet.ADT760ChannelDataDataTable firstChannelData = BrareLia.DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(channelInfoIDs[0]);
                     DataTable table = new DataTable();
                     DataColumn column = new DataColumn("ID");
                     table.Columns.Add(column);
-                    DataColumn column2 = new DataColumn("Time");
-                    table.Columns.Add(column2);
+                    DataColumn timeColumn = new DataColumn("Time");
+                    table.Columns.Add(timeColumn);
 
-                    foreach (string str5 in this.ChannelNames)
+                    foreach (string columnName in this.ChannelNames)
                     {
-                        DataColumn column8 = new DataColumn(str5);
-                        table.Columns.Add(column8);
+                        DataColumn channelColumn = new DataColumn(columnName);
+                        table.Columns.Add(channelColumn);
                     }
 
                     DateTime time = DateTime.Parse(this.StartTime);
-                    double num4 = Convert.ToDouble(this.Interval);
-                    for (int k = 0; k < table3.Rows.Count; k++)
+                    double intervalSeconds = Convert.ToDouble(this.Interval);
+                    for (int k = 0; k < firstChannelData.Rows.Count; k++)
                     {
                         DataRow row = table.NewRow();
                         row[0] = k + 1;
@@ -366,15 +366,15 @@ namespace BrareLia.Forms
                         // times Interval seconds: a start of 10:00:00 with an interval of 30 puts
                         // row k = 2 at 10:01:00. Otherwise every row takes its time from the first
                         // channel.
-                        if (string.IsNullOrEmpty(list2[0].Rows[0].ItemArray[3].ToString()))
+                        if (string.IsNullOrEmpty(channelDataTables[0].Rows[0].ItemArray[3].ToString()))
                         {
-                            row[1] = time.AddSeconds(num4 * ((double)k));
-                            for (int m = 0; m < list2.Count; m++)
+                            row[1] = time.AddSeconds(intervalSeconds * ((double)k));
+                            for (int m = 0; m < channelDataTables.Count; m++)
                             {
-                                object obj2 = list2[m].Rows[k].ItemArray[1];
-                                if (!string.IsNullOrEmpty(obj2.ToString()))
+                                object reading = channelDataTables[m].Rows[k].ItemArray[1];
+                                if (!string.IsNullOrEmpty(reading.ToString()))
                                 {
-                                    row[this.ChannelNames[m]] = Math.Round(Convert.ToDecimal(obj2), 4);
+                                    row[this.ChannelNames[m]] = Math.Round(Convert.ToDecimal(reading), 4);
                                     // All grid columns are string-typed, so a decimal zero would
                                     // be stored as "0". This channel's zero is written with four
                                     // places instead.
@@ -388,16 +388,16 @@ namespace BrareLia.Forms
                         }
                         else
                         {
-                            row[1] = list2[0].Rows[k].ItemArray[3];
-                            for (int n = 0; n < list2.Count; n++)
+                            row[1] = channelDataTables[0].Rows[k].ItemArray[3];
+                            for (int n = 0; n < channelDataTables.Count; n++)
                             {
-                                object obj3 = list2[n].Rows[k].ItemArray[1];
-                                if (!string.IsNullOrEmpty(obj3.ToString()))
+                                object reading = channelDataTables[n].Rows[k].ItemArray[1];
+                                if (!string.IsNullOrEmpty(reading.ToString()))
                                 {
                                     // Readings with stored timestamps are rounded to five places
                                     // as double. Readings with generated times above are rounded
                                     // to four places as decimal.
-                                    row[this.ChannelNames[n]] = Math.Round(Convert.ToDouble(obj3), 5);
+                                    row[this.ChannelNames[n]] = Math.Round(Convert.ToDouble(reading), 5);
                                 }
                             }
                             table.Rows.Add(row);
@@ -405,9 +405,9 @@ namespace BrareLia.Forms
                     }
                     this.DGVdataShow.DataSource = table;
 
-                    for (int i1 = 0; i1 < list3.Count; i1++)
+                    for (int i1 = 0; i1 < channelRanges.Count; i1++)
                     {
-                        this.DGVdataShow.Columns[2 + i1].ToolTipText = list3[i1];
+                        this.DGVdataShow.Columns[2 + i1].ToolTipText = channelRanges[i1];
                     }
                     for (int i1 = 0; i1 < this.DGVdataShow.ColumnCount; i1++)
                     {
@@ -538,32 +538,32 @@ namespace BrareLia.Forms
                             {
                                 // A limit is drawn as a flat two-point line at the limit value,
                                 // running from the first row's time to the last row's time.
-                                TimeAxisLineChartPoint point6 = new TimeAxisLineChartPoint();
-                                point6.TimeAt = DateTime.Parse(table.Rows[0].ItemArray[1].ToString());
-                                point6.TimeLong = new TimeSpan(0, 0, 0);
-                                point6.YValue = lInfo[0].AlarmUp;
-                                TimeAxisLineChartPoint point7 = new TimeAxisLineChartPoint();
-                                point7.TimeAt = DateTime.Parse(table.Rows[table.Rows.Count - 1].ItemArray[1].ToString());
-                                point7.TimeLong = point7.TimeAt - point6.TimeAt;
-                                point7.YValue = lInfo[0].AlarmUp;
-                                dataSource.Collection.Add(point6);
-                                dataSource.Collection.Add(point7);
+                                TimeAxisLineChartPoint upStart = new TimeAxisLineChartPoint();
+                                upStart.TimeAt = DateTime.Parse(table.Rows[0].ItemArray[1].ToString());
+                                upStart.TimeLong = new TimeSpan(0, 0, 0);
+                                upStart.YValue = lInfo[0].AlarmUp;
+                                TimeAxisLineChartPoint upEnd = new TimeAxisLineChartPoint();
+                                upEnd.TimeAt = DateTime.Parse(table.Rows[table.Rows.Count - 1].ItemArray[1].ToString());
+                                upEnd.TimeLong = upEnd.TimeAt - upStart.TimeAt;
+                                upEnd.YValue = lInfo[0].AlarmUp;
+                                dataSource.Collection.Add(upStart);
+                                dataSource.Collection.Add(upEnd);
                                 ((ChartView)ChartViewPressure.Child).AddLineGraph(dataSource, BrareLia.Module.UcMeterBase.AlarmLineUpColorMainForm,
                                    BrareLia.Module.UcMeterBase.LineWidthInMainForm, BrareLia.Module.UcMeterBase.AlarmLineUpInMainFormName);
                                 ((ChartView)ChartViewPressure.Child).IsLegendVisible = false;
                             }
                             if (lInfo[0].IsDownValid.Equals(true.ToString()))
                             {
-                                TimeAxisLineChartPoint point8 = new TimeAxisLineChartPoint();
-                                point8.TimeAt = DateTime.Parse(table.Rows[0].ItemArray[1].ToString());
-                                point8.TimeLong = new TimeSpan(0, 0, 0);
-                                point8.YValue = lInfo[0].AlarmDown;
-                                TimeAxisLineChartPoint point9 = new TimeAxisLineChartPoint();
-                                point9.TimeAt = DateTime.Parse(table.Rows[table.Rows.Count - 1].ItemArray[1].ToString());
-                                point9.TimeLong = point9.TimeAt - point8.TimeAt;
-                                point9.YValue = lInfo[0].AlarmDown;
-                                dataSource2.Collection.Add(point8);
-                                dataSource2.Collection.Add(point9);
+                                TimeAxisLineChartPoint downStart = new TimeAxisLineChartPoint();
+                                downStart.TimeAt = DateTime.Parse(table.Rows[0].ItemArray[1].ToString());
+                                downStart.TimeLong = new TimeSpan(0, 0, 0);
+                                downStart.YValue = lInfo[0].AlarmDown;
+                                TimeAxisLineChartPoint downEnd = new TimeAxisLineChartPoint();
+                                downEnd.TimeAt = DateTime.Parse(table.Rows[table.Rows.Count - 1].ItemArray[1].ToString());
+                                downEnd.TimeLong = downEnd.TimeAt - downStart.TimeAt;
+                                downEnd.YValue = lInfo[0].AlarmDown;
+                                dataSource2.Collection.Add(downStart);
+                                dataSource2.Collection.Add(downEnd);
                                 ((ChartView)ChartViewPressure.Child).AddLineGraph(dataSource2, BrareLia.Module.UcMeterBase.AlarmLineDownColorMainForm,
                                     BrareLia.Module.UcMeterBase.LineWidthInMainForm, BrareLia.Module.UcMeterBase.AlarmLineDownInMainFormName);
                                 ((ChartView)ChartViewPressure.Child).IsLegendVisible = false;
@@ -574,10 +574,10 @@ namespace BrareLia.Forms
                     {
                         LogWrapper.Debug(exception2.ToString());
                     }
-                    ObservableDataSource<TimeAxisLineChartPoint> base2 = new ObservableDataSource<TimeAxisLineChartPoint>();
-                    base2.Collection.Clear();
-                    base2.AppendMany(list);
-                    ((ChartView)ChartViewPressure.Child).AddLineGraph(base2, System.Windows.Media.Colors.Red, 2.0, table.Columns[num + 2].ColumnName);
+                    ObservableDataSource<TimeAxisLineChartPoint> lineSource = new ObservableDataSource<TimeAxisLineChartPoint>();
+                    lineSource.Collection.Clear();
+                    lineSource.AppendMany(list);
+                    ((ChartView)ChartViewPressure.Child).AddLineGraph(lineSource, System.Windows.Media.Colors.Red, 2.0, table.Columns[num + 2].ColumnName);
                     ((ChartView)ChartViewPressure.Child).IsLegendVisible = false;
                     ((ChartView)ChartViewPressure.Child).FitToView();
                     // The tooltip has the form "(low-high)unit", so the text after the first ')'
