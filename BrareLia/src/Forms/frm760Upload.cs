@@ -467,10 +467,10 @@ namespace BrareLia.Forms
         /// </summary>
         private void GetChannelInfo(System.Collections.IEnumerable list)
         {
-            List<DataGridViewRow> list2 = new List<DataGridViewRow>();
+            List<DataGridViewRow> rowList = new List<DataGridViewRow>();
             foreach (DataGridViewRow row in list)
-                list2.Add(row);
-            this.GetChannelInfo(list2);
+                rowList.Add(row);
+            this.GetChannelInfo(rowList);
         }
 
         /// <summary>

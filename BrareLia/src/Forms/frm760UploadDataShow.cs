@@ -196,12 +196,12 @@ namespace BrareLia.Forms
             DataTable tableShow = new DataTable();
             DataColumn column = new DataColumn("ID");
             tableShow.Columns.Add(column);
-            DataColumn column2 = new DataColumn("Time");
-            tableShow.Columns.Add(column2);
+            DataColumn timeColumn = new DataColumn("Time");
+            tableShow.Columns.Add(timeColumn);
             foreach (string channelName in ChannelNames)
             {
-                DataColumn column3 = new DataColumn(channelName);
-                tableShow.Columns.Add(column3);
+                DataColumn channelColumn = new DataColumn(channelName);
+                tableShow.Columns.Add(channelColumn);
             }
             DateTime startTimeNew = DateTime.Parse(StartTime);
             double interval = Convert.ToDouble(Interval);

@@ -588,11 +588,11 @@ namespace BrareLia.Forms {
                     else {
                         this.txtDefaultDir.Text = str;
                     }
-                    string str2 = Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle");
+                    string templateStyle = Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "TemplateStyle");
                     // Only the exact, case-sensitive "Custom" selects the custom template. Any
                     // other value, including a missing entry, selects the default and hides the
                     // custom group and the fixed-picture-size box.
-                    if (str2 != "Custom") {
+                    if (templateStyle != "Custom") {
                         this.rbnDefault.Checked = true;
                         this.rbnCustom.Checked = !this.rbnDefault.Checked;
                         this.gpbCustom.Visible = false;
@@ -602,10 +602,10 @@ namespace BrareLia.Forms {
                         this.rbnCustom.Checked = true;
                         this.rbnDefault.Checked = !this.rbnCustom.Checked;
                     }
-                    string str3 = Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "IsTemplateFixPicSize");
+                    string fixPictureSize = Utilities.ReadINIValue(GlobalParameters.ProfileFilePath, "TemplateStyle", "IsTemplateFixPicSize");
                     // Any non-empty IsTemplateFixPicSize value checks the box, even "0" or
                     // "False"; only an empty entry clears it.
-                    if (string.IsNullOrEmpty(str3)) {
+                    if (string.IsNullOrEmpty(fixPictureSize)) {
                         this.chkFixPictureSize.Checked = false;
                     }
                     else {

@@ -663,8 +663,8 @@ namespace BrareLia.Forms
                 {
                     // Columns 0 and 1 are ID and Time, so channel num lives in column num + 2; the
                     // header uses only the part before any '/'.
-                    string[] str1 = table.Columns[num + 2].ColumnName.Split('/');
-                    string str = str1[0];
+                    string[] nameParts = table.Columns[num + 2].ColumnName.Split('/');
+                    string str = nameParts[0];
                     ((ChartView)ChartViewPressure.Child).HeaderText = this.ChartHeadText(str);
 
                     double maxValue = Double.NaN;

@@ -140,7 +140,7 @@ namespace BrareLia.Forms {
 
             BrareLiaDataSet.ADT760ChannelInfoDataTable tableADT760channelInfo = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
 
-            List<string> list2 = new List<string>();
+            List<string> channelRanges = new List<string>();
 
             for (int i = 0; i < tableADT760channelInfo.Rows.Count; i++) {
                 list.Add(tableADT760channelInfo.Rows[i].ItemArray[0].ToString());
@@ -158,7 +158,7 @@ namespace BrareLia.Forms {
                 // title, so the format must keep exactly one ')'.
                 var strChannelunit = "(" + tableADT760channelInfo.Rows[i].ItemArray[2] + "-" + tableADT760channelInfo.Rows[i].ItemArray[3] + ")" +
                                      tableADT760channelInfo.Rows[i].ItemArray[4];
-                list2.Add(strChannelunit);
+                channelRanges.Add(strChannelunit);
                 ChannelNames.Add(strChannelName2);
             }
 
@@ -223,9 +223,9 @@ namespace BrareLia.Forms {
 
             DGVdataShow.DataSource = temptable;
 
-            for (int i = 0; i < list2.Count; i++) {
-                // Channel columns start at index 2, after ID and Time, in the same order as list2.
-                DGVdataShow.Columns[2 + i].ToolTipText = list2[i];
+            for (int i = 0; i < channelRanges.Count; i++) {
+                // Channel columns start at index 2, after ID and Time, in the same order as channelRanges.
+                DGVdataShow.Columns[2 + i].ToolTipText = channelRanges[i];
             }
 
             for (int i = 0; i < DGVdataShow.ColumnCount; i++) {

@@ -457,13 +457,13 @@ namespace BrareLia.Forms
             List<string> headerList = new List<string>();
             List<BrareLiaDataSet.ADT760ChannelDataDataTable> tableLists = new List<BrareLiaDataSet.ADT760ChannelDataDataTable>();
             //增加自定义通道
-            var table3 = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
+            var channelInfoTable = DataAccess.ADT760ChannelInfo.Instance.GetDataByRecordID(recordID);
             List<string> nameList = new List<string>();
             // Column 0 of a channel-info row is its ID, column 4 its unit and column 5 its name.
-            for (int i = table3.Rows.Count - 1; !(i < 0); i--)
+            for (int i = channelInfoTable.Rows.Count - 1; !(i < 0); i--)
             {
-                headerList.Add(table3.Rows[i].ItemArray[0].ToString());
-                string recordnameN = table3.Rows[i].ItemArray[5].ToString();
+                headerList.Add(channelInfoTable.Rows[i].ItemArray[0].ToString());
+                string recordnameN = channelInfoTable.Rows[i].ItemArray[5].ToString();
                 // Duplicate channel names get a suffix so that the DataTable column names stay
                 // unique. For example, if "P" is already at index 0 in AddedChannelNames, the next
                 // "P" becomes "P_0".
@@ -481,21 +481,21 @@ namespace BrareLia.Forms
                 int index = ChannelColorList.Count;
                 ChannelColorList.Add(lineColor);
                 var channelData = DataAccess.ADT760ChannelData.Instance.GetDataByChannelInfoID(
-                    table3.Rows[i].ItemArray[0].ToString());
+                    channelInfoTable.Rows[i].ItemArray[0].ToString());
                 tableLists.Add(channelData);
-                var unitName = table3.Rows[i].ItemArray[4].ToString();
+                var unitName = channelInfoTable.Rows[i].ItemArray[4].ToString();
                 UnitLists.Add(unitName);
             }
-            DataTable dt3 = new DataTable();
-            DataColumn column0 = new DataColumn("ID");
-            dt3.Columns.Add(column0);
-            DataColumn column1 = new DataColumn("Time");
-            dt3.Columns.Add(column1);
+            DataTable showTable = new DataTable();
+            DataColumn idColumn = new DataColumn("ID");
+            showTable.Columns.Add(idColumn);
+            DataColumn timeColumn = new DataColumn("Time");
+            showTable.Columns.Add(timeColumn);
             foreach (var lineColor in ChannelColorList)
             {
                 var columnName = lineColor.Name;
                 DataColumn column = new DataColumn(columnName);
-                dt3.Columns.Add(column);
+                showTable.Columns.Add(column);
             }
             DateTime startTime = DateTime.Now;
             double interval = 0;
@@ -513,7 +513,7 @@ namespace BrareLia.Forms
                 // longest table that has at least i+1 rows.
                 for (int i = 0; i < tableLists.Select(t => t.Rows.Count).Max() ; i++)
                 {
-                    var newRow = dt3.NewRow();
+                    var newRow = showTable.NewRow();
                     newRow[0] = i + 1;
                     var dataTables = tableLists.Where(t => t.Rows.Count>=i+1);
                     if (dataTables != null)
@@ -548,13 +548,13 @@ namespace BrareLia.Forms
                                         LogWrapper.Exception(ex);
                                     }
                                 }
-                                dt3.Rows.Add(newRow);
+                                showTable.Rows.Add(newRow);
                             }
                         }
                     }
                 }
             }
-            DGVdataShow.DataSource = dt3;
+            DGVdataShow.DataSource = showTable;
             for (int i = 0; i < nameList.Count; i++)
             {
                 DGVdataShow.Columns[2 + i].ToolTipText = nameList[i];
@@ -623,7 +623,7 @@ namespace BrareLia.Forms
                     }
                 }
             }
-            tableGlobal = dt3;
+            tableGlobal = showTable;
         }
 
         /// <summary>
