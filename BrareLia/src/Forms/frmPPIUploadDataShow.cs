@@ -182,9 +182,9 @@ namespace BrareLia.Forms
                             this.IsChoosePDFExport = false;
                         }
                     }
-                    catch (Exception exception1)
+                    catch (Exception ex)
                     {
-                        LogWrapper.Debug(exception1.ToString());
+                        LogWrapper.Debug(ex.ToString());
                     }
                 }
                 else
@@ -251,9 +251,9 @@ namespace BrareLia.Forms
                         Process.Start(pdfFile);
                     }
                 }
-                catch (Exception exception2)
+                catch (Exception ex)
                 {
-                    LogWrapper.Exception(exception2);
+                    LogWrapper.Exception(ex);
                     MessageBox.Show(LangService.Resources["DataManager_ExportFail"], LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 finally
@@ -261,10 +261,10 @@ namespace BrareLia.Forms
                     this.Cursor = Cursors.Arrow;
                 }
             }
-            catch (Exception exception3)
+            catch (Exception ex)
             {
-                LogWrapper.Exception(exception3);
-                MessageBox.Show(exception3.Message, LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                LogWrapper.Exception(ex);
+                MessageBox.Show(ex.Message, LangService.Resources["Info"], MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
         }
 
@@ -517,9 +517,9 @@ namespace BrareLia.Forms
                                     minValue = item.YValue;
                                 }
                             }
-                            catch (Exception exception1)
+                            catch (Exception ex)
                             {
-                                LogWrapper.Exception(exception1);
+                                LogWrapper.Exception(ex);
                             }
                         }
                     }
@@ -570,9 +570,9 @@ namespace BrareLia.Forms
                             }
                         }
                     }
-                    catch (Exception exception2)
+                    catch (Exception ex)
                     {
-                        LogWrapper.Debug(exception2.ToString());
+                        LogWrapper.Debug(ex.ToString());
                     }
                     ObservableDataSource<TimeAxisLineChartPoint> lineSource = new ObservableDataSource<TimeAxisLineChartPoint>();
                     lineSource.Collection.Clear();
@@ -589,9 +589,9 @@ namespace BrareLia.Forms
                     // GetChartSnapshot after fitting each chart to view.
                     bitmaps.Add(((ChartView)ChartViewPressure.Child).plotter.CreateScreenshot());
                 }
-                catch (Exception exception3)
+                catch (Exception ex)
                 {
-                    LogWrapper.Debug(exception3.ToString());
+                    LogWrapper.Debug(ex.ToString());
                 }
             }
             return ChartViewPressure;
