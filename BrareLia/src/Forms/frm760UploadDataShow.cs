@@ -515,8 +515,8 @@ namespace BrareLia.Forms
                         CertificateNumber serialNumber = new CertificateNumber();
                         serialNumber.LoadSetting();
                         RecordNumber = serialNumber.ToString();
-                        bool flagB = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
-                        if (flagB)
+                        bool numberStored = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        if (numberStored)
                         {
                             serialNumber.CertNumber++;
                             serialNumber.Save();
@@ -659,8 +659,8 @@ namespace BrareLia.Forms
                     CertificateNumber serialNumber = new CertificateNumber();
                     serialNumber.LoadSetting();
                     RecordNumber = serialNumber.ToString();
-                    bool flagB = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
-                    if (flagB)
+                    bool numberStored = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                    if (numberStored)
                     {
                         serialNumber.CertNumber++;
                         serialNumber.Save();

@@ -277,8 +277,8 @@ namespace BrareLia.Forms
                         BrareLia.Base.CertificateNumber certNumber = new BrareLia.Base.CertificateNumber();
                         certNumber.LoadSetting();
                         this.RecordNumber = certNumber.ToString();
-                        bool tbl = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
-                        if (tbl)
+                        bool numberStored = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
+                        if (numberStored)
                         {
                             certNumber.CertNumber++;
                             certNumber.Save();
@@ -454,8 +454,8 @@ namespace BrareLia.Forms
                     BrareLia.Base.CertificateNumber certNumber = new BrareLia.Base.CertificateNumber();
                     certNumber.LoadSetting();
                     this.RecordNumber = certNumber.ToString();
-                    bool tbl = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
-                    if (tbl)
+                    bool numberStored = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(this.RecordID, this.RecordNumber);
+                    if (numberStored)
                     {
                         certNumber.CertNumber++;
                         certNumber.Save();
