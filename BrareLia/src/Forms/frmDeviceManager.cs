@@ -146,10 +146,10 @@ namespace BrareLia.Forms
 
                 Gauge gauge = DataPicker.MeterControl.MeterInfo;
                 List<double> linConvertValue = new List<double>();
-                List<double> list______ = new List<double>();
+                List<double> recordValues = new List<double>();
                 int count = 0;
 
-                string _recordID_ = DataPicker.MeterControl.MeterInfo.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss");
+                string recordID = DataPicker.MeterControl.MeterInfo.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss");
 
                 List<List<BufferPressureData>> bufferedDataCollection = new List<List<BufferPressureData>>();
                 // The first reading's time is the starting key. Readings that share a stored time
@@ -179,12 +179,12 @@ namespace BrareLia.Forms
                         item.Time = item.Time.AddSeconds(sec);
 
                         bufferedDataCollection.Add(bufferDataList);
-                        _recordID_ = DataPicker.MeterControl.MeterInfo.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + bufferedDataCollection.Count.ToString();
+                        recordID = DataPicker.MeterControl.MeterInfo.SN + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + bufferedDataCollection.Count.ToString();
                         bufferDataList = new List<BufferPressureData>();
 
                         // The per-record statistics list is reset here, while linConvertValue
                         // keeps every reading for the export header.
-                        list______ = new List<double>();
+                        recordValues = new List<double>();
                     }
 
                     count++;
@@ -192,28 +192,28 @@ namespace BrareLia.Forms
                     // The device reports in kPa. Conversion goes to the selected unit, and the
                     // coefficient is used only for the custom unit "C".
                     double convertValue = PressureConversion.TransferUnit((double)dataItems[i].Pressure, "kPa", this.PressureUnit, IsCustome, Coefficient);
-                    string _pressure_ = gauge.FormatPressureString(convertValue, PressureUnit);
-                    string _unit_ = item.Unit;
-                    string _temperature_ = item.Temperature;
-                    DateTime _date_ = item.Time;
+                    string pressureText = gauge.FormatPressureString(convertValue, PressureUnit);
+                    string unit = item.Unit;
+                    string temperatureText = item.Temperature;
+                    DateTime date = item.Time;
                     linConvertValue.Add(convertValue);
 
-                    list______.Add(convertValue);
+                    recordValues.Add(convertValue);
 
-                    string _maxValue_ = "";
-                    string _minValue_ = "";
-                    string _averageValue_ = "";
-                    string __unit__ = this.PressureUnit;
+                    string maxValue = "";
+                    string minValue = "";
+                    string averageValue = "";
+                    string statisticsUnit = this.PressureUnit;
                     // Max, min and average are running values over the record so far, so the last
                     // reading in a record carries the whole record's statistics. UpdateToDatabase
                     // relies on this.
-                    _maxValue_ = gauge.FormatPressureString(list______.Max(), __unit__);
-                    _minValue_ = gauge.FormatPressureString(list______.Min(), __unit__);
-                    _averageValue_ = gauge.FormatPressureString(list______.Average(), __unit__);
+                    maxValue = gauge.FormatPressureString(recordValues.Max(), statisticsUnit);
+                    minValue = gauge.FormatPressureString(recordValues.Min(), statisticsUnit);
+                    averageValue = gauge.FormatPressureString(recordValues.Average(), statisticsUnit);
 
 
-                    BufferPressureData bufferedItem = new BufferPressureData(_recordID_, count, _pressure_, PressureUnit, _temperature_, _date_,
-                        _maxValue_, _minValue_, _averageValue_, item.Interval);
+                    BufferPressureData bufferedItem = new BufferPressureData(recordID, count, pressureText, PressureUnit, temperatureText, date,
+                        maxValue, minValue, averageValue, item.Interval);
 
                     bufferDataList.Add(bufferedItem);
                     bufferDataListExport.Add(bufferedItem);
@@ -274,23 +274,23 @@ namespace BrareLia.Forms
                         {
                             excelTemplate = Application.StartupPath + string.Format(@"\Templates\Template_{0}_Data.xls", SoftwareLangService.CurrentLanguageName);
                         }
-                        NPOIExcelApplication _excel_ = new NPOIExcelApplication(excelTemplate);
+                        NPOIExcelApplication excel = new NPOIExcelApplication(excelTemplate);
 
-                        string _maxValue_ = "";
-                        string _minValue_ = "";
-                        string _averageValue_ = "";
-                        string __unit__ = this.PressureUnit;
-                        _maxValue_ = gauge.FormatPressureString(linConvertValue.Max(), __unit__);
-                        _minValue_ = gauge.FormatPressureString(linConvertValue.Min(), __unit__);
-                        _averageValue_ = gauge.FormatPressureString(linConvertValue.Average(), __unit__);
+                        string maxValue = "";
+                        string minValue = "";
+                        string averageValue = "";
+                        string statisticsUnit = this.PressureUnit;
+                        maxValue = gauge.FormatPressureString(linConvertValue.Max(), statisticsUnit);
+                        minValue = gauge.FormatPressureString(linConvertValue.Min(), statisticsUnit);
+                        averageValue = gauge.FormatPressureString(linConvertValue.Average(), statisticsUnit);
 
                         valueExportHeader.Add(new NPOIValue(4, 2, gauge.GaugeType));
                         valueExportHeader.Add(new NPOIValue(5, 2, gauge.SN));
                         valueExportHeader.Add(new NPOIValue(6, 2, gauge.Range));
                         valueExportHeader.Add(new NPOIValue(7, 2, dataItems.Count));
-                        valueExportHeader.Add(new NPOIValue(8, 2, _maxValue_));
-                        valueExportHeader.Add(new NPOIValue(9, 2, _minValue_));
-                        valueExportHeader.Add(new NPOIValue(10, 2, _averageValue_));
+                        valueExportHeader.Add(new NPOIValue(8, 2, maxValue));
+                        valueExportHeader.Add(new NPOIValue(9, 2, minValue));
+                        valueExportHeader.Add(new NPOIValue(10, 2, averageValue));
                         string currentTemperatureUnit = GetCurrentTemperatureUnit();
                         valueExportHeader.Add(new NPOIValue(12, 4, string.Format("{0}({1})", LangService.Resources["Temperature"], currentTemperatureUnit)));
 
@@ -324,9 +324,9 @@ namespace BrareLia.Forms
                             valueExportData.Add(new NPOIValue(i + 13, 4, bufferDataListExport[i].Temperature));
                             valueExportData.Add(new NPOIValue(i + 13, 5, bufferDataListExport[i].Interval));
                         }
-                        _excel_.SetDataByLocation(valueExportHeader, "Certificate");
-                        _excel_.SetDataByLocation(valueExportData, "Certificate");
-                        _excel_.WriteToFile(saveFileDialog1.FileName);
+                        excel.SetDataByLocation(valueExportHeader, "Certificate");
+                        excel.SetDataByLocation(valueExportData, "Certificate");
+                        excel.WriteToFile(saveFileDialog1.FileName);
                         try
                         {
                             // Opening the file is best effort. A missing viewer must not turn a
@@ -518,8 +518,8 @@ namespace BrareLia.Forms
 
         private void btnDelete_Click(object sender, EventArgs e)
         {
-            DialogResult _result_ = MyMessageBox.ShowMsgBox(LangService.Resources["Are_You_Sure_To_Delete"], LangService.Resources["Question"]);
-            if (_result_ == DialogResult.Yes)
+            DialogResult result = MyMessageBox.ShowMsgBox(LangService.Resources["Are_You_Sure_To_Delete"], LangService.Resources["Question"]);
+            if (result == DialogResult.Yes)
             {
                 if (DataPicker.MachineInstance.DeleteLoggingFile())
                 {
@@ -653,10 +653,10 @@ namespace BrareLia.Forms
                     valueExportData.Add(new NPOIValue(i + 8, 4, objList[i].SV));
                     valueExportData.Add(new NPOIValue(i + 8, 5, objList[i].SVUnit));
                 }
-                NPOIExcelApplication _excel_ = new NPOIExcelApplication(excelTemplate);
-                _excel_.SetDataByLocation(valueExportHeader, "Certificate");
-                _excel_.SetDataByLocation(valueExportData, "Certificate");
-                _excel_.WriteToFile(fileNamePath.ToString());
+                NPOIExcelApplication excel = new NPOIExcelApplication(excelTemplate);
+                excel.SetDataByLocation(valueExportHeader, "Certificate");
+                excel.SetDataByLocation(valueExportData, "Certificate");
+                excel.WriteToFile(fileNamePath.ToString());
                 System.Diagnostics.Process.Start(fileNamePath.ToString());
             }
             catch (Exception ex)
@@ -685,8 +685,8 @@ namespace BrareLia.Forms
 
         private void btnDelete273_Click(object sender, EventArgs e)
         {
-            DialogResult _result_ = MyMessageBox.ShowMsgBox(LangService.Resources["Are_You_Sure_To_Delete"], LangService.Resources["Question"]);
-            if (_result_ == DialogResult.Yes)
+            DialogResult result = MyMessageBox.ShowMsgBox(LangService.Resources["Are_You_Sure_To_Delete"], LangService.Resources["Question"]);
+            if (result == DialogResult.Yes)
             {
                 DataPicker.MachineInstance.DeleteLoggingFile273();
             }
