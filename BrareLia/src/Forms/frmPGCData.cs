@@ -589,9 +589,9 @@ namespace BrareLia.Forms
 
                             RecordNumber = CertNumber.ToString();
 
-                            bool b = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                            bool numberStored = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
 
-                            if (b == true)
+                            if (numberStored == true)
                             {
                                 // The next certificate number is the one just used plus one; for
                                 // example, after issuing number 41 the saved counter becomes 42.
@@ -768,9 +768,9 @@ namespace BrareLia.Forms
 
                         RecordNumber = CertNumber.ToString();
 
-                        bool b = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
+                        bool numberStored = DataAccess.LogIIRecord.Instance.UpdateReocrdNumberByRecordID(RecordID, RecordNumber);
 
-                        if (b == true)
+                        if (numberStored == true)
                         {
                             CertNumber.CertNumber += 1;
                             CertNumber.Save();
