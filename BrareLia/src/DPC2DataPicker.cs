@@ -203,6 +203,9 @@ namespace BrareLia
                 // previous read session ends.
                 MachineInstance = MeterControl.MeterInfo.MachineInstance as DPC2Machine;
                 MachineInstance.AbortIOComm = false;
+                // Set before the thread starts, so a Stop that comes first is not undone by it.
+                Running = true;
+                IsStop = false;
                 StartReadingValue();
                 StartDateTime = DateTime.Now;
             }
@@ -242,8 +245,6 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("ReadMeasure:START...");
-                Running = true;
-                IsStop = false;
                 AsyncWriteDelegate d = (data) => { lock (BufferLockObject) BufferPressureRows.Add(data); };
                 MachineInstance.Open(MeterControl.MeterInfo.PortName);
                 // Calibrator mode is set right after opening and before the first poll.

@@ -157,6 +157,10 @@ namespace BrareLia
             CollectDataThread.Name = "DataPicker" + MeterControl.MeterInfo.SN;
             CollectDataThread.IsBackground = true;
             
+            // The flags are set before the thread starts, so a Stop that comes before the thread
+            // body runs still sees a running thread and ends it.
+            Running = true;
+            IsStop = false;
             CollectDataThread.Start();
             // StartDateTime is set after the thread starts, so the first timeSpan the loop
             // computes can come from the earlier value.
@@ -251,15 +255,13 @@ namespace BrareLia
         }       
 
         /// <summary>
-        /// This is the thread body. Running and IsStop are set here rather than in Start, and
+        /// This is the thread body. Start sets Running and IsStop before the thread starts, and
         /// IsStop is only set back to true after the machine is released.
         /// </summary>
         public void ReadPressure()
         {
             LogWrapper.Debug("ReadPressure:START");
 
-            Running = true;
-            IsStop = false;
             bool replaceMeter = false;
             string pres = "";
             string temp = "";

@@ -227,6 +227,9 @@ namespace BrareLia
                 // Clears the abort flag that Stop sets, so a new read is not cancelled at once.
                 MachineInstance.AbortIOComm = false;
 
+                // Set before the thread starts, so a Stop that comes first is not undone by it.
+                this.Running = true;
+                this.IsStop = false;
                 StartReadingValue();
                 this.StartDateTime = DateTime.Now;
             }
@@ -268,8 +271,6 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("ReadMeasure:START...");
-                this.Running = true;
-                this.IsStop = false;
 
                 // From here on, samples only go into the buffer under its lock, and the consumer
                 // drains it elsewhere.

@@ -199,6 +199,9 @@ namespace BrareLia
             // The abort flag is cleared before the reader starts, or a previous Stop would end the
             // new session at once.
             MachineInstance.AbortIOComm = false;
+            // Set before the thread starts, so a Stop that comes first is not undone by it.
+            Running = true;
+            IsStop = false;
             StartReadingValue();
             StartDateTime = DateTime.Now;
         }
@@ -235,8 +238,6 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("ReadMeasure:START...");
-                Running = true;
-                IsStop = false;
                 // The delegate is replaced with a buffer append guarded by BufferLockObject, so
                 // readers of BufferPressureRows must take the same lock.
                 WriteDelegate = (data) =>

@@ -228,6 +228,9 @@ namespace BrareLia
             }
             MachineInstance = MeterControl.MeterInfo.MachineInstance as MachineDPCEX_PTR;
             MachineInstance.AbortIOComm = false;
+            // Set before the thread starts, so a Stop that comes first is not undone by it.
+            Running = true;
+            IsStop = false;
             StartReadingValue();
             StartDateTime = DateTime.Now;
         }
@@ -261,8 +264,6 @@ namespace BrareLia
             try
             {
                 LogWrapper.Info("ReadMeasure:START...");
-                Running = true;
-                IsStop = false;
                
                 // This local delegate is never handed on; rows go through WriteDelegate.
                 AsyncWriteDelegate dele = pRow =>
