@@ -278,16 +278,24 @@ namespace BrareLia
             DateTime lastUpdateUtilityTime = DateTime.Now;
             DateTime lastReplace = DateTime.Now;
 
-            machine.Open(MeterControl.MeterInfo.PortName);            
-
-            // Ignore the invalid message send to the device by previous AlarmTest / EventTickTest
-            do
+            try
             {
-                Thread.Sleep(20);
-                pres = machine.ReadPressure();
-                temp = machine.ReadTemperature();
-            } while (curMeter.Status != Model.DigitalPressureGauge.MeterStatus.Online
-                     || string.IsNullOrEmpty(pres) || !pres.Contains(":") || pres.Length < 2);
+                machine.Open(MeterControl.MeterInfo.PortName);            
+
+                // Ignore the invalid message send to the device by previous AlarmTest / EventTickTest.
+                // A Stop ends this wait, and an error here is left to the polling loop below.
+                do
+                {
+                    Thread.Sleep(20);
+                    pres = machine.ReadPressure();
+                    temp = machine.ReadTemperature();
+                } while (Running && (curMeter.Status != Model.DigitalPressureGauge.MeterStatus.Online
+                         || string.IsNullOrEmpty(pres) || !pres.Contains(":") || pres.Length < 2));
+            }
+            catch (Exception error)
+            {
+                LogWrapper.Exception(error);
+            }
 
             while (true)
             {
