@@ -105,6 +105,37 @@ namespace Program.Tests
             }
         }
 
+        static void AddThreeChannelsOfTheSameName(string recordID)
+        {
+            foreach (string suffix in new[] { "-a", "-b", "-c" })
+            {
+                Assert.True(ADT760ChannelInfo.Instance.Add("Q", recordID, "kPa", recordID + suffix, 0, 1, 100));
+                Assert.True(ADT760ChannelData.Instance.Add(recordID + suffix, 1.5, T0));
+            }
+        }
+
+        [Fact]
+        public void DpcexViewer_FillsTheTableOfARecordWithThreeChannelsOfTheSameName()
+        {
+            AddThreeChannelsOfTheSameName("REC-3Q-DPCEX");
+            try
+            {
+                using (var dpcex = new BrareLia.Forms.frmDPCEXUploadDataShow("REC-3Q-DPCEX", T0.ToString(), "1", new System.Data.DataTable(), "SN3", "three", ""))
+                    AssertThreeDistinctChannelsWithTheirUnit(dpcex.tableGlobal, Field<DataGridView>(dpcex, "DGVdataShow"));
+            }
+            finally
+            {
+                BrareLia.Base.GlobalParameters.IsNeedFhowAllDate = false;
+            }
+        }
+
+        static void AssertThreeDistinctChannelsWithTheirUnit(System.Data.DataTable table, DataGridView grid)
+        {
+            Assert.Equal(1, table.Rows.Count);
+            Assert.Equal(5, table.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName).Distinct().Count());
+            Assert.All(grid.Columns.Cast<DataGridViewColumn>().Skip(2), c => Assert.EndsWith("(kPa)", c.HeaderText));
+        }
+
         [Fact]
         public void T02RecordViewer_ShowsTheReadingsOfEachUploadedChannel()
         {

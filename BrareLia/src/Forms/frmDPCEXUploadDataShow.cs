@@ -510,12 +510,10 @@ namespace BrareLia.Forms
                     }
                     else // 用于适配新的自定义通道,要不然新的自定义通道没单位以及不同的语言
                     {
-                        // HeaderText still equals the column name at this point, which is also the
-                        // channel name unless a suffix was added for a duplicate.
-                        string unit =
-                            _ADT760ChannelInfoDataTable.Where(c => c.ChannelName == DGVdataShow.Columns[i].HeaderText)
-                                .FirstOrDefault()
-                                .Unit;
+                        // HeaderText still equals the column name at this point, which carries a
+                        // suffix for a duplicate, so the unit is taken from the channel of this
+                        // column (column i holds channel i - 2).
+                        string unit = _ADT760ChannelInfoDataTable[i - 2].Unit;
                         DGVdataShow.Columns[i].HeaderText = DGVdataShow.Columns[i].HeaderText + "(" + unit + ")";
                     }
                 }
