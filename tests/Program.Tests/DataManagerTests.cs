@@ -129,6 +129,21 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void PpiViewer_FillsTheTableOfARecordWithThreeChannelsOfTheSameName()
+        {
+            AddThreeChannelsOfTheSameName("REC-3Q-PPI");
+            try
+            {
+                using (var ppi = new BrareLia.Forms.frmPPIUploadDataShow("REC-3Q-PPI", T0.ToString(), "1", new System.Data.DataTable(), "SN3", "three", ""))
+                    AssertThreeDistinctChannelsWithTheirUnit(ppi.tableGlobal, Field<DataGridView>(ppi, "DGVdataShow"));
+            }
+            finally
+            {
+                BrareLia.Base.GlobalParameters.IsNeedFhowAllDate = false;
+            }
+        }
+
         static void AssertThreeDistinctChannelsWithTheirUnit(System.Data.DataTable table, DataGridView grid)
         {
             Assert.Equal(1, table.Rows.Count);

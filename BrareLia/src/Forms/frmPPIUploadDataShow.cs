@@ -439,7 +439,9 @@ namespace BrareLia.Forms
                         }
                         else
                         {
-                            var u = channelInfo.FirstOrDefault(c => c.ChannelName == this.DGVdataShow.Columns[i1].HeaderText).Unit;
+                            // Taken from the channel of this column, as a duplicate's column name
+                            // carries a suffix that no channel name has.
+                            var u = channelInfo[i1 - 2].Unit;
                             this.DGVdataShow.Columns[i1].HeaderText = this.DGVdataShow.Columns[i1].HeaderText
                                 + "(" + u + ")";
                         }
