@@ -99,6 +99,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void StoringAVirtualGaugeBatchOfOnlyItsSourceGaugesRows_KeepsThoseRows()
+        {
+            CommandsTests.MakeFormulaTypes();
+            // A virtual gauge whose log has begun: its source gauge's rows are kept under that source's key, which has a
+            // single-gauge info entry and no record of its own to update.
+            var source = new VGSingGaugeInfo(new Gauge { SN = "L0004" }, "A", null, VGDataType.Pressure, System.Drawing.Color.Red, System.Drawing.Color.Blue);
+            var meter = new VGUcMeter(new VirtualGauge(null, new List<VGSingGaugeInfo> { source }, new Gauge { SN = "VG-L0004", Status = MeterStatus.Online }, "VG", "R"), null);
+            Assert.True(BrareLia.DataAccess.VG.VGSingleGaugeInfo.Instance.Add(source.GuidStr, "L0004", 1000, 0, "kPa", "A", "VG-L0004_1", "#FF0000", "#0000FF", 0));
+            // This pass finds only the source's row; the virtual row of the same reading went with the pass before.
+            meter.DataPickerInstance.AsyncWrite(new BufferPressureData(source.GuidStr, 1, "1.5", "kPa", "20.1", DateTime.Now, "1.5", "1.5", "1.5"));
+            typeof(StorageWorker).GetMethod("StorageVG", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new StorageWorker(null), new object[] { meter, 0 });
+            meter.Dispose();
+
+            Assert.Equal("1.5", Assert.Single(Dao.LogIIPressure.Instance.GetDataByRecordID(source.GuidStr)).Pressure);
+        }
+
+        [Fact]
         public void RemovingAnMpcMeterBeforeItsGaugeIsOnline_EndsItsReadingThread()
         {
             var server = new MpcServer(0) { SN = "L0003" };

@@ -1627,15 +1627,15 @@ namespace BrareLia.BizLogic
                 // 执行结果中只要有一个值小于0就认为 出错 ，rollback
                 if (sqliteResult > 0)
                 {
-                    int recordSqliteResult = 0;
+                    int recordSqliteResult = 1;
                     foreach (KeyValuePair<string, RecordUpdateData> item in recordUpdateDatas)
                     {
                         RecordUpdateData r = item.Value;
                         string cid = r.RecordID;
                         BrareLia.DataAccess.VG.VGDataSet.VGSingleGaugeInfosDataTable vgs =
                             BrareLia.DataAccess.VG.VGSingleGaugeInfo.Instance.GetDataByPKID(r.RecordID);
-                        // Skipping a record leaves the previous result unchanged. If every record
-                        // is skipped, the result stays 0 and the whole batch rolls back.
+                        // A source gauge's rows have no record of their own to update, so skipping
+                        // one leaves the result unchanged; a batch of only such rows is committed.
                         if (vgs != null && vgs.Count > 0)
                         {
                             continue;
