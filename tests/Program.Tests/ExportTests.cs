@@ -135,6 +135,58 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void LeakAnd761AViewerExports_ToANameEndingInLowerCasePdf_WritePdfs()
+        {
+            // A stored leak test of two readings, as a DPG's leak log makes it.
+            DateTime t0 = new DateTime(2024, 6, 1, 9, 0, 0);
+            Assert.True(BrareLia.Leak.LeakDBHelper.CreateRecord(new BrareLia.Leak.LeakModel
+            {
+                ID = "EXP-LEAK",
+                Setting = new BrareLia.Leak.LeakSetting { ID = "EXP-LEAK-S", LeakModel_ID = "EXP-LEAK", SetPoint = 100 },
+                UUTInfo = new BrareLia.Leak.LeakUUTInfo { ID = "EXP-LEAK-U", LeakModel_ID = "EXP-LEAK", SN = "SN-LK", Unit = "kPa" },
+                ProgressData = new BrareLia.Leak.LeakProgressData { ID = "EXP-LEAK-P", LeakModel_ID = "EXP-LEAK", LogStartTime = t0 },
+                ResultData = new BrareLia.Leak.LeakResultData { ID = "EXP-LEAK-R", LeakModel_ID = "EXP-LEAK" },
+            }));
+            foreach (int i in new[] { 1, 2 })
+                Assert.True(BrareLia.Leak.LeakDBHelper.AddDataAndUpdateResult(new BrareLia.Leak.LeakData { ID = "EXP-LEAK-D" + i, LeakModel_ID = "EXP-LEAK", DateTime = t0.AddSeconds(i), Value = "10" + i, Temperature = "20.1" }));
+            DataTable info = AddRecord("EXP-LEAK", "SN-LK");
+            while (info.Rows.Count < 13) info.Rows.Add("", "", "");
+            string dir = Path.Combine(Host.Home, "leakpdf");
+            Directory.CreateDirectory(dir);
+            // The data manager makes the chart images' folder before it has the viewers export.
+            Directory.CreateDirectory(GlobalParameters.ExportImageTempFolderDir);
+
+            // The export ends with the question whether to open the file; the user closes it.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")?.Close();
+            timer.Start();
+            using (var leak = new BrareLia.Forms.frmLeakData("EXP-LEAK", "℃", true, true) { RecordNumber = "N-1", Tag = info })
+            {
+                var images = new List<string>();
+                leak.Export(Path.Combine(dir, "leak.pdf"), ref images);
+            }
+            timer.Stop();
+
+            Assert.StartsWith("%PDF", File.ReadAllText(Assert.Single(Directory.GetFiles(dir))));
+
+            // The 761A viewer's export fills the workbook its caller placed under the name's .xls form.
+            info = AddRecord("EXP-APC", "SN-AP");
+            while (info.Rows.Count < 13) info.Rows.Add("", "", "");
+            string apcDir = Path.Combine(Host.Home, "apcpdf");
+            Directory.CreateDirectory(apcDir);
+            File.Copy(Path.Combine(Templates, "Template_en-US_761A.xls"), Path.Combine(apcDir, "apc.xls"));
+            timer.Start();
+            using (var apc = new BrareLia.Forms.frmDataAPC2("EXP-APC", "℃", true) { RecordNumber = "N-2", Tag = info })
+            {
+                var images = new List<string>();
+                apc.Export(Path.Combine(apcDir, "apc.pdf"), ref images);
+            }
+            timer.Stop();
+
+            Assert.StartsWith("%PDF", File.ReadAllText(Assert.Single(Directory.GetFiles(apcDir))));
+        }
+
+        [Fact]
         public void MergedExport_OfTwoRecords_HasAReportWithItsChartsAndADataSheetForEach()
         {
             AddRecord("EXP-SNA", "SNA");

@@ -555,13 +555,13 @@ namespace BrareLia.Forms
                 }
                 try
                 {
-                    // Same .PDF to .xls switch as the dialog export. Here the target file is not
-                    // copied from a template first, so the caller must already have placed a
-                    // workbook at this path.
-                    if (fileName.Contains(".PDF"))
+                    // Same .PDF to .xls switch as the dialog export, in any letter case. Here the
+                    // target file is not copied from a template first, so the caller must already
+                    // have placed a workbook at this path.
+                    if (Path.GetExtension(fileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                     {
                         IsChoosePDFExport = true;
-                        fileName = fileName.Replace(".PDF", ".xls");
+                        fileName = Path.ChangeExtension(fileName, ".xls");
                     }
                     else
                     {

@@ -438,16 +438,17 @@ namespace BrareLia.Forms
                 }
                 try
                 {
-                    if (!fileName.Contains(".PDF"))
+                    if (!Path.GetExtension(fileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                     {
                         IsChoosePDFExport = false;
                     }
                     else
                     {
                         IsChoosePDFExport = true;
-                        // Same rule as the dialog path: "report.PDF" becomes "report.xls" for the
-                        // workbook, and the ".PDF" name is rebuilt after the workbook is filled.
-                        fileName = fileName.Replace(".PDF", ".xls");
+                        // Same rule as the dialog path: "report.PDF" (in any letter case) becomes
+                        // "report.xls" for the workbook, and the ".PDF" name is rebuilt after the
+                        // workbook is filled.
+                        fileName = Path.ChangeExtension(fileName, ".xls");
                     }
                 }
                 catch
