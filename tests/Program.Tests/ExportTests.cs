@@ -187,6 +187,33 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Apc2ViewerExport_OfARecordWithTemperature_HasTheTemperatureChartAsItsSecondImage()
+        {
+            DataTable info = AddRecord("EXP-APCT", "SN-APT");
+            while (info.Rows.Count < 13) info.Rows.Add("", "", "");
+            string file = Path.Combine(Host.Home, "apct.xls");
+            File.Copy(Path.Combine(Templates, "Template_en-US_761A.xls"), file, true);
+            Directory.CreateDirectory(GlobalParameters.ExportImageTempFolderDir);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")?.Close();
+            using (var apc = new BrareLia.Forms.frmDataAPC2("EXP-APCT", "℃", false) { RecordNumber = "N-3", Tag = info })
+            {
+                // The viewer's chart of the readings' temperatures (its WPF types are read by name).
+                Func<object, string, object> get = (o, name) => o.GetType().GetProperty(name).GetValue(o);
+                var temperature = Host.Field<Panel>(apc, "panel2").Controls.OfType<System.Windows.Forms.Integration.ElementHost>()
+                    .Single(h => ((System.Collections.IEnumerable)get(get(h, "Child"), "Lines")).Cast<object>().Any(l =>
+                        ((Microsoft.Research.DynamicDataDisplay.DataSources.ObservableDataSource<Selbera.DynamicDataDisplay.Controls.Points.TimeAxisLineChartPoint>)get(l, "DataSource"))
+                            .Collection.Select(p => p.YValue).SequenceEqual(new[] { 20.1, 20.2 })));
+                var images = new List<string>();
+                timer.Start();
+                apc.Export(file, ref images);
+                timer.Stop();
+                using (var image = System.Drawing.Image.FromFile(images[1]))
+                    Assert.Equal(temperature.ClientSize, image.Size);
+            }
+        }
+
+        [Fact]
         public void MergedExport_OfTwoRecords_HasAReportWithItsChartsAndADataSheetForEach()
         {
             AddRecord("EXP-SNA", "SNA");

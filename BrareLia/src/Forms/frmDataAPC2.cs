@@ -24,6 +24,7 @@ namespace BrareLia.Forms
     public partial class frmDataAPC2 : Form
     {
         public ElementHost eleHostPressure { get; set; }
+        public ElementHost eleHostTemperature { get; set; }
         public bool IsChoosePDFExport { get; set; }
         public bool IsShowTemprature { get; set; }
         public bool IsModel760 { get; set; }
@@ -65,9 +66,13 @@ namespace BrareLia.Forms
             eleHostPressure.Child = new ChartView(false);
             eleHostPressure.Dock = DockStyle.Fill;
             eleHostPressure.Height = panel2.Height;
+            eleHostTemperature = new ElementHost();
+            eleHostTemperature.Child = new ChartView(false);
+            eleHostTemperature.Dock = DockStyle.Bottom;
+            eleHostTemperature.Height = panel2.Height / 3;
             RecordID = recordID;
-            // Model 760 devices have no temperature; this flag selects the template and the chart
-            // images used for the export.
+            // Model 760 devices have no temperature; this flag selects the temperature chart, the
+            // template and the chart images used for the export.
             if (isModel760)
             {
                 IsShowTemprature = false;
@@ -87,6 +92,10 @@ namespace BrareLia.Forms
             if (eleHostPressure != null)
             {
                 this.panel2.Controls.Add(eleHostPressure);
+            }
+            if (IsShowTemprature)
+            {
+                this.panel2.Controls.Add(eleHostTemperature);
             }
         }
 
@@ -108,13 +117,18 @@ namespace BrareLia.Forms
 
         private void frmData_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The chart host and grid are disposed here and their references set to null, so the
+            // The chart hosts and grid are disposed here and their references set to null, so the
             // form cannot be used for chart snapshots or exports after it closes.
             GlobalParameters.IsNeedFhowAllDate = false;
             if (eleHostPressure != null)
             {
                 eleHostPressure.Dispose();
                 eleHostPressure = null;
+            }
+            if (eleHostTemperature != null)
+            {
+                eleHostTemperature.Dispose();
+                eleHostTemperature = null;
             }
             this.dgvMeasureData.DataSource = null;
             this.dgvMeasureData.Dispose();
@@ -133,12 +147,11 @@ namespace BrareLia.Forms
         }
 
         /// <summary>
-        /// The isPressure argument is ignored; both calls return a screenshot of the same pressure
-        /// chart.
+        /// A screenshot of the pressure chart, or of the temperature chart when isPressure is false.
         /// </summary>
         public BitmapSource GetChartSnapshot(bool isPressure)
         {
-            BitmapSource bmpCharTemp = ((ChartView)eleHostPressure.Child).plotter.CreateScreenshot();
+            BitmapSource bmpCharTemp = ((ChartView)(isPressure ? eleHostPressure : eleHostTemperature).Child).plotter.CreateScreenshot();
             return bmpCharTemp;
         }
 
@@ -327,6 +340,14 @@ namespace BrareLia.Forms
                     sourcePressure.AppendMany(listPoints);
                     (eleHostPressure.Child as ChartView).FitToView();
                     (eleHostPressure.Child as ChartView).LeftTitleText = data[0].Unit;
+                    if (IsShowTemprature)
+                    {
+                        System.Drawing.Color temperatureColor = string.IsNullOrEmpty(record[0].TemperatureColor) ? System.Drawing.Color.Blue : ColorTranslator.FromHtml(record[0].TemperatureColor);
+                        ObservableDataSource<TimeAxisLineChartPoint> sourceTemperature = new ObservableDataSource<TimeAxisLineChartPoint>();
+                        ((ChartView)eleHostTemperature.Child).AddLineGraph(sourceTemperature, System.Windows.Media.Color.FromArgb(temperatureColor.A, temperatureColor.R, temperatureColor.G, temperatureColor.B), 2, LangService.Resources["ChartView_Temperature"]);
+                        sourceTemperature.AppendMany(listTemperaturePoints);
+                        (eleHostTemperature.Child as ChartView).FitToView();
+                    }
 
                 }
                 catch (Exception ex)
