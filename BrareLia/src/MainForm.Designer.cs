@@ -471,7 +471,10 @@ namespace BrareLia
             // 
             this.rbPrevious.ToolTipImage = null;
             this.rbPrevious.ToolTipTitle = null;
-            this.rbPrevious.Click += new System.EventHandler(this.rbPrevious_Click);
+            // The meter panels are docked to the top, so a higher index is shown higher up: the
+            // panel above is the one rbNext_Click selects (index + 1), the panel below the one
+            // rbPrevious_Click selects (index - 1).
+            this.rbPrevious.Click += new System.EventHandler(this.rbNext_Click);
             // 
             // rbNext
             // 
@@ -492,7 +495,7 @@ namespace BrareLia
             // 
             this.rbNext.ToolTipImage = null;
             this.rbNext.ToolTipTitle = null;
-            this.rbNext.Click += new System.EventHandler(this.rbNext_Click);
+            this.rbNext.Click += new System.EventHandler(this.rbPrevious_Click);
             // 
             // ribbonPanel4
             // 

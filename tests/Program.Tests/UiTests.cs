@@ -41,6 +41,37 @@ namespace Program.Tests
             Directory.Delete(dir, true);
         }
 
+        [Fact]
+        public void RibbonNextAndPrevious_MoveTheSelectionDownAndUpTheMeterList()
+        {
+            Host.UseDatabase();
+            using (var form = new BrareLia.MainForm(BrareLia.Registeration.DeployVersionEnum.TrialDemo))
+            {
+                System.IntPtr handle = form.Handle;
+                Panel panel = Host.Field<Panel>(form, "meterPanel");
+                // Three meters on the panel as the main window keeps them: docked to the top, a selection deselecting the others.
+                foreach (string sn in new[] { "NAV1", "NAV2", "NAV3" })
+                {
+                    var meter = new BrareLia.VGUcMeter(new BrareLia.VirtualGauge(null, new System.Collections.Generic.List<BrareLia.VGSingGaugeInfo>(), new BrareLia.Model.Gauge { SN = sn }, sn, "R"), form) { Dock = DockStyle.Top };
+                    meter.SelectedItemChanged += (BrareLia.Model.SelectedItemChangedDelegate)System.Delegate.CreateDelegate(typeof(BrareLia.Model.SelectedItemChangedDelegate), form, "meterControl_SelectedItemChanged");
+                    panel.Controls.Add(meter);
+                }
+                var shown = panel.Controls.Cast<BrareLia.Module.UcMeterBase>().OrderBy(m => m.Top).ToList();
+                Assert.Equal(3, shown.Select(m => m.Top).Distinct().Count());
+
+                // The ribbon raises the pressed button's Click.
+                System.Action<string> press = name => Host.Invoke(Host.Field<object>(form, name), "OnClick");
+                shown[0].SelectMe();
+                press("rbNext");
+                Assert.Equal(new[] { false, true, false }, shown.Select(m => m.Selected));
+                press("rbNext");
+                Assert.Equal(new[] { false, false, true }, shown.Select(m => m.Selected));
+                press("rbPrevious");
+                Assert.Equal(new[] { false, true, false }, shown.Select(m => m.Selected));
+                foreach (var meter in shown) meter.Dispose();
+            }
+        }
+
         class ProbeButton : BrareLia.Controls.ExButton
         {
             public void ClickAt(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); OnClick(System.EventArgs.Empty); }
