@@ -396,8 +396,8 @@ namespace BrareLia.Forms
                     if (DeviceType == DeviceTypeEnum.DDT) byteArr = MachineInstanceDDT.GetByteLoggerStruct(recordInfo.JsonLoggerInfo.Guid, readDataStart, ref readDataLength);
                     else byteArr = MachineInstanceDPC2.GetByteLoggerStruct(recordInfo.JsonLoggerInfo.Guid, readDataStart, ref readDataLength);
                     // The offset only moves on when the device returns exactly the requested
-                    // length. A short or null reply sends the same offset again after the 50 ms
-                    // pause. The loop only ends when the whole file is read or isRun goes false.
+                    // length. A short or null reply ends the read and returns the struct without
+                    // data rows, as a failed Invoke does, so the caller skips this record.
                     if (byteArr != null && byteArr.Count == readDataLength)
                     {
                         byteCacheStuct.AddRange(byteArr);
@@ -423,7 +423,8 @@ namespace BrareLia.Forms
                             return recordStuct;
                         }
                     }
-                    // The pause runs after every chunk, including retries of a short read.
+                    else return recordStuct;
+                    // The pause runs after every chunk that was read in full.
                     Thread.Sleep(50);
                 }
                 if (readDataStart < fileDataLength) return recordStuct;
