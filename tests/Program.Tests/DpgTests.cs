@@ -393,5 +393,36 @@ namespace Program.Tests
                 Assert.Equal(305f, items[8].Pressure);
             }
         }
+
+        /// <summary>A DPG 273: its logged file, framed by dash lines, answers the file read (FRDO).</summary>
+        sealed class Dpg273Server : DpgServer
+        {
+            public string LoggedFile;
+
+            protected override byte[] Answer(string telegram)
+            {
+                return telegram.Split(':')[2] == "FRDO" ? System.Text.Encoding.ASCII.GetBytes(LoggedFile + "\0") : base.Answer(telegram);
+            }
+        }
+
+        [Fact]
+        public void LoggedFileOf273_KeepsTheMinusSignOfReadingsBelowZero()
+        {
+            var gauge = new Dpg273Server { LoggedFile = "------\r\nName:Vacuum;\r\nNumber:1\r\nScale:0~700KPA\r\nCount:1\r\nTIME:2024/01/02 03:04:05\r\n-12.5KPA\r\n-3.5\r\n------\r\n" };
+            var machine = new SELVENO211273Machine(gauge.Start(), 9600);
+            try
+            {
+                PGCFile file = machine.GetLoggingFile(0);
+                Assert.Equal("Vacuum", file.Name);
+                iPGCData reading = Assert.Single(file.Items);
+                Assert.Equal("-12.5", reading.PV);
+                Assert.Equal("-3.5", reading.SV);
+            }
+            finally
+            {
+                machine.Dispose();
+                gauge.Stop();
+            }
+        }
     }
 }

@@ -1053,10 +1053,11 @@ namespace BrareLia.IOComm
             PGCFile result = new PGCFile();
             // The device numbers files from 1, while fileIndex starts at 0.
             string reviceString = this.Send(new CommandInfo(this.PortSetting.Address, string.Format(":R:FRDO:{0}", fileIndex + 1), 600, 3));
-            // Dashes and outer line breaks are removed. Four header lines (name, number, scale,
-            // count) are followed by groups of three lines, one group per data page; lines left
-            // over that do not fill a group are ignored.
-            reviceString = reviceString.Replace("-", string.Empty).TrimStart(new char[] { '\r', '\n' }).TrimEnd(new char[] { '\r', '\n' });
+            // Dashes, except a minus sign (one followed by a digit or a point), and outer line
+            // breaks are removed. Four header lines (name, number, scale, count) are followed by
+            // groups of three lines, one group per data page; lines left over that do not fill a
+            // group are ignored.
+            reviceString = System.Text.RegularExpressions.Regex.Replace(reviceString, @"-(?![0-9.])", string.Empty).TrimStart(new char[] { '\r', '\n' }).TrimEnd(new char[] { '\r', '\n' });
             string[] tempStrings = reviceString.Split(new char[] { '\n' });
             if (tempStrings.Length >= 4)
             {

@@ -326,8 +326,9 @@ namespace BrareLia.NetConn
                 response = rst.Result;
             }
 
-            // Every "-" is removed before splitting, including any minus signs inside values.
-            response = response.Replace("-", String.Empty)
+            // Every "-" is removed before splitting except a minus sign, one followed by a digit or
+            // a point, so a reading of "-12.5KPA" stays negative.
+            response = System.Text.RegularExpressions.Regex.Replace(response, @"-(?![0-9.])", String.Empty)
                 .TrimStart('\r', '\n')
                 .TrimEnd('\r', '\n');
 
