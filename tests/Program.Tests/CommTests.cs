@@ -92,6 +92,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void DpcexLoggerDeleteAll_OnAnInstrumentThatDoesNotAnswer_ReportsFailure()
+        {
+            // The DPCEX data logger stand-in answers no request, so nothing is deleted. The machine
+            // reads its port settings from the program's settings, kept in the tests' database.
+            Host.UseDatabase();
+            var logger = new BrareLia.IOComm.MachineDPCEX_PRT("/dev/ttyUSB7", 9600);
+            Assert.NotNull(logger.DeviceInstance);
+            Assert.False(logger.DeleteAllFiles(Selbera.Comm.Devices.DPCEX.DataManagerType.USER));
+        }
+
+        [Fact]
         public void SilentInstrumentTimesOut()
         {
             using (var peer = new Peer((byte[])null))

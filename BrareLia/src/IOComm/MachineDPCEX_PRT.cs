@@ -679,7 +679,13 @@ namespace BrareLia.IOComm
             {
                 try
                 {
-                    return true;
+                    var value = DeviceInstance.DeleteAllFile(managerType);
+                    if (!value.IsCorrect)
+                    {
+                        LogWrapper.Exception(new Exception(value.GetContent()));
+                    }
+                    // True only when the device accepted the delete, as in DeleteFileByName.
+                    return value.IsCorrect;
                 }
                 catch (Exception ex)
                 {
