@@ -970,7 +970,7 @@ namespace Selbera.Comm.Devices
                 // The axial record is unit, height, ambient temperature, count, then the per-point
                 // blocks starting at index 4. The calibration point, control difference, kh and kl
                 // for one item are read at i, then one, two and three steps further on. The step
-                // length comes from manifacturecalibration.CalibrationCount.
+                // length is the axial record's own count, axiscalibration.CalibrationCount.
                 for (int i = 4; i < axiscalibration.CalibrationCount + 4; i++)
                 {
                     CalibrationDataItem item = new CalibrationDataItem();
@@ -985,7 +985,7 @@ namespace Selbera.Comm.Devices
                     }
 
                     double CTDValue = 0;
-                    if (iAnalyzer.ICStringToDouble(value2[i + manifacturecalibration.CalibrationCount], out CTDValue))
+                    if (iAnalyzer.ICStringToDouble(value2[i + axiscalibration.CalibrationCount], out CTDValue))
                     {
                         item.ControlTemperatureDifference = CTDValue;
                     }
@@ -995,7 +995,7 @@ namespace Selbera.Comm.Devices
                     }
 
                     double khValue = 0;
-                    if (iAnalyzer.ICStringToDouble(value2[i + 2 * manifacturecalibration.CalibrationCount], out khValue))
+                    if (iAnalyzer.ICStringToDouble(value2[i + 2 * axiscalibration.CalibrationCount], out khValue))
                     {
                         item.kh = khValue;
                     }
@@ -1005,7 +1005,7 @@ namespace Selbera.Comm.Devices
                     }
 
                     double klValue = 0;
-                    if (iAnalyzer.ICStringToDouble(value2[i + 3 * manifacturecalibration.CalibrationCount], out klValue))
+                    if (iAnalyzer.ICStringToDouble(value2[i + 3 * axiscalibration.CalibrationCount], out klValue))
                     {
                         item.kl = klValue;
                     }
