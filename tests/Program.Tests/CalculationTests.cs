@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BrareLia.Base;
 using CaculationEngine;
 using Xunit;
 
@@ -26,6 +27,17 @@ namespace Program.Tests
         public void Excute_GivesZero_ForMeanOfAnEmptyList()
         {
             Assert.Equal(0, new CallCalculator("Mean", new List<double>()).Excute());
+        }
+
+        [Theory]
+        [InlineData(-1, 1230)]
+        [InlineData(-2, 1200)]
+        public void Rounding_ToANegativeDigitCount_RoundsToTensOrHundreds(int digits, int expected)
+        {
+            Assert.Equal((decimal)expected, DataFormatter.RoundDecimal(1234m, digits));
+            Assert.Equal(expected.ToString(), DataFormatter.Round(1234m, digits));
+            Assert.Equal(expected, DataFormatter.RoundDouble45(1234.0, digits), 6);
+            Assert.Equal(expected.ToString(), DataFormatter.Round45(1234.0, digits));
         }
     }
 }

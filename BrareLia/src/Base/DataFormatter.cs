@@ -134,14 +134,11 @@ namespace BrareLia.Base
             try
             {
                 // A negative digit count rounds to tens, hundreds and so on. Example: 1234 with -2
-                // scales to 12.34, rounds to 12.3, then scales back to 1230.
+                // scales to 12.34, rounds to 12, then scales back to 1200.
                 if (gDigits < 0)
                 {
                     gValue *= Convert.ToDecimal(Math.Pow(10, gDigits));
-
-                    // Rounding to 1 decimal here, not 0, keeps one more digit than the requested
-                    // position.
-                    gValue = Math.Round(gValue, 1);
+                    gValue = Math.Round(gValue, 0);
                     v = gValue * Convert.ToDecimal(Math.Pow(10, gDigits * -1));
                 }
                 else
@@ -329,7 +326,7 @@ namespace BrareLia.Base
                 if (gDigits < 0)
                 {
                     gValue *= Convert.ToDecimal(Math.Pow(10, gDigits));
-                    gValue = Math.Round(gValue, 1);
+                    gValue = Math.Round(gValue, 0);
                     gValue *= Convert.ToDecimal(Math.Pow(10, gDigits * -1));
                     strValue = gValue.ToString("F0");
                 }
@@ -436,10 +433,10 @@ namespace BrareLia.Base
                 string strValue = "";
                 if (gDigits < 0)
                 {
-                    // For negative digits the value is scaled down, formatted to one decimal
+                    // For negative digits the value is scaled down, formatted to a whole number
                     // through text, and scaled back.
                     gValue *= Math.Pow(10, gDigits);
-                    strValue = gValue.ToString("F1");
+                    strValue = gValue.ToString("F0");
                     gValue = ToDouble(strValue);
                     dblValue = gValue * Math.Pow(10, gDigits * -1);
                 }
@@ -530,7 +527,7 @@ namespace BrareLia.Base
                     gValue *= Math.Pow(10, gDigits);
                     // Same scaled rounding as RoundDouble45, but the result is returned as text
                     // with no decimals.
-                    gValue = ToDouble(gValue.ToString("F1"));
+                    gValue = ToDouble(gValue.ToString("F0"));
                     gValue *= Math.Pow(10, gDigits * -1);
                     strValue = gValue.ToString("F0");
                 }
