@@ -33,6 +33,8 @@ namespace BrareLia
 
         #region 获取ini文件内容数据
         private static OutputType _OutputType = OutputType.None;
+        // The Logs folder the last Initialize writes to; CutMassLogFile trims it.
+        private static string _LogPath = null;
 
         [DllImport("kernel32")]
         private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
@@ -130,6 +132,7 @@ namespace BrareLia
                 company + "\\" + product + "\\" + logDir;
             // Cleanup uses a fixed 15 days on the logDir folder that the targets above write to.
             _OutputType = OutputType.File;
+            _LogPath = logPath;
             ClearExpireDays(logPath, 15);
         }
 
@@ -264,6 +267,7 @@ namespace BrareLia
                     logPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
                                                      company, product, "Logs");
                 }
+                _LogPath = logPath;
                 // This runs after enable is set, so failures during cleanup can be logged.
                 if (autoclear)
                     ClearExpireDays(logPath, days);
@@ -458,9 +462,11 @@ namespace BrareLia
         /// </summary>
         public static void CutMassLogFile(int sizeMB)
         {
-            // This looks in the Logs folder beside the assembly, not in the profile folders used
-            // by Initialize.
-            DirectoryInfo dir = new DirectoryInfo(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Logs");
+            // This trims the Logs folder that the last Initialize writes to; before that, or when
+            // the folder is gone, there is nothing to trim.
+            if (_LogPath == null || !Directory.Exists(_LogPath))
+                return;
+            DirectoryInfo dir = new DirectoryInfo(_LogPath);
             FileInfo[] files = dir.GetFiles("*.log");
 
             if (files.Length == 0)
@@ -476,10 +482,14 @@ namespace BrareLia
                 }
 
                 string fileName = Path.GetFileNameWithoutExtension(file.FullName);
-                // Only Debug_ and Error_ files are recognized by date here; any other name fails
-                // the parse and is left alone.
+                // Each level prefix that Initialize writes is stripped so the remaining date can be
+                // parsed; any other name fails the parse and is left alone.
                 string day = fileName.Replace("Debug_", "");
+                day = day.Replace("Info_", "");
                 day = day.Replace("Error_", "");
+                day = day.Replace("Trace_", "");
+                day = day.Replace("Warn_", "");
+                day = day.Replace("Fatal_", "");
                 DateTime rqrq = DateTime.Now;
                 if (DateTime.TryParse(day, out rqrq))
                 {

@@ -176,5 +176,21 @@ namespace Program.Tests
             Assert.True(new SystemEx.ICEZipLib.ZipHelper().Extract(zip, "123", outDir));
             Assert.Contains("Version:probe", File.ReadAllText(Assert.Single(Directory.GetFiles(outDir, "Error_*.log"))));
         }
+
+        [Fact]
+        public void CutMassLogFile_HalvesALargeLogInTheLogsFolder()
+        {
+            string log = GlobalParameters.SoftwareAppDataRoamingDirectoryPath + "\\Logs\\Info_2020-01-01.log";
+            File.WriteAllBytes(log, new byte[1024 * 1024]);
+            try
+            {
+                LogWrapper.CutMassLogFile(1);
+                Assert.Equal(512 * 1024, new FileInfo(log).Length);
+            }
+            finally
+            {
+                File.Delete(log);
+            }
+        }
     }
 }
