@@ -189,6 +189,9 @@ namespace BrareLia
             CollectDataThread = new Thread(new ThreadStart(this.ReadPressure));
             CollectDataThread.Name = "DataPicker" + this.MeterControl.MeterInfo.SN;
             CollectDataThread.IsBackground = true;
+            // Set before the thread starts, so a Stop that comes first is not undone by it.
+            Running = true;
+            IsStop = false;
             CollectDataThread.Start();
             StartDateTime = System.DateTime.Now;
         }
@@ -321,8 +324,6 @@ namespace BrareLia
             
             
 
-            Running = true;
-            IsStop = false;
             // Readings from the collection thread are appended under BufferLockObject.
             // SyncReadBuffer takes them out under the same lock.
             WriteDelegate = new AsyncWriteDelegate(delegate(BufferPressureData pRow)
