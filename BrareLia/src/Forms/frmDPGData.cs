@@ -733,13 +733,12 @@ namespace BrareLia.Forms
                     #region pdf转导出
                     try
                     {
-                        // The match is case-sensitive on ".PDF", which is the extension the filter
-                        // appends. The workbook is always written at a .xls path first and
-                        // converted afterwards.
-                        if (sfd.FileName.Contains(".PDF"))
+                        // The ".PDF" extension the filter appends is matched in any letter case. The
+                        // workbook is always written at a .xls path first and converted afterwards.
+                        if (Path.GetExtension(sfd.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             this.IsChoosePDFExport = true;
-                            sfd.FileName = sfd.FileName.Replace(".PDF", ".xls");
+                            sfd.FileName = Path.ChangeExtension(sfd.FileName, ".xls");
                         }
                         else
                         {

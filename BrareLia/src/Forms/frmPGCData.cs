@@ -606,12 +606,12 @@ namespace BrareLia.Forms
                     {
                         // Both formats are written as .xls first. A chosen .PDF name is turned
                         // back into .xls so the template copy and NPOI fill work on a workbook,
-                        // and the PDF is produced from it afterwards. The match is case-sensitive,
-                        // so only the upper-case extension from the filter triggers PDF mode.
-                        if (sfd.FileName.Contains(".PDF"))
+                        // and the PDF is produced from it afterwards. The ".PDF" extension is
+                        // matched in any letter case.
+                        if (System.IO.Path.GetExtension(sfd.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase))
                         {
                             IsChoosePDFExport = true;
-                            sfd.FileName = sfd.FileName.Replace(".PDF", ".xls");
+                            sfd.FileName = System.IO.Path.ChangeExtension(sfd.FileName, ".xls");
                         }
                         else
                         {
