@@ -115,26 +115,14 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void DpcexViewer_FillsTheTableOfARecordWithThreeChannelsOfTheSameName()
+        public void DpcexAndPpiViewers_FillTheTableOfARecordWithThreeChannelsOfTheSameName()
         {
             AddThreeChannelsOfTheSameName("REC-3Q-DPCEX");
+            AddThreeChannelsOfTheSameName("REC-3Q-PPI");
             try
             {
                 using (var dpcex = new BrareLia.Forms.frmDPCEXUploadDataShow("REC-3Q-DPCEX", T0.ToString(), "1", new System.Data.DataTable(), "SN3", "three", ""))
                     AssertThreeDistinctChannelsWithTheirUnit(dpcex.tableGlobal, Field<DataGridView>(dpcex, "DGVdataShow"));
-            }
-            finally
-            {
-                BrareLia.Base.GlobalParameters.IsNeedFhowAllDate = false;
-            }
-        }
-
-        [Fact]
-        public void PpiViewer_FillsTheTableOfARecordWithThreeChannelsOfTheSameName()
-        {
-            AddThreeChannelsOfTheSameName("REC-3Q-PPI");
-            try
-            {
                 using (var ppi = new BrareLia.Forms.frmPPIUploadDataShow("REC-3Q-PPI", T0.ToString(), "1", new System.Data.DataTable(), "SN3", "three", ""))
                     AssertThreeDistinctChannelsWithTheirUnit(ppi.tableGlobal, Field<DataGridView>(ppi, "DGVdataShow"));
             }
