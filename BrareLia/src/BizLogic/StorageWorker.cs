@@ -760,6 +760,9 @@ namespace BrareLia.BizLogic
                 detail.HignSpeedPressures = new List<string>();
                 int hignSpeedPressureCount = 0;
                 record.CollectTime = DateTime.Now;
+                // The mode is read once per pass, so building, writing and committing all take
+                // the same storage even when the user switches the mode during the pass.
+                bool isHignSpeedMode = meterControl.DataPicker.CollectSetting.IsHignSpeedMode;
                 foreach (BufferPressureData data in bufferData)
                 {
                     if (string.IsNullOrEmpty(data.Pressure) || string.IsNullOrEmpty(data.Unit)
@@ -768,9 +771,7 @@ namespace BrareLia.BizLogic
                         continue;
                     }
 
-                    // The mode is read again at each step, so it decides between row storage and
-                    // packed storage separately for building, writing and committing.
-                    if (!meterControl.DataPicker.CollectSetting.IsHignSpeedMode)
+                    if (!isHignSpeedMode)
                     {
                         BrareLiaDataSet.LogIIPressureRow r = pressureDataTable.NewLogIIPressureRow();
                         r.RecordID = data.RecordID;
@@ -819,7 +820,7 @@ namespace BrareLia.BizLogic
                 try
                 {
                     int sqliteResult = 0;
-                    if (!meterControl.DataPicker.CollectSetting.IsHignSpeedMode)
+                    if (!isHignSpeedMode)
                     {
                         // The transaction exists only in row mode. In high-speed mode tran stays
                         // null, and the summary updates below run outside any transaction.
@@ -872,7 +873,7 @@ namespace BrareLia.BizLogic
                         {
                             // Commit and rollback apply only in row mode. In high-speed mode the
                             // error counter is not reset here.
-                            if (!meterControl.DataPicker.CollectSetting.IsHignSpeedMode)
+                            if (!isHignSpeedMode)
                             {
                                 tran.Commit();
                                 errorCount = 0;
@@ -880,7 +881,7 @@ namespace BrareLia.BizLogic
                         }
                         else
                         {
-                            if (!meterControl.DataPicker.CollectSetting.IsHignSpeedMode)
+                            if (!isHignSpeedMode)
                             {
                                 LogWrapper.Info("Rollback");
                                 tran.Rollback();
@@ -889,7 +890,7 @@ namespace BrareLia.BizLogic
                     }
                     else
                     {
-                        if (!meterControl.DataPicker.CollectSetting.IsHignSpeedMode)
+                        if (!isHignSpeedMode)
                         {
                             LogWrapper.Info("Rollback");
                             tran.Rollback();
