@@ -828,13 +828,14 @@ namespace BrareLia.Forms
                         record.ADT760ChannelInfos[i].Unit = rangeunits[i];
                     }
                 }
-                // The struct is returned even after a parse error, so callers may receive empty or
-                // partly filled value lists.
                 return dataloggerStruct;
             }
             catch (Exception ex)
             {
                 LogWrapper.Exception(ex);
+                // After an error the pressure list is emptied, so the caller skips this record
+                // instead of uploading part of it or reading lists that were never filled.
+                dataloggerStruct.DataLoggerData.PressureValue = new List<double>();
                 return dataloggerStruct;
             }
         }
